@@ -1,0 +1,18 @@
+namespace IxneNia.GenericSystems.GenericEnums
+{
+    public enum PopupButtonInteractionType
+    {
+        Direct,
+        WithTimer
+    }
+
+    /// <summary>
+    /// None is last, so the zero value is Single, not None.
+    /// </summary>
+    public enum RewardedPopupButtonPurchaseType
+    {
+        Single,
+        Multiple,
+        None
+    }
+}

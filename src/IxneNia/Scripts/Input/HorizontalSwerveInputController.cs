@@ -1,0 +1,119 @@
+using UnityEngine;
+using IxneNia.Scripts.Managers;
+using DG.Tweening;
+using System;
+
+namespace IxneNia.Scripts.Input
+{
+    public partial class HorizontalSwerveInputController : MonoBehaviour, IInputController
+    {
+        #region SERIALIZED_PARAMS
+        [Range(10, 100)]
+        [SerializeField] private float swerveSpeed;
+        [Range(2, 50)]
+        [SerializeField] private float minDistanceToMove;
+        [SerializeField] private float minSwerveDistance;
+        [SerializeField] private float xBound;
+        [SerializeField] private LayerMask hitLayerMask;
+        [SerializeField] private Transform targetTransform;
+        #endregion
+        #region calculation params
+        private InGame.BasicInputManager _basicInputManager;
+        #endregion
+        private Vector2 _touchEventPosition;
+        public bool DisableInput { get; set; }
+        public bool TouchStarted { get; set; }
+        private float SwerveSpeed => swerveSpeed;
+        private float MinDistanceToMove => minDistanceToMove;
+        private float MinSwerveDistance => minSwerveDistance;
+        public float XBound => xBound;
+        #region SideControlParams
+        [SerializeField] private Transform castRoot;
+        [SerializeField] private float checkDistance;
+        private bool _isHitting, _isLeft;
+        private Vector2 _touchVector;
+        private bool _allowStart, _allowPerform, _allowEnd;
+        [SerializeField] private float maxDistWhenWall;
+        #endregion
+
+        private void Start()
+        {
+
+       
+        }
+
+        private void AllowStartTouch(Vector2 arg)
+        {
+            _allowStart = true;
+        }
+        private void AllowPerformTouch(Vector2 arg)
+        {
+            _allowPerform = true;
+        }
+        private void AllowEndTouch(Vector2 arg)
+        {
+            _allowEnd = true;
+        }
+        private void FixedUpdate()
+        {
+            // A move is queued only while some touch flag is set and the drag has a nonzero
+            // sideways part; a purely vertical drag leaves the flags set until a sideways delta
+            // arrives.
+            if ((_allowStart || _allowPerform || _allowEnd) && (_touchVector.x > 0 || _touchVector.x < 0))
+            {
+                // When _isLeft is set the move starts from XBound on x, otherwise from the origin.
+                Vector3 lPos = _isLeft ? new Vector3(XBound, 0.0f, 0.0f) : Vector3.zero;
+                StartCoroutine(SideControl(lPos, _touchVector));
+                // All flags and the stored delta are cleared after one coroutine starts, so each
+                // queued touch starts at most one move.
+                _allowStart = false;
+                _allowPerform = false;
+                _allowEnd = false;
+                _touchVector = Vector2.zero;
+            }
+        }
+        public void CheckWall()
+        {
+
+        }
+        #region INPUTS
+        public void StartTouch(Vector2 args)
+        {
+           
+        }
+        public void PerformingTouch(Vector2 args)
+        {
+            
+        }
+        public void EndTouch(Vector2 args)
+        {
+        }
+
+        public void StartTouch(object sender, TouchEventArgs args)
+        {
+            // The target's local position is recorded when a touch begins.
+            _touchEventPosition = targetTransform.localPosition;
+        }
+
+        public void PerformingTouch(object sender, TouchEventArgs args)
+        {
+            // Only the latest delta is kept; deltas from several touch events between physics
+            // steps are not summed.
+            _touchVector = args.TouchDelta;
+
+        }
+
+        public void EndTouch(object sender, TouchEventArgs args)
+        {
+            // Recorded again when the touch ends, so the next drag is measured from where this one
+            // stopped.
+            _touchEventPosition = targetTransform.localPosition;
+        }
+
+        private void OnDestroy()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,40 @@
+using _Game.Scripts.Data;
+using _Game.Scripts.InGame.Cosmetic.Data;
+using _Game.Scripts.InGame.ManagerSystem;
+using _Game.Scripts.Signals;
+using _IxneNia.Scripts.Helpers;
+using BelriRia.SignalSystem.Enums;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace LevelEndRewardSystem
+{
+    public class LevelEndRewardManager : MonoBehaviour, IManager, IMarkerObject
+    {
+        [SerializeField] LevelEndRewardContainer levelEndRewardContainer;
+        [SerializeField] private Sprite color;
+        [SerializeField] private Sprite shadow;
+        private CosmeticData _targetCosmeticData;
+        private ResourceContainer _resourceContainer;
+        public int InstanceID { get; private set; }
+        public bool IsInit { get; private set; }
+
+        /// <summary>
+        /// Stores the resources and sets up the reward panel with the serialized fill and shadow
+        /// sprites.
+        /// </summary>
+        public void Init(ResourceContainer resourceContainer)
+        {
+            Debug.Log("LevelEndRewardManager Initialized");
+            _resourceContainer = resourceContainer;
+
+            levelEndRewardContainer.Initialize(color, shadow);
+        }
+
+
+        private void FireOnLevelEnd()
+        {
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using _Game.Scripts.InGame.Cosmetic.Data;
+using _Game.Scripts.InGame.Data;
+using _Game.Scripts.InGame.Tournament;
+using IOGame;
+using UnityEngine;
+
+namespace _Game.Scripts.Data
+{
+    [CreateAssetMenu(menuName = "Scriptable Objects/Game/Resource Container", fileName = "ResourceContainer")]
+    public class ResourceContainer : ScriptableObject
+    {
+        /// <summary>
+        /// Manager lists come only through this container; leaving it unassigned makes both getters
+        /// throw.
+        /// </summary>
+        [SerializeField] private ManagerDataContainer managerContainer;
+        [SerializeField] private CosmeticResources cosmeticResources;
+        [SerializeField] private IOLevelCatalog ioLevelCatalog;
+        [SerializeField] private LevelNumberDataForScenes levelNumberDataForScenes;
+
+        public CosmeticResources CosmeticResource => cosmeticResources;
+        public List<GameObject> GetStartManagers() => managerContainer.GetStartManagers();
+        public List<GameObject> GetAwakeManagers() => managerContainer.GetAwakeManagers();
+
+        public IOLevelData GetCurrentIOLevelData()
+        {
+           
+            // The IO level is chosen by the scene level number, so both assets have to agree on
+            // numbering.
+            return ioLevelCatalog.GetLevelData(GetLevelNumberForScenes());
+
+        }
+        public int GetLevelNumberForScenes()
+        {
+            return levelNumberDataForScenes.GetLevelNumber();
+        }
+    }
+}

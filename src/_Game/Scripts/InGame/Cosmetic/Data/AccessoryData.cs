@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace _Game.Scripts.InGame.Cosmetic.Data
+{
+    [CreateAssetMenu(menuName = "CharacterResources/AccessoryData", fileName = "AccessoryData.asset", order = 4)]
+    public class AccessoryData : CosmeticData
+    {
+        /// <summary>
+        /// Set only in the asset. There is no setter in code.
+        /// </summary>
+        [SerializeField] private bool isCreated;
+        public bool IsCreated => isCreated;
+    }
+}

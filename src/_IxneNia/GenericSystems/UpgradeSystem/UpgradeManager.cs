@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.Linq;
+using _Game.Scripts.Managers;
+using _IxneNia.Scripts.Extensions;
+using _IxneNia.Scripts.Interfaces;
+using UnityEngine;
+using static System.String;
+
+namespace _IxneNia.GenericSystems.UpgradeSystem
+{
+    /// <summary>
+    /// Keeps the serialized upgrade assets as templates and works only on runtime clones, so price
+    /// overrides and levels never touch the assets themselves.
+    /// </summary>
+    public class UpgradeManager : MonoBehaviour, IInitializable
+    {
+        [SerializeField] private List<UpgradeBase> allUpgradesList;
+
+        private List<UpgradeBase> _allUpgradesListClones;
+
+        public event System.EventHandler OnLoadUpgrades;
+        public event System.EventHandler OnActivateUpgrades;
+        
+        public List<UpgradeBase> AllUpgradesList => allUpgradesList;
+        private GameManager GameManager => GameManager.Instance;
+        public Dictionary<string, int> UpgradeOverrideStartPriceData { get; private set; }
+        public Dictionary<string, int> UpgradeOverrideCostPerLevelPriceData { get; private set; }
+
+        private const char ItemSeparator = '/';
+        private const char VariableSeparator = ',';
+
+        public void SetRemoteData()
+        {
+            string overrideStartPriceData =
+                GameManager.Instance.remoteConfigManager.GetRemoteConfigs("UpgradeOverrideStartPriceData");
+            if (!IsNullOrEmpty(overrideStartPriceData))
+            {
+                UpgradeOverrideStartPriceData = new Dictionary<string, int>();
+
+                // Remote format is "name,price" entries joined by '/', e.g.
+                // "UpgradeSpeed,150/UpgradeCapacity,200" gives two entries. A duplicate name
+                // throws on Add, and an entry without a comma or with a non-numeric price throws
+                // as well.
+                var items = overrideStartPriceData.Split(ItemSeparator);
+
+                foreach (var item in items)
+                {
+                    string[] values = item.Split(VariableSeparator);
+                    UpgradeOverrideStartPriceData.Add(values[0], int.Parse(values[1]));
+                }
+            }
+
+            string overrideCostPerLevelPriceData =
+                GameManager.Instance.remoteConfigManager.GetRemoteConfigs("UpgradeOverrideCostPerLevelPriceData");
+            if (!IsNullOrEmpty(overrideCostPerLevelPriceData))
+            {
+                // A dictionary stays null when its remote string is empty, and CloneData checks
+                // for that null before looking up overrides.
+                UpgradeOverrideCostPerLevelPriceData = new Dictionary<string, int>();
+
+                var items = overrideCostPerLevelPriceData.Split(ItemSeparator);
+
+                foreach (var item in items)
+                {
+                    string[] values = item.Split(VariableSeparator);
+                    UpgradeOverrideCostPerLevelPriceData.Add(values[0], int.Parse(values[1]));
+                }
+            }
+
+            // Clones are built only here, after both override tables are ready; LoadAllUpgrades
+            // and every lookup assume this has already run.
+            CloneData();
+            
+            FireOnActivateUpgrades();
+        }
+
+        public void Initialize()
+        {
+        }
+
+        private void CloneData()
+        {
+            _allUpgradesListClones = new List<UpgradeBase>();
+
+            foreach (var upgrade in allUpgradesList)
+            {
+                // Instantiate copies the ScriptableObject, and Unity appends "(Clone)" to the
+                // name. That is why later lookups match names with Contains rather than equality.
+                var clone = Instantiate(upgrade);
+
+                if (UpgradeOverrideStartPriceData != null &&
+                    UpgradeOverrideStartPriceData.ContainsKey(clone.name))
+                    clone.startPrice = UpgradeOverrideStartPriceData[clone.name];
+
+                if (UpgradeOverrideCostPerLevelPriceData != null &&
+                    UpgradeOverrideCostPerLevelPriceData.ContainsKey(clone.name))
+                    clone.costPerLevel = UpgradeOverrideCostPerLevelPriceData[clone.name];
+
+                clone.OnUpgradeInit();
+
+                _allUpgradesListClones.Add(clone);
+            }
+        }
+
+        /// <summary>
+        /// A null or empty save list still fires OnLoadUpgrades, so listeners run on a fresh
+        /// profile too. Levels of zero or below are skipped and keep the clone's initial state.
+        /// </summary>
+        public void LoadAllUpgrades(List<UpgradeSaveData> allUpgradesFromSave)
+        {
+            if (allUpgradesFromSave != null && allUpgradesFromSave.Count > 0)
+            {
+                foreach (var loadedUpgrade in allUpgradesFromSave.Where(u => u != null))
+                {
+                    UpgradeBase localUpgrade =
+                        _allUpgradesListClones.Find(upgrade => upgrade.name.Contains(loadedUpgrade.upgradeName));
+
+                    if (localUpgrade != null && loadedUpgrade.upgradeLevel > 0)
+                    {
+                        localUpgrade.CurrentLevel = loadedUpgrade.upgradeLevel;
+                        localUpgrade.ApplyUpgradeFromSave();
+                    }
+                }
+            }
+
+            FireOnLoadUpgrades();
+        }
+
+        public UpgradeSaveData GetUpgradeSaveData(UpgradeBase targetUpgrade)
+        {
+            // This compares names exactly, so it only matches when targetUpgrade is itself a
+            // clone; a template asset's name lacks the "(Clone)" suffix and yields null.
+            return _allUpgradesListClones.Find(u => u.name == targetUpgrade.name)?.CreateSaveData();
+        }
+
+        public UpgradeBase GetUpgradeClone(string key)
+        {
+            return _allUpgradesListClones.Find(u => u.name.Contains(key));
+        }
+
+        public void ResetUpgrades()
+        {
+            _allUpgradesListClones.ForEach(u => u.ResetUpgrade());
+            
+            // Start income and start level are zeroed before reapplying, so a start upgrade that
+            // is still above level 0 after its reset writes its own value back.
+            UpgradeValues.ChangeCurrentIncomeValue(0);
+            UpgradeValues.ChangeCurrentLevelValue(0);
+            
+            _allUpgradesListClones.Where(u => u.CurrentLevel > 0).ForEach(u => u.ApplyUpgradeFromSave());
+        }
+
+        public void ResetUpgrade(string key)
+        {
+            // Throws if no clone name contains key, because upgrade would be null.
+            var upgrade = _allUpgradesListClones.Find(u => u.name.Contains(key));
+            
+            upgrade.ResetUpgrade();
+            
+            upgrade.ApplyUpgradeFromSave();
+        }
+
+        public void FireOnLoadUpgrades()
+        {
+            OnLoadUpgrades?.Invoke(this, System.EventArgs.Empty);
+        }
+        public void FireOnActivateUpgrades()
+        {
+            OnActivateUpgrades?.Invoke(this, System.EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace _IxneNia.GenericSystems.UpgradeSystem
+{
+    /// <summary>
+    /// Unity serializes these public fields by name, so renaming one changes the name it is stored
+    /// under.
+    /// </summary>
+    [Serializable]
+    public class UpgradeSaveData
+    {
+        public string upgradeKeyName;
+        public int upgradeLevel;
+        public int upgradePurchaseCount;
+    }
+}

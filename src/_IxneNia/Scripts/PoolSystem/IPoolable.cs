@@ -1,0 +1,8 @@
+namespace _IxneNia.Scripts.PoolSystem
+{
+    public interface IPoolable
+    {
+        void Pool();
+        void Drop();
+    }
+}
