@@ -1,0 +1,19 @@
+// The scenes the host can build: each is code that creates what the Unity scene and its prefabs would hold.
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static void Register()
+        {
+            Engine.Scenes["Game"] = BuildGame;
+        }
+
+        private static void BuildGame()
+        {
+            var camera = Loader.Make("Main Camera", null, typeof(Camera));
+            camera.tag = "MainCamera";
+        }
+    }
+}
