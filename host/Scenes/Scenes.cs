@@ -8,7 +8,15 @@ namespace Host
         public static void Register()
         {
             Engine.Scenes["Game"] = BuildGame;
+            RegisterAi();
+            RegisterLibraries();
+            RegisterTournament();
         }
+
+        // Each part adds its own scenes in its own file.
+        static partial void RegisterAi();
+        static partial void RegisterLibraries();
+        static partial void RegisterTournament();
 
         private static void BuildGame()
         {
