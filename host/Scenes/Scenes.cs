@@ -17,11 +17,5 @@ namespace Host
         static partial void RegisterAi();
         static partial void RegisterLibraries();
         static partial void RegisterTournament();
-
-        private static void BuildGame()
-        {
-            var camera = Loader.Make("Main Camera", null, typeof(Camera));
-            camera.tag = "MainCamera";
-        }
     }
 }

@@ -238,7 +238,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
+        public bool isLoaded => name != null && name == SceneManager.GetActiveScene().name;
         public bool IsValid() => name != null;
     }
 

@@ -1,4 +1,5 @@
-using IxneNia.Scripts.Interfaces;
+using System.Collections.Generic;
+using _IxneNia.Scripts.Interfaces;
 using UnityEngine;
 
 namespace IxneNia.Scripts
@@ -9,6 +10,14 @@ namespace IxneNia.Scripts
     /// </summary>
     public abstract class LevelMono : MonoBehaviour, IInitializable
     {
+        [SerializeField] private int levelIndex;
+        [SerializeField] private List<Transform> challengeTransformList;
+        [SerializeField] private int activeCheckPointAmount;
+
+        public int LevelIndex => levelIndex;
+        public List<Transform> ChallengeTransformList => challengeTransformList;
+        public int ActiveCheckPointAmount => activeCheckPointAmount;
+
         public virtual void Initialize()
         {
         }
@@ -19,6 +28,17 @@ namespace IxneNia.Scripts
 
         public virtual void FireLevelFailCase()
         {
+        }
+
+        /// <summary>
+        /// Puts a copy of the given level prefab beside this level, under the level manager, and
+        /// returns it initialized; the manager then treats the copy as its current level.
+        /// </summary>
+        public LevelMono LoadLevel(Transform level)
+        {
+            var loaded = Instantiate(level, transform.parent).GetComponent<LevelMono>();
+            loaded.Initialize();
+            return loaded;
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using _Game.Scripts.Managers;
-using IxneNia.Scripts.TypeReferences;
-using GoogleMobileAds.Ump.Scripts;
 using IxneNia.Mono;
 using UnityEngine;
 using Random = System.Random;
@@ -315,6 +313,14 @@ namespace IxneNia.Scripts
             }
 
             PublisherService.Instance.HitAnalytics.TrackActionEvent(key, param, decreaseLevel, true);
+        }
+
+        /// <summary>
+        /// Reads the remote values again, so the next level plays with the current ones.
+        /// </summary>
+        private static void UpdateRemoteConfig()
+        {
+            PublisherService.Instance.RemoteConfig.Fetch();
         }
 
         #endregion

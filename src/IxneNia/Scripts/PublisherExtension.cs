@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using IxneNia.Mono;
 using UnityEngine;
 
 namespace IxneNia.Scripts

@@ -3,7 +3,8 @@ namespace IxneNia.GenericSystems.GenericEnums
     public enum PopupButtonInteractionType
     {
         Direct,
-        WithTimer
+        WithTimer,
+        Standard
     }
 
     /// <summary>
@@ -13,6 +14,7 @@ namespace IxneNia.GenericSystems.GenericEnums
     {
         Single,
         Multiple,
-        None
+        None,
+        Normal
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using _Game.Scripts.Managers;
 using UnityEngine;
@@ -24,6 +25,11 @@ namespace IxneNia.Scripts.UI
         public float FadeInDuration => fadeInDuration;
         public float WaitDuration => waitDuration;
         public float FadeOutDuration => fadeOutDuration;
+
+        /// <summary>
+        /// Raised when a fade has come back out to clear.
+        /// </summary>
+        public event EventHandler FadeOutAction;
 
         private Image _fadeImg;
         private CanvasGroup _canvasGroup;
@@ -96,6 +102,7 @@ namespace IxneNia.Scripts.UI
             }
 
             mainCanvasGroup.alpha = 0;
+            FadeOutAction?.Invoke(this, EventArgs.Empty);
         }
 
         private IEnumerator DoFade(float start, float end, bool isFadeIn)

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _Game.Scripts.Zones;
-using IxneNia.GenericSystems.ZoneSystems.ZoneScripts;
+using _IxneNia.GenericSystems.ZoneSystems.ZoneScripts;
 using UnityEngine;
 
 namespace _Game.Scripts.Managers
 {
-    using IxneNia.GenericSystems.UpgradeSystem;
+    using _IxneNia.GenericSystems.UpgradeSystem;
 
     /// <summary>
     /// Serializable record holding the saved progress. Unity's JsonUtility does not serialize
@@ -57,17 +56,17 @@ namespace _Game.Scripts.Managers
         }
 
         /// <summary>
-        /// Upserts by upgradeType: if an entry of that type exists it is replaced in place,
-        /// otherwise the new entry is appended, so each type appears at most once.
+        /// Upserts by upgradeKeyName: if an entry of that name exists it is replaced in place,
+        /// otherwise the new entry is appended, so each name appears at most once.
         /// allUpgradeSaveDataList must be non-null.
         /// </summary>
         public void SetUpgrade(UpgradeSaveData upgrade)
         {
             // This scans the list twice, once for Exists and once for FindIndex; FindIndex alone
             // returning -1 would give the same outcome.
-            if (allUpgradeSaveDataList.Exists(x => x.upgradeType == upgrade.upgradeType))
+            if (allUpgradeSaveDataList.Exists(x => x.upgradeKeyName == upgrade.upgradeKeyName))
             {
-                var upgradeIndex = allUpgradeSaveDataList.FindIndex(x => x.upgradeType == upgrade.upgradeType);
+                var upgradeIndex = allUpgradeSaveDataList.FindIndex(x => x.upgradeKeyName == upgrade.upgradeKeyName);
                 allUpgradeSaveDataList[upgradeIndex] = upgrade;
             }
             else
@@ -84,6 +83,11 @@ namespace _Game.Scripts.Managers
         public void SetPreviousLevelList(Queue<int> previousLevelList)
         {
             previousLevelIndexList = previousLevelList;
+        }
+
+        public void SetButtonStatusForHaptic(bool isDisabled)
+        {
+            hapticDisabled = isDisabled;
         }
     }
 }

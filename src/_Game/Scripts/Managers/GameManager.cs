@@ -1,17 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
-using _Game.Scripts.InGame.Cosmetic.Inventory;
-using _Game.Scripts.InGame.Cosmetic.Manager;
-using _Game.Scripts.InGame.Features;
 using _Game.Scripts.InGame.Utils;
 using _Game.Scripts.Zones;
 using IxneNia.GenericSystems.EconomySystem;
-using IxneNia.GenericSystems.UpgradeSystem;
-using IxneNia.GenericSystems.ZoneSystems.ZoneScripts;
-using IxneNia.Scripts.Controllers.LevelSystem;
-using IxneNia.Scripts.Managers;
-using IxneNia.Scripts.Managers.PlatformServices;
-using IxneNia.Scripts.SaveSystem;
+using _IxneNia.GenericSystems.UpgradeSystem;
+using _IxneNia.Scripts.Managers;
+using IxneNia.Scripts;
+using IxneNia.Scripts.UI;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -21,6 +16,15 @@ namespace _Game.Scripts.Managers
     public class GameManager : BaseGameManager<LevelManager, UIManager, ActiveSaveData, UpgradeManager, CameraManager, InputManager, ScoreManager, HapticManager, PoolManager, LocalDiskSaveManager>
     {
         private bool _isInitialized;
+        private static bool _isLevelRestart;
+
+        public static GameManager Instance { get; private set; }
+
+        public Fader fader;
+        public PixRateUs pixRateUs;
+
+        [SerializeField] private bool usageLimitFeature;
+        [SerializeField] private int currentLimitValue;
         
         [SerializeField] private AnimationCurve randomMultiplierCurve;
         [SerializeField] private int maxRandomLevel;
@@ -42,15 +46,65 @@ namespace _Game.Scripts.Managers
         public AnimationCurve RandomMultiplierCurve => randomMultiplierCurve;
         public int MAXRandomLevel => maxRandomLevel;
         public RemoteMaterialChanger MaterialChanger => remoteMaterialChanger;
+        public LocalDiskSaveManager SaveManager => InGameSaveManager;
+        public AdManager AdManager { get; } = new AdManager();
+        public bool UsageLimitFeature => usageLimitFeature;
+        public int CurrentLimitValue => currentLimitValue;
+
+        /// <summary>
+        /// True once six months have gone by since the first launch.
+        /// </summary>
+        public bool IsSixMonthLimitPassed
+        {
+            get
+            {
+                if (!PlayerPrefs.HasKey("FirstLaunchDate"))
+                    PlayerPrefs.SetString("FirstLaunchDate", System.DateTime.UtcNow.ToString("o"));
+                var firstLaunch = System.DateTime.Parse(PlayerPrefs.GetString("FirstLaunchDate"), null, System.Globalization.DateTimeStyles.RoundtripKind);
+                return System.DateTime.UtcNow >= firstLaunch.AddMonths(6);
+            }
+        }
+        public LevelPair LevelPair => LevelManager.LevelPair;
+        public List<LevelMono> Levels => LevelManager.LevelList;
+        public int GetCurrentLevelNumber => LevelPair.TrueLevelNumber;
+        public int CurrentLevelIndex => LevelManager.CurrentLevelIndex;
+
+        /// <summary>
+        /// True after a restart reloaded the scene (kept across the reload), false after the next
+        /// button did.
+        /// </summary>
+        public bool IsLevelRestart => _isLevelRestart;
 
         protected override void Awake()
         {
+            Instance = this;
             base.Awake();
             
             AudioManager = new AudioManager();
             AudioManager.Initialize();
             
-            SettingsManager = new SettingsManager();
+            SettingsManager = FindObjectOfType<SettingsManager>(true);
+        }
+
+        /// <summary>
+        /// Boots the managers, then plays on from the save: the level after the one last won, or the
+        /// first level on a first run.
+        /// </summary>
+        private void Start()
+        {
+            Initialize();
+
+            if (_isInitialized)
+            {
+                SetLevelNumber(LevelPair.TrueLevelNumber + 1);
+                LevelManager.LoadNextLevel();
+            }
+            else
+            {
+                LevelManager.LoadLevel();
+            }
+
+            HapticManager.SetButtonStatusOnInitialize(SaveManager.ActiveData);
         }
 
         /// <summary>
@@ -59,9 +113,30 @@ namespace _Game.Scripts.Managers
         /// </summary>
         public override void Initialize()
         {
-            LevelManager.Instance.Initialize(null);
-            UIManager.Instance.Initialize();
-            FadePanel.Instance.Initialize();
+            base.Initialize();
+            BindSettings();
+            UIManager.OnWinCase += (sender, args) =>
+            {
+                ExecuteWinCaseSaveActions();
+                SaveManager.ActiveData.SetIsRandom(LevelManager.IsRandom);
+                SaveManager.ActiveData.SetPreviousLevelList(LevelManager.previousLevelList);
+                SaveManager.Save();
+                PublisherEvents.LevelCompleted(GetCurrentLevelNumber);
+            };
+            UIManager.OnFailCase += (sender, args) =>
+            {
+                ExecuteFailCaseSaveActions();
+                PublisherEvents.LevelFailed(GetCurrentLevelNumber);
+            };
+            UIManager.OnLevelStarted += (sender, args) => PublisherEvents.LevelStarted(GetCurrentLevelNumber);
+            LevelManager.OnBeforeLevelLoad += (sender, args) =>
+            {
+                ScoreManager.ResetLevelScore();
+                ShowScore(this, System.EventArgs.Empty);
+                UIManager.SetLevelText(GetCurrentLevelNumber.ToString());
+            };
+            ScoreManager.OnScoreIncreased += ShowScore;
+            ScoreManager.OnScoreDecreased += ShowScore;
 
 
             if (SaveManager != null)
@@ -69,9 +144,9 @@ namespace _Game.Scripts.Managers
                 // Load saved level at first launch
                 if (SaveManager.FindActiveSaveData() == false) return;
                 
-                // Economy and zones load from the save before the level fields are set. Currency
-                // kept in PlayerPrefs is added on top of the loaded amounts, not used to replace
-                // them.
+                // Economy and zones load from the save before the level fields are set. The economy
+                // keeps its balances in PlayerPrefs, so adding them to the freshly loaded economy
+                // restores them.
                 var econMan = EconomyManager.Instance;
                 econMan.LoadSaveData(SaveManager.ActiveData);
                 econMan.AddPremiumCurrency(PlayerPrefs.GetInt(Constants.PrefKeys.MoneyKey));
@@ -109,9 +184,9 @@ namespace _Game.Scripts.Managers
         }
 
         /// <summary>
-        /// Picks the level to store for the next launch. By default it stores the current level's
-        /// own LevelIndex, not the advanced loop index. In auto mode it may store the last level's
-        /// LevelIndex instead.
+        /// Picks the level to store for the next launch, which plays the level after it. By default
+        /// it stores the current level's own LevelIndex, not the advanced loop index. In auto mode
+        /// it may store the last level's LevelIndex instead.
         /// </summary>
         void CalculateLevelIndexForSave()
         {
@@ -163,7 +238,7 @@ namespace _Game.Scripts.Managers
 
         public void CalculateScoreForSave()
         {
-            SaveManager.ActiveData.SetScore(ScoreManager.Instance.Score);
+            SaveManager.ActiveData.SetScore(ScoreManager.Instance.GameScore);
         }
 
         void CalculateLevelNumberForSave()
@@ -184,7 +259,7 @@ namespace _Game.Scripts.Managers
         {
             Debug.Log("Levelin kendi bitiste loaded manager bunu tetikliyo");
             
-            FadePanel.Instance.FadeIn();
+            fader.Fade();
             SaveManager.Save();
 
             remoteMaterialChanger.SetMaterialBasedOnLevel
@@ -196,7 +271,9 @@ namespace _Game.Scripts.Managers
             // restarts this routine, so the chain keeps repeating.
             if (!IsAuto)
             {
+                SetLevelNumber(LevelPair.TrueLevelNumber + 1);
                 LevelManager.Instance.LoadNextLevel();
+                InputManager.Instance.DisableInput = false;
             }
             else
             {
@@ -218,13 +295,63 @@ namespace _Game.Scripts.Managers
         public void LoadNextLevel()
         {
             Debug.Log("Levelin kedi bitiste loaded manager bunu tetikliyo -> LoadNextLevel");
-            InputManager.Instance.DisableInput();
+            InputManager.Instance.DisableInput = true;
             StartCoroutine(WaitForFadeAndLoadLevel());
         }
 
         public void LoadRestartLevel()
         {
             StartCoroutine(LoadNextLevelRoutine());
+        }
+
+        public void RestartGame(bool isRestart = true)
+        {
+            _isLevelRestart = isRestart;
+            LoadRestartLevel();
+        }
+
+        public void SetLevelNumber(int levelNumber) => LevelManager.LevelNumber = levelNumber;
+
+        public void SetLevelIndex(int levelIndex)
+        {
+            LevelManager.LevelToPlay = levelIndex;
+            LevelManager.SetCurrentLevelIndex(levelIndex);
+        }
+
+        public void SetPreviousLevelIndexList(Queue<int> previousLevelIndexList)
+        {
+            if (previousLevelIndexList != null) LevelManager.SetPreviousLevelList(previousLevelIndexList);
+        }
+
+        private void ShowScore(object sender, System.EventArgs args)
+        {
+            UIManager.SetGameScoreText(ScoreManager.GameScore.ToString());
+            UIManager.SetLevelScoreText(ScoreManager.LevelScore.Value.ToString());
+        }
+
+        public void PlayInterAd() => Publisher.AdNetwork.ShowInterstitial("level_complete");
+
+        /// <summary>
+        /// The settings panel's toggles are saved in PlayerPrefs and applied to audio and haptics.
+        /// </summary>
+        private void BindSettings()
+        {
+            if (SettingsManager == null) return;
+            var prefsData = new PlayerPrefsData();
+            SettingsManager.SetButtonStatusOnInitialize(prefsData, AudioManager, HapticManager);
+            SettingsManager.OnSoundButtonClicked += (sender, args) =>
+            {
+                prefsData.SoundDisabled = SettingsManager.SoundDisabled;
+                if (SettingsManager.SoundDisabled) AudioManager.MuteMasterVolume();
+                else AudioManager.Initialize();
+            };
+            SettingsManager.OnHapticButtonClicked += (sender, args) =>
+            {
+                prefsData.HapticDisabled = SettingsManager.HapticDisabled;
+                if (SettingsManager.HapticDisabled) HapticManager.DisableHaptics();
+                else HapticManager.EnableHaptics();
+            };
+            SettingsManager.OnExitButtonClicked += (sender, args) => SettingsManager.gameObject.SetActive(false);
         }
     }
 }

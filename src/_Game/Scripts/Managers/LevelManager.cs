@@ -1,29 +1,49 @@
-using _Game.Scripts.InGame.Cosmetic.Data;
-using _Game.Scripts.InGame.Cosmetic.Inventory;
-using _Game.Scripts.InGame.Cosmetic.Manager;
-using _Game.Scripts.InGame.Enums;
-using _Game.Scripts.InGame.Utils;
-using _Game.Scripts.Zones;
-using IxneNia.GenericSystems.UpgradeSystem.UpgradeData;
-using IxneNia.GenericSystems.ZoneSystems.ZoneScripts;
+using System.Collections.Generic;
+using _Game.Scripts.InGame;
+using _IxneNia.Scripts.Managers;
 using IxneNia.Scripts;
-using IxneNia.Scripts.Controllers.GameModeController;
-using IxneNia.Scripts.Controllers.LevelSystem;
-using IxneNia.Scripts.Level;
-using IxneNia.Scripts.Managers;
-using IxneNia.Scripts.Poolings;
-using DG.Tweening;
-using Game.Player;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using FailController = _Game.Scripts.InGame.Controllers.FailController;
 
 namespace _Game.Scripts.Managers
 {
     /// <summary>
-    /// This adds nothing of its own. Its concrete type exists for GameManager's generic base.
+    /// The game's level manager: the framework's level choice, plus the level number the player
+    /// sees, which keeps counting after the fixed list turns to random levels.
     /// </summary>
     public class LevelManager : BaseLevelManager
     {
+        public static LevelManager Instance { get; private set; }
+
+        public int LevelNumber { get; set; } = 1;
+        public new Level CurrentLevel => base.CurrentLevel as Level;
+        public List<LevelMono> Levels => LevelList;
+        public int LevelIndex => CurrentLevelIndex;
+        public LevelPair LevelPair => new LevelPair(base.CurrentLevel != null ? base.CurrentLevel.LevelIndex : LevelToPlay, LevelNumber);
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        public void SetIsRandom(bool isRandom) => IsRandom = isRandom;
+
+        public bool HasChallanges() => base.CurrentLevel != null && base.CurrentLevel.ChallengeTransformList.Count > 0;
+
+        public bool HasHardChallanges() => base.CurrentLevel != null && base.CurrentLevel.ActiveCheckPointAmount > 0;
+    }
+
+    /// <summary>
+    /// The current level's own index in the level list and the number shown to the player.
+    /// </summary>
+    public readonly struct LevelPair
+    {
+        public int LevelIndex { get; }
+        public int TrueLevelNumber { get; }
+
+        public LevelPair(int levelIndex, int trueLevelNumber)
+        {
+            LevelIndex = levelIndex;
+            TrueLevelNumber = trueLevelNumber;
+        }
     }
 }

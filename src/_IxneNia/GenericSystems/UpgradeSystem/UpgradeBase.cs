@@ -1,5 +1,5 @@
 using System;
-using _IxneNia.GenericSystems.GenericEnums;
+using IxneNia.GenericSystems.GenericEnums;
 using _Game.Scripts.Managers;
 using UnityEngine;
 
@@ -73,11 +73,11 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
             // it through SetUpgradeLevel would count that part twice if it were nonzero.
             UpgradeSaveData saveData = new UpgradeSaveData
             {
-                UpgradeName = upgradeKeyName,
-                UpgradeLevel = CurrentUpgradeLevel,
-                UpgradeCostPerLevel = costMultiplier,
-                UpgradeCost = CurrentCost,
-                IsActive = IsActive
+                upgradeKeyName = upgradeKeyName,
+                upgradeLevel = CurrentUpgradeLevel,
+                upgradeCostPerLevel = costMultiplier,
+                upgradeCost = CurrentCost,
+                isActive = IsActive
             };
             return saveData;
         }

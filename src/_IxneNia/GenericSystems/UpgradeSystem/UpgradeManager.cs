@@ -3,6 +3,7 @@ using System.Linq;
 using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Extensions;
 using _IxneNia.Scripts.Interfaces;
+using IxneNia.Scripts;
 using UnityEngine;
 using static System.String;
 
@@ -15,6 +16,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
     public class UpgradeManager : MonoBehaviour, IInitializable
     {
         [SerializeField] private List<UpgradeBase> allUpgradesList;
+        [SerializeField] private float bossUpgradeCostIncreasePercentage;
 
         private List<UpgradeBase> _allUpgradesListClones;
 
@@ -22,6 +24,8 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         public event System.EventHandler OnActivateUpgrades;
         
         public List<UpgradeBase> AllUpgradesList => allUpgradesList;
+        public static UpgradeManager Instance { get; private set; }
+        public float BossUpgradeCostIncreasePercentage => bossUpgradeCostIncreasePercentage;
         private GameManager GameManager => GameManager.Instance;
         public Dictionary<string, int> UpgradeOverrideStartPriceData { get; private set; }
         public Dictionary<string, int> UpgradeOverrideCostPerLevelPriceData { get; private set; }
@@ -32,7 +36,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         public void SetRemoteData()
         {
             string overrideStartPriceData =
-                GameManager.Instance.remoteConfigManager.GetRemoteConfigs("UpgradeOverrideStartPriceData");
+                PublisherExtension.GetRemoteString("UpgradeOverrideStartPriceData", string.Empty);
             if (!IsNullOrEmpty(overrideStartPriceData))
             {
                 UpgradeOverrideStartPriceData = new Dictionary<string, int>();
@@ -51,7 +55,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
             }
 
             string overrideCostPerLevelPriceData =
-                GameManager.Instance.remoteConfigManager.GetRemoteConfigs("UpgradeOverrideCostPerLevelPriceData");
+                PublisherExtension.GetRemoteString("UpgradeOverrideCostPerLevelPriceData", string.Empty);
             if (!IsNullOrEmpty(overrideCostPerLevelPriceData))
             {
                 // A dictionary stays null when its remote string is empty, and CloneData checks
@@ -74,6 +78,11 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
             FireOnActivateUpgrades();
         }
 
+        private void Awake()
+        {
+            Instance = this;
+        }
+
         public void Initialize()
         {
         }
@@ -90,11 +99,11 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
 
                 if (UpgradeOverrideStartPriceData != null &&
                     UpgradeOverrideStartPriceData.ContainsKey(clone.name))
-                    clone.startPrice = UpgradeOverrideStartPriceData[clone.name];
+                    clone.ChangeStartCost(UpgradeOverrideStartPriceData[clone.name]);
 
                 if (UpgradeOverrideCostPerLevelPriceData != null &&
                     UpgradeOverrideCostPerLevelPriceData.ContainsKey(clone.name))
-                    clone.costPerLevel = UpgradeOverrideCostPerLevelPriceData[clone.name];
+                    clone.ChangeCostPerLevel(UpgradeOverrideCostPerLevelPriceData[clone.name]);
 
                 clone.OnUpgradeInit();
 
@@ -113,11 +122,11 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
                 foreach (var loadedUpgrade in allUpgradesFromSave.Where(u => u != null))
                 {
                     UpgradeBase localUpgrade =
-                        _allUpgradesListClones.Find(upgrade => upgrade.name.Contains(loadedUpgrade.upgradeName));
+                        _allUpgradesListClones.Find(upgrade => upgrade.name.Contains(loadedUpgrade.upgradeKeyName));
 
                     if (localUpgrade != null && loadedUpgrade.upgradeLevel > 0)
                     {
-                        localUpgrade.CurrentLevel = loadedUpgrade.upgradeLevel;
+                        localUpgrade.SetUpgradeLevel(loadedUpgrade.upgradeLevel);
                         localUpgrade.ApplyUpgradeFromSave();
                     }
                 }
@@ -130,7 +139,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         {
             // This compares names exactly, so it only matches when targetUpgrade is itself a
             // clone; a template asset's name lacks the "(Clone)" suffix and yields null.
-            return _allUpgradesListClones.Find(u => u.name == targetUpgrade.name)?.CreateSaveData();
+            return _allUpgradesListClones.Find(u => u.name == targetUpgrade.name)?.GetSave();
         }
 
         public UpgradeBase GetUpgradeClone(string key)
@@ -147,7 +156,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
             UpgradeValues.ChangeCurrentIncomeValue(0);
             UpgradeValues.ChangeCurrentLevelValue(0);
             
-            _allUpgradesListClones.Where(u => u.CurrentLevel > 0).ForEach(u => u.ApplyUpgradeFromSave());
+            _allUpgradesListClones.Where(u => u.CurrentUpgradeLevel > 0).ForEach(u => u.ApplyUpgradeFromSave());
         }
 
         public void ResetUpgrade(string key)

@@ -12,5 +12,8 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         public string upgradeKeyName;
         public int upgradeLevel;
         public int upgradePurchaseCount;
+        public int upgradeCostPerLevel;
+        public float upgradeCost;
+        public bool isActive;
     }
 }

@@ -14,5 +14,10 @@ namespace _IxneNia.Scripts.CameraSystem
         Special1,
         Special2,
         Special3,
+        Startup,
+        LocalMenu,
+        Tutorial,
+        Intro,
+        IntroFree,
     }
 }

@@ -56,6 +56,11 @@ namespace _IxneNia.Scripts.Extensions
             list.Insert(list.IndexOf(item)+1,newItem);
         }
 
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items) action(item);
+        }
+
         public static void MrPrintList<T>(this List<T> list, string log = "")
         {
             var toPrint = "List Count " + log + ":" + list.Count + " ";

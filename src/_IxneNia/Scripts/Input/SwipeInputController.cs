@@ -60,7 +60,7 @@ namespace _IxneNia.Scripts.Input
         // Start is called before the first frame update
         private void Start()
         {
-            _inputManager = InputManager.inputManager;
+            _inputManager = InputManager.Instance;
             _inputManager.OnStartTouch += StartTouch;
             _inputManager.OnPerformingTouch += PerformingTouch;
             _inputManager.OnEndTouch += EndTouch;

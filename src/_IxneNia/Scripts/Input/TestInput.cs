@@ -13,7 +13,7 @@ namespace _IxneNia.Scripts.Input
         {
             // Taken in Awake so it is set before OnEnable subscribes; every touch start then logs
             // "Click".
-            _inputManager = InputManager.inputManager;
+            _inputManager = InputManager.Instance;
         }
 
         private void OnEnable()

@@ -52,8 +52,22 @@ namespace _IxneNia.Scripts.Managers
             OnAwake?.Invoke(this, null);
         }
 
+        /// <summary>
+        /// Finds the helper managers in the scene and makes the save manager, so Initialize can
+        /// start them.
+        /// </summary>
         protected virtual void Awake()
         {
+            LevelManager = FindObjectOfType<TLevelManager>(true);
+            UIManager = FindObjectOfType<TUIManager>(true);
+            UpgradeManager = FindObjectOfType<TUpgradeManager>(true);
+            CameraManager = FindObjectOfType<TCameraManager>(true);
+            InputManager = FindObjectOfType<TInputManager>(true);
+            ScoreManager = FindObjectOfType<TScoreManager>(true);
+            HapticManager = FindObjectOfType<THapticManager>(true);
+            PoolManager = FindObjectOfType<TPoolManager>(true);
+            InGameSaveManager = Activator.CreateInstance<TSaveManager>();
+            FireOnAwake();
         }
 
         /// <summary>

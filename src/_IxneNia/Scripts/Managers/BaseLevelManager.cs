@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using _IxneNia.Scripts.Interfaces;
+using IxneNia.Scripts;
 using UnityEngine;
 
 namespace _IxneNia.Scripts.Managers
@@ -31,8 +32,13 @@ namespace _IxneNia.Scripts.Managers
             set => levelToPlay = value;
         }
 
+        /// <summary>
+        /// The level placed under this manager in the scene is the first current level; each load
+        /// replaces it.
+        /// </summary>
         public virtual void Initialize()
         {
+            _currentLevel = GetComponentInChildren<LevelMono>();
         }
 
         public void LoadLevel()
@@ -42,16 +48,16 @@ namespace _IxneNia.Scripts.Managers
 
             if (playSpecificLevel)
             {
-                CurrentLevel.LoadLevel(LevelList[LevelToPlay].transform);
+                _currentLevel = CurrentLevel.LoadLevel(LevelList[LevelToPlay].transform);
                 CurrentLevelIndex = LevelToPlay;
             }
             else
             {
-                // A zero counter means a first run; that run always loads LevelList[1] and returns
-                // before OnAfterLevelLoad is raised.
+                // A zero counter means a first run; that run loads LevelList[LevelToPlay] and
+                // returns before OnAfterLevelLoad is raised.
                 if (PlayerPrefsObject.GetInt(ES3Keys.GetKey(PrefKey.CurrentLevelCounter), 0) == 0)
                 {
-                    CurrentLevel.LoadLevel(LevelList[1].transform);
+                    _currentLevel = CurrentLevel.LoadLevel(LevelList[LevelToPlay].transform);
                     CurrentLevelIndex = LevelToPlay;
                     return;
                 }
@@ -60,7 +66,7 @@ namespace _IxneNia.Scripts.Managers
 
                 if (currentLevel != null)
                 {
-                    currentLevel.LoadLevel(LevelList[LevelToPlay].transform);
+                    _currentLevel = currentLevel.LoadLevel(LevelList[LevelToPlay].transform);
                     CurrentLevelIndex = LevelToPlay;
                 }
                 else
@@ -69,7 +75,7 @@ namespace _IxneNia.Scripts.Managers
                     // children and index 0 is loaded.
                     currentLevel = GetComponentInChildren<LevelMono>();
 
-                    currentLevel.LoadLevel(LevelList[0].transform);
+                    _currentLevel = currentLevel.LoadLevel(LevelList[0].transform);
                     CurrentLevelIndex = 0;
                 }
             }
@@ -83,24 +89,22 @@ namespace _IxneNia.Scripts.Managers
 
             // In specific-level mode the index only counts up and is never wrapped or randomized.
             if (PlaySpecificLevel)
+            {
+                LoadLevel();
                 return;
+            }
 
             // Once the fixed list is used up, later levels are random picks and IsRandom marks
-            // that.
-            if (LevelToPlay >= LevelList.Count)
+            // that; LoadRandom queues the pick as a recent level and loads it.
+            if (IsRandom || LevelToPlay >= LevelList.Count)
             {
                 IsRandom = true;
-
-                if (HasLevelDataController.Instance.GetData())
-                    LevelToPlay = RandomizeLevelIndex();
-                else
-                {
-                    LevelToPlay = RandomizeLevelIndex();
-                }
+                LoadRandom();
             }
             else
             {
                 IsRandom = false;
+                LoadLevel();
             }
         }
 
@@ -124,12 +128,14 @@ namespace _IxneNia.Scripts.Managers
             }
 
             previousLevelList.Enqueue(randomLevelIndex);
+            LevelToPlay = randomLevelIndex;
+            LoadLevel();
         }
 
         public void LoadLevel(int levelIndex)
         {
             DestroyCurrentLevel();
-            CurrentLevel.LoadLevel(levelList[levelIndex].transform);
+            _currentLevel = CurrentLevel.LoadLevel(levelList[levelIndex].transform);
             CurrentLevelIndex = levelIndex;
         }
 

@@ -1,13 +1,10 @@
 using System;
-using _Game.Scripts.Bonus;
 using _Game.Scripts.InGame.Bonus;
 using _Game.Scripts.Managers;
-using _Game.Scripts.Manager;
 using _IxneNia.Scripts.Interfaces;
-using _IxneNia.Scripts.UI;
+using IxneNia.Scripts.UI;
 using DG.Tweening;
 using Firebase.Analytics;
-using Firebase.Crashlytics;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -18,15 +15,8 @@ using Firebase;
 #endif
 
 using TMPro;
-using _Game.Scripts.Data;
-using _Game.Scripts.Enums;
 using _IxneNia.Scripts.Managers;
 using Cinemachine;
-using Firebase.RemoteConfig;
-using _IxneNia.Scripts.Base;
-using _Game.Scripts.InGame.Managers;
-using Google.Play.Common;
-using Google.Play.Review;
 using UnityEngine.AI;
 
 namespace _IxneNia.Scripts.Managers
@@ -74,6 +64,10 @@ namespace _IxneNia.Scripts.Managers
 
         public virtual void Initialize()
         {
+            _faderScript = fader;
+            restartButton.onClick.AddListener(RestartButtonAction);
+            settingsButton.onClick.AddListener(OpenSettings);
+            hapticButton.onClick.AddListener(SwitchHaptic);
         }
 
         #endregion
@@ -101,6 +95,8 @@ namespace _IxneNia.Scripts.Managers
 
             nextLevelButton.onClick.RemoveAllListeners();
             nextLevelButton.onClick.AddListener(NextLevelButtonAction);
+            winPanel.SetActive(true);
+            OnWinCase?.Invoke(this, EventArgs.Empty);
         }
 
         public void AdjustWinEvent(int levelIndex)
@@ -129,7 +125,7 @@ namespace _IxneNia.Scripts.Managers
             Firebase.Analytics.FirebaseAnalytics.LogEvent("level_lose_" + sceneIndex.ToString());
             Firebase.Analytics.FirebaseAnalytics.LogEvent("fail_level_" + sceneIndex.ToString());
             Firebase.Analytics.FirebaseAnalytics.LogEvent("level_fail_" + sceneIndex.ToString());
-
+            OnFailCase?.Invoke(this, EventArgs.Empty);
         }
         #endregion
 
@@ -138,6 +134,8 @@ namespace _IxneNia.Scripts.Managers
 
         private void OpenSettings()
         {
+            settings.SetActive(true);
+            FireOnAnotherUI();
         }
 
         #endregion
@@ -193,7 +191,7 @@ namespace _IxneNia.Scripts.Managers
 
         public void SetLevelText(string text)
         {
-            levelNumberText.text = text;
+            levelNumberText.text = prefixLevelText + text;
         }
 
         public virtual void SetGameScoreText(string score)

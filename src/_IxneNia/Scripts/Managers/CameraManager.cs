@@ -1,14 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using _IxneNia.Scripts.AI;
+using IxneNia.Scripts.AI;
 using _IxneNia.Scripts.Attributes;
 using _IxneNia.Scripts.CameraSystem;
 using _IxneNia.Scripts.Extensions;
 using _IxneNia.Scripts.Interfaces;
 using Cinemachine;
 using UnityEngine;
-using Debug = _IxneNia.Scripts.Extensions.Debug;
+using Debug = UnityEngine.Debug;
 // ReSharper disable once CheckNamespace
 
 namespace _IxneNia.Scripts.Managers
@@ -28,8 +28,8 @@ namespace _IxneNia.Scripts.Managers
             CinemachineStateDrivenCamera = GetComponentInChildren<CinemachineStateDrivenCamera>(true);
             AddCamerasToList();
             
-            // iManager and its UI manager must already exist when Initialize runs.
-            MainCamera = iManager.Instance.AccessToUIManager.MainCamera;
+            // The scene's main camera must already exist when Initialize runs.
+            MainCamera = Camera.main;
             
             // CurrentCameraState is assigned only here and does not follow later ChangeCameraState
             // calls.

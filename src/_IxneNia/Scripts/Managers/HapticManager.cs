@@ -1,5 +1,6 @@
 using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Interfaces;
+using MoreMountains.NiceVibrations;
 using UnityEngine;
 
 namespace _IxneNia.Scripts.Managers
@@ -24,6 +25,18 @@ namespace _IxneNia.Scripts.Managers
         public void Initialize()
         {
         }
+
+        public void DisableHaptics() => IsDisable = true;
+
+        public void EnableHaptics() => IsDisable = false;
+
+        public void Haptic(HapticTypes type)
+        {
+            if (type == HapticTypes.MediumImpact) GiveMediumHaptic();
+            else GiveSoftHaptic();
+        }
+
+        public void ChangeHaptic() => GiveSoftHaptic();
 
         public void SetButtonStatusOnInitialize(ActiveSaveData saveData)
         {
@@ -58,6 +71,7 @@ namespace _IxneNia.Scripts.Managers
             // Throttle: the flag blocks every Give call until SetCanGiveTrue runs 0.1 seconds
             // later, so rapid calls collapse into one.
             _canGive = false;
+            MMVibrationManager.Haptic(HapticTypes.SoftImpact);
             Invoke(nameof(SetCanGiveTrue),0.1f);
         }
         
@@ -67,6 +81,7 @@ namespace _IxneNia.Scripts.Managers
                 return ;
 
             _canGive = false;
+            MMVibrationManager.Haptic(HapticTypes.Success);
             Invoke(nameof(SetCanGiveTrue),0.1f); 
         }
         
@@ -76,11 +91,18 @@ namespace _IxneNia.Scripts.Managers
                 return ;
             
             _canGive = false;
+            MMVibrationManager.Haptic(HapticTypes.Failure);
             Invoke(nameof(SetCanGiveTrue),0.1f);
         }
         
         public void GiveMediumHaptic()
         {
+            if (IsDisable is true || _canGive is false)
+                return ;
+
+            _canGive = false;
+            MMVibrationManager.Haptic(HapticTypes.MediumImpact);
+            Invoke(nameof(SetCanGiveTrue),0.1f);
         }
     }
 }

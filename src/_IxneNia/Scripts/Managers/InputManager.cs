@@ -19,6 +19,12 @@ namespace _IxneNia.Scripts.Managers
     {
         private TouchControls _touchControls;
         public TouchEventArgs TouchEventArgs { get; private set; }
+        public static InputManager Instance { get; private set; }
+
+        private void Awake()
+        {
+            Instance = this;
+        }
 
         private bool _touchStarted;
         private bool _disableInput;
@@ -103,6 +109,8 @@ namespace _IxneNia.Scripts.Managers
             // WorldPosition and ContactPoint are written only when the ray hits within 1000 units,
             // so a miss leaves the values from the previous touch.
             TouchEventArgs.Position = _touchControls.InputAction.Movement.ReadValue<Vector2>();
+            TouchEventArgs.TouchDelta = Vector2.zero;
+            TouchEventArgs.Time = Time.time;
             TouchEventArgs.HitUIObject = IsRaycastHittingUIObject(TouchEventArgs.Position);
             Ray ray = Camera.main.ScreenPointToRay(TouchEventArgs.Position);
             if (Physics.Raycast(ray , out var hit , 1000f)  )
@@ -123,7 +131,9 @@ namespace _IxneNia.Scripts.Managers
             if (DisableInput is true)
                 return;
             
-             TouchEventArgs.Position = _touchControls.InputAction.Movement.ReadValue<Vector2>();
+             var performedPosition = _touchControls.InputAction.Movement.ReadValue<Vector2>();
+             TouchEventArgs.TouchDelta = performedPosition - TouchEventArgs.Position;
+             TouchEventArgs.Position = performedPosition;
              TouchEventArgs.HitUIObject = IsRaycastHittingUIObject(TouchEventArgs.Position);
              Ray ray = Camera.main.ScreenPointToRay(TouchEventArgs.Position);
              if (Physics.Raycast(ray , out var hit , 1000f)  )
@@ -144,6 +154,7 @@ namespace _IxneNia.Scripts.Managers
                 return;
             
             TouchEventArgs.Position = _touchControls.InputAction.Movement.ReadValue<Vector2>();
+            TouchEventArgs.Time = Time.time;
             TouchEventArgs.HitUIObject = IsRaycastHittingUIObject(TouchEventArgs.Position);
             Ray ray = Camera.main.ScreenPointToRay(TouchEventArgs.Position);
             // This overload takes 3 as a layer mask and gives no hit data, so the ray direction,
@@ -167,6 +178,7 @@ namespace _IxneNia.Scripts.Managers
             if (DisableInput is true)
                 return;
             
+            TouchEventArgs.TouchDelta = finger.screenPosition - TouchEventArgs.Position;
             TouchEventArgs.Position = finger.screenPosition;
             TouchEventArgs.HitUIObject = IsRaycastHittingUIObject(TouchEventArgs.Position);
             Ray ray = Camera.main.ScreenPointToRay(TouchEventArgs.Position);

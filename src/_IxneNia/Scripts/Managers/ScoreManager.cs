@@ -16,6 +16,12 @@ namespace _IxneNia.Scripts.Managers
         private int _levelScore;
 
         public int GameScore => _gameScore;
+        public static ScoreManager Instance { get; private set; }
+
+        /// <summary>
+        /// The current level's total, which the bonus wheel may multiply in place.
+        /// </summary>
+        public ScoreValue LevelScore { get; private set; }
         
         public event EventHandler OnScoreIncreased;
         public event EventHandler OnScoreDecreased;
@@ -23,9 +29,15 @@ namespace _IxneNia.Scripts.Managers
         public Action OnScoreIncreasedAction;
         public Action OnScoreDecreasedAction;
         
+        private void Awake()
+        {
+            Instance = this;
+            LevelScore = new ScoreValue(this);
+        }
+
         public void Initialize()
         {
-            
+            if (startWithScore) _gameScore = scoreToStart;
         }
 
         public void ResetLevelScore()
@@ -40,6 +52,7 @@ namespace _IxneNia.Scripts.Managers
             _gameScore += valueToIncrease;
             _levelScore += valueToIncrease;
             OnScoreIncreasedAction?.Invoke();
+            OnScoreIncreased?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -52,6 +65,19 @@ namespace _IxneNia.Scripts.Managers
             _levelScore -= valueToDecrease;
             if(_levelScore < 0) _levelScore = 0;
             OnScoreDecreasedAction?.Invoke();
+            OnScoreDecreased?.Invoke(this, EventArgs.Empty);
+        }
+
+        public class ScoreValue
+        {
+            private readonly ScoreManager _owner;
+            public ScoreValue(ScoreManager owner) => _owner = owner;
+
+            public int Value
+            {
+                get => _owner._levelScore;
+                set => _owner._levelScore = value;
+            }
         }
     }
 }

@@ -1,10 +1,9 @@
 using System;
 using _Game.GenericSystems.MonetizationSystems.Interfaces;
-using _Game.Scripts.CustomMethods;
 using _Game.Scripts.Enums;
 using _Game.Scripts.Managers;
-using _Game.Scripts.SaveSystems.Accessors;
-using IxneNia.Scripts.Managers;
+using _IxneNia.Scripts.Managers;
+using IxneNia.GenericSystems.EconomySystem;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -37,7 +36,7 @@ namespace _Game.Scripts.InGame.Bonus
         // Singleton 
         private ScoreManager ScoreManager =>ScoreManager.Instance;
         private UIManager UIManager => UIManager.Instance;
-        private Level CurrentLevel => LevelManager.Instance.CurrentLevelAccessor.Data;
+        private Level CurrentLevel => LevelManager.Instance.CurrentLevel;
         public float CurrentMultiplier { get; set; }
 
         // Start is called before the first frame update
@@ -197,7 +196,7 @@ namespace _Game.Scripts.InGame.Bonus
         {
             // When currency or an active usage limit is present, the move to Finish waits for the
             // reward opener to close; otherwise it happens at once.
-            if(GameManager.CurrentCurrencyAccessor.Value > 0 || GameManager.IsSixMonthLimitPassed && GameManager.CurrentLimitValue > 0 && GameManager.UsageLimitFeature)
+            if(EconomyManager.Instance.SoftCurrency > 0 || GameManager.IsSixMonthLimitPassed && GameManager.CurrentLimitValue > 0 && GameManager.UsageLimitFeature)
                 GetComponent<UIRewardOpener>().OnClose.AddListener(Delay2);
             else
                 Delay2();

@@ -28,7 +28,7 @@ namespace _Game.Scripts.InGame.Cosmetic.SaveLoad
             return data;
         }
 
-        public string GetInGameSaveDataPath()
+        public virtual string GetInGameSaveDataPath()
         {
             string debugString = "";
 
