@@ -10,6 +10,6 @@ namespace IOGame
     {
         [SerializeField] private TextMeshPro numberText;
 
-        public override IOCollectableType CollectableType => IOCollectableType.AddCollectable;
+        public override IOCollectableType CollectableType => IOCollectableType.Add;
     }
 }

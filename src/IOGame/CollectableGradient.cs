@@ -10,5 +10,10 @@ namespace IOGame
     {
         [SerializeField] private Gradient gradient;
         public Gradient Gradient => gradient;
+
+        /// <summary>
+        /// A colour picked at random along the gradient.
+        /// </summary>
+        public Color GetNextColor() => gradient.Evaluate(Random.value);
     }
 }

@@ -83,7 +83,7 @@ namespace IOGame
             if (!_isInitialize) { return; }
             // Velocity is normalised, so 3 against a max of 6 gives 0.5; a zero MaxVelocity yields
             // infinity or NaN.
-            _myAnimator.SetFloat(Velocity, _velocityData.Velocity.magnitude / _moveSpeedData.MaxVelocity);
+            _myAnimator.SetFloat(Velocity, _velocityData.Velocity.magnitude / _moveSpeedData.MaxMoveSpeed);
             _myAnimator.SetFloat(Speed, _velocityData.Velocity.magnitude);
         }
     }

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using _Game.Keys;
+using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
+using IxneNia.Scripts;
 using IOGame.IOCosmetic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -27,7 +30,7 @@ namespace IOGame
         private AccessoryData _currentAccessoryData;
         public event UnityAction<IOCostume, IOAccessory> OnEnemyCosmeticInit;
 
-        private bool IOUnlockAllCostumesForEnemies => GameManager.Instance.DebugController.Refs._DEBUG_IO_UnlockAllCostumesForEnemies;
+        private bool IOUnlockAllCostumesForEnemies => PublisherExtension.GetRemoteBool(RemoteKeys.IOUnlockAllCostumesForEnemies, false);
         private bool _isInitialized = false;
 
         public void Init()
@@ -45,7 +48,7 @@ namespace IOGame
                 // Without the debug flag, enemies only wear cosmetics the player has obtained.
                 if (!IOUnlockAllCostumesForEnemies)
                 {
-                    CosmeticsManager.Instance.ObtainedCosmetics.ForEach(c =>
+                    IOCosmeticManager.Instance.ObtainedCosmetics.ForEach(c =>
                     {
                         if (c is CostumeData costume)
                         {
@@ -64,7 +67,7 @@ namespace IOGame
                 }
                 else
                 {
-                    CosmeticsManager.Instance.CosmeticDataSystem.CosmeticDataCollection.Cosmetics.ForEach(c =>
+                    IOCosmeticManager.Instance.Cosmetics.ForEach(c =>
                     {
                         if (c is CostumeData costume)
                         {
@@ -83,10 +86,7 @@ namespace IOGame
 
             CreateCosmetics();
 
-            // Both cosmetics must be keys in the GameManager dictionaries, otherwise the indexer
-            // throws KeyNotFoundException.
-            OnEnemyCosmeticInit?.Invoke(GameManager.Instance.CostumeDictionary[_currentCostumeData],
-                                        GameManager.Instance.AccessoryDictionary[_currentAccessoryData]);
+            OnEnemyCosmeticInit?.Invoke(_currentCostumeData.IOCostume, _currentAccessoryData.IOAccessory);
 
             _isInitialized = true;
         }
@@ -154,7 +154,7 @@ namespace IOGame
         /// </summary>
         private void SetAnimationLayerForCosmetics(IOCostume costumeBase, IOAccessory accessoryBase) 
         {
-            var outputList = IOCostumeHelper. CollectDynamicUVMeshRenderer(_currentModelGameObject).Select(m => m.gameObject).ToList();
+            var outputList = IOCostumeHelper.CollectDynamicUVMeshRenderer(_currentModelGameObject).Select(m => m.gameObject).ToList();
 
             if (accessoryBase.UseBaseColor)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace IOGame
@@ -105,6 +106,8 @@ namespace IOGame
 
 		public bool Enabled { get; set; }
 
+		public bool ShowGizmoWires { get; set; }
+
 		public bool HasDetectedHighLevelEnemy
 		{
 			get
@@ -123,16 +126,37 @@ namespace IOGame
 
 		private void Awake()
 		{
+			_detectedEnemies = new List<NumberedCharacter>();
+			_parent = transform.parent;
+			parentID = _parent.GetInstanceID();
+			sensorCollider = GetComponent<SphereCollider>();
 		}
 
 		public bool HasCollectableDetected { get; private set; }
 
+		/// <summary>
+		/// A character that died leaves the sensor without an exit.
+		/// </summary>
 		private void Update()
 		{
+			if (_detectedEnemies.RemoveAll(e => e == null || !e.gameObject.activeInHierarchy) > 0) EnemyDetectionSetter();
 		}
 
+		/// <summary>
+		/// The nearest detected rivals with a higher and a lower number than the sensor's owner.
+		/// </summary>
 		private void EnemyDetectionSetter()
 		{
+			CurrentNumberLevel = _parent.GetComponent<NumberedCharacter>().Number;
+			_nearestHighLevelEnemy = Nearest(_detectedEnemies.Where(e => e.Number > CurrentNumberLevel));
+			_nearestLowLevelEnemy = Nearest(_detectedEnemies.Where(e => e.Number < CurrentNumberLevel));
+			_hasDetectedHighLevelEnemy = _nearestHighLevelEnemy != null;
+			_hasDetectedLowLevelEnemy = _nearestLowLevelEnemy != null;
+		}
+
+		private NumberedCharacter Nearest(IEnumerable<NumberedCharacter> characters)
+		{
+			return characters.OrderBy(e => Vector3.Distance(e.transform.position, _parent.position)).FirstOrDefault();
 		}
 
 		public bool TryToGetRandomCollectable(out IOCollectable collectable)
@@ -149,14 +173,25 @@ namespace IOGame
 		/// </summary>
 		private void OnTriggerEnter(Collider other)
 		{
+			// Only a rival's body counts, not its sensor or pickup range.
+			var character = other.GetComponentInParent<NumberedCharacter>();
+			if (character == null || character.CollectibleEntityCollider != other || character.transform == _parent) return;
+			if (character.IsPlayer) PlayerTriggerEnterCheck(character.InstanceID);
+			else OtherEnemyTriggerEnterCheck(character.InstanceID);
 		}
 
 		private void OnTriggerExit(Collider other)
 		{
+			var character = other.GetComponentInParent<NumberedCharacter>();
+			if (character == null || character.CollectibleEntityCollider != other || character.transform == _parent) return;
+			if (character.IsPlayer) PlayerTriggerExitCheck(character.InstanceID);
+			else OtherEnemyTriggerExitCheck(character.InstanceID);
 		}
 
 		private void OtherEnemyTriggerEnterCheck(int id)
 		{
+			var enemy = IOGameManager.Instance.GetCharacterByID(id);
+			if (enemy != null) AddEnemy(enemy);
 		}
 
 		private void CollectableTriggerEnterCheck(int id)
@@ -165,10 +200,16 @@ namespace IOGame
 
 		private void PlayerTriggerEnterCheck(int id)
 		{
+			var player = IOGameManager.Instance.GetCharacterByID(id) as IOPlayer;
+			if (player == null) return;
+			SetPlayer(player);
+			AddEnemy(player);
 		}
 
 		private void OtherEnemyTriggerExitCheck(int id)
 		{
+			var enemy = IOGameManager.Instance.GetCharacterByID(id);
+			if (enemy != null) RemoveEnemy(enemy);
 		}
 
 		private void CollectableTriggerExitCheck(int id)
@@ -177,14 +218,25 @@ namespace IOGame
 
 		private void PlayerTriggerExitCheck(int id)
 		{
+			var player = IOGameManager.Instance.GetCharacterByID(id) as IOPlayer;
+			if (player == null) return;
+			ForgetPlayer(player);
+			RemoveEnemy(player);
 		}
 
 		private void AddEnemy(NumberedCharacter enemy)
 		{
+			if (_detectedEnemies.Contains(enemy)) return;
+			_detectedEnemies.Add(enemy);
+			EnemyDetectionSetter();
+			FireOnNewDetectionAdded();
 		}
 
 		private void RemoveEnemy(NumberedCharacter enemy)
 		{
+			if (!_detectedEnemies.Remove(enemy)) return;
+			EnemyDetectionSetter();
+			FireOnDetectionRemoved();
 		}
 
 		private void AddCollectable(IOCollectable collectable)
@@ -197,10 +249,14 @@ namespace IOGame
 
 		private void SetPlayer(IOPlayer player)
 		{
+			_player = player;
+			_isPlayerDetected = true;
 		}
 
 		private void ForgetPlayer(IOPlayer player)
 		{
+			_player = null;
+			_isPlayerDetected = false;
 		}
 
 		/// <summary>
@@ -209,6 +265,7 @@ namespace IOGame
 		/// </summary>
 		public void SetRadius(float radius)
 		{
+			sensorCollider.radius = radius;
 		}
 	}
 }

@@ -36,11 +36,36 @@ namespace IOGame
 			this.gameCamera.SetActive(true);
 		}
 
+		public void DisablePlayerFollowCam()
+		{
+			this.gameCamera.SetActive(false);
+		}
+
+		/// <summary>
+		/// The start camera shows the whole arena.
+		/// </summary>
+		public void PlayerStrategicCamera()
+		{
+			this.startCamera.SetActive(true);
+		}
+
+		/// <summary>
+		/// A random point on the arena's floor, inside the bounds the cameras show.
+		/// </summary>
+		public Vector3 RandomPointInBounds()
+		{
+			Bounds area = this.bounds.bounds;
+			return new Vector3(Random.Range(area.min.x, area.max.x), area.max.y, Random.Range(area.min.z, area.max.z));
+		}
+
 		[SerializeField]
 		private GameObject startCamera;
 
 		[SerializeField]
 		private GameObject gameCamera;
+
+		[SerializeField]
+		private Collider bounds;
 
 		private static IOCameraChanger _instance;
 	}

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Helpers;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -33,6 +33,34 @@ namespace IOGame
 			}
 		}
 
+		public CollectableStatus GetCollectableStatus()
+		{
+			return this._status;
+		}
+
+		public bool GetIsStrategic()
+		{
+			return this.isStrategic;
+		}
+
+		/// <summary>
+		/// The player collects it.
+		/// </summary>
+		public void Collect()
+		{
+			this.CollectBehaviour(IOPlayer.Instance, IOPlayer.Instance.CollectableTarget);
+		}
+
+		/// <summary>
+		/// The collector's number takes this item's value, then the item flies to the target, the
+		/// collector itself when no target is given.
+		/// </summary>
+		public void CollectBehaviour(NumberedCharacter collector, Transform collectTarget)
+		{
+			collector.CollectNumber(this);
+			this.GetCollect(collectTarget != null ? collectTarget : collector.transform);
+		}
+
 		public void IncreaseCollectableCount(int countToIncrease)
 		{
 			this.collectableCount += countToIncrease;
@@ -52,6 +80,7 @@ namespace IOGame
 			// enabled.
 			this.XZPos = new ValueTuple<int, int>(Mathf.FloorToInt(this._mTransform.position.x), Mathf.FloorToInt(this._mTransform.position.z));
 			this._isActive = true;
+			this._status = CollectableStatus.Exist;
 		}
 
 		private void SetCollectableColor()
@@ -63,7 +92,7 @@ namespace IOGame
 
 		private void DestroyCollectable()
 		{
-			this.GetCollect(IOPlayerController.Instance.CollectableTarget);
+			this.GetCollect(IOPlayer.Instance.CollectableTarget);
 		}
 
 		private void OnTriggerEnter(Collider other)
@@ -89,23 +118,23 @@ namespace IOGame
 
 		public virtual void GetCollect(Transform collectTarget)
 		{
+			this._status = CollectableStatus.Collected;
 			Action<IOCollectable> onCollected = this.OnCollected;
 			if (onCollected != null)
 			{
 				// Listeners are told before the flight starts, so the object is still active here.
 				onCollected(this);
 			}
-			this.PlayActiveMovement();
+			this.PlayActiveMovement(collectTarget);
 		}
 
-		private void PlayActiveMovement()
+		private void PlayActiveMovement(Transform collectTarget)
 		{
-			base.StartCoroutine(this.ActiveMovementCoroutine());
+			base.StartCoroutine(this.ActiveMovementCoroutine(collectTarget));
 		}
 
-		private IEnumerator ActiveMovementCoroutine()
+		private IEnumerator ActiveMovementCoroutine(Transform collectTarget)
 		{
-			Transform collectTarget = IOPlayerController.Instance.CollectableTarget;
 			this._collectTween = DOTween.To(delegate(float val)
 			{
 				// Lerps from the current position each step, so it closes in on a moving target
@@ -132,6 +161,11 @@ namespace IOGame
 
 		[SerializeField]
 		private MeshRenderer meshRenderer;
+
+		[SerializeField]
+		private bool isStrategic;
+
+		private CollectableStatus _status;
 
 		private bool _isActive;
 

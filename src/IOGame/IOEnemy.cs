@@ -1,8 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using IxneNia.Scripts.AI;
-using IxneNia.Scripts.Attributes;
+using _IxneNia.Scripts.Attributes;
 using UnityEngine;
 
 namespace IOGame
@@ -30,6 +31,8 @@ namespace IOGame
         private float sensorRadius;
         [SerializeField]
         private int startValue;
+        [SerializeField]
+        private float turnSpeed;
         private AIController _aiController;
         [SerializeField]
         [HideInInspector]
@@ -89,16 +92,25 @@ namespace IOGame
 
         public EnemyAIStats EnemyAIStats { get => enemyAIStats; set => enemyAIStats = value; }
         public float SensorRadius => sensorRadius;
-        public List<NumberedCharacter> DetectedOnes => sensor.DetectedOnes;
-        private float TurnSpeed { get; }
+        public List<NumberedCharacter> DetectedOnes => sensor.DetectedEnemies;
+        private float TurnSpeed => turnSpeed;
         public Vector3 Velocity { get; private set; }
         public int StartNumber { get; set; }
         public string StartName { get; set; }
+        protected override int StartNumberLevel => startValue;
+        private int HighEnemyCount => DetectedOnes.Count(e => e.Number > Number);
+        private int LowEnemyCount => DetectedOnes.Count(e => e.Number < Number);
 
         public override void Init()
         {
             base.Init();
             _mRigidbody = GetComponent<Rigidbody>();
+            _collectableManager = FindObjectOfType<IOCollectableManager>();
+            _enemyAICosmetic = GetComponent<EnemyAICosmetic>();
+            _enemyAIAnimation = GetComponentInChildren<EnemyAIAnimation>();
+            _enemyAICosmetic.OnEnemyCosmeticInit += (costume, accessory) =>
+                _enemyAIAnimation.Initialize(costume, accessory, this, this);
+            _enemyAICosmetic.Init();
             SetDetectedEnemyValues();
             SetSensorRadiusByLevelNumber((int)NumberColor, transform.localScale);
             SetAISettingAndInit();
@@ -115,11 +127,11 @@ namespace IOGame
                 // The radius grows with the level and stays within [starterRadius, sensorRadius *
                 // 2]. With sensorRadius 5, level 3 gives 5, level 4 gives 10 and level 6 gives 20,
                 // which is clamped to 10. A level of 2 gives 0, which is raised to starterRadius.
-                sensor.CreateRadius(Mathf.Clamp(sensorRadius * (numLevel - 2), starterRadius, sensorRadius * 2));
+                sensor.SetRadius(Mathf.Clamp(sensorRadius * (numLevel - 2), starterRadius, sensorRadius * 2));
             }
             else
             {
-                sensor.CreateRadius(starterRadius);
+                sensor.SetRadius(starterRadius);
             }
             sensor.ShowGizmoWires = showSensorDebug;
         }
@@ -129,7 +141,7 @@ namespace IOGame
             // No movement is applied before the game manager exists, outside the Game state, or
             // after death.
             if (IOGameManager.Instance == null) return;
-            if (IOGameManager.Instance.CurrentGameState != GameState.Game) return;
+            if (IOGameManager.Instance.CurrentGameState != IOGameState.InGame) return;
             if (isDead) return;
             Move();
         }
@@ -139,7 +151,7 @@ namespace IOGame
             // Same guards as FixedUpdate, so the state machine and the conditions stop together
             // with movement.
             if (IOGameManager.Instance == null) return;
-            if (IOGameManager.Instance.CurrentGameState != GameState.Game) return;
+            if (IOGameManager.Instance.CurrentGameState != IOGameState.InGame) return;
             if (isDead) return;
             base.Update();
             SetAIConditions();
@@ -165,10 +177,15 @@ namespace IOGame
         {
             var trTag = other.tag;
 
-            // Only wall triggers set the collision flag. Other triggers are ignored here.
+            // Wall triggers set the collision flag and collectables are picked up. Other triggers
+            // are ignored here.
             if (trTag.Equals("WallColl"))
             {
                 _hasCollision = true;
+            }
+            else if (trTag.Equals(IOConstant.Collectable))
+            {
+                CollectableTriggerEnterCheck(other.GetInstanceID());
             }
         }
 
@@ -180,10 +197,24 @@ namespace IOGame
 
         private void SetDetectionEvents()
         {
-            sensor.EnemyDetectedEvent += OnEnemyDetected;
-            sensor.EnemyUndetectedEvent += OnEnemyUndetected;
-            sensor.PlayerDetectedEvent += OnPlayerDetected;
-            sensor.PlayerUndetectedEvent += OnPlayerUndetected;
+            sensor.OnNewDetectionAdded += OnEnemyDetected;
+            sensor.OnDetectionRemoved += OnEnemyUndetected;
+        }
+
+        /// <summary>
+        /// A rival seen or lost (the player too) updates the counts and the way away from the
+        /// nearest bigger one.
+        /// </summary>
+        private void OnEnemyDetected()
+        {
+            SetDetectedEnemyValues();
+            _highEnemy = sensor.NearestHighLevelEnemy;
+            if (_highEnemy != null) EscapeDir = (transform.position - _highEnemy.transform.position).normalized;
+        }
+
+        private void OnEnemyUndetected()
+        {
+            OnEnemyDetected();
         }
 
         private void SetAISettingAndInit()
@@ -559,8 +590,8 @@ namespace IOGame
             var dir = (collectablePosition - position).normalized;
             // Both bounds are measured in thousandths of scale units. With scale.x 1.2 and a
             // collectable value of 0.2, the safe bound is 1000 and the threat bound is 1400.
-            var safeValueCalculate = (transform.localScale.x * 1000) - (CollectableToCollect.CollectableValue.Value * 1000);
-            var threatValueCalculate = (transform.localScale.x * 1000) + (CollectableToCollect.CollectableValue.Value * 1000);
+            var safeValueCalculate = (transform.localScale.x * 1000) - (CollectableToCollect.transform.localScale.x * 1000);
+            var threatValueCalculate = (transform.localScale.x * 1000) + (CollectableToCollect.transform.localScale.x * 1000);
             var velocityLevel = IOGameManager.Instance.UtilsController.VelocityCalculator.GetVelocityLevel(this);
             if (velocityLevel == 1)
             {
@@ -728,7 +759,7 @@ namespace IOGame
                 regularDir = dir.normalized;
             }
             var time = Time.fixedDeltaTime;
-            var speed = 2f;
+            var speed = moveSpeed * time;
             // Multiplied by the step time, this adds speed / TurnSpeed to the velocity each
             // physics step. The result is then capped at a magnitude of 2.
             var requiredAcceleration = speed / (TurnSpeed * time);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _Game.Scripts.General;
 using UnityEngine;
 
 namespace IOGame

@@ -1,7 +1,9 @@
+using System;
 using System.ComponentModel.Design;
-using _Game.Scripts.General;
+using _Game.Scripts.InGame;
 using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
+using _Game.Scripts.InGame.Tournament;
 using Cinemachine;
 using DG.Tweening;
 using UnityEngine;
@@ -19,6 +21,9 @@ namespace IOGame
         private IOPlayerAnimation _ioPlayerAnimation;
 
         private int eatenEnemyCount;
+
+        public static IOPlayer Instance { get; private set; }
+        public Transform CollectableTarget => transform;
         
         //Speeds
         public override float MaxMoveSpeed
@@ -37,8 +42,10 @@ namespace IOGame
             }
         }
 
-        private void Awake()
+        protected override void Awake()
         {
+            base.Awake();
+            Instance = this;
             _ioPlayerMovement = GetComponentInChildren<IOPlayerMovement>();
             _ioPlayerCosmetic = GetComponent<IOPlayerCosmetic>();
             _ioPlayerAnimation = GetComponentInChildren<IOPlayerAnimation>();
@@ -50,6 +57,8 @@ namespace IOGame
             {
                 _ioPlayerMovement.SetStartMoveSpeed(numLevel);
             };
+            // Later numbers set the speed the same way the start number did.
+            OnNumberLevelChanged += _ => _ioPlayerMovement.FireChangeMoveSpeed(MoveSpeed);
             // Animation can only start after the cosmetic model exists; movement supplies both
             // velocity and move-speed data.
             _ioPlayerCosmetic.OnPlayerCosmeticInit += (costumeBase, accessoryBase) =>
@@ -62,16 +71,21 @@ namespace IOGame
         {
             base.OnEnable();
             
-            EventManager.AddHandler(GameEvent.OnLevelWillBeStarted, OnLevelWillBeStarted);
+            EventManager.AddListener(InGameEventType.OnLevelWillBeStarted.ToString(), (Action)OnLevelWillBeStarted);
         }
         
         protected override void OnDisable()
         {
             base.OnDisable();
 
-            EventManager.RemoveHandler(GameEvent.OnLevelWillBeStarted, OnLevelWillBeStarted);
+            EventManager.RemoveListener(InGameEventType.OnLevelWillBeStarted.ToString(), (Action)OnLevelWillBeStarted);
         }
         
+        private void OnLevelWillBeStarted()
+        {
+            Init();
+        }
+
         private void OnTriggerEnter(Collider other)
         {
             if (!other.CompareTag(IOConstant.Collectable)) return;
@@ -92,11 +106,11 @@ namespace IOGame
             // switches it back.
             if (collectable.GetIsStrategic())
             {
-                CameraManager.Instance.DisablePlayerFollowCam();
-                CameraManager.Instance.PlayerStrategicCamera();
+                IOCameraChanger.Instance.DisablePlayerFollowCam();
+                IOCameraChanger.Instance.PlayerStrategicCamera();
             }
 
-            EventManager.Dispatch(GameEvent.OnCollectPick);
+            EventManager.Emit(InGameEventType.OnCollectPick.ToString());
             // The funnel radius is refreshed after every pickup so it tracks the current
             // multiplier.
             SetFunnelRadius(IONumberController.Instance.RadiusMultiplier);
@@ -119,7 +133,7 @@ namespace IOGame
                 // Uses >= so extra eats after reaching the target dispatch OnLevelFinished again.
                 if (eatenEnemyCount >= currentLevelData.LevelEnemyCount)
                 {
-                    EventManager.Dispatch(GameEvent.OnLevelFinished);
+                    EventManager.Emit(InGameEventType.OnLevelFinished.ToString());
                 }
             }
         }
@@ -155,8 +169,8 @@ namespace IOGame
                 }
                 else
                 {
-                    InGameUIManager.Instance.FailImage.gameObject.SetActive(true);
-                    EventManager.Dispatch(GameEvent.OnLevelFailed);
+                    IOUIManager.Instance.FailImage.gameObject.SetActive(true);
+                    EventManager.Emit(InGameEventType.OnLevelFailed.ToString());
                 }
             }
         }

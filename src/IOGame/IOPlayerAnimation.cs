@@ -1,4 +1,3 @@
-using _Game.Scripts.InGame.Cosmetic.Animation;
 using UnityEngine;
 
 namespace IOGame
@@ -139,8 +138,8 @@ namespace IOGame
 
             // The 0.1 damp time smooths parameter changes over roughly a tenth of a second instead
             // of snapping.
-            _myAnimator.SetFloat(Velocity, _velocityData.VelocityHorizontal, 0.1f, Time.deltaTime);
-            _myAnimator.SetFloat(Speed, _moveSpeedData.CurrentMoveSpeed, 0.1f, Time.deltaTime);
+            _myAnimator.SetFloat(Velocity, _velocityData.Velocity.magnitude, 0.1f, Time.deltaTime);
+            _myAnimator.SetFloat(Speed, _moveSpeedData.MoveSpeed, 0.1f, Time.deltaTime);
         }
     }
 }

@@ -34,7 +34,7 @@ namespace IOGame
                     IOGameManager.Instance.IoModelGameObject,
                     modelRootTransform);
             
-            var myIOCosmetic = _currentModelGameObject.GetComponent<IOCosmetic>();
+            var myIOCosmetic = _currentModelGameObject.GetComponent<IOCosmetic.IOCosmetic>();
 
 
             var costumeBase = myIOCosmetic.SelectedCostume;

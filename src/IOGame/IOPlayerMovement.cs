@@ -1,6 +1,6 @@
 using System;
-using CoreLib;
-using DOTS;
+using _Game.Keys;
+using IxneNia.Scripts;
 using UnityEngine;
 
 namespace IOGame
@@ -65,6 +65,9 @@ namespace IOGame
             _rigidbody = GetComponent<Rigidbody>();
 
             _transform = transform;
+            Joystick = IOGameManager.Instance.inputManager.inputBase;
+            MaxMoveSpeed = PublisherExtension.GetRemoteFloat(RemoteKeys.IOPlayerMaxMoveSpeed, DefaultValueKeys.IOPlayerMaxMoveSpeed);
+            MinMoveSpeed = PublisherExtension.GetRemoteFloat(RemoteKeys.IOPlayerMinMoveSpeed, DefaultValueKeys.IOPlayerMinMoveSpeed);
         }
 
         private void OnEnable()
@@ -98,16 +101,53 @@ namespace IOGame
             MoveWithJoystick();
         }
         
+        /// <summary>
+        /// The player's first move starts the match.
+        /// </summary>
         private void CheckFirstTouch()
         {
-            
+            if (_isFirstTouch) return;
+            _isFirstTouch = true;
+            IOGameManager.Instance.StartGame();
         }
 
         private void PlayerStop()
         {
+            if (IsPlayerStopped) return;
+            IsPlayerStopped = true;
+            OnPlayerStopped?.Invoke();
         }
-        
-        private void CalculateMovement(Vector3 dir){}
+
+        /// <summary>
+        /// Moves along the joystick direction at the move speed (a half-pushed stick gives half the
+        /// speed), plus the push-out from what is being touched, and turns toward the direction.
+        /// </summary>
+        private void CalculateMovement(Vector3 dir)
+        {
+            if (dir == Vector3.zero)
+            {
+                Velocity = Vector3.zero;
+                PlayerStop();
+                return;
+            }
+
+            IsPlayerStopped = false;
+            OnPlayerStartMoving?.Invoke();
+            OnMoveInput?.Invoke();
+            Velocity = Vector3.ClampMagnitude(dir, 1f) * moveSpeed;
+            _rigidbody.MovePosition(_transform.position + Velocity * Time.fixedDeltaTime + velocity);
+            _transform.rotation = Quaternion.Slerp(_transform.rotation, Quaternion.LookRotation(dir), turnSpeed * Time.fixedDeltaTime);
+        }
+
+        /// <summary>
+        /// The start speed falls from MaxMoveSpeed toward MinMoveSpeed as the start number nears the
+        /// highest number.
+        /// </summary>
+        public void SetStartMoveSpeed(int numLevel)
+        {
+            InitialMoveSpeed = Mathf.Lerp(MaxMoveSpeed, MinMoveSpeed, (float)numLevel / IONumberController.Instance.MaxNumLevel);
+            FireChangeMoveSpeed(InitialMoveSpeed);
+        }
 
         /// <summary>
         /// Unsubscribing here pairs with the subscription in EnableMovement, so OnEnable and
@@ -125,7 +165,11 @@ namespace IOGame
             OnPlayerStartMoving += CheckFirstTouch;
         }
         
-        public void FireChangeMoveSpeed(float e){}
+        public void FireChangeMoveSpeed(float e)
+        {
+            MoveSpeed = e;
+            OnChangeMoveSpeed?.Invoke(this, e);
+        }
 
         private void MoveWithJoystick()
         {

@@ -1,5 +1,3 @@
-using GameManagers;
-
 namespace IOGame
 {
     public class MultiplyCollectable : IOCollectable

@@ -1,10 +1,12 @@
 using System;
+using _Game.Keys;
 using _IxneNia.Scripts.Helpers;
 using DG.Tweening;
-using MoreMountains.Tools;
+using IxneNia.Scripts;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
 namespace IOGame
@@ -25,12 +27,16 @@ namespace IOGame
         [SerializeField] private ParticleSystem dieParticlePrefab;
         [SerializeField] private Color lessNumberFromPlayerColor;
         [SerializeField] private Color moreNumberFromPlayerColor;
+        [SerializeField] private Collider collectibleEntityCollider;
+        [SerializeField] private SphereCollider funnelCollider;
+        [SerializeField] private float funnelRadius;
+        [SerializeField] protected Slider attackDetectRadiusSlider;
         private Color _currentColor;
         public event Action<NumberedCharacter> OnDie;
         protected int numberLevel;
         public float MoveSpeed => moveSpeed;
-        public virtual float MaxMoveSpeed => IOSettings.instance.iOMaxSpeed;
-        public virtual float MinMoveSpeed => IOSettings.instance.iOMinSpeed;
+        public virtual float MaxMoveSpeed => PublisherExtension.GetRemoteFloat(RemoteKeys.IOMaxMoveSpeed, DefaultValueKeys.IOMaxMoveSpeed);
+        public virtual float MinMoveSpeed => PublisherExtension.GetRemoteFloat(RemoteKeys.IOMinMoveSpeed, DefaultValueKeys.IOMinMoveSpeed);
         /// <summary>
         /// Setting this updates the number label but does not clamp, rescale or raise
         /// OnNumberLevelChanged.
@@ -63,6 +69,16 @@ namespace IOGame
 
         public int InstanceID { get; set; }
         public string NameText => nameText.text;
+        public int Number => numberLevel;
+        public int NumberColor => numberLevel;
+        public bool IsPlayer => this is IOPlayer;
+        public Collider CollectibleEntityCollider => collectibleEntityCollider;
+        public bool IsDying => isDying;
+        protected bool isDying;
+        protected bool isInCollectArea;
+        protected Vector2 projectedDir;
+        protected virtual int StartNumberLevel => minNumLevel;
+        public event Action<int> OnLevelNumberInit;
         public event Action<int> OnNumberLevelChanged;
         public event UnityAction<float> OnCurrentScaleChanged;
         protected int minNumLevel;
@@ -81,8 +97,88 @@ namespace IOGame
             OnNumberLevelChanged?.Invoke(InstanceID);
         }
 
+        /// <summary>
+        /// The number's range and the transform are known before the first OnEnable sizes the body.
+        /// </summary>
+        protected virtual void Awake()
+        {
+            _mTransform = transform;
+            minNumLevel = IONumberController.Instance.MinNumLevel;
+            maxNumLevel = IONumberController.Instance.MaxNumLevel;
+        }
+
+        /// <summary>
+        /// Starts the character at its start number and registers it with the game manager.
+        /// </summary>
         public virtual void Init()
         {
+            InstanceID = GetInstanceID();
+            numberLevel = StartNumberLevel;
+            OnLevelNumberInit?.Invoke(numberLevel);
+            SetBodyByNumberLevel();
+            IOGameManager.Instance.AddCharacter(this);
+        }
+
+        /// <summary>
+        /// An Add item adds its count to the number, a Multiply item multiplies the number by it.
+        /// </summary>
+        public void CollectNumber(IOCollectable collectable)
+        {
+            IncreaseNumberLevel(collectable.CollectableType == IOCollectableType.Add
+                ? collectable.CollectableCount
+                : numberLevel * (collectable.CollectableCount - 1));
+            collectedCollectableCount++;
+            SetBodyByNumberLevel();
+        }
+
+        /// <summary>
+        /// The label, body scale and move speed follow the number; OnNumberLevelChanged tells the
+        /// rank board.
+        /// </summary>
+        private void SetBodyByNumberLevel()
+        {
+            NumberLevel = numberLevel;
+            _mTransform.localScale = SetBodyScaleByLevelNumber(numberLevel);
+            moveSpeed = SetMoveSpeedByLevelNumber(numberLevel);
+            OnCurrentScaleChanged?.Invoke(_mTransform.localScale.x);
+            FireOnNumberLevelChanged();
+        }
+
+        protected void SetFunnelRadius(float radiusMultiplier)
+        {
+            funnelCollider.radius = funnelRadius * radiusMultiplier;
+        }
+
+        protected void UpAndDownForPick()
+        {
+            _mTransform.DOScale(_mTransform.localScale * 1.2f, 0.1f).SetLoops(2, LoopType.Yoyo);
+        }
+
+        /// <summary>
+        /// Equal numbers bounce apart; the rival's body collides again once they are apart.
+        /// </summary>
+        protected void HitToEachOther(NumberedCharacter other)
+        {
+            var away = _mTransform.position - other.transform.position;
+            away = new Vector3(away.x, 0, away.z).normalized * 1.5f;
+            _mTransform.DOMove(_mTransform.position + away, 0.2f);
+            other.transform.DOMove(other.transform.position - away, 0.2f)
+                .OnComplete(() => other.CollectibleEntityCollider.enabled = true);
+        }
+
+        public void StopMoving()
+        {
+            enabled = false;
+        }
+
+        public void OnGetRemove()
+        {
+            Die();
+        }
+
+        public void OnDead()
+        {
+            Die();
         }
 
         /// <summary>
@@ -99,7 +195,7 @@ namespace IOGame
             // Scale is reset from the current level before disabling, so a reused instance is
             // already sized when it is enabled again.
             _mTransform.localScale = SetBodyScaleByLevelNumber(numberLevel);
-            InGameManager.Events.AddParticleToPoolPass?.Invoke(dieParticlePrefab, transform.position);
+            IOParticleManager.Instance.AddParticleToPoolPass(dieParticlePrefab, transform.position);
             gameObject.SetActive(false);
         }
     
@@ -108,7 +204,7 @@ namespace IOGame
         /// </summary>
         protected Vector3 SetBodyScaleByLevelNumber(int numLevel)
         {
-            return LevelSettings.instance.levelItemScaleByLevelNumberCurve.Evaluate((float) numLevel / maxNumLevel) * Vector3.one;
+            return IONumberController.Instance.LevelItemScaleByLevelNumberCurve.Evaluate((float) numLevel / maxNumLevel) * Vector3.one;
         }
 
         /// <summary>
@@ -140,12 +236,12 @@ namespace IOGame
 
         private void SetNumberTextRotation()
         {
-            numberText.transform.position = CameraService.CurrentCamera.transform.position - new Vector3(0, 0, 3f);
+            numberText.transform.position = Camera.main.transform.position - new Vector3(0, 0, 3f);
         }
 
         private void SetNameTextRotationAndScale()
         {
-            nameTextHolder.LookAt(CameraService.CurrentCamera.transform,Vector3.up);
+            nameTextHolder.LookAt(Camera.main.transform,Vector3.up);
             nameTextLocalSelf.localScale = _mTransform.localScale;
         }
     
@@ -168,10 +264,14 @@ namespace IOGame
         int lowLevelCharacterNumber;
         protected virtual void CollectableTriggerEnterCheck(int id)
         {
+            var collectable = IOGameManager.Instance.GetCollectableByID(id);
+            if (collectable.GetCollectableStatus() != CollectableStatus.Exist) return;
+            SetCollectableCollectBehaviour(collectable);
         }
 
         protected virtual void SetCollectableCollectBehaviour(IOCollectable collectable)
         {
+            collectable.CollectBehaviour(this, null);
         }
 
         private void OnCollisionEnter(Collision collision)
@@ -200,7 +300,7 @@ namespace IOGame
         void DecreaseNumberLevel(int count) // This is called from the character that just got hit
         {
             // We don't want features to change the level while still in game
-            if(!IOGame.Instance.gameIsFinished) return;
+            if(!IOGameManager.Instance.gameIsFinished) return;
             // Clamping to minNumLevel means death below only happens when minNumLevel is zero or
             // less.
             numberLevel = Mathf.Clamp(numberLevel - count, minNumLevel, maxNumLevel);

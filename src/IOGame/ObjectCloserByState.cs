@@ -9,8 +9,8 @@ namespace IOGame
 
         private void Awake()
         {
-           // The handler is never removed, and Awake needs IOGame.Instance to already exist.
-           IOGame.Instance.OnStateUpdated += state =>
+           // The handler is never removed, and Awake needs IOGameManager.Instance to already exist.
+           IOGameManager.Instance.OnStateUpdated += state =>
            {
                // Shows the object only in openState and hides it in every other state, including
                // while the object is inactive.

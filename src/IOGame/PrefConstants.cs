@@ -1,5 +1,4 @@
 using IOGame;
-using MoreMountains.Tools;
 using UnityEngine;
 
 namespace IOGame

@@ -44,6 +44,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // As at quit, the scene's objects get OnDisable and OnDestroy first.
+            foreach (var go in SceneObjects().Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             foreach (var go in Objects.ToArray()) MarkDestroyed(go);
             Objects.Clear(); Awoken.Clear(); Started.Clear(); EnableSent.Clear();
             Coroutines.Clear(); Invokes.Clear(); PendingDestroy.Clear(); Log.Clear();

@@ -118,6 +118,7 @@ namespace UnityEngine
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public float widthMultiplier { get; set; } = 1f;
+        public AnimationCurve widthCurve { get; set; } = new AnimationCurve(new Keyframe(0, 1));
         public void Clear() { }
     }
     public class LineRenderer : Renderer
@@ -357,6 +358,7 @@ namespace UnityEngine
         public void SetFloat(string n, float v) => _params[n] = v;
         public void SetFloat(int id, float v) => SetFloat(N(id), v);
         public void SetFloat(string n, float v, float damp, float dt) => SetFloat(n, v);
+        public void SetFloat(int id, float v, float damp, float dt) => SetFloat(id, v);
         public float GetFloat(string n) => _params.TryGetValue(n, out var v) && v is float f ? f : 0f;
         public float GetFloat(int id) => GetFloat(N(id));
         public void SetInteger(string n, int v) => _params[n] = v;

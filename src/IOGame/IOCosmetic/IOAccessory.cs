@@ -19,6 +19,15 @@ namespace IOGame.IOCosmetic
         [SerializeField] private List<TrailRenderer> trailList;
         [SerializeField] private bool haveParticle;
         [SerializeField] private List<ParticleSystem> particleList;
+        [SerializeField] private bool useBaseColor;
+        /// <summary>
+        /// The accessory's own type, and the animator layer it plays when worn with a costume,
+        /// which also names the render layer of the coloured parts.
+        /// </summary>
+        public IOItemType itemType;
+        public IOItemType layerName;
+        public bool UseBaseColor => useBaseColor;
+        public string LayerName => layerName.ToString();
         private AccessoryData _accessory;
         public Vector3 RotateOffset => rotateOffset;
 

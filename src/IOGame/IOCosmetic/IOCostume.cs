@@ -23,6 +23,11 @@ namespace IOGame.IOCosmetic
         [SerializeField]
         private List<Renderer> rendererList;
 
+        /// <summary>
+        /// Names the animator layer this costume plays and the render layer of its coloured parts.
+        /// </summary>
+        public IOItemType itemType;
+
         private CostumeData _costume;
 
 
@@ -45,6 +50,8 @@ namespace IOGame.IOCosmetic
         {
             get { return skeletonRoot; }
         }
+
+        public string LayerName => itemType.ToString();
 
         public void Initialize(CostumeData costumeData)
         {

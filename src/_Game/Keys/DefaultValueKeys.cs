@@ -21,5 +21,9 @@ namespace _Game.Keys
         public static string TournamentAutoPopLevelList = "10-30-42";
         public static bool EnableIO = false;
         public static int TournamentOpenLevel = 12;
+        public static float IOMaxMoveSpeed = 6f;
+        public static float IOMinMoveSpeed = 3f;
+        public static float IOPlayerMaxMoveSpeed = 6f;
+        public static float IOPlayerMinMoveSpeed = 3f;
     }
 }

@@ -24,7 +24,7 @@ namespace _Game.Keys
         public static string EnableDoubleEnemyCollect = "EnableDoubleEnemyCollect";
         public static string EnableDoubleDamageNumber = "EnableDoubleDamageNumber";
         /// <summary>
-        /// Speed and IO keys have no local default in DefaultValueKeys.
+        /// ForwardSpeed and BonusSpeed have no local default in DefaultValueKeys.
         /// </summary>
         public static string ForwardSpeed = "ForwardSpeed";
         public static string BonusSpeed = "BonusSpeed";

@@ -8,6 +8,10 @@ namespace _Game.Scripts.InGame
         OnStartLevel,
         OnCostumeChange,
         OnChangeAccessoryCostume,
+        OnLevelWillBeStarted,
+        OnCollectPick,
+        OnLevelFinished,
+        OnLevelFailed,
     }
 
     /// <summary>

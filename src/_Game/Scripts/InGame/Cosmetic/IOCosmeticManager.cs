@@ -1,10 +1,12 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using _Game.Scripts.Data;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Cosmetic.SaveLoad;
 using _Game.Scripts.InGame.ManagerSystem;
-using IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Helpers;
 
 namespace _Game.Scripts.InGame.Cosmetic
 {
@@ -17,20 +19,37 @@ namespace _Game.Scripts.InGame.Cosmetic
         private ResourceContainer _resourceContainer;
         private CosmeticSaveData _saveData;
 
-        private readonly CosmeticLocalDiskSaveManager _saveManager;
+        private readonly CosmeticLocalDiskSaveManager _saveManager = new CosmeticLocalDiskSaveManager();
         private List<CostumeData> _allCostumeDataClone;
         private List<AccessoryData> _allAccessoryDataClone;
 
         public int InstanceID { get; private set; }
         public bool IsInit { get; private set; }
+        public static IOCosmeticManager Instance { get; private set; }
 
+        /// <summary>
+        /// The unlocked costumes and accessories together.
+        /// </summary>
+        public List<CosmeticData> ObtainedCosmetics => GetUnlockedCostumeList().Concat<CosmeticData>(GetUnlockedAccessoryList()).ToList();
+
+        public List<CosmeticData> Cosmetics => _allCostumeDataClone.Concat<CosmeticData>(_allAccessoryDataClone).ToList();
+
+        /// <summary>
+        /// Reads the cosmetics save the store writes; without one, only the defaults are owned.
+        /// </summary>
         public void Init(ResourceContainer resourceContainer)
         {
+            Instance = this;
+            _resourceContainer = resourceContainer;
+            _saveData = File.Exists(_saveManager.GetInGameSaveDataPath()) ? _saveManager.Load<CosmeticSaveData>() : new CosmeticSaveData();
+            _allCostumeDataClone = new List<CostumeData>(resourceContainer.CosmeticResource.CostumeContainer.CostumeDataList);
+            _allAccessoryDataClone = new List<AccessoryData>(resourceContainer.CosmeticResource.AccessoryContainer.AccessoryDataList);
+            IsInit = true;
         }
 
         public List<CostumeData> GetUnlockedCostumeList()
         {
-            return null;
+            return _allCostumeDataClone.Where(c => c == GetPlayerCostumeData() || _saveData.CostumeList != null && _saveData.CostumeList.Contains(c.CosmeticID)).ToList();
         }
 
         /// <summary>
@@ -41,7 +60,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public List<AccessoryData> GetUnlockedAccessoryList()
         {
-            return null;
+            return _allAccessoryDataClone.Where(a => a == GetPlayerAccessoryData() || _saveData.AccessoryList != null && _saveData.AccessoryList.Contains(a.CosmeticID)).ToList();
         }
 
         /// <summary>
@@ -50,14 +69,17 @@ namespace _Game.Scripts.InGame.Cosmetic
         public List<AccessoryData> GetAllAccessoryList() => _allAccessoryDataClone;
 
 
+        /// <summary>
+        /// The costume the player wears, the default one until another is chosen.
+        /// </summary>
         public CostumeData GetPlayerCostumeData()
         {
-            return null;
+            return _allCostumeDataClone.Find(c => c.CosmeticID == _saveData.CurrentCostume) ?? _resourceContainer.CosmeticResource.CostumeContainer.DefaultCostumeData;
         }
 
         public AccessoryData GetPlayerAccessoryData()
         {
-            return null;
+            return _allAccessoryDataClone.Find(a => a.CosmeticID == _saveData.CurrentAccessory) ?? _resourceContainer.CosmeticResource.AccessoryContainer.DefaultAccessoryData;
         }
     }
 }

@@ -1,6 +1,5 @@
-using IxneNia.Scripts.Helpers;
-using IxneNia.Scripts.Managers;
-using _Game.Scripts.Helpers;
+using _IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Managers;
 using _Game.Scripts.Managers;
 using UnityEngine;
 

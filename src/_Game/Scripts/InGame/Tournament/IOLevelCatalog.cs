@@ -39,6 +39,13 @@ public class IOLevelCatalog : ScriptableObject
     {
         return null;
     }
+    /// <summary>
+    /// The levels repeat once the list is played through: with 3 levels, level 4 plays the first.
+    /// </summary>
+    public IOGame.IOLevelData GetLevelData(int levelNumber)
+    {
+        return ioLevelDataList[(levelNumber - 1) % ioLevelDataList.Count];
+    }
     private void SetDictionary()
     {
     }

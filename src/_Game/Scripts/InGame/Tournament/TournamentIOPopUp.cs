@@ -1,6 +1,9 @@
 using DG.Tweening;
+using IOGame;
+using IxneNia.GenericSystems.EconomySystem;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace _Game.Scripts.InGame.Tournament;
@@ -16,11 +19,23 @@ public class TournamentIOPopUp : MonoBehaviour
     private int _reward;
     public void Initialize(Sprite background, int reward)
     {
+        panelImage.sprite = background;
+        _reward = reward;
+        rewardText.text = reward.ToString();
+        collectButton.onClick.AddListener(CollectReward);
     }
+    /// <summary>
+    /// The reward goes to the wallet and the tournament score, then the Game scene comes back.
+    /// </summary>
     private void CollectReward()
     {
+        collectButton.interactable = false;
+        EconomyManager.Instance.AddSoftCurrency(_reward);
+        SaveScore();
+        SceneManager.LoadScene("Game");
     }
     private void SaveScore()
     {
+        PlayerPrefs.SetInt(PrefConstants.IO_Score, PlayerPrefs.GetInt(PrefConstants.IO_Score, PrefConstants.IO_Score_Default) + _reward);
     }
 }

@@ -1,15 +1,13 @@
 using System.Collections.Generic;
-using IxneNia.Scripts.SaveSystem;
-using _Game.Scripts.SO;
-using IxneNia.Scripts.Entities;
+using _Game.Keys;
 using _Game.Scripts.Managers;
+using IxneNia.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using _Game.Scripts.Data;
 using _Game.Scripts.InGame.StoreSystem;
 using _Game.Scripts.InGame.ManagerSystem;
-using IxneNia.Scripts.Helpers;
-using MoreMountains.Tools;
+using _IxneNia.Scripts.Helpers;
 
 namespace _Game.Scripts.InGame.Tournament
 {
@@ -39,24 +37,38 @@ namespace _Game.Scripts.InGame.Tournament
 
         public int InstanceID { get; private set; }
 
+        /// <summary>
+        /// The button shows from the tournament's opening level on while the tournament is open;
+        /// remote values override the scene's.
+        /// </summary>
         private void Start()
         {
-              
+            _resourceContainer = resourceContainer;
+            _inGameSaveManager = GameManager.Instance.SaveManager;
+            _levelNumber = levelManager.LevelNumber;
+            isTournamentOpen = PublisherExtension.GetRemoteBool(RemoteKeys.EnableTournament, isTournamentOpen);
+            isFree = PublisherExtension.GetRemoteBool(RemoteKeys.EnableTournamentIsFree, isFree);
+            _tournamentOpenLevel = PublisherExtension.GetRemoteInt(RemoteKeys.TournamentOpenLevel, DefaultValueKeys.TournamentOpenLevel);
+            tournamentButton.onClick.AddListener(OpenTournamentPopUp);
+            if (isTournamentOpen && _levelNumber >= _tournamentOpenLevel) OpenTournamentButton();
+            else CloseTournamentButton();
+            IsInit = true;
         }
 
         private void OpenTournamentButton()
         {
-            
+            tournamentButton.gameObject.SetActive(true);
         }
 
         private void CloseTournamentButton()
         {
-            
+            tournamentButton.gameObject.SetActive(false);
         }
 
         private void OpenTournamentPopUp()
         {
-            
+            var levelData = _resourceContainer.GetCurrentIOLevelData();
+            tournamentPopUp.Initialize(levelData.Reward, levelData.Cost, _resourceContainer.GetLevelNumberForScenes(), _levelNumber, isFree);
         }
     }
 }
