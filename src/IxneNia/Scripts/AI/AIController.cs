@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using IxneNia.Scripts.AI.AIStates;
-using IxneNia.Scripts.AI.Data;
-using IxneNia.Scripts.AI.Transitions;
+using _IxneNia.Scripts.AI.AIStates;
+using _IxneNia.Scripts.AI.Data;
+using _IxneNia.Scripts.AI.Transitions;
+using _IxneNia.Scripts.Attributes;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -28,7 +30,7 @@ namespace IxneNia.Scripts.AI {
         private AIStateMachine cloneStateMachine;
 
         private static BindingFlags _bindingFlags =
-            BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod;
+            BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.InvokeMethod;
 
         /// <summary>
         /// Per-instance lookup keyed by component instance ID, then method name. It ends up holding
@@ -45,19 +47,41 @@ namespace IxneNia.Scripts.AI {
         private static Dictionary<int, Dictionary<string, MethodInfo>> componentMethods =
             new Dictionary<int, Dictionary<string, MethodInfo>>();
         
+        /// <summary>
+        /// The component whose methods the states made in code run (see Init), the state the first
+        /// From names, and how many Conditions have joined the machine.
+        /// </summary>
+        private MonoBehaviour _owner;
+
+        private State _firstState;
+
+        private int _joinedConditions;
+
         // Public Properties
 
         public bool AIEnabled { get; set; }
 
+        /// <summary>
+        /// Named conditions added by other components; each joins the machine on the next frame.
+        /// </summary>
+        public List<AICondition> Conditions { get; } = new List<AICondition>();
+
+        public State CurrentState => StateMachine.CurrentState as State;
+
         // Private Properties
 
-        private AIStateMachine StateMachine => AIEnabled ? cloneStateMachine : stateMachine;
+        /// <summary>
+        /// A controller without an asset runs a machine of its own, made on first use, that its
+        /// states and transitions are added to in code.
+        /// </summary>
+        private AIStateMachine StateMachine =>
+            AIEnabled || stateMachine == null ? cloneStateMachine ??= NewStateMachine() : stateMachine;
 
         // Private Methods
 
         private void Awake() {
-            // InitAI only runs here if AIEnabled was set before Awake; otherwise a caller must
-            // invoke InitAI itself.
+            // InitAI only runs here if AIEnabled was set before Awake; otherwise a caller or Start
+            // invokes it.
             if (AIEnabled) InitAI();
         }
 
@@ -93,12 +117,110 @@ namespace IxneNia.Scripts.AI {
             }
 
             cloneStateMachine.states = states;
+            // The transitions use these copies, which are the ones bound to the methods.
+            cloneStateMachine.transitions.HybridStates = states;
             cloneStateMachine.conditions = conditions;
             cloneStateMachine.components = components;
         }
 
+        private static AIStateMachine NewStateMachine() {
+            AIStateMachine machine = ScriptableObject.CreateInstance<AIStateMachine>();
+            machine.transitions = ScriptableObject.CreateInstance<BaseVisualTransitions>();
+            return machine;
+        }
+
         private void Update() {
+            if (AIEnabled) JoinConditions();
             if (AIEnabled) StateMachine.Tick();
+        }
+
+        /// <summary>
+        /// Unity starts a controller in the scene here. A controller made with new has no object of
+        /// its own, so the component given to Init runs its frames. A machine without a default
+        /// state starts in the state the first From names.
+        /// </summary>
+        public void Start() {
+            InitAI();
+            if (StateMachine.CurrentState == null) StateMachine.SetState(_firstState);
+            if (gameObject == null) _owner.StartCoroutine(UpdateEveryFrame());
+        }
+
+        private IEnumerator UpdateEveryFrame() {
+            while (true) {
+                Update();
+                yield return null;
+            }
+        }
+
+        /// <summary>
+        /// The states added in code run owner's "On{state}Enter", "On{state}Tick" and
+        /// "On{state}Exit" methods.
+        /// </summary>
+        public void Init(MonoBehaviour owner) {
+            _owner = owner;
+            foreach (State state in StateMachine.states) NameStateMethods(state, owner, "On{0}{1}");
+        }
+
+        /// <summary>
+        /// The machine's state of type T, added (named after the type without "State") on first use.
+        /// </summary>
+        public T PeekState<T>() where T : State {
+            T state = StateMachine.states.OfType<T>().FirstOrDefault();
+            if (state != null) return state;
+
+            state = AddState<T>(typeof(T).Name.Replace(nameof(State), ""));
+            if (_owner != null) NameStateMethods(state, _owner, "On{0}{1}");
+            if (AIEnabled) SetStateMethods(new[] { state });
+            return state;
+        }
+
+        public AITransition Any(BaseState to, out AITransition transition) {
+            transition = new AITransition(StateMachine, null).To(to);
+            return transition;
+        }
+
+        public AITransition From<T>() where T : State {
+            T from = PeekState<T>();
+            if (_firstState == null) _firstState = from;
+            return new AITransition(StateMachine, from);
+        }
+
+        private T AddState<T>(string stateName) where T : State {
+            T state = ScriptableObject.CreateInstance<T>();
+            state.name = stateName;
+            StateMachine.states = StateMachine.states.Append(state).ToArray();
+            return state;
+        }
+
+        /// <summary>
+        /// format gives a hook's name from the state's name and "Enter", "Exit" or "Tick"; a hook the
+        /// component lacks is left unbound.
+        /// </summary>
+        private static void NameStateMethods(State state, Component component, string format) {
+            List<string> methodNames = GetComponentMethods(component).Keys.ToList();
+            state.component = component;
+            state.currentEnterName = string.Format(format, state.name, "Enter");
+            state.currentExitName = string.Format(format, state.name, "Exit");
+            state.currentTickName = string.Format(format, state.name, "Tick");
+            state.hasEnterMethod = methodNames.Contains(state.currentEnterName);
+            state.hasExitMethod = methodNames.Contains(state.currentExitName);
+            state.hasTickMethod = methodNames.Contains(state.currentTickName);
+        }
+
+        /// <summary>
+        /// Each new condition is set under its name and leads from any state to the state named
+        /// after its target, whose hooks are the condition owner's "{target}StateEnter",
+        /// "{target}StateExit" and "{target}StateTick" methods.
+        /// </summary>
+        private void JoinConditions() {
+            for (; _joinedConditions < Conditions.Count; _joinedConditions++) {
+                AICondition condition = Conditions[_joinedConditions];
+                SetCondition(condition.Name, condition.Predicate);
+                State state = AddState<State>(condition.TargetState.ToString());
+                NameStateMethods(state, (Component)condition.Predicate.Target, "{0}State{1}");
+                SetStateMethods(new[] { state });
+                StateMachine.AddAnyTransition(state, () => StateMachine.GetCondition(condition.Name)());
+            }
         }
 
         private bool IsComponentNull() {
@@ -130,34 +252,35 @@ namespace IxneNia.Scripts.AI {
         /// the first method found, or null when the component has none. Because of that fallback, a
         /// state whose saved method was renamed calls some other method rather than failing.
         /// </summary>
-        private void SetStateMethods() {
-            foreach (var state in StateMachine.states) {
+        private void SetStateMethods(IEnumerable<State> states) {
+            foreach (var state in states) {
+                state.Machine = StateMachine;
                 Component component = state.component;
 
                 List<string> methodNames = GetMethodNames(component);
 
-                if (string.IsNullOrEmpty(state.enterMethodName) ||
-                    !methodNames.Contains(state.enterMethodName)) {
-                    state.enterMethodName = methodNames.FirstOrDefault();
+                if (string.IsNullOrEmpty(state.currentEnterName) ||
+                    !methodNames.Contains(state.currentEnterName)) {
+                    state.currentEnterName = methodNames.FirstOrDefault();
                 }
 
-                if (string.IsNullOrEmpty(state.exitMethodName) ||
-                    !methodNames.Contains(state.exitMethodName)) {
-                    state.exitMethodName = methodNames.FirstOrDefault();
+                if (string.IsNullOrEmpty(state.currentExitName) ||
+                    !methodNames.Contains(state.currentExitName)) {
+                    state.currentExitName = methodNames.FirstOrDefault();
                 }
 
-                if (string.IsNullOrEmpty(state.tickMethodName) ||
-                    !methodNames.Contains(state.tickMethodName)) {
-                    state.tickMethodName = methodNames.FirstOrDefault();
+                if (string.IsNullOrEmpty(state.currentTickName) ||
+                    !methodNames.Contains(state.currentTickName)) {
+                    state.currentTickName = methodNames.FirstOrDefault();
                 }
 
                 // Names are appended without clearing, so running InitAI twice on the same states
                 // duplicates the list.
                 state.methodNames.AddRange(methodNames);
 
-                SubscribeMethodToStateEnterEvent(state, component, state.enterMethodName);
-                SubscribeMethodToStateExitEvent(state, component, state.exitMethodName);
-                SubscribeMethodToStateTickEvent(state, component, state.tickMethodName);
+                SubscribeMethodToStateEnterEvent(state, component, state.currentEnterName);
+                SubscribeMethodToStateExitEvent(state, component, state.currentExitName);
+                SubscribeMethodToStateTickEvent(state, component, state.currentTickName);
             }
         }
 
@@ -239,11 +362,12 @@ namespace IxneNia.Scripts.AI {
             if (componentMethods.TryGetValue(instanceID, out Dictionary<string, MethodInfo> cachedMethods))
                 return cachedMethods;
 
-            // Only public, non-special (no property accessors or operators), parameterless void
-            // instance methods qualify, which matches what the events can invoke with no
-            // arguments.
+            // Only public or [AIMethod], non-special (no property accessors or operators),
+            // parameterless void instance methods qualify, which matches what the events can invoke
+            // with no arguments.
             IEnumerable<MethodInfo> methods =
                 component.GetType().GetMethods(_bindingFlags).Where(m =>
+                    (m.IsPublic || m.IsDefined(typeof(AIMethodAttribute))) &&
                     !m.IsSpecialName && m.ReturnType == typeof(void) && m.GetParameters().Length == 0);
 
             //Store the type to allow caching and do not do the lookup again
@@ -283,7 +407,7 @@ namespace IxneNia.Scripts.AI {
             }
 
             MethodInfo methodInfo = component.GetType().GetMethod(methodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.InvokeMethod, null,
+                _bindingFlags, null,
                 Type.EmptyTypes,
                 null);
 
@@ -308,17 +432,59 @@ namespace IxneNia.Scripts.AI {
         /// binding must finish before ResetState fires the first enter event.
         /// </summary>
         public void InitAI() {
-            CloneStateMachine();
+            if (_aiInitialized) return;
+            _aiInitialized = true;
+
+            if (stateMachine != null) CloneStateMachine();
 
             _componentMethods = new();
 
-            SetStateMethods();
-
-            // Only after this point does StateMachine return the clone; the bindings above operate
-            // on stateMachine.states, the serialized asset.
+            // From this point StateMachine returns the clone, so the bindings below operate on the
+            // character's own states, not on the serialized asset.
             AIEnabled = true;
 
+            SetStateMethods(StateMachine.states);
+
             StateMachine.ResetState();
+        }
+
+        /// <summary>
+        /// A transition added in code: From(..).To(..).When(..), or Any(..).When(..) from any state.
+        /// </summary>
+        public class AITransition {
+            private readonly VisualStateMachine _machine;
+            private readonly BaseState _from;
+            private BaseState _to;
+
+            public AITransition(VisualStateMachine machine, BaseState from) {
+                _machine = machine;
+                _from = from;
+            }
+
+            public AITransition To(BaseState to) {
+                _to = to;
+                return this;
+            }
+
+            public void When(Func<bool> condition) {
+                if (_from == null) _machine.AddAnyTransition(_to, condition);
+                else _machine.AddTransition(_from, _to, condition);
+            }
+        }
+
+        /// <summary>
+        /// A named condition leading to the state named after targetState (see Conditions).
+        /// </summary>
+        public class AICondition {
+            public AICondition(Func<bool> predicate, string name, Enum targetState) {
+                Predicate = predicate;
+                Name = name;
+                TargetState = targetState;
+            }
+
+            public Func<bool> Predicate { get; }
+            public string Name { get; }
+            public Enum TargetState { get; }
         }
     }
 }

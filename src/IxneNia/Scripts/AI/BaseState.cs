@@ -29,21 +29,36 @@ namespace IxneNia.Scripts.AI
         [HideInInspector] public string currentTickName;
 
         /// <summary>
+        /// True between the state's enter and its exit; a skipped exit leaves it active.
+        /// </summary>
+        public bool IsActive { get; set; }
+
+        /// <summary>
         /// All three hooks do nothing when no handler was bound.
         /// </summary>
         public virtual void OnEnter()
         {
+            IsActive = true;
             EnterEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void OnExit()
         {
+            IsActive = false;
             ExitEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Tick()
         {
             TickEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Called on a state when the transitions make their own copy of it; states that bind
+        /// their own handlers override it.
+        /// </summary>
+        public virtual void Bind()
+        {
         }
     }
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using JetBrains.Annotations;
-using IxneNia.Scripts.AI.Data;
-using IxneNia.Scripts.AI.Transitions;
+using _IxneNia.Scripts.AI.Data;
+using _IxneNia.Scripts.AI.Transitions;
 using IxneNia.Scripts.TypeReferences;
 using UnityEngine;
 
@@ -16,7 +16,7 @@ namespace IxneNia.Scripts.AI {
 
         // Private Fields
         [SerializeField]
-        private BaseVisualTransitions transitions;
+        public BaseVisualTransitions transitions;
 
         private BaseVisualTransitions cloneTransitions;
 
@@ -37,9 +37,13 @@ namespace IxneNia.Scripts.AI {
 
         private List<VisualTransition> _currentTransitions;
 
+        private bool _compiled;
+
         // Public Properties
 
         public Dictionary<string, Func<bool>> ConditionDict { get; } = new Dictionary<string, Func<bool>>();
+
+        public BaseState CurrentState => _currentState;
 
         public ClassTypeReference ClassRef => new ClassTypeReference(typeof(BaseState));
 
@@ -99,7 +103,7 @@ namespace IxneNia.Scripts.AI {
 
                 BaseState baseState = (BaseState)CreateInstance(type);
 
-                baseState.name = $"{name} | {baseState.name}";
+                baseState.name = $"{name} | {type.Name}";
 
                 states.Add(baseState);
 
@@ -124,6 +128,33 @@ namespace IxneNia.Scripts.AI {
             cloneTransitions.HybridStates = states.ToArray();
 
             SetConditionsFromTransitions();
+        }
+
+        /// <summary>
+        /// The transitions asset's definitions become this machine's transitions (once), then the
+        /// default state is entered. Its conditions are read by name each time they are checked, so
+        /// SetCondition changes them at any time.
+        /// </summary>
+        public void ResetState() {
+            if (!_compiled) {
+                _compiled = true;
+                RegisterStates();
+                cloneTransitions.SetCloneStates();
+                cloneTransitions.SetConditionsAndStatesInTransitions();
+                cloneTransitions.Init(cloneTransitions.conditions.Distinct()
+                    .ToDictionary(key => key, key => (Func<bool>)(() => GetCondition(key)())));
+
+                foreach (var transition in cloneTransitions.Transitions) {
+                    AddTransition(transition.from, transition.to, transition.condition,
+                        transition.ignoreExitForFromState, transition.ignoreEnterForToState);
+                }
+
+                foreach (var transition in cloneTransitions.AnyTransitions) {
+                    AddAnyTransition(transition.to, transition.condition);
+                }
+            }
+
+            SetState(cloneTransitions.DefaultState);
         }
 
         // Public Methods
@@ -187,8 +218,8 @@ namespace IxneNia.Scripts.AI {
                 SetState(transition.To);
             }
 
-            // Throws if Tick runs before any SetState has established a current state.
-            _currentState.Tick();
+            // Before any state is set only the transitions run.
+            _currentState?.Tick();
         }
 
         private VisualTransition GetTransition() {

@@ -1,4 +1,5 @@
 using System;
+using IxneNia.Scripts.AI;
 using UnityEngine;
 
 namespace _IxneNia.Scripts.AI

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxneNia.Scripts.AI;
 
 namespace _IxneNia.Scripts.AI
 {
@@ -10,7 +11,7 @@ namespace _IxneNia.Scripts.AI
         /// Each entry carries three predicates, while AnyTransitions entries have no From state and
         /// only one predicate.
         /// </summary>
-        IEnumerable<(BaseState From, BaseState To, Func<bool> Condition,Func<bool> Prerequirement, Func<bool> Enabler)> Transitions { get; }
-        IEnumerable<(BaseState To, Func<bool> Condition)> AnyTransitions { get; }
+        IEnumerable<(BaseState from, BaseState to, Func<bool> condition,Func<bool> ignoreExitForFromState, Func<bool> ignoreEnterForToState)> Transitions { get; }
+        IEnumerable<(BaseState to, Func<bool> condition)> AnyTransitions { get; }
     }
 }

@@ -1,3 +1,4 @@
+using IxneNia.Scripts.AI;
 using UnityEngine;
 
 namespace _IxneNia.Scripts.AI.AIStates

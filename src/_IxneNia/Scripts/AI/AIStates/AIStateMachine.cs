@@ -1,4 +1,5 @@
 using _IxneNia.Scripts.AI.Transitions;
+using IxneNia.Scripts.AI;
 
 using UnityEngine;
 
@@ -10,5 +11,11 @@ namespace _IxneNia.Scripts.AI.AIStates
     [CreateAssetMenu(fileName = "StateMachine", menuName = "Visual State Machine/Create AIStateMachine", order = 0)]
     public class AIStateMachine : VisualStateMachine
     {
+        /// <summary>
+        /// The states bound to their components' methods, and the assets each character copies.
+        /// </summary>
+        public State[] states;
+        public Condition[] conditions;
+        public Component[] components;
     }
 }

@@ -1,5 +1,6 @@
 using _IxneNia.Scripts.AI;
 using _IxneNia.Scripts.Attributes;
+using IxneNia.Scripts.AI;
 
 using UnityEngine;
 

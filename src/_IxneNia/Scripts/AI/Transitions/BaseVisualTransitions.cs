@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IxneNia.Scripts.AI;
 using UnityEngine;
 
 namespace _IxneNia.Scripts.AI.Transitions
@@ -43,7 +44,15 @@ namespace _IxneNia.Scripts.AI.Transitions
             cloneStates = new List<BaseState>();
             foreach (var state in states)
             {
-                cloneStates.Add(Instantiate(state));
+                // A state handed in under the same name (an AIController's own bound copy) is used
+                // as it is; others are copied under their own name, so name lookups find them.
+                var cloneState = HybridStates.FirstOrDefault(hybrid => hybrid.name == state.name);
+                if (cloneState == null)
+                {
+                    cloneState = Instantiate(state);
+                    cloneState.name = state.name;
+                }
+                cloneStates.Add(cloneState);
             }
         }
 
