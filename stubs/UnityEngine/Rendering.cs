@@ -318,6 +318,8 @@ namespace UnityEngine
         public bool IsTag(string t) => false;
     }
 
+    public struct AnimatorClipInfo { }
+
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
     public class AnimatorControllerParameter { public string name { get; set; } public AnimatorControllerParameterType type { get; set; } public int nameHash => Animator.StringToHash(name); }
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }

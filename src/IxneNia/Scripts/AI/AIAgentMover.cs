@@ -16,12 +16,21 @@ namespace IxneNia.Scripts.AI
 
         public Vector3 CurrentMoveTarget { get; private set; }
 
-        private void Awake() { }
+        private void Awake() { Agent = GetComponent<NavMeshAgent>(); }
 
-        public void EnableAgentAndSetDestination() { }
+        public void EnableAgentAndSetDestination() {
+            ComponentEnabled = true;
+            Agent.enabled = true;
+            Agent.isStopped = false;
+            Agent.SetDestination(CurrentMoveTarget);
+        }
 
-        public void StopAndDisableAgent() { }
+        public void StopAndDisableAgent() {
+            ComponentEnabled = false;
+            Agent.isStopped = true;
+            Agent.enabled = false;
+        }
 
-        public void SetCurrentMoveTarget(Vector3 pos) { }
+        public void SetCurrentMoveTarget(Vector3 pos) { CurrentMoveTarget = pos; }
     }
 }

@@ -21,25 +21,62 @@ namespace IxneNia.Scripts.Animation
             new Dictionary<int, AnimatorClipInfo[]>();
 
         /// <summary>
-        /// The field: target puts SerializeField on the hidden backing field, so Unity saves a
-        /// get-only property without a setter.
+        /// The field: target puts SerializeField on the hidden backing field; a get-only property's
+        /// field is readonly, which Unity does not save, so the lists start empty and Awake fills them.
         /// </summary>
-        [field: SerializeField] public List<string> AnimatorLayerNames { get; }
-        [field: SerializeField] public List<string> AnimatorParameterNames { get; }
+        [field: SerializeField] public List<string> AnimatorLayerNames { get; } = new List<string>();
+        [field: SerializeField] public List<string> AnimatorParameterNames { get; } = new List<string>();
 
         public List<AnimationClip> AnimationClips { get; }
 
-        private void Awake() { }
+        private void Awake()
+        {
+            _animator = GetComponent<Animator>();
+            SetAnimationClips();
+            SetLayerNames();
+            SetParameterNames();
+        }
 
-        private void SetAnimationClips() { }
+        /// <summary>
+        /// Each controller clip named like a member is overridden by one of the member's clips,
+        /// picked at random; the animator then plays the override controller.
+        /// </summary>
+        private void SetAnimationClips()
+        {
+            var animationList = new List<KeyValuePair<AnimationClip, AnimationClip>>();
+            foreach (AnimationMember animationMember in animationMembers)
+            {
+                foreach (AnimationClip animationClip in _animatorOverrideController.animationClips)
+                {
+                    SetAnimatorOverrideControllerClips(animationClip, animationMember, animationList);
+                }
+            }
+
+            _animatorOverrideController.ApplyOverrides(animationList);
+            _animator.runtimeAnimatorController = _animatorOverrideController;
+        }
 
         private void SetAnimatorOverrideControllerClips(AnimationClip animationClip, AnimationMember animationMember,
-            List<KeyValuePair<AnimationClip, AnimationClip>> animationList) { }
+            List<KeyValuePair<AnimationClip, AnimationClip>> animationList)
+        {
+            if (animationClip.name != animationMember.name) return;
+            AnimationClip overrideClip = animationMember.AnimationClips[Random.Range(0, animationMember.AnimationClips.Count)];
+            animationList.Add(new KeyValuePair<AnimationClip, AnimationClip>(animationClip, overrideClip));
+        }
 
         private void SetAnimatorClipInfoArrays() { }
 
-        private void SetLayerNames() { }
+        private void SetLayerNames()
+        {
+            _animatorLayerCount = _animator.layerCount;
+            for (int i = 0; i < _animatorLayerCount; i++) AnimatorLayerNames.Add(_animator.GetLayerName(i));
+        }
 
-        private void SetParameterNames() { }
+        private void SetParameterNames()
+        {
+            AnimatorControllerParameter[] parameters = _animator.parameters;
+            _animatorParameterCount = parameters.Length;
+            foreach (AnimatorControllerParameter parameter in parameters) AnimatorParameterNames.Add(parameter.name);
+        }
     }
 }

@@ -19,12 +19,23 @@ namespace _IxneNia.Scripts.AI
         /// </summary>
         public void Interact(Action beforeInteractionMethods = null, Action afterInteractionMethods = null)
         {
+            StartCoroutine(InteractionCoroutine(beforeInteractionMethods, afterInteractionMethods));
         }
 
+        /// <summary>
+        /// The interaction lasts the target's InteractionTime, between its before and after hooks.
+        /// </summary>
         private System.Collections.IEnumerator InteractionCoroutine(Action beforeInteractionMethods,
             Action afterInteractionMethods)
         {
-            yield return null;
+            IsInteractedWithTarget = false;
+            beforeInteractionMethods?.Invoke();
+            CurrentInteractionTarget.BeforeInteraction();
+            yield return new WaitForSeconds(CurrentInteractionTarget.InteractionTime);
+            CurrentInteractionTarget.FireOnInteraction();
+            CurrentInteractionTarget.AfterInteraction();
+            IsInteractedWithTarget = true;
+            afterInteractionMethods?.Invoke();
         }
     }
 }

@@ -38,14 +38,20 @@ namespace _IxneNia.Scripts.AI
 
         public void FireOnInteraction()
         {
+            OnInteraction?.Invoke(this, EventArgs.Empty);
         }
 
         public void BeforeInteraction()
         {
         }
 
+        /// <summary>
+        /// The served character leaves the line, and the others move up.
+        /// </summary>
         public void AfterInteraction()
         {
+            QueueCount--;
+            FireOnQueue();
         }
 
 
@@ -54,6 +60,7 @@ namespace _IxneNia.Scripts.AI
         /// </summary>
         public virtual void FireOnQueue()
         {
+            OnQueue?.Invoke(this, EventArgs.Empty);
         }
     }
 }

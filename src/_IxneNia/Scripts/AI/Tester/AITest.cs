@@ -23,11 +23,19 @@ namespace _IxneNia.Scripts.AI.Tester
         bool _hasWeapon;
         private void Awake()
         {
+            animator = GetComponent<Animator>();
+            _aiController = GetComponent<AIController>();
         }
 
+        /// <summary>
+        /// The controller starts first, so the conditions are set on its own copy of the machine.
+        /// </summary>
         private void Start()
         {
-           
+            _aiController.SetCondition("RunToWalk", RunToWalkCondition);
+            _aiController.SetCondition("WalkToRun", WalkToRunCondition);
+            _aiController.SetCondition("RunToJump", RunToJumpCondition);
+            _aiController.SetCondition("JumpToRun", JumpToRunCondition);
         }
 
         /// <summary>
@@ -58,17 +66,18 @@ namespace _IxneNia.Scripts.AI.Tester
         }
 
         /// <summary>
-        /// Marked with AIMethod; the bodies here are empty.
+        /// Marked with AIMethod; each logs that its state ran.
         /// </summary>
         [AIMethod]
         public void Run()
         {
-            
+            Debug.Log($"{name}: {nameof(Run)}");
         }
         
         [AIMethod]
         public void Walk()
         {
+            Debug.Log($"{name}: {nameof(Walk)}");
         }
 
         [AIMethod]
@@ -82,7 +91,7 @@ namespace _IxneNia.Scripts.AI.Tester
         [AIMethod]
         private void JumpJUUUUUUUMPAway()
         {
-          
+            Debug.Log($"{name}: {nameof(JumpJUUUUUUUMPAway)}");
         }
     }
 }
