@@ -94,11 +94,22 @@ namespace Game.Tests
             private void Awake()
             {
                 Ai = new AIController();
-                Ai.Any(Ai.PeekState<StateFlee>(), out _).When(() => Flee);
-                Ai.From<StateIdle>().To(Ai.PeekState<StateChase>()).When(() => Chase);
+                Declare();
                 Ai.Init(this);
                 Ai.Start();
             }
+
+            /// <summary>Declared again every frame, as IOEnemy does.</summary>
+            private void Update() => Declare();
+
+            private void Declare()
+            {
+                Ai.Any(Ai.PeekState<StateFlee>(), out _).When(FleeCondition);
+                Ai.From<StateIdle>().To(Ai.PeekState<StateChase>()).When(ChaseCondition);
+            }
+
+            private bool FleeCondition() => Flee;
+            private bool ChaseCondition() => Chase;
 
             [AIMethod] private void OnIdleEnter() => Log += "idle ";
             [AIMethod] private void OnChaseEnter() => Log += "chase ";

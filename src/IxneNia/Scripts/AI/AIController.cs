@@ -57,6 +57,9 @@ namespace IxneNia.Scripts.AI {
 
         private int _joinedConditions;
 
+        private readonly HashSet<(BaseState, BaseState, Func<bool>)> _declaredTransitions =
+            new HashSet<(BaseState, BaseState, Func<bool>)>();
+
         // Public Properties
 
         public bool AIEnabled { get; set; }
@@ -175,14 +178,14 @@ namespace IxneNia.Scripts.AI {
         }
 
         public AITransition Any(BaseState to, out AITransition transition) {
-            transition = new AITransition(StateMachine, null).To(to);
+            transition = new AITransition(StateMachine, _declaredTransitions, null).To(to);
             return transition;
         }
 
         public AITransition From<T>() where T : State {
             T from = PeekState<T>();
             if (_firstState == null) _firstState = from;
-            return new AITransition(StateMachine, from);
+            return new AITransition(StateMachine, _declaredTransitions, from);
         }
 
         private T AddState<T>(string stateName) where T : State {
@@ -453,11 +456,14 @@ namespace IxneNia.Scripts.AI {
         /// </summary>
         public class AITransition {
             private readonly VisualStateMachine _machine;
+            private readonly HashSet<(BaseState, BaseState, Func<bool>)> _declared;
             private readonly BaseState _from;
             private BaseState _to;
 
-            public AITransition(VisualStateMachine machine, BaseState from) {
+            public AITransition(VisualStateMachine machine, HashSet<(BaseState, BaseState, Func<bool>)> declared,
+                BaseState from) {
                 _machine = machine;
+                _declared = declared;
                 _from = from;
             }
 
@@ -466,7 +472,11 @@ namespace IxneNia.Scripts.AI {
                 return this;
             }
 
+            /// <summary>
+            /// Declaring the same transition again (IOEnemy does it every frame) adds nothing.
+            /// </summary>
             public void When(Func<bool> condition) {
+                if (!_declared.Add((_from, _to, condition))) return;
                 if (_from == null) _machine.AddAnyTransition(_to, condition);
                 else _machine.AddTransition(_from, _to, condition);
             }
