@@ -8,11 +8,33 @@ public class ComManager : UnityEngine.MonoBehaviour
     private const string OsTypeIos = "ios";
     private System.DateTime StartedDatetime;
 
-    public void Init(string appID, string authorizationKey) { }
+    private void Awake() => Instance = this;
+
+    public void Init(string appID, string authorizationKey)
+    {
+        _appID = appID;
+        _authorizationKey = authorizationKey;
+        _sendData = new SendData { app_id = appID, player_id = UnityEngine.SystemInfo.deviceUniqueIdentifier, version = UnityEngine.Application.version };
+        SetOsType();
+        StartedDatetime = System.DateTime.Now;
+    }
     /// <summary>
-    /// Unity calls this with true when the app regains focus and false when it loses it.
+    /// Unity calls this with true when the app regains focus and false when it loses it. A session
+    /// runs from gaining focus to losing it, and is reported then.
     /// </summary>
-    private void OnApplicationFocus(bool hasFocus) { }
-    private void SetOsType() { }
-    private void Send() { }
+    private void OnApplicationFocus(bool hasFocus)
+    {
+        if (_sendData == null) return;
+        if (hasFocus) StartedDatetime = System.DateTime.Now;
+        else Send();
+    }
+    private void SetOsType() { _sendData.os_type = UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer ? OsTypeIos : OsTypeAndroid; }
+    /// <summary>
+    /// Reports the session: app, player, length in milliseconds, OS and version.
+    /// </summary>
+    private void Send()
+    {
+        _sendData.milli_seconds = ((long)(System.DateTime.Now - StartedDatetime).TotalMilliseconds).ToString();
+        UnityEngine.Debug.Log("ComManager session " + UnityEngine.JsonUtility.ToJson(_sendData));
+    }
 }

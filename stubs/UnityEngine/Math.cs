@@ -361,5 +361,7 @@ namespace UnityEngine
         public static Matrix4x4 TRS(Vector3 p, Quaternion q, Vector3 s) => new Matrix4x4 { position = p, rotation = q, scale = s };
         public static Matrix4x4 identity => TRS(Vector3.zero, Quaternion.identity, Vector3.one);
         public Vector3 MultiplyPoint3x4(Vector3 v) => position + rotation * Vector3.Scale(scale, v);
+        /// <summary>b first, then a (exact for uniform scales).</summary>
+        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) => TRS(a.MultiplyPoint3x4(b.position), a.rotation * b.rotation, Vector3.Scale(a.scale, b.scale));
     }
 }

@@ -31,7 +31,8 @@ namespace UnityEngine
         public override int GetHashCode() => _id;
         public override string ToString() => $"{name} ({GetType().Name})";
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
+        public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object obj) => Engine.DontDestroyOnLoad(obj);
 

@@ -1,6 +1,4 @@
 using FSMDef;
-using MoreMountains.NiceVibrations;
-using UI.Justice;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

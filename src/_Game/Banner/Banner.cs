@@ -1,4 +1,3 @@
-using MoreMountains.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,32 +21,30 @@ namespace _Game.Banner
 
         private void Start()
         {
-            
+            if (EnableBannerCanvas) ActivateBanner();
+            else DisableBanner();
         }
 
         private void ActivateBanner()
         {
-            
+            root.SetActive(true);
         }
 
         private void DisableBanner()
         {
-            
+            root.SetActive(false);
         }
 
-        /// <summary>
-        /// Both platform checks return true on every platform.
-        /// </summary>
         public static bool Android()
         {
 
-            return true;
+            return Application.platform == RuntimePlatform.Android;
         }
 
         public static bool iOS()
         {
 
-            return true;
+            return Application.platform == RuntimePlatform.IPhonePlayer;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using _IxneNia.Scripts.TypeReferences;
 using UnityEngine;
 
 namespace IxneNia.Scripts.TypeReferences

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MoreMountains.Utilities;
+using System.Linq;
 using UnityEngine;
 using Random = System.Random;
 namespace _IxneNia.GenericSystems.UnlistedSystems
@@ -36,6 +36,7 @@ namespace _IxneNia.GenericSystems.UnlistedSystems
         /// </summary>
         private void Awake()
         {
+            InitRatio();
         }
 
         /// <summary>
@@ -43,22 +44,36 @@ namespace _IxneNia.GenericSystems.UnlistedSystems
         /// </summary>
         private void Update()
         {
+            var index = _rate.Get();
+            _indexCounterDict[index] = _indexCounterDict.GetValueOrDefault(index) + 1;
+            CheckCount();
         }
 
         private void InitRatio()
         {
+            _rate = new SpawnRate(_maxCount, _constructRatioList.ToArray());
+            _indexCounterDict = new Dictionary<int, int>();
         }
 
+        /// <summary>
+        /// Logs how many times each index came in the last maxCount draws, beside the construct ratios.
+        /// </summary>
         private void CheckRatio()
         {
+            _constructIntCountList = _constructRatioList.Select((_, i) => _indexCounterDict.GetValueOrDefault(i)).ToList();
+            Debug.Log($"SpawnRate counts {string.Join(", ", _constructIntCountList)} of {_maxCount} for ratios {string.Join(", ", _rate.GetConstructRatio())}");
         }
 
         private void CheckCount()
         {
+            if (_indexCounterDict.Values.Sum() < _maxCount) return;
+            CheckRatio();
+            ClearCountDict();
         }
 
         private void ClearCountDict()
         {
+            _indexCounterDict.Clear();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace _IxneNia.Scripts.IdleTutorialSystem
         }
 
         /// <summary>
-        /// Reveals only; hiding objectsToClose is done by the manager after this call.
+        /// Reveals and raises OnTutorialComplete; hiding objectsToClose is done by the manager after this call.
         /// </summary>
         public void TutorialComplete()
         {
@@ -37,6 +37,7 @@ namespace _IxneNia.Scripts.IdleTutorialSystem
                 {
                     obj.SetActive(true);
                 }
+            FireOnTutorialComplete();
         }
 
         private void FireOnTutorialComplete()

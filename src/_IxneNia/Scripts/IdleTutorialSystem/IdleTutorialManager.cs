@@ -4,7 +4,6 @@ using _IxneNia.Scripts.Extensions;
 using _IxneNia.Scripts.Interfaces;
 using _IxneNia.Scripts.IdleTutorialSystem;
 using _IxneNia.Scripts.Managers;
-using MoreMountains.Tools;
 using UnityEngine;
 using UnityEngine.Serialization;
 

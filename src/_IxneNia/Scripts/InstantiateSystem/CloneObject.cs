@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 
 namespace _IxneNia.Scripts.InstantiateSystem
@@ -23,7 +24,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
 
         /// <summary>
         /// Places the clone at pos, or at the parent's position when a parent is given, keeping the
-        /// prefab's own rotation.
+        /// prefab's own rotation. After secondsToDestroy the clone is hidden (kept for reuse) when
+        /// caching is on, else destroyed.
         /// </summary>
         public GameObject GetTimeDependentClone(Vector3 pos, float secondsToDestroy, Transform parent = null)
         {
@@ -153,6 +155,13 @@ namespace _IxneNia.Scripts.InstantiateSystem
                 }
             }
 
+            var clone = Clone;
+            DOVirtual.DelayedCall(secondsToDestroy, () =>
+            {
+                if (clone == null) return;
+                if (CloneManager.CacheSystem) clone.SetActive(false);
+                else GameObject.Destroy(clone);
+            });
             return Clone;
         }
         /// <summary>
@@ -393,6 +402,7 @@ namespace _IxneNia.Scripts.InstantiateSystem
             }
             else
             {
+                if (Clone == null) return;
                 Clone.SetActive(false);
                 // Unparenting keeps the pooled object from being destroyed along with its former
                 // parent.

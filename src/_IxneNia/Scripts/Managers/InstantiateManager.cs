@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using MoreMountains.Tools;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -18,6 +17,8 @@ namespace _IxneNia.Scripts.Managers
         private Dictionary<string, Object> MonoDict { get; } = new();
         private readonly Dictionary<int, GameObject> _clonedObjectDict = new();
 
+        private void Awake() => PopulatePrefabDict();
+
         public GameObject GetClone(string prefabName, bool destroyInTime, float timeToDestroy = 0,
             Transform parent = null)
         {
@@ -30,6 +31,7 @@ namespace _IxneNia.Scripts.Managers
             // Keys come from prefab names, so two prefabs with the same name would make
             // PopulatePrefabDict throw on the duplicate key.
             var t = Instantiate(PrefabDict[prefabName], parent);
+            _clonedObjectDict[t.GetInstanceID()] = t;
 
             if (destroyInTime is true)
             {
@@ -50,7 +52,9 @@ namespace _IxneNia.Scripts.Managers
                 return null;
             }
 
-            return Instantiate(PrefabDict[prefabName], parent);
+            var clone = Instantiate(PrefabDict[prefabName], parent);
+            _clonedObjectDict[clone.GetInstanceID()] = clone;
+            return clone;
         }
 
         private void DestroyClone(GameObject clone , float destroyTime)

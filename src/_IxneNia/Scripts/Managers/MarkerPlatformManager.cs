@@ -28,6 +28,7 @@ namespace _IxneNia.Scripts.Managers
 
         private void AddComManager()
         {
+            gameObject.AddComponent<ComManager>().Init(AppID, AuthorizationKey);
         }
 
         private void AddAnalyticsManager()

@@ -4,8 +4,7 @@ using UnityEngine;
 namespace _IxneNia.GenericSystems.InteractionSystem.Example
 {
     /// <summary>
-    /// Routes each detection to a handler by its DetectionType. The handlers are empty, so an
-    /// interaction only reaches the actor and has no effect yet.
+    /// Routes each detection to a handler by its DetectionType; each handler logs what the actor met.
     /// </summary>
     public class ExampleActor : InteractionActor
     {
@@ -13,7 +12,7 @@ namespace _IxneNia.GenericSystems.InteractionSystem.Example
         {
             switch (type)
             {
-                case DetectionType.CoinCollection:
+                case DetectionType.Coin:
                     CoinEnter(objectToBeSentToActor);
                     break;
                 case DetectionType.Obstacle:
@@ -27,10 +26,12 @@ namespace _IxneNia.GenericSystems.InteractionSystem.Example
 
         private void CoinEnter(GameObject objectToBeSentToActor)
         {
+            Debug.Log(name + " collected coin " + objectToBeSentToActor.name);
         }
 
         private void ObstacleEnter(GameObject objectToBeSentToActor)
         {
+            Debug.Log(name + " hit obstacle " + objectToBeSentToActor.name);
         }
     }
 }
