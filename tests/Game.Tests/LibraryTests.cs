@@ -5,9 +5,12 @@ using _Game.Banner;
 using _IxneNia.GenericSystems.InteractionSystem.Example;
 using _IxneNia.GenericSystems.InteractionSystem.Scripts.DetectionSystem;
 using _IxneNia.GenericSystems.UnlistedSystems;
+using _IxneNia.Scripts.Extensions;
+using _IxneNia.Scripts.Helpers;
 using _IxneNia.Scripts.IdleTutorialSystem;
 using _IxneNia.Scripts.InstantiateSystem;
 using _IxneNia.Scripts.InstantiateSystem.Samples;
+using _IxneNia.Scripts.Interfaces;
 using _IxneNia.Scripts.Managers;
 using ElephantSDK;
 using EpicToonFX;
@@ -23,11 +26,60 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The framework helpers and small libraries (part G).</summary>
+    public interface IProbe { }
+    public abstract class ProbeBase : MonoBehaviour, IProbe { }
+    public class Probe : ProbeBase, IInitializable { public int Count; public void Initialize() => Count++; }
+    public class Counter { public static Counter Create() => new Counter(); }
+
     public class LibraryTests
     {
         private class Line : FormationBase
         {
             public override IEnumerable<Vector3> EvaluatePoints() { yield return Vector3.zero; }
+        }
+
+        [Fact]
+        public void SingletonFindsCachesAndForgets()
+        {
+            Play.Start("Library");
+            Singleton.RemoveAll();
+            var first = new GameObject("Probe").AddComponent<Probe>();
+            Assert.Same(first, Singleton.Get<Probe>());
+            Assert.Same(first, Singleton.GetImplementationsOf<IProbe>().Single());
+            Assert.Same(Singleton.Get<Counter>(), Singleton.Get<Counter>());
+            Assert.Throws<ApplicationException>(() => Singleton.Get<LibraryTests>());
+            UnityEngine.Object.DestroyImmediate(first.gameObject);
+            var second = new GameObject("Probe").AddComponent<Probe>();
+            Assert.True(Singleton.Get<Probe>() == null);
+            Singleton.Remove<Probe>();
+            Assert.Same(second, Singleton.Get<Probe>());
+            Assert.Same(second, Singleton.GetImplementationsOf<IProbe>().Single());
+            Assert.Equal(new[] { typeof(Probe) }, ReflectionHelper.GetImplementationTypesOf<IProbe>());
+            Assert.Null(Singleton.Get<ExampleActor>());
+            Assert.True(Play.Logged("Can't find unity object for _IxneNia.GenericSystems.InteractionSystem.Example.ExampleActor"));
+        }
+
+        [Fact]
+        public void ListExtensionsAndEnsureInitialize()
+        {
+            Play.Start("Library");
+            var list = new List<int> { 1, 2, 3 };
+            list.MrAddToFront(0);
+            list.MrAddBeforeOf(2, 9);
+            list.MrAddAfterOf(42, 7);
+            Assert.Equal(new[] { 7, 0, 1, 9, 2, 3 }, list);
+            var taken = list.MrRandomItemRemove();
+            Assert.DoesNotContain(taken, list);
+            Assert.Contains(list.MrRandomItem(), list);
+            list.MrShuffle();
+            Assert.Equal(new[] { 7, 0, 1, 9, 2, 3 }.Where(i => i != taken).OrderBy(i => i), list.OrderBy(i => i));
+            new List<string> { "a", "b" }.MrPrintList("names");
+            Assert.True(Play.Logged("List Count names:2 a,b,"));
+
+            var probe = new GameObject("Probe").AddComponent<Probe>();
+            probe.EnsureInitialize();
+            probe.EnsureInitialize();
+            Assert.Equal(2, probe.Count);
         }
 
         [Fact]
@@ -255,6 +307,21 @@ namespace Game.Tests
             logView.GetMethod("AddLog").Invoke(null, new object[] { "second" });
             var events = (IList<string>)logView.GetField("events", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
             Assert.Equal(new[] { "second", "first" }, events.Take(2));
+        }
+
+        [Fact]
+        public void SwipeReportsItsDirectionAndTestInputLogsClicks()
+        {
+            Play.Start("Game");
+            Play.Type("frames 5");
+            var input = new GameObject("Swipe");
+            var swipe = input.AddComponent<_IxneNia.Scripts.Input.SwipeInputController>();
+            input.AddComponent<_IxneNia.Scripts.Input.TestInput>();
+            Play.Type("frames 1", "touch 540 900", "drag 540 1400", "release", "frames 3");
+            Assert.Equal(_IxneNia.Scripts.Input.SwipeInputController.SwipeType.Up, swipe.Swipe);
+            Play.Type("touch 540 900", "drag 100 900", "release", "frames 3");
+            Assert.Equal(_IxneNia.Scripts.Input.SwipeInputController.SwipeType.Left, swipe.Swipe);
+            Assert.True(Play.Logged("] Click"));
         }
 
         [Fact]
