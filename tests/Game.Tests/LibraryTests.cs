@@ -132,6 +132,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PoolManagerHandsOutAndTakesBack()
+        {
+            Play.Start("Library");
+            var pool = new _IxneNia.Scripts.PoolSystem.PoolObject().Set("prefab", Engine.Prefab("Bullet", typeof(Probe)).GetComponent<Probe>()).Set("count", 1);
+            var manager = new GameObject("Pools").AddComponent<PoolManager>().Set("poolObjectList", new List<_IxneNia.Scripts.PoolSystem.PoolObject> { pool });
+            manager.Initialize();
+            var first = manager.GetObject<Probe>();
+            Assert.True(first.gameObject.activeSelf);
+            Assert.NotSame(first, manager.GetObject<Probe>());
+            manager.HideObject(first);
+            Assert.False(first.gameObject.activeSelf);
+            Assert.Same(first, manager.GetObject<Probe>());
+            Assert.Null(manager.GetObject<ExampleActor>());
+        }
+
+        [Fact]
         public void InstantiateManagerClonesByPrefabName()
         {
             Play.Start("Library");
