@@ -133,15 +133,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CameraManagersNamedConditionsDriveItsCameraStates()
-        {
-            Play.Start("Game");
-            Play.Type("frames 2");
-            Assert.Equal("BeforeBonus", GameObject.Find("CameraStates").GetComponent<AIController>().CurrentState.name);
-            Assert.Equal(0, Engine.ErrorCount);
-        }
-
-        [Fact]
         public void AnimationOverrideHandlerSwapsItsClips()
         {
             Engine.Reset();

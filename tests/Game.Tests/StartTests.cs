@@ -167,6 +167,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CameraStatesFollowTheirConditionsAndTimedChanges()
+        {
+            Play.Start();
+            Play.Type("frames 2");
+            var cameras = Object.FindObjectOfType<CameraManager>();
+            Assert.Equal(_IxneNia.Scripts.CameraSystem.CameraStateHelper.BeforeBonus, cameras.CurrentCameraState);
+            Assert.True(cameras.CameraAnimator.GetBool("IsBeforeBonus"));
+
+            var target = new GameObject("Target").transform;
+            cameras.ChangeCameraStateInTime(_IxneNia.Scripts.CameraSystem.CameraStateHelper.Start, _IxneNia.Scripts.CameraSystem.CameraStateHelper.Game, 0.5f, target);
+            Play.Type("frames 10");
+            Assert.Equal(_IxneNia.Scripts.CameraSystem.CameraStateHelper.Start, cameras.CurrentCameraState);
+            Assert.Same(target, cameras.FindCamera("Start_Cam").Follow);
+            Play.Type("frames 40");
+            Assert.Equal(_IxneNia.Scripts.CameraSystem.CameraStateHelper.Game, cameras.CurrentCameraState);
+            Assert.False(cameras.CameraAnimator.GetBool("IsStart"));
+            Assert.Equal(0, Engine.ErrorCount);
+        }
+
+        [Fact]
         public void TouchesRaiseStartMoveAndEndUntilInputIsDisabled()
         {
             Play.Start();

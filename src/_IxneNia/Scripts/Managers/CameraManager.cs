@@ -31,8 +31,7 @@ namespace _IxneNia.Scripts.Managers
             // The scene's main camera must already exist when Initialize runs.
             MainCamera = Camera.main;
             
-            // CurrentCameraState is assigned only here and does not follow later ChangeCameraState
-            // calls.
+            // The menu state until the first ChangeCameraState.
             CurrentCameraState = CameraStateHelper.LocalMenu;
             SetCameraStateConditions();
 
@@ -140,52 +139,61 @@ namespace _IxneNia.Scripts.Managers
         private bool GetSpecial3Condition() => false;
 
         /// <summary>
-        /// The AIMethod attribute marks these empty handlers for the AIController.
+        /// The AIMethod attribute marks these handlers for the AIController: entering a state
+        /// switches the cameras to it.
         /// </summary>
         [AIMethod]
         private void PreparingStateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Preparing);
         }
 
         [AIMethod]
         private void StartStateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Start);
         }
 
         [AIMethod]
         private void GameStateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Game);
         }
 
         [AIMethod]
         private void FinishStateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Finish);
         }
 
         [AIMethod]
         private void BeforeBonusStateEnter()
         {
+            ChangeCameraState(CameraStateHelper.BeforeBonus);
         }
 
         [AIMethod]
         private void BonusStateEnter()
         {
-
+            ChangeCameraState(CameraStateHelper.Bonus);
         }
 
         [AIMethod]
         private void Special1StateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Special1);
         }
 
         [AIMethod]
         private void Special2StateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Special2);
         }
 
         [AIMethod]
         private void Special3StateEnter()
         {
+            ChangeCameraState(CameraStateHelper.Special3);
         }
 
         /// <summary>
@@ -272,6 +280,7 @@ namespace _IxneNia.Scripts.Managers
             // A state without a case here only logs a warning, which leaves the cleared bools all
             // false.
             AnimatorConditionHandler(cameraState);
+            CurrentCameraState = cameraState;
         }
 
         /// <summary>
