@@ -86,9 +86,12 @@ namespace IOGame
 			}
 		}
 
+		/// <summary>
+		/// One item in five multiplies.
+		/// </summary>
 		private void SpawnRandomCollectable()
 		{
-			IOCollectable collectable = UnityEngine.Random.value < 0.5f ? this.SpawnAddCollectable() : this.SpawnMultiplyCollectable();
+			IOCollectable collectable = UnityEngine.Random.value < 0.8f ? this.SpawnAddCollectable() : this.SpawnMultiplyCollectable();
 			this.AddCollectable(collectable);
 		}
 

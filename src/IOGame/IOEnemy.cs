@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using IxneNia.Scripts.AI;
-using _IxneNia.Scripts.Attributes;
+using IxneNia.Scripts.Attributes;
 using UnityEngine;
 
 namespace IOGame
@@ -589,7 +589,7 @@ namespace IOGame
             var collectableDistance = Vector3.Distance(position, collectablePosition);
             var dir = (collectablePosition - position).normalized;
             // Both bounds are measured in thousandths of scale units. With scale.x 1.2 and a
-            // collectable value of 0.2, the safe bound is 1000 and the threat bound is 1400.
+            // collectable scale of 0.2, the safe bound is 1000 and the threat bound is 1400.
             var safeValueCalculate = (transform.localScale.x * 1000) - (CollectableToCollect.transform.localScale.x * 1000);
             var threatValueCalculate = (transform.localScale.x * 1000) + (CollectableToCollect.transform.localScale.x * 1000);
             var velocityLevel = IOGameManager.Instance.UtilsController.VelocityCalculator.GetVelocityLevel(this);
@@ -761,7 +761,7 @@ namespace IOGame
             var time = Time.fixedDeltaTime;
             var speed = moveSpeed * time;
             // Multiplied by the step time, this adds speed / TurnSpeed to the velocity each
-            // physics step. The result is then capped at a magnitude of 2.
+            // physics step. The result is then capped at the move speed's distance per step.
             var requiredAcceleration = speed / (TurnSpeed * time);
             velocity += regularDir * requiredAcceleration * time;
             velocity = Vector3.ClampMagnitude(velocity, speed);
@@ -791,19 +791,15 @@ namespace IOGame
             _inCollision = false;
         }
 
+        /// <summary>
+        /// Clears the collision flags, as the player's method of the same name does; the touched
+        /// object keeps its collider, so a rival touched once can still be eaten.
+        /// </summary>
         private void SetCollisionExit()
         {
-            // The flag prevents the collider swap from running again. Nothing here sets it back to
-            // false.
-            if (_checkingCollisionExit) return;
-            _checkingCollisionExit = true;
-            var collider = contactGameObject.GetComponent<Collider>();
-            // The other object's collider is replaced by a convex trigger MeshCollider, so it no
-            // longer blocks this body physically.
-            var newColl = contactGameObject.AddComponent<MeshCollider>();
-            newColl.convex = true;
-            newColl.isTrigger = true;
-            Destroy(collider);
+            _checkingCollisionExit = false;
+            _inCollision = false;
+            _hasCollision = false;
         }
 
         public bool IsEnemyStopped { get; set; }

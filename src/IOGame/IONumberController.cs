@@ -9,7 +9,7 @@ namespace IOGame
     public class IONumberController : MonoBehaviour
     {
         [SerializeField] private int minNumLevel = 1;
-        [SerializeField] private int maxNumLevel = 100;
+        [SerializeField] private int maxNumLevel = 1000;
         [SerializeField] private float radiusMultiplier = 1f;
         [SerializeField] private AnimationCurve levelItemScaleByLevelNumberCurve;
 
