@@ -332,6 +332,7 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
+        public bool keepAnimatorStateOnDisable { get; set; }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public int layerCount { get; set; } = 8;

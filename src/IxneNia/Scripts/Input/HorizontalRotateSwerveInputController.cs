@@ -1,5 +1,6 @@
 using UnityEngine;
-using IxneNia.Scripts.Managers;
+using _IxneNia.Scripts.Input;
+using _IxneNia.Scripts.Managers;
 
 namespace IxneNia.Scripts.Input
 {

@@ -1,7 +1,9 @@
 using UnityEngine;
-using IxneNia.Scripts.Managers;
+using _IxneNia.Scripts.Input;
 using DG.Tweening;
 using System;
+using System.Collections;
+using _IxneNia.Scripts.Managers;
 
 namespace IxneNia.Scripts.Input
 {
@@ -36,10 +38,19 @@ namespace IxneNia.Scripts.Input
         [SerializeField] private float maxDistWhenWall;
         #endregion
 
+        /// <summary>
+        /// Listens to the scene's touches: the basic input allows a move, the input manager's drag
+        /// gives it.
+        /// </summary>
         private void Start()
         {
-
-       
+            _basicInputManager = FindObjectOfType<InGame.BasicInputManager>();
+            _basicInputManager.TouchBegin.AddListener(AllowStartTouch);
+            _basicInputManager.TouchContinue.AddListener(AllowPerformTouch);
+            _basicInputManager.TouchEnd.AddListener(AllowEndTouch);
+            InputManager.Instance.OnStartTouch += StartTouch;
+            InputManager.Instance.OnPerformingTouch += PerformingTouch;
+            InputManager.Instance.OnEndTouch += EndTouch;
         }
 
         private void AllowStartTouch(Vector2 arg)
@@ -112,6 +123,22 @@ namespace IxneNia.Scripts.Input
 
         private void OnDestroy()
         {
+            InputManager.Instance.OnStartTouch -= StartTouch;
+            InputManager.Instance.OnPerformingTouch -= PerformingTouch;
+            InputManager.Instance.OnEndTouch -= EndTouch;
+        }
+
+        /// <summary>
+        /// A sideways drag moves the target by its share of the screen width times the swerve
+        /// speed, within the x bound; drags shorter than the min distance do nothing.
+        /// </summary>
+        private IEnumerator SideControl(Vector3 startPosition, Vector2 touchVector)
+        {
+            if (DisableInput || Mathf.Abs(touchVector.x) < MinDistanceToMove) yield break;
+            var position = targetTransform.localPosition;
+            position.x = Mathf.Clamp(position.x + touchVector.x / Screen.width * SwerveSpeed, -XBound, XBound);
+            targetTransform.localPosition = position;
+            yield return null;
         }
 
         #endregion

@@ -1,6 +1,10 @@
+using System;
+using _Game.Scripts.InGame.CollectableScripts;
+using _Game.Scripts.InGame.OperatorSystem;
 using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Managers;
 using IxneNia.Scripts;
+using UnityEngine;
 
 namespace _Game.Scripts.InGame
 {
@@ -9,6 +13,20 @@ namespace _Game.Scripts.InGame
     /// </summary>
     public class Level : LevelMono
     {
+        [SerializeField] private LevelSettings levelSettings;
+        [SerializeField] private float maxScoreValue = 100;
+        [SerializeField] private float solidObjectValue;
+        [SerializeField] private float spinMultiplier = 2;
+        public long currentWallSum;
+
+        public static Level Instance { get; private set; }
+        public LevelSettings LevelSettingsSo => levelSettings;
+        public SlotMachineManager SlotMachineManager => GetComponentInChildren<SlotMachineManager>();
+        public float SpinMultiplier => spinMultiplier;
+        public event Action OnWin;
+        public event Action OnLose;
+        public event Action OnLoseReverse;
+
         public bool IsWinContinue { get; set; }
         public bool Skipped { get; set; }
         public bool IsSpined { get; set; }
@@ -18,5 +36,49 @@ namespace _Game.Scripts.InGame
         /// What skipping the bonus wheel pays: the level's score.
         /// </summary>
         public float GetRewardAmount() => ScoreManager.Instance.LevelScore.Value;
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        /// <summary>
+        /// The value at which a collectable shows its full colour.
+        /// </summary>
+        public float GetMaxScoreValue() => maxScoreValue;
+
+        /// <summary>
+        /// What the level's obstacles add to their stun.
+        /// </summary>
+        public float GetSolidObject() => solidObjectValue;
+
+        /// <summary>
+        /// A collected stack's value counts for the level's score.
+        /// </summary>
+        public void PlayerCollect(CollectableStack collectableStack, int stackIndex)
+        {
+            ScoreManager.Instance.IncreaseScore((int)collectableStack.Value);
+        }
+
+        public override void FireLevelWinCase() => OnWin?.Invoke();
+
+        public override void FireLevelFailCase() => OnLose?.Invoke();
+    }
+
+    /// <summary>
+    /// A level's run settings.
+    /// </summary>
+    [Serializable]
+    public class LevelSettings
+    {
+        /// <summary>
+        /// Every this many levels, the run starts with two crowd members.
+        /// </summary>
+        public int LevelRequirement = 5;
+        /// <summary>
+        /// The value the win projectile's flight is timed against.
+        /// </summary>
+        public float Number = 100;
+        public float CollectablePopDistancePower = 1;
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.Utils;
 using _Game.Scripts.Zones;
 using IxneNia.GenericSystems.EconomySystem;
@@ -28,6 +29,8 @@ namespace _Game.Scripts.Managers
         
         [SerializeField] private AnimationCurve randomMultiplierCurve;
         [SerializeField] private int maxRandomLevel;
+        [SerializeField] private LayerMask holeLayer;
+        [SerializeField] private CollectableDatabase collectableDatabase;
         [SerializeField]
         private RemoteMaterialChanger remoteMaterialChanger;
 
@@ -48,6 +51,8 @@ namespace _Game.Scripts.Managers
         public RemoteMaterialChanger MaterialChanger => remoteMaterialChanger;
         public LocalDiskSaveManager SaveManager => InGameSaveManager;
         public AdManager AdManager { get; } = new AdManager();
+        public LayerMask HoleLayer => holeLayer;
+        public CollectableDatabase CollectableDatabase => collectableDatabase;
         public bool UsageLimitFeature => usageLimitFeature;
         public int CurrentLimitValue => currentLimitValue;
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using _Game.Scripts.InGame;
+using _Game.Scripts.InGame.CollectableScripts;
 using _IxneNia.Scripts.Managers;
 using IxneNia.Scripts;
 using UnityEngine;
@@ -13,6 +14,11 @@ namespace _Game.Scripts.Managers
     public class LevelManager : BaseLevelManager
     {
         public static LevelManager Instance { get; private set; }
+
+        /// <summary>
+        /// A main collectable the level already has, so the player spawns none.
+        /// </summary>
+        public CollectablePlayer MainPlayerReference { get; set; }
 
         public int LevelNumber { get; set; } = 1;
         public new Level CurrentLevel => base.CurrentLevel as Level;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using _Game.Scripts.Enums;
 using _IxneNia.Scripts.Managers;
+using DG.Tweening;
 using UnityEngine;
 
 namespace _Game.Scripts.Managers
@@ -18,9 +19,40 @@ namespace _Game.Scripts.Managers
         /// </summary>
         public Action<ScreenType> OnSwitchScreen;
 
+        public bool IsRevived { get; set; }
+
         private void Awake()
         {
             Instance = this;
+            OnSwitchScreen += SwitchScreen;
+        }
+
+        /// <summary>
+        /// A won run ends on the bonus wheel; the wheel then moves to the win case.
+        /// </summary>
+        public void LoadWin()
+        {
+            SpinController.CurrentMultiplier = LevelManager.Instance.CurrentLevel.SpinMultiplier;
+            SpinController.gameObject.SetActive(true);
+            SpinController.Build();
+        }
+
+        /// <summary>
+        /// The Win screen is the win case; at Finish the wheel closes, on the win case if it was
+        /// skipped.
+        /// </summary>
+        private void SwitchScreen(ScreenType screen)
+        {
+            if (screen == ScreenType.Finish) SpinController.gameObject.SetActive(false);
+            if (!winPanel.activeSelf) ShowWinCase();
+        }
+
+        /// <summary>
+        /// The level score's punch as the bonus is counted.
+        /// </summary>
+        public void ExecuteCollectX70Anim()
+        {
+            levelScoreText.transform.DOPunchScale(Vector3.one * 0.7f, 0.5f);
         }
 
         /// <summary>

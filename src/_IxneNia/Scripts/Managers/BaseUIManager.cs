@@ -43,6 +43,7 @@ namespace _IxneNia.Scripts.Managers
 
         private Fader _faderScript;
         public Fader Fader => _faderScript;
+        public SpinController SpinController => spinController;
         public Button HapticButton => hapticButton;
 #endregion
 
@@ -216,8 +217,13 @@ namespace _IxneNia.Scripts.Managers
             OnHapticButtonClicked?.Invoke(this, EventArgs.Empty);
         }
 
-        protected virtual void LevelStarted()
+        /// <summary>
+        /// The run has begun: the tutorial goes and the level's start is told.
+        /// </summary>
+        public virtual void LevelStarted()
         {
+            SetTutorialStatus(false);
+            FireOnLevelStarted();
         }
 
 

@@ -22,6 +22,13 @@ namespace _IxneNia.Scripts.Managers
         /// Initilize public fields
         /// Eg. references to scripts
         /// </summary>
+        public static CameraManager Instance { get; private set; }
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
         public void Initialize()
         {
             CameraAnimator = GetComponent<Animator>();

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.PlayerScripts;
 using DG.Tweening;
+using IxneNia.GenericSystems.EconomySystem;
 using TMPro;
 using UnityEngine;
 
@@ -17,7 +19,7 @@ namespace _Game.Scripts.InGame.Bonus
         [SerializeField] private int perValue;
         [SerializeField] private bool instantWall;
         [SerializeField] private Ease openEase;
-        private Player Player => GameBase.Instance.Player;
+        private Player Player => Player.Instance;
 
         private void Start()
         {
@@ -50,7 +52,7 @@ namespace _Game.Scripts.InGame.Bonus
             // perValue of zero or less never ends the loop on its own, only the cap stops it.
             while (count * perValue < collectableValue)
             {
-                var coinItem = GameBase.Instance.PoolManager.GetItemFromStackObject(stack, index);
+                var coinItem = stack[index];
 
                 var t = coinItem.transform;
 
@@ -91,10 +93,7 @@ namespace _Game.Scripts.InGame.Bonus
             {
                 // Instant walls pay the whole remaining value at once and zero it, so a later hit
                 // pays nothing more.
-                GameBase.Instance.MoneyManager.AddCoin(value, countTextField.rectTransform,
-                    2, Player.InteractionSpinner.transform.position);
-
-                GameBase.Instance.CurrencyDataBase.AddCoinInBase(value);
+                EconomyManager.Instance.AddSoftCurrency((int)value);
 
                 value = 0;
 
@@ -104,14 +103,17 @@ namespace _Game.Scripts.InGame.Bonus
             }
             else
             {
-                GameBase.Instance.MoneyManager.SpawnCoin(stackCoinInfos);
+                EconomyManager.Instance.AddSoftCurrency((int)stackCoinInfos.Sum(c => c.Amount));
+
+                // A wall left standing ends the bonus run; a broken one opens.
+                if (value > 0) Player.OnWin();
+                else OpenPin();
             }
 
-            // Index minus one is the last item taken; with no items taken this passes -1.
-            Player.Pack.PackPullDownAndCollect(index - 1);
+            Player.PlayCollectAnim();
         }
 
-        private Level CurrentLevel => GameBase.Instance.LevelManager.CurrentLevel;
+        private Level CurrentLevel => Level.Instance;
 
         private void OnValidate()
         {
@@ -152,8 +154,12 @@ namespace _Game.Scripts.InGame.Bonus
             }
         }
 
+        /// <summary>
+        /// The wall's pin drops out of the way.
+        /// </summary>
         private void OpenPin()
         {
+            pinRoot.DOLocalMoveY(-5f, 0.3f).SetEase(openEase);
         }
 
         private void OnTriggerEnter(Collider other)

@@ -1,6 +1,7 @@
 namespace _Game.Scripts.InGame.CollectableScripts {
+    using System.Collections.Generic;
+    using System.Linq;
     using _Game.Scripts.InGame.PlayerScripts;
-    using DesignPatterns.Singleton;
     using MoreMountains.Tools;
     using UnityEngine;
 
@@ -12,7 +13,15 @@ namespace _Game.Scripts.InGame.CollectableScripts {
         [SerializeField] private bool isFirst;
         [SerializeField] private Direction followDirection;
 
-        private Player Player => InGameManager.Instance.Player;
+        private Player Player => Player.Instance;
+
+        /// <summary>
+        /// Every node in the scene in creation order, which is their order under their parent.
+        /// </summary>
+        public static List<CollectableHolderPoint> NodeListPerIndex { get; } = new List<CollectableHolderPoint>();
+        public static Transform[] PlayersTransformsList => NodeListPerIndex.Select(n => n.transform).ToArray();
+        public static Vector3 CollectableScale => Vector3.one;
+        public int InListPositionIndex => NodeListPerIndex.IndexOf(this);
         public MMFollowTarget FollowTarget { get; private set; }
         public CollectableStack CollectedCollectable { get; private set; }
 
@@ -26,6 +35,29 @@ namespace _Game.Scripts.InGame.CollectableScripts {
             FollowTarget.OffsetX = 0f;
             FollowTarget.OffsetY = 0f;
             FollowTarget.OffsetZ = 0f;
+            NodeListPerIndex.Add(this);
+        }
+
+        private void OnDestroy() {
+            NodeListPerIndex.Remove(this);
+        }
+
+        /// <summary>
+        /// The node is free again and back at its own place.
+        /// </summary>
+        public void ResetNode() {
+            CollectedCollectable = null;
+            IsOperating = false;
+            AdjustOffsetZ(0f);
+        }
+
+        /// <summary>
+        /// Inactive pieces under the node are removed, then the node is reset when it is left empty.
+        /// </summary>
+        public void ResetAllInactiveAndRemoveChilds() {
+            foreach (Transform child in transform)
+                if (!child.gameObject.activeSelf) Destroy(child.gameObject);
+            if (!CollectedCollectable) ResetNode();
         }
 
         public void SetCollectedCollectable(CollectableStack collectableStack) {

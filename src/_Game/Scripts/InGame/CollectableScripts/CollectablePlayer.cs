@@ -4,7 +4,7 @@ namespace _Game.Scripts.InGame.CollectableScripts {
     using _Game.Scripts.InGame.Features;
     using _Game.Scripts.InGame.StoreSystem;
     using _Game.Scripts.InGame.Utils;
-    using DesignPatterns.Singleton;
+    using _Game.Scripts.Utils;
     using DG.Tweening;
     using MoreMountains.Tools;
     using UnityEngine;
@@ -19,41 +19,71 @@ namespace _Game.Scripts.InGame.CollectableScripts {
         [SerializeField] private GameObject enemyEatParticle;
         [SerializeField] private GameObject reviveParticle;
         [SerializeField] private Transform particleSpawnRoot;
+        [SerializeField] private ParticleSystem stepColoringParticle;
+        [SerializeField] private float changeParticleDuration;
+        [SerializeField] private Renderer symbolRenderer;
+        [SerializeField] private Renderer detailRenderer;
+        [SerializeField] private Transform accessoryParent;
+        [SerializeField] private ParticleSystem deathFx;
+        [SerializeField] private ParticleSystem deathSmokeFx;
+        [SerializeField] private ParticleSystem rushFx;
+        [SerializeField] private ParticleSystem boingFx;
+        [SerializeField] private TrailRenderer trailRenderer;
+        [SerializeField] private int bonusForwardOffset;
+        private bool stopChangeParticle;
 
         private bool _isRegistered;
 
-        private CosmeticManager CosmeticManager => InGameManager.Instance.CosmeticManager;
-        private StoreUIManager StoreUIManager => InGameManager.Instance.UIManager.StoreUIManager;
+        private CosmeticManager CosmeticManager => CosmeticManager.Instance;
+        private StoreUIManager StoreUIManager => FindObjectOfType<StoreUIManager>(true);
         public ParticleSystem ChangeParticle => stepColoringParticle;
+        public ParticleSystem DeathFx => deathFx;
+        public ParticleSystem DeathSmokeFx => deathSmokeFx;
+        public ParticleSystem RushFx => rushFx;
+        public ParticleSystem BoingFx => boingFx;
+        public TrailRenderer TrailRenderer => trailRenderer;
+        public int BonusForwardOffset => bonusForwardOffset;
+        public CollectableHolderPoint FirstCollectableNode => CollectableHolderPoint;
+
+        public void OnGameStarted() {
+            trailRenderer.emitting = true;
+        }
+
+        /// <summary>
+        /// In the bonus run the main collectable stops meeting stacks, gates and doors.
+        /// </summary>
+        public void DisableMainCollectable() {
+            TriggerCollider.enabled = false;
+        }
+
+        /// <summary>
+        /// The main collectable's colour follows its value.
+        /// </summary>
+        public void UpdateMainCollectableValueLevel() {
+            UpdateGlobal(TotalValue.NormalizeValue(MaxValue));
+        }
 
         public void SpawnReviveParticle() {
             // Revive only activates the object; nothing here deactivates it, so a second revive
             // does not replay unless it is reset elsewhere.
             reviveParticle.SetActive(true);
-            Logger.Log("spawn revive particle");
+            Debug.Log("spawn revive particle");
         }
 
         public void SpawnEnemyEatParticle() {
-            // Pooled effect parented to the spawn root at zero local pose so it follows the
-            // player; the 1.0 passed to InitializePoolObject is handed to the pool object as
-            // given.
-            var repulsion = ObjectPooler.Pooler(ObjectPoolType.STACK_COLLECT_PARTICLE);
+            // The effect is parented to the spawn root at zero local pose so it follows the
+            // player.
+            var repulsion = Instantiate(enemyEatParticle);
             repulsion.transform.SetParent(particleSpawnRoot);
             repulsion.transform.localPosition = Vector3.zero;
             repulsion.transform.localRotation = Quaternion.identity;
-            var pr = repulsion.GetComponent<PRS>();
-            pr.InitializePoolObject(ObjectPoolType.STACK_COLLECT_PARTICLE, 1.0f);
-            pr.Start0(dummyRoot, true, true, true, true);
         }
 
         public void SpawnObstacleHitParticle() {
-            var repulsion = ObjectPooler.Pooler(ObjectPoolType.STACK_COLLECT_PARTICLE_OBSTACLE);
+            var repulsion = Instantiate(obstacleHitParticle);
             repulsion.transform.SetParent(particleSpawnRoot);
             repulsion.transform.localPosition = Vector3.zero;
             repulsion.transform.localRotation = Quaternion.identity;
-            var pr = repulsion.GetComponent<PRS>();
-            pr.InitializePoolObject(ObjectPoolType.STACK_COLLECT_PARTICLE_OBSTACLE, 1.0f);
-            pr.Start0(dummyRoot, true, true, true, true);
         }
 
         /// <summary>
@@ -146,6 +176,14 @@ namespace _Game.Scripts.InGame.CollectableScripts {
                 IDGradientFolder.Update(targetCostumeBase.defaultGradients, true);
                 IDGradientFolder.Update(targetCostumeBase.negativeGradients, false);
             }
+        }
+
+        private void ChangeCostumeModel(CostumeData costumeData) {
+            ChangeCostume(costumeData.CosmeticBlueprint);
+        }
+
+        private void ChangeAccModel(AccessoryData accData) {
+            ChangeAcc(accData.CosmeticBlueprint);
         }
 
         public void ChangeAcc(AccessoryData accData) {

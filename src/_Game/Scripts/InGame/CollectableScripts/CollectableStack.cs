@@ -2,18 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using _Game.Scripts.FSM;
-using _Game.Scripts.InGame.CollectableScripts.AI;
 using _Game.Scripts.InGame.Data;
-using _Game.Scripts.InGame.Enums;
+using _Game.Scripts.InGame.EnvironmentScripts;
 using _Game.Scripts.InGame.Features;
 using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.Managers;
-using _Game.Scripts.UIScreens;
-using _Game.Scripts.Utility.DataScripts;
-using IxneNia.Scripts.Extensions;
-using IxneNia.Scripts.Helpers;
-using IxneNia.Scripts.Managers;
+using _Game.Scripts.Utils;
+using _IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Managers;
+using MoreMountains.NiceVibrations;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -21,6 +18,12 @@ using Random = UnityEngine.Random;
 
 namespace _Game.Scripts.InGame.CollectableScripts
 {
+    public enum CollectableStates
+    {
+        OnTrack,
+        InPool
+    }
+
     /// <summary>
     /// A stackable collectible. Its value sets its text, shader transition and scale; it joins the
     /// player's stack on touch and can be knocked off, exploded or sink into holes.
@@ -53,6 +56,9 @@ namespace _Game.Scripts.InGame.CollectableScripts
         [SerializeField] private bool useOverrideMaxValue;
         [SerializeField] private long overrideMaxValue;
         [SerializeField] private bool ignoreBoing;
+        [SerializeField] private string id;
+        [SerializeField] private float positionUpOffset;
+        public int level;
         private bool _isBoing;
         /// <summary>
         /// Each access searches the scene, and AddToPlayer reads it more than once.
@@ -68,17 +74,25 @@ namespace _Game.Scripts.InGame.CollectableScripts
         public float BoingDelay => boingDelay;
         public GradientData ColorGradientData => defaultGradientData;
         public long CollectPoint => collectPoint;
-        public long MaxValue => useOverrideMaxValue ? overrideMaxValue : LevelManager.MaxValue;
-        public TextMeshProUGUI ValueText => currentCostumeBase.ValueText;
-        public Transform TextTopRoot => currentCostumeBase.TextTopRoot;
+        public long MaxValue => useOverrideMaxValue ? overrideMaxValue : (long)CurrentLevel.GetMaxScoreValue();
+        public TextMeshProUGUI ValueText => currentCostumeBase.TextField;
+        public Transform TextTopRoot => currentCostumeBase.TextUpRoot;
         public Transform TextForwardRoot => currentCostumeBase.TextForwardRoot;
-        public Transform TextRoot => currentCostumeBase.TextRoot;
+        public Transform TextRoot => currentCostumeBase.TextBaseRoot;
         public List<Renderer> RendererList => currentCostumeBase.RendererList;
         public CostumeBase CurrentCostumeBase => currentCostumeBase;
         public Transform PositionRoot => positionRoot;
         public Transform ExternalRoot => externalRoot;
-        public CollectableHolderPoint CollectablePointHolder { get; set; }
+        public CollectableHolderPoint CollectableHolderPoint { get; set; }
         public long TotalValue { get; set; }
+        public long Value { get => TotalValue; set => SetTotalValue(value); }
+        public long Count => TotalValue;
+        public long value { get => TotalValue; set => TotalValue = value; }
+        public int Level => level;
+        public string ID => id;
+        public bool IsBase => isPlayer;
+        public float PositionUpOffset => positionUpOffset;
+        public CollectableStates CollectableStates { get; set; }
         public float CurrentBoingDelay { get; set; } = -999;
         private float BoingTimer { get; set; } = -999;
         public bool IsCollected { get; private set; }
@@ -142,6 +156,9 @@ namespace _Game.Scripts.InGame.CollectableScripts
             TotalValue = Mathf.RoundToInt(collectPoint * _randomMultiplier);
             if (MainAnimator != null) MainAnimator.keepAnimatorStateOnDisable = true;
             SetInitalScore();
+            // A stack on the track can be collected from now on; the player's own stack and stacks
+            // without a trigger (a gate's number, a crowd member) cannot.
+            CanInteract = !isPlayer && triggerCollider;
         }
 
         private void SetInitalScore()
@@ -201,12 +218,76 @@ namespace _Game.Scripts.InGame.CollectableScripts
             SetValueText();
         }
 
+        public long GetValue() => TotalValue;
+
+        /// <summary>
+        /// A gate's result: the new count, shown with a boing of the gate's size variation.
+        /// </summary>
+        public void SetCount(long count, float sizeVariation)
+        {
+            SetTotalValue(count);
+            BoingScaleMultiplier = sizeVariation;
+            PlayBoing();
+        }
+
+        public void UpgradeStack(int targetValue) => SetTotalValue(targetValue);
+
+        /// <summary>
+        /// The pieces of the stack's pile, in order.
+        /// </summary>
+        public List<Transform> GetStack() => externalRoot.Cast<Transform>().ToList();
+
+        /// <summary>
+        /// The stack stops counting as the player's base and its trigger goes off.
+        /// </summary>
+        public void DisableBase()
+        {
+            isPlayer = false;
+            triggerCollider.enabled = false;
+        }
+
+        public void OnDestroySequence(float delay)
+        {
+            Kill();
+            Destroy(gameObject, delay);
+        }
+
+        /// <summary>
+        /// The background colour moves to the stack's value after the delay.
+        /// </summary>
+        public Tween ColorBackground(float delay) =>
+            currentCostumeBase.ModelRenderer.material.DOFloat(TotalValue.NormalizeValue(MaxValue), "_TransitionAmount", BoingDuration).SetDelay(delay);
+
+        public void OnAdded(Color highLightColor, Transform stunColor)
+        {
+            ValueText.color = highLightColor;
+        }
+
+        /// <summary>
+        /// A stack leaving the crowd takes its value off the total; returns how long it takes to go.
+        /// </summary>
+        public float OnRemoved(bool destroyFirst)
+        {
+            if (!isPlayer) Player.SetTotalValue(Player.MainCollectable.Value - TotalValue);
+            return BoingDuration;
+        }
+
+        /// <summary>
+        /// After an enemy's trade the player's total follows its stack; a spent stack on the track is
+        /// gone.
+        /// </summary>
+        public void HitToEnemyCollectable(EnemyCollectable enemyCollectable)
+        {
+            if (isPlayer) Player.SetTotalValue(TotalValue);
+            else if (TotalValue <= 0) Kill();
+        }
+
         private void SetValueText()
         {
             if (ValueText != null)
                 ValueText.text = TotalValue.GetNumberWithLetter();
             else
-                LogHandler.Log("null val", this);
+                Debug.Log("null val", this);
         }
 
         public void AddToPlayer(bool isFirst = false)
@@ -222,12 +303,12 @@ namespace _Game.Scripts.InGame.CollectableScripts
             rotateRoot.rotation = Quaternion.Euler(0, angles.y, 0);
             rotateRoot.localRotation = Quaternion.Euler(0, rotateRoot.localRotation.eulerAngles.y, 0);
             Player.AddAndReorder(this, isFirst);
-            if (currentCostumeBase.CollectParticle != null) currentCostumeBase.CollectParticle.Play();
+            if (currentCostumeBase.ChangeParticle != null) currentCostumeBase.ChangeParticle.Play();
             HapticManager.Haptic(HapticTypes.MediumImpact);
             // The first piece does not report a collection. StackCount is read after
             // AddAndReorder, so the count already includes this piece.
             if (!isFirst)
-                LevelManager.Completeable.PlayerCollect(this, Player.StackCount - 1);
+                CurrentLevel.PlayerCollect(this, Player.StackCount - 1);
         }
 
         public void RemoveFromPlayerOnInteract(bool destroyOnHit = false, bool canCut = true, bool destroyScript = false, bool destroyInstant = false, bool reorder = true, bool useDeathAnimation = false, bool finishWin = false)
@@ -245,12 +326,12 @@ namespace _Game.Scripts.InGame.CollectableScripts
                     OnWallHit();
                 }
                 
-                if (currentCostumeBase.CollectParticle != null) currentCostumeBase.CollectParticle.Stop();
+                if (currentCostumeBase.ChangeParticle != null) currentCostumeBase.ChangeParticle.Stop();
             }
             else
             {
-                if (currentCostumeBase.CollectParticle != null)
-                    currentCostumeBase.CollectParticle.Stop();
+                if (currentCostumeBase.ChangeParticle != null)
+                    currentCostumeBase.ChangeParticle.Stop();
                 // Returns early for any piece already on layer 36, whether set by an earlier
                 // removal here, by DisableCollider or by SetCollider(false).
                 if (gameObject.layer == 36) return;
@@ -368,6 +449,7 @@ namespace _Game.Scripts.InGame.CollectableScripts
             float xDegree = Random.Range(45f, -45f);
             transform.DORotate(new Vector3(transform.eulerAngles.x + xDegree, transform.eulerAngles.y + yDegree, transform.eulerAngles.z), 0.8f);
             CanHitPlayer = true;
+            CanFall = true;
             PlayHitFx();
         }
 
@@ -597,6 +679,11 @@ namespace _Game.Scripts.InGame.CollectableScripts
             // Runs in the editor and reads GameManager.Instance, so that instance must exist at
             // edit time.
             holeLayer = GameManager.Instance.HoleLayer;
+        }
+
+        private void AnimateBoing()
+        {
+            boingRoot.DOPunchScale(Vector3.one * BoingScaleMultiplier, BoingDuration);
         }
 
         private IEnumerator DelayBoingRoutine()

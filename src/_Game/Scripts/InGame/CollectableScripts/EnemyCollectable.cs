@@ -1,23 +1,17 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using DamageNumbersPro;
 using DG.Tweening;
 using MoreMountains.NiceVibrations;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
-using _Game.Scripts.CustomMethods;
 using _Game.Scripts.InGame.Data;
 using _Game.Scripts.Managers;
 using _Game.Scripts.Pools;
-using _Game.Scripts.SaveSystems.Accessors;
-using _Game.Scripts.Signals;
-using IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Helpers;
 using _Game.Scripts.InGame.PlayerScripts;
-using _Game.Scripts.Signals.LevelSignals;
-using IxneNia.Scripts.Managers;
-using IxneNia.Scripts.SaveSystems.Accessors;
-using static _Game.Scripts.SaveSystems.CurrencyType;
 
 namespace _Game.Scripts.InGame.CollectableScripts
 {
@@ -52,7 +46,7 @@ namespace _Game.Scripts.InGame.CollectableScripts
         private float _randomMultiplier;
         
         // Singleton 
-        private Level CurrentLevel => LevelManager.Instance.CurrentLevelAccessor.Data; 
+        private Level CurrentLevel => Level.Instance;
         private Player Player => Player.Instance;
         private GameManager GameManager => GameManager.Instance;
         private LevelManager LevelManager => LevelManager.Instance;
@@ -128,9 +122,9 @@ namespace _Game.Scripts.InGame.CollectableScripts
             UpdateLocalCollectable();
             // Writes the refreshed entry back into the shared config list by ID; entries with
             // other IDs are left untouched.
-            for (int i = 0; i < GameManager.EnemyCollectableConfig.CollectableConfigs.Count; i++)
-                if (GameManager.EnemyCollectableConfig.CollectableConfigs[i].ID == collectable.ID)
-                    GameManager.EnemyCollectableConfig.CollectableConfigs[i] = collectable;
+            for (int i = 0; i < GameManager.CollectableDatabase.CollectableConfigs.Count; i++)
+                if (GameManager.CollectableDatabase.CollectableConfigs[i].ID == collectable.ID)
+                    GameManager.CollectableDatabase.CollectableConfigs[i] = collectable;
         }
 
         [ContextMenu("UpdateLocalCollectable")]
@@ -249,9 +243,10 @@ namespace _Game.Scripts.InGame.CollectableScripts
             // the pickup sees its already reduced value.
             if (other.CompareTag("Collectable"))
             {
-                var collectableController = other.GetComponent<CollectableController>();
-                OnCollectableHit(collectableController.Data);
+                var collectableController = other.GetComponent<CollectableStack>();
+                OnCollectableHit(collectableController);
                 collectableController.HitToEnemyCollectable(this);
+                Hit();
             }
             if (other.CompareTag("Wall"))
             {
@@ -266,18 +261,42 @@ namespace _Game.Scripts.InGame.CollectableScripts
         private void OnCollectableHit(CollectableStack collectableStack)
         {
             // Example: a pickup of 8 against an enemy of 5 leaves the pickup at 3 and the enemy at
-            // 2. A pickup of 4 against 5 drops the pickup to 0 and leaves the enemy at 5.
-            if(collectableStack.Value>value)
+            // -3. A pickup of 4 against 5 drops the pickup to 0 and leaves the enemy at 1.
+            var pickupValue = collectableStack.Value;
+            if(pickupValue>value)
                 collectableStack.Value -= value;
             else
                 collectableStack.Value =0;
 
-            value -= collectableStack.Value;
+            value -= pickupValue;
         }
 
+        /// <summary>
+        /// After a trade the label follows the value; an enemy with nothing left dies.
+        /// </summary>
         private void Hit()
         {
+            UpdateText();
+            if (value <= 0) DesroyDelayed();
         }
+
+        /// <summary>
+        /// The enemy stops, stops meeting anything, plays its death and is gone shortly after.
+        /// </summary>
+        private void DesroyDelayed()
+        {
+            IsMoveStopped = true;
+            GetComponent<Collider>().enabled = false;
+            PlayDeathFx();
+            Destroy(gameObject, 0.5f);
+        }
+
+        /// <summary>
+        /// The effect size for the enemy's value: the first of 2, 3, 5 and 10 it fits, else 0.
+        /// </summary>
+        private int BulkToPop() => new[] { 2, 3, 5, 10 }.FirstOrDefault(size => System.Math.Abs(value) <= size);
+
+        private GradientData GetGradientData() => IsLessThanPlayer ? collectableGradientData : obstacleGradientData;
 
         private void Fall()
         {

@@ -28,13 +28,13 @@ namespace _Game.Scripts.InGame.Features
             // triggerAll takes precedence; isAddDoor is not checked then.
             if (triggerAll)
             {
-                Player.PlayerCollectCtrl.TriggerAll();
+                Player.TriggerAll();
                 return;
             }
 
             // Add doors collect every color; other doors drop everything.
-            if (isAddDoor) Player.PlayerCollectCtrl.CollectAllColors(collectable);
-            else Player.PlayerCollectCtrl.OutAll(collectable);
+            if (isAddDoor) Player.CollectAllColors(collectable);
+            else Player.OutAll(collectable);
         }
     }
 }

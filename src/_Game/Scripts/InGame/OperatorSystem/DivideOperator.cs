@@ -1,4 +1,3 @@
-using _Game.Scripts.Utilities;
 using _Game.Scripts.InGame.CollectableScripts;
 using DG.Tweening;
 using UnityEngine;

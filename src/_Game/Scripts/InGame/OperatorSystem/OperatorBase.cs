@@ -2,11 +2,11 @@ using System.Linq;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.Data;
 using _Game.Scripts.InGame.PlayerScripts;
-using IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Managers;
 using DG.Tweening;
 using MoreMountains.NiceVibrations;
 using UnityEngine;
-using Utilities;
 
 namespace _Game.Scripts.InGame.OperatorSystem
 {
@@ -23,12 +23,34 @@ namespace _Game.Scripts.InGame.OperatorSystem
         [SerializeField] private Transform textTopRoot;
         [SerializeField] private Transform textForwardRoot;
         [SerializeField] private Transform textRoot;
+        [SerializeField] protected float _sizeVariation;
+        [SerializeField] private OperatorData operatorData;
+        [SerializeField] private OperatorType operatorType;
+        [SerializeField] private float additionalSpawnDistance;
+        [SerializeField] private float baseOperatorSpeed;
+        [SerializeField] private CollectableStack mergeCollectable;
 
         private Renderer _targetRenderer;
 
         private Player Player => Player.Instance;
 
         public Transform RotateRoot => rotateRoot;
+        public OperatorData OperatorData => operatorData;
+        public OperatorType ValueOperatorType => operatorType;
+        public float AdditionalSpawnDistance => additionalSpawnDistance;
+        public float BaseOperatorSpeed => baseOperatorSpeed;
+        /// <summary>
+        /// The stack that holds the gate's own number.
+        /// </summary>
+        public CollectableStack MergeCollectable => mergeCollectable;
+
+        public enum OperatorType
+        {
+            Plus,
+            Minus,
+            X,
+            Division
+        }
 
         public bool IsCollected { get; private set; }
         private Level CurrentLevel => Level.Instance;
@@ -143,6 +165,11 @@ namespace _Game.Scripts.InGame.OperatorSystem
         {
             return 0;
         }
+
+        /// <summary>
+        /// What the gate makes of the crowd's value, without applying it yet.
+        /// </summary>
+        public long DoOperatorTypeAction(long value) => GetOperationResult(Player.MainCollectable, mergeCollectable);
 
         /// <summary>
         /// The backward impulse follows the sign of zMod: negative zMod gives a positive push,

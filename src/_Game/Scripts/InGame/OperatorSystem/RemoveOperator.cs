@@ -4,15 +4,23 @@ using UnityEngine;
 
 namespace _Game.Scripts.InGame.OperatorSystem
 {
+    /// <summary>
+    /// Gate that removes the merge stack's count from the base stack's count.
+    /// </summary>
     public class RemoveOperator : OperatorBase
     {
         public override void Operate(CollectableStack baseCollectable, CollectableStack mergeCollectable)
         {
+            long result = GetOperationResult(baseCollectable, mergeCollectable);
+            baseCollectable.SetCount(result, _sizeVariation);
         }
 
+        /// <summary>
+        /// Takes the merge stack's count off the base stack's count: 12 - 5 gives 7.
+        /// </summary>
         public override long GetOperationResult(CollectableStack baseCollectable, CollectableStack mergeCollectable)
         {
-            return default;
+            return baseCollectable.Count - mergeCollectable.Count;
         }
 
 

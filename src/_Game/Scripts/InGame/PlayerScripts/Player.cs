@@ -1,13 +1,14 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.Bonus;
 using _Game.Scripts.InGame.OperatorSystem;
 using _Game.Scripts.Managers;
 using _Game.Scripts.Utils;
-using _IxneNia.Scripts.Input;
+using IxneNia.Scripts.Input;
 using _IxneNia.Scripts.Managers;
-using _IxneNia.Scripts.SoundSystem;
+using obveza.UI.UIPanelControl.Structs;
 using DG.Tweening;
 using UnityEngine;
 
@@ -22,6 +23,9 @@ namespace _Game.Scripts.InGame.PlayerScripts
         [SerializeField] private CollectablePlayer collectablePlayerPrefab;
         [SerializeField] private AnimationCurve jumpPowerCurve;
         [SerializeField] private float bonusSpeed;
+        [SerializeField] private Transform firstPoint;
+        [SerializeField] private Transform lastPoint;
+        [SerializeField] private Rigidbody rb;
         
         private GameManager GameManager => GameManager.Instance;
         private CameraManager CameraManager => CameraManager.Instance;
@@ -31,7 +35,12 @@ namespace _Game.Scripts.InGame.PlayerScripts
         private Level CurrentLevel => LevelManager.CurrentLevel;
         private LevelManager LevelManager => LevelManager.Instance;
 
+        public static Player Instance { get; private set; }
         public List<CollectableStack> CollectedCollectableStacksList { get; private set; } = new();
+        public Transform FirstPoint => firstPoint;
+        public Transform LastPoint => lastPoint;
+        public Rigidbody Rb => rb;
+        public int StackCount => CollectedCollectableStacksList.Count;
         public HorizontalSwerveInputController SwerveInputController => horizontalSwerveInputController;
         public float XBound => playerHolder.MeshRenderer.bounds.extents.x - 0.5f;
         public List<CollectableHolderPoint> FrontCollectableHolderPointsList => frontCollectableHolderPointsList;
@@ -43,7 +52,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         public long LastScore { get; set; }
         public bool CanCollectOperator { get; set; } = true;
         public long AdditionalStartValue { get; set; }
-        private bool IsStoreOpen => UIHandler.Instance.AreAnyPagesActive;
+        private bool IsStoreOpen => GameStateController.isStoreOpen;
 
         private Vector3 _playerCameraPosition;
 
@@ -58,14 +67,130 @@ namespace _Game.Scripts.InGame.PlayerScripts
             get => bonusSpeed;
         }
 
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        private void OnEnable()
+        {
+            EventLibrary.OnFirstTapHappened += OnFirstTap;
+            GameSignals.Instance.OnOperatorComplete.AddListener(CollectOperator);
+        }
+
+        private void OnDisable()
+        {
+            EventLibrary.OnFirstTapHappened -= OnFirstTap;
+            GameSignals.Instance.OnOperatorComplete.RemoveListener(CollectOperator);
+        }
+
+        /// <summary>
+        /// The first touch starts the run: the UI's level start, the camera and the crowd.
+        /// </summary>
+        private void OnFirstTap()
+        {
+            IsGameStarted = true;
+            UIManager.LevelStarted();
+            OnGameStarted();
+            playerHolder.StartMoving();
+        }
+
         private void Start()
         {
-            _playerCameraPosition = CameraManager.MainVCamFollowGroupObject.localPosition;
+            _playerCameraPosition = playerHolder.CameraFollow.localPosition;
             
             // The main collectable is spawned only when the level manager has no main player
             // reference.
             if (!LevelManager.MainPlayerReference) MainCollectable = this.SpawnCollectablePlayer();
             SpawnPlayer(AdditionalStartValue, true);
+        }
+
+        /// <summary>
+        /// The main collectable sits on the first front node and carries the crowd's total.
+        /// </summary>
+        private CollectablePlayer SpawnCollectablePlayer()
+        {
+            var node = frontCollectableHolderPointsList[0];
+            var main = Instantiate(collectablePlayerPrefab, node.transform);
+            main.CollectableHolderPoint = node;
+            return main;
+        }
+
+        /// <summary>
+        /// Sets the crowd's total; a run whose total falls to zero is lost.
+        /// </summary>
+        public void SetTotalValue(long value)
+        {
+            MainCollectable.SetTotalValue(value);
+            OnTotalValueChangedAction?.Invoke();
+            if (value > 0 || !IsGameStarted) return;
+            IsGameStarted = false;
+            LoseCollectableStack(MainCollectable, useDeathAnimation: true);
+        }
+
+        /// <summary>
+        /// A touched stack joins the crowd and its value joins the total.
+        /// </summary>
+        public void AddAndReorder(CollectableStack collectableStack, bool isFirst)
+        {
+            CollectedCollectableStacksList.Add(collectableStack);
+            EarnCollectableStack(collectableStack);
+            SetTotalValue(MainCollectable.Value + collectableStack.Value);
+        }
+
+        public void RemoveFromStack(CollectableStack collectableStack, bool canCut = true) => LoseCollectableStack(collectableStack, canCut: canCut);
+
+        /// <summary>
+        /// A knocked-off stack that touches the player again is lost for good.
+        /// </summary>
+        public void RemoveFromStackOnInteract(CollectableStack collectableStack)
+        {
+            CollectedCollectableStacksList.Remove(collectableStack);
+            collectableStack.Kill();
+        }
+
+        public void RemoveFromStackOnClear() => CollectedCollectableStacksList.Clear();
+
+        public void Reorder() => ReorderCollectableStacks();
+
+        /// <summary>
+        /// An obstacle stuns the player and costs the crowd's last stack, or the run when no stack
+        /// is left.
+        /// </summary>
+        public void OnStun(bool isStun, float value)
+        {
+            if (isStun) StunPlayer(value);
+            var lastStack = CollectedCollectableStacksList.FindLast(s => s);
+            if (lastStack) lastStack.RemoveFromPlayerOnInteract();
+            else SetTotalValue(0);
+        }
+
+        /// <summary>
+        /// The finish line starts the bonus run.
+        /// </summary>
+        public void Finish() => OnBonusStarted();
+
+        /// <summary>
+        /// A door that triggers everything collects every stack still on the track.
+        /// </summary>
+        public void TriggerAll() => CollectAllColors(MainCollectable);
+
+        public void CollectAllColors(CollectableStack collectable)
+        {
+            foreach (var stack in FindObjectsOfType<CollectableStack>().Where(s => s.CanInteract && !s.CanHitPlayer))
+            {
+                stack.CanInteract = false;
+                stack.AddToPlayer();
+            }
+        }
+
+        /// <summary>
+        /// A door that drops everything leaves only the main collectable's own value.
+        /// </summary>
+        public void OutAll(CollectableStack collectable)
+        {
+            CollectedCollectableStacksList.Clear();
+            SetTotalValue(MainCollectable.CollectPoint);
         }
 
         private IEnumerator DelayedScore(long value)
@@ -77,7 +202,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
 
         public void SpawnPlayer(long startValue, bool rt)
         {
-            var levelIndex = LevelManager.LevelSave.LevelIndex + 1;
+            var levelIndex = LevelManager.LevelIndex + 1;
             
             // We are doing this in case level play count is 1 and we should have only 1 main player
             if (levelIndex > 1 && rt) return;
@@ -89,7 +214,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             playerHolder.SmokePs.Play();
             // The forward spread grows with the pop distance power: a power of 1 gives a radius of
             // 4 before the division by 1.2.
-            var rdmForwardOffset = Random.insideUnitCircle * (2.0f + CurrentLevel.CollectableLevelSettings.CollectablePopDistancePower * 2.0f);
+            var rdmForwardOffset = Random.insideUnitCircle * (2.0f + CurrentLevel.LevelSettingsSo.CollectablePopDistancePower * 2.0f);
             var rdmSideOffset = Random.insideUnitCircle * 2.0f;
             var forwardOffset = rdmForwardOffset.y / 1.2f;
             var sideOffset = rdmSideOffset.x / 1.2f;
@@ -108,7 +233,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
 
         public void OnGameStarted()
         {
-            CameraManager.FollowPlayer();
+            CameraManager.SetAllFollowTarget(playerHolder.CameraFollow);
             MainCollectable.OnGameStarted();
             playerHolder.AnimatorController.SetFloat(playerHolder.AnimState, 0);
             playerHolder.StartParticle.Play();
@@ -179,8 +304,13 @@ namespace _Game.Scripts.InGame.PlayerScripts
                 MainCollectable.UpdateMainCollectableValueLevel();
         }
         
+        /// <summary>
+        /// The crowd stops at once and picks its speed up again.
+        /// </summary>
         public void StunPlayer(float value = 0)
         {
+            SpeedController.Instance.SpeedInPercent(0);
+            playerHolder.AnimatorController.SetTrigger("Bonk");
         }
         
         public void SetFriction(float percentile, float backToSpeed, bool backToZeroFriction = true)
@@ -231,9 +361,9 @@ namespace _Game.Scripts.InGame.PlayerScripts
                 if (!firstNode.transform.GetChild(i).gameObject.TryGetComponent<CollectableStack>(out var firstCollectable)) continue;
                 
                 if (isAdd)
-                    firstCollectable.IncreaseValue(targetStack.Value);
+                    firstCollectable.IncreaseTotalValue(targetStack.Value);
                 else
-                    firstCollectable.DecreaseValue(targetStack.Value);
+                    firstCollectable.DecreaseTotalValue(targetStack.Value);
 
                 ScriptableObjectDatabase.Instance.ParticleManagerSo.CollectTextParticlesSo.SpawnParticle((int)targetStack.Value, isAdd, isEnemy, true, transform.position + Vector3.up * 2.5f + Vector3.forward * 2.0f);
             }
@@ -248,6 +378,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             // Closed by PreventMultipleOperator so one gate cannot be applied several times in a
             // row.
             if (!CanCollectOperator) return;
+            PreventMultipleOperator();
             
             var scaleUpVec = targetOperator.OperatorData.OverSize;
             // Start by moving up
@@ -313,6 +444,8 @@ namespace _Game.Scripts.InGame.PlayerScripts
             DOVirtual.DelayedCall(twn, () =>
             {
                 MergeTween(targetOperator, _operatorAdditionalDistance, secondNode, firstNode);
+                targetOperator.Operate(MainCollectable, targetOperator.MergeCollectable);
+                SetTotalValue(MainCollectable.Value);
                 LastScore = finalOp;
                 
                 OnScoreChangedAction?.Invoke();
@@ -330,9 +463,8 @@ namespace _Game.Scripts.InGame.PlayerScripts
             DOVirtual.Float(0, 1, 0.15f, pNewValue =>
             {
                 var yOff = jumpPowerCurve.Evaluate(pNewValue) / 2;
-                // Adds to the current scale on every update, so the growth builds up over the 0.15
-                // seconds instead of tracking the curve value.
-                targetOperator.transform.localScale = new Vector3(targetOperator.transform.localScale.x + yOff, targetOperator.transform.localScale.y + yOff, targetOperator.transform.localScale.z);
+                // Grows from the scale at the merge's start, tracking the curve value.
+                targetOperator.transform.localScale = new Vector3(initialScaleValue + yOff, initialScaleValue + yOff, targetOperator.transform.localScale.z);
             });
 
             DOVirtual.DelayedCall(adjustOffset * 0.125f, () =>
@@ -377,14 +509,14 @@ namespace _Game.Scripts.InGame.PlayerScripts
                 speed, 
                 15.0f, 
                 2.0f,
-                () => CollectOperator(targetOperator),
+                targetOperator.OnOperationFinished,
                 queryOperator: false);
 
             // The slot pointer moves only when this gate is more than the threshold of 0.5 to the
             // side of the last one.
             if (_lastOperator != null && (_preventOperatorThreshold < Mathf.Abs(targetOperator.transform.localPosition.x - _lastOperator.transform.localPosition.x)))
             {
-                var sm = LevelManager.Instance.SlotMachineManager;
+                var sm = CurrentLevel.SlotMachineManager;
                 var dir = _lastOperator.transform.localPosition + new Vector3(3.0f, 0, 0);
                 var pos = transform.position + new Vector3(dir.x, 0, dir.z);
                 sm.MoveSlotPointer(pos, _operatorAdditionalDistance);
@@ -399,18 +531,15 @@ namespace _Game.Scripts.InGame.PlayerScripts
                     _lastOperator.transform.localPosition.x,
                     4.0f);
 
-                LevelManager.Instance.SlotMachineManager.MoveSlotPointerTo(myPos, t);
-                LevelManager.Instance.SlotMachineManager.IndicatorNetParticle.ParticleFx.Play();
+                CurrentLevel.SlotMachineManager.MoveSlotPointerTo(myPos, t);
+                CurrentLevel.SlotMachineManager.IndicatorNetParticle.Play();
             }
             
             _lastOperator = targetOperator;
 
-            var master = MasterAudio.PlaySound(MasterAudio.SoundType.PlaylistController, "MasterPool",
-                "collect_op");
-
-            // PlaySound may return null; the pitch is varied only when a sound really played.
-            if (master != null) master.ModifyPitch(Random.Range(0.9f, 1.25f));
-            LevelManager.Instance.SlotMachineManager.RefreshSlotOperateCount();
+            // Each gate's sound plays at a varied pitch.
+            AudioManager.PlaySound("collect_op", Random.Range(0.9f, 1.25f));
+            CurrentLevel.SlotMachineManager.RefreshSlotOperateCount();
         }
 
         public void EarnCollectableStack(CollectableStack collectableStack)
@@ -427,7 +556,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         
         public void LoseCollectableStack(CollectableStack targetCollectable, bool destroyFirst = false, bool canCut = true, bool cont = false, bool reorder = true, bool useDeathAnimation = false, bool finishWin = false)
         {
-            SoundManage.LoseCollectableMergeSound();
+            AudioManager.PlaySound("lose_collectable_merge");
             
             var lastCount = playerHolder.HighLightCrowd.ActiveCrowdCount;
             // Check Back Relative Points Count
@@ -436,7 +565,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             // cont forces a fixed step of 1.1, which the int cast below truncates to one sibling;
             // otherwise the step is the node's index in PlayersTransformsList, plus one when
             // canCut is false.
-            var startToEndDifferenceDistance = cont ? 1.1f : System.Array.FindIndex(CollectableHolderPoint.PlayersTransformsList, x => x == startBackRelativeCollectableNode) + (canCut ? 0 : 1);
+            var startToEndDifferenceDistance = cont ? 1.1f : System.Array.FindIndex(CollectableHolderPoint.PlayersTransformsList, x => x == startBackRelativeCollectableNode.transform) + (canCut ? 0 : 1);
             
             // Walks backwards among siblings by the computed step, so the step must not exceed
             // this node's sibling index or GetChild throws.
@@ -505,12 +634,12 @@ namespace _Game.Scripts.InGame.PlayerScripts
                         
                         if (isGameEnds)
                         {
-                            SoundManage.LoseGameSound();
+                            AudioManager.PlaySound("lose_game");
                         }
                         else if (!finishWin)
                         {
                             IsGameStarted = true;
-                            SoundManage.LoseCollectableSound();
+                            AudioManager.PlaySound("lose_collectable");
                         }
                         
                         // Reset all nodes and remove inactive nodes
@@ -547,7 +676,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
                         Debug.Log("WIN2");
                         if (endBackRelativeCollectableNode == null) return;
 
-                        var y = System.Array.FindIndex(CollectableHolderPoint.PlayersTransformsList, x => x == endBackRelativeCollectableNode);
+                        var y = System.Array.FindIndex(CollectableHolderPoint.PlayersTransformsList, x => x == endBackRelativeCollectableNode.transform);
                         
                         // We Should Play Collect-End Animation
                         if (isActiveAndEnabled) playerHolder.AnimatorController.SetTrigger("Bonk");
@@ -581,20 +710,22 @@ namespace _Game.Scripts.InGame.PlayerScripts
                 // Nodes holding at most one stack need no revaluing.
                 if (childCount <= 1) continue;
 
-                var hp = node.GetComponentInChildren<CollectableStack>().HolderPoint;
+                var hp = node.GetComponentInChildren<CollectableStack>().CollectableHolderPoint;
 
                 var cc = 0;
                 foreach (var s in CollectablePoolManager.Instance.ActivePlayersList)
                 {
-                    var target = s.GetComponentInChildren<CollectableStack>().HolderPoint == hp;
+                    var target = s.GetComponentInChildren<CollectableStack>().CollectableHolderPoint == hp;
                     if (target) cc++;
                 }
 
+                // Gates merged into the node are among its children; only stacks are revalued.
                 for (var i = 1; i < childCount; i++)
-                    node.transform.GetChild(i).GetComponent<CollectableStack>().SetValue0(hp.GetComponentInChildren<CollectableStack>().Value);
+                    if (node.transform.GetChild(i).TryGetComponent(out CollectableStack childStack))
+                        childStack.SetTotalValue(hp.GetComponentInChildren<CollectableStack>().Value);
             }
             
-            CameraManager.FollowPlayer();
+            CameraManager.SetAllFollowTarget(playerHolder.CameraFollow);
             
             // Play Boing-Pop Effects To All Players
             BoingAllCollectableStacks();
@@ -607,16 +738,15 @@ namespace _Game.Scripts.InGame.PlayerScripts
             // Boing-Pop All Stack Holders By Their Values In Differences In A Wave Movement
             foreach (var pNode in CollectableHolderPoint.NodeListPerIndex)
             {
-                var pStack = pNode.GetComponentInChildren<CollectableStack>().gameObject;
-                // GetComponentInChildren returning null would throw on .gameObject before this
-                // check.
+                var pStack = pNode.GetComponentInChildren<CollectableStack>();
+                // Nodes without a stack are skipped.
                 if (!pStack) continue;
                 
                 // Nodes at index 5 or lower lift by 1, those at 25 or higher by 2, and the ones
                 // between are scaled linearly.
                 var v = 2.0f - Mathf.InverseLerp(25.0f, 5.0f, pNode.InListPositionIndex) * 1.0f;
                 var d = (0.05f * pNode.InListPositionIndex) + Random.Range(-0.025f, 0.025f);
-                pStack.transform.localPosition = new Vector3(pStack.transform.localPosition.x, pStack.transform.localPosition.y + v);
+                pStack.transform.localPosition = new Vector3(pStack.transform.localPosition.x, pStack.transform.localPosition.y + v, pStack.transform.localPosition.z);
                 
                 // Each stack's sequence has an id from its instance id, so a new bounce kills the
                 // previous one on the same stack.
@@ -658,21 +788,22 @@ namespace _Game.Scripts.InGame.PlayerScripts
             IsBonusStarted = true;
             
             MainCollectable.DisableMainCollectable();
-            ResetAllCollectableNodes();
+            playerHolder.HighLightCrowd.ResetAllCollectableNodes();
             
             SpeedController.Instance.SpeedInPercent(bonusSpeed);
             
             PlayRushAnim();
             // Pulls the pool back by the bonus index plus the main stack's forward offset.
-            CollectablePoolManager.Instance.RetreatByIndex(ReferenceSO.Instance.CollectableBonusIndex + MainCollectable.StackObject.BonusForwardOffset);
+            CollectablePoolManager.Instance.RetreatByIndex(ReferenceSO.Instance.CollectableBonusIndex + MainCollectable.BonusForwardOffset);
         }
 
         public void OnWin()
         {
+            playerHolder.StopMoving();
             SpeedController.Instance.SpeedInPercent(1);
             
             playerHolder.StunColor.localScale = Vector3.one;
-            UIHandler.Instance.ExecuteCollectX70Anim();
+            UIManager.ExecuteCollectX70Anim();
             
             DOVirtual.DelayedCall(0.25f, () =>
             {
@@ -688,7 +819,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             var number = CurrentLevel.LevelSettingsSo.Number;
             var firstPlayerCollectableValue = System.Convert.ToInt64(number);
             // The projectile flight time depends on the main value against the level's Number, and
-            // the lose UI opens when it lands.
+            // the final UI opens when it lands.
             var t = MainCollectable.Value.GetTimeForStackPerAmount6(firstPlayerCollectableValue);
 
             var position = playerHolder.HighLightCrowd.HighLightCollectableNodesList[^1].transform.position;
@@ -698,8 +829,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             trailParticleTransform.position = position + new Vector3(0, 0.1f, 0);
 
             trailProjectile.SpawnProjectile(transform.position + new Vector3(0, 0.1f, 0), t);
-            // A win also ends in the lose UI once the projectile arrives.
-            DOVirtual.DelayedCall(t, OnLose);
+            DOVirtual.DelayedCall(t, ShowFinalUI);
         }
         
         private void ShowFinalUI()
@@ -708,6 +838,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             playerHolder.HighLightCrowd.ResetAllCollectableNodes();
             playerHolder.HighLightCrowd.ActiveCrowdCount = 0;
             
+            CurrentLevel.FireLevelWinCase();
             UIManager.LoadWin();
             PlayIdleAnim();
             MainCollectable.gameObject.SetActive(true);
@@ -740,7 +871,9 @@ namespace _Game.Scripts.InGame.PlayerScripts
         public void OnLose()
         {
             // Open Lose UI
-            UIManager.LoadLose(closeCanvas: false);
+            playerHolder.StopMoving();
+            CurrentLevel.FireLevelFailCase();
+            UIManager.ShowFailCase();
         }
 
         public void Revive()
@@ -750,7 +883,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             SpeedController.Instance.SpeedInPercent(1);
             playerHolder.HighLightCrowd.ActiveCrowdCount = 0;
             playerHolder.HighLightCrowd.ResetAllCollectableNodes();
-            UIManagerGame.Instance.SetTutorialActive(false);
+            UIManager.SetTutorialStatus(false);
             UIManager.IsRevived = true;
             playerHolder.CharacterArmor.gameObject.SetActive(true);
             playerHolder.AnimatorController.SetFloat(playerHolder.AnimState, 0);
@@ -760,6 +893,12 @@ namespace _Game.Scripts.InGame.PlayerScripts
             DOVirtual.DelayedCall(0.01f, () => PlayReviveParticle());
             // The armor is shown for one second after revive.
             DOVirtual.DelayedCall(1f, () => playerHolder.CharacterArmor.gameObject.SetActive(false));
+
+            // The run goes on from here with the main collectable's own value.
+            UIManager.GameOverPanel.SetActive(false);
+            IsGameStarted = true;
+            SetTotalValue(MainCollectable.CollectPoint);
+            playerHolder.StartMoving();
         }
 
         public void PlayReviveParticle()

@@ -1,10 +1,10 @@
-using System.Runtime.Remoting.Contexts;
+using _IxneNia.Scripts.Input;
 using _Game.Scripts.Managers;
 using IxneNia.Scripts.Input;
-using IxneNia.Scripts.Managers;
+using _IxneNia.Scripts.Managers;
 using DG.Tweening;
 using UnityEngine;
-using static IxneNia.Scripts.Managers.LevelManager;
+using static _Game.Scripts.Managers.LevelManager;
 
 namespace _Game.Scripts.InGame.PlayerScripts
 {
@@ -18,8 +18,8 @@ namespace _Game.Scripts.InGame.PlayerScripts
         private bool IsInputDisabled { get; set; }
         private UIManager UiManager => UIManager.Instance;
         private InputManager inputManager => InputManager.Instance;
-        private Player player => PlayerManager.Instance.Player;
-        private HorizontalSwerveInputController horizontalSwerveInputController => UIManager.Instance.GetPanel<ControllerSelectionPanel>(Panel.ControllerSelectionPanel).GetHorizontalSwerveInputController();
+        private Player player => Player.Instance;
+        private HorizontalSwerveInputController horizontalSwerveInputController => player.SwerveInputController;
         public bool playerCanMoveForward;
         private float currentMoveSpeed = default;
         /// <summary>
@@ -35,6 +35,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
 
         public void SetCurrentSpeed(float value)
         {
+            currentMoveSpeed = value;
         }
 
         /// <summary>
@@ -51,9 +52,17 @@ namespace _Game.Scripts.InGame.PlayerScripts
         }
         private void Start()
         {
+            RegisterEvents();
         }
 
         private void MoveStarted(object sender, TouchEventArgs args) {
+
+            // The first touch off the UI starts the run.
+            if (!IsFirstTouchHappened && !args.HitUIObject)
+            {
+                IsFirstTouchHappened = true;
+                OnFirstTouch();
+            }
 
             if (EventLibrary.ShowGestureArrows != null)
             {
@@ -109,6 +118,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
 
         private void OnDisable()
         {
+            UnregisterEvents();
         }
 
         private void MovePerforming(object sender, TouchEventArgs args)
@@ -120,9 +130,11 @@ namespace _Game.Scripts.InGame.PlayerScripts
         }
 
         private void RegisterEvents() {
+            inputManager.OnStartTouch += MoveStarted;
         }
 
         private void UnregisterEvents() {
+            inputManager.OnStartTouch -= MoveStarted;
         }
 
         private void OnFirstTouch() {
