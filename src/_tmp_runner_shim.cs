@@ -1,4 +1,4 @@
-// Temporary: part C's cosmetic types with only the members the runner calls; part C's real classes replace this file when they land.
+// Temporary: part C's cosmetic types and part F's level catalogue with only the members the runner calls; their real classes replace this file when they land.
 using System.Collections.Generic;
 using _Game.Scripts.InGame.Data;
 using TMPro;
@@ -60,4 +60,23 @@ namespace _Game.Scripts.InGame.Cosmetic
 namespace _Game.Scripts.InGame.StoreSystem
 {
     public class StoreUIManager : MonoBehaviour { }
+}
+
+namespace _Game.Scripts.InGame.Cosmetic.Data
+{
+    public class CosmeticResources : ScriptableObject { }
+}
+
+// Part F's level catalogue, as the resource container calls it.
+namespace IOGame
+{
+    public class IOLevelData : ScriptableObject { }
+}
+
+namespace _Game.Scripts.InGame.Tournament
+{
+    public class IOLevelCatalog : ScriptableObject
+    {
+        public IOGame.IOLevelData GetSpecificIoLevelData(_Game.Scripts.Data.ResourceContainer resourceContainer) => null;
+    }
 }

@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using _Game.Scripts.InGame;
 using _Game.Scripts.InGame.Bonus;
 using _Game.Scripts.InGame.CollectableScripts;
+using _Game.Scripts.Data;
 using _Game.Scripts.InGame.Data;
 using _Game.Scripts.InGame.EnvironmentScripts;
 using _Game.Scripts.InGame.Features;
+using _Game.Scripts.InGame.LevelEndRewardSystem;
+using _Game.Scripts.InGame.ManagerSystem;
 using _Game.Scripts.InGame.Obstacles;
 using _Game.Scripts.InGame.OperatorSystem;
 using _Game.Scripts.InGame.PlayerScripts;
@@ -13,6 +16,7 @@ using _Game.Scripts.Managers;
 using _Game.Scripts.Pools;
 using _Game.Scripts.Utils;
 using InGame;
+using LevelEndRewardSystem;
 using IxneNia.Scripts.Input;
 using TMPro;
 using UnityEngine;
@@ -32,8 +36,9 @@ namespace Host
                 Obstacle = 400, Enemy = 520, Door = 620, DoorStack = 650, Finish = 700, Wall1 = 760, Wall2 = 820, SideX = 6;
         }
 
-        static partial void AddRunner(GameScene s)
+        static partial void AddRunner(GameScene scene)
         {
+            var s = scene;
             Physics.UserLayers["Hole"] = HoleLayer;
             s.GameManager.GetComponent<GameManager>().Set("holeLayer", (LayerMask)(1 << HoleLayer));
             Make("BasicInputManager", null, typeof(BasicInputManager));
@@ -47,7 +52,8 @@ namespace Host
 
             // The main collectable: the crowd's head and its total, with the pile it pays walls with.
             var main = Stack<CollectablePlayer>("Main", null, 2, Vector3.zero, gradient);
-            main.Set("isPlayer", true).Set("trailRenderer", main.gameObject.AddComponent<TrailRenderer>());
+            main.Set("isPlayer", true).Set("trailRenderer", main.gameObject.AddComponent<TrailRenderer>())
+                .Set("costumeRoot", Make("CostumeRoot", main.transform).transform).Set("accessoryParent", Make("AccessoryRoot", main.transform).transform);
             foreach (var fx in new[] { "deathFx", "deathSmokeFx", "rushFx", "boingFx", "stepColoringParticle" }) main.Set(fx, Fx(fx, main.transform));
             var pile = main.ExternalRoot;
             for (var i = 0; i < 10; i++) Make("Item" + i, pile).transform.localPosition = new Vector3(0, 0.2f * i, 0);
@@ -70,6 +76,29 @@ namespace Host
             Resources.Add(nameof(ReferenceSO), ScriptableObject.CreateInstance<ReferenceSO>());
 
             BuildLevel(s.LevelPrefabs[0], main, gradient);
+
+            // The manager prefabs: the level-end reward panel, shown at a win.
+            var rewardManager = Engine.Prefab("LevelEndRewardManager", typeof(LevelEndRewardManager));
+            var panel = MakeUI("LevelEndReward", rewardManager.transform, typeof(LevelEndRewardContainer));
+            var rewarded = Scenes.Button("RewardedButton", panel.transform, 540, 700);
+            Scenes.Text("RewardedText", rewarded.transform, "Get it now");
+            var noThanks = Scenes.Button("NoThanksButton", panel.transform, 540, 500);
+            var fill = MakeUI("Fill", panel.transform, typeof(Image)).GetComponent<Image>();
+            panel.GetComponent<LevelEndRewardContainer>().Set("fillImage", fill).Set("shadowImage", MakeUI("Shadow", panel.transform, typeof(Image)).GetComponent<Image>())
+                .Set("progressText", Scenes.Text("RewardProgress", panel.transform)).Set("rewardedButton", rewarded).Set("noThanksButton", noThanks)
+                .Set("rewardedButtonImage", rewarded.GetComponent<Image>()).Set("noThanksButtonImage", noThanks.GetComponent<Image>())
+                .Set("rewardedButtonSprite", s.Blank).Set("collectButtonSprite", new Sprite { name = "collect" }).Set("levelCountForReward", 3);
+            var silhouette = MakeUI("Silhouette", panel.transform, typeof(LevelEndUIReciver));
+            silhouette.GetComponent<LevelEndUIReciver>().Set("siluetImage", fill).Set("cosmeticImage", MakeUI("Cosmetic", silhouette.transform, typeof(Image)).GetComponent<Image>())
+                .Set("percentText", Scenes.Text("RewardPercent", silhouette.transform));
+            panel.SetActive(false);
+            rewardManager.GetComponent<LevelEndRewardManager>().Set("levelEndRewardContainer", panel.GetComponent<LevelEndRewardContainer>())
+                .Set("color", new Sprite { name = "reward" }).Set("shadow", new Sprite { name = "reward shadow" });
+            var managers = ScriptableObject.CreateInstance<ManagerDataContainer>();
+            managers.Set("awakeManagerList", new List<GameObject> { rewardManager }).Set("startManagerList", new List<GameObject>());
+            var resources = ScriptableObject.CreateInstance<ResourceContainer>();
+            resources.Set("managerContainer", managers).Set("levelNumberDataForScenes", ScriptableObject.CreateInstance<LevelNumberDataForScenes>());
+            Make("ManagerHandler", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", resources);
 
             var spin = s.UIManager.SpinController;
             spin.transform.Find("SpinButton").GetComponent<Button>().onClick.AddListener(spin.OnSpinButtonPressed);

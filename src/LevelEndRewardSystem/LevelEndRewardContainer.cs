@@ -1,8 +1,8 @@
 using System;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
-using obveza.UI.UIPanelControl.Controllers;
-using LevelEndRewardSystem.Data;
+using _Game.GenericSystems.MonetizationSystems.Interfaces;
+using _Game.Scripts.Managers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -14,7 +14,7 @@ namespace LevelEndRewardSystem
     /// Shows saved progress toward levelProgress on a fill bar and offers a rewarded ad or a plain
     /// collect to finish it.
     /// </summary>
-    public class LevelEndRewardContainer : MonoBehaviour
+    public class LevelEndRewardContainer : MonoBehaviour, IAdReward
     {
         [SerializeField] private Image fillImage;
         [SerializeField] private Image shadowImage;
@@ -25,6 +25,7 @@ namespace LevelEndRewardSystem
         [SerializeField] private Image noThanksButtonImage;
         [SerializeField] private Sprite rewardedButtonSprite;
         [SerializeField] private Sprite collectButtonSprite;
+        [SerializeField] private int levelCountForReward;
 
 
         private int _savedProgress;
@@ -35,6 +36,10 @@ namespace LevelEndRewardSystem
 
         public void Initialize(Sprite targetItemColorSprite, Sprite targetItemShadowSprite)
         {
+            // The saved progress counts the levels won toward the reward, out of the levels it takes.
+            _savedProgress = GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress;
+            _levelProgress = levelCountForReward;
+
             // Clamps saved progress to the level target, so the label never shows more than the
             // target, such as 5/5 instead of 7/5.
             if (_savedProgress >= _levelProgress)
@@ -78,20 +83,33 @@ namespace LevelEndRewardSystem
                 return;
             }
 
-            AdsHandler.Instance.ShowRewardedAd(delegate
-            {
-                // 100 / 100 is integer division and equals 1, so the bar fills completely before
-                // success fires.
-                DOTween.To(() => fillImage.fillAmount, x => fillImage.fillAmount = x, 100 / 100, 1f).OnComplete(delegate
-                {
-                    FireOnRewardSuccess();
-                    DestroyLevelEndRewardPanel();
-                });
-            }, new int[] { }, DateTime.MinValue, delegate
-            {
-                FireOnRewardFail();
-            }, AdPlacement.LevelEndReward);
+            GameManager.Instance.AdManager.RewardAd(this);
         }
+
+        public void OnReward()
+        {
+            // 100 / 100 is integer division and equals 1, so the bar fills completely before
+            // success fires.
+            DOTween.To(() => fillImage.fillAmount, x => fillImage.fillAmount = x, 100 / 100, 1f).OnComplete(delegate
+            {
+                FireOnRewardSuccess();
+                DestroyLevelEndRewardPanel();
+            });
+        }
+
+        public void OnRewardFailed()
+        {
+            FireOnRewardFail();
+        }
+
+        public void OnRewardSkipped()
+        {
+            FireOnRewardFail();
+        }
+
+        public string GetRewardName() => "level_end_reward";
+
+        public float GetRewardAmount() => 1;
 
         private void CollectButton_Click()
         {
@@ -104,6 +122,7 @@ namespace LevelEndRewardSystem
 
         private void DestroyLevelEndRewardPanel()
         {
+            Destroy(gameObject);
         }
 
         private void FireOnRewardSuccess()

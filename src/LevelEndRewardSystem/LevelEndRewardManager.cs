@@ -1,9 +1,8 @@
 using _Game.Scripts.Data;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.ManagerSystem;
-using _Game.Scripts.Signals;
+using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Helpers;
-using BelriRia.SignalSystem.Enums;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,13 +27,21 @@ namespace LevelEndRewardSystem
         {
             Debug.Log("LevelEndRewardManager Initialized");
             _resourceContainer = resourceContainer;
+            InstanceID = GetInstanceID();
 
             levelEndRewardContainer.Initialize(color, shadow);
+            levelEndRewardContainer.OnRewardSuccess += () => GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress = 0;
+            UIManager.Instance.OnWinCase += (sender, args) => FireOnLevelEnd();
+            IsInit = true;
         }
 
-
+        /// <summary>
+        /// A won level is one more toward the reward, and the reward panel shows.
+        /// </summary>
         private void FireOnLevelEnd()
         {
+            GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress++;
+            if (levelEndRewardContainer) levelEndRewardContainer.gameObject.SetActive(true);
         }
     }
 }

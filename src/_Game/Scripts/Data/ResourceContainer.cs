@@ -28,12 +28,12 @@ namespace _Game.Scripts.Data
            
             // The IO level is chosen by the scene level number, so both assets have to agree on
             // numbering.
-            return ioLevelCatalog.GetLevelData(GetLevelNumberForScenes());
+            return ioLevelCatalog.GetSpecificIoLevelData(this);
 
         }
         public int GetLevelNumberForScenes()
         {
-            return levelNumberDataForScenes.GetLevelNumber();
+            return levelNumberDataForScenes.LevelNumber;
         }
     }
 }

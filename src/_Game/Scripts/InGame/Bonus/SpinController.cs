@@ -60,7 +60,8 @@ namespace _Game.Scripts.InGame.Bonus
 
         public void Build()
         {
-            transform.DOMoveY(0, .5f);
+            // The wheel swings once it is in place.
+            transform.DOMoveY(0, .5f).OnComplete(() => CanSpin = true);
 
 
             spinButton.interactable = true;

@@ -35,6 +35,7 @@ namespace _Game.Scripts.InGame.CollectableScripts {
             FollowTarget.OffsetX = 0f;
             FollowTarget.OffsetY = 0f;
             FollowTarget.OffsetZ = 0f;
+            NodeListPerIndex.RemoveAll(node => !node);
             NodeListPerIndex.Add(this);
         }
 

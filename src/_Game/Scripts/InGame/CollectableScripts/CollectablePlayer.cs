@@ -178,12 +178,13 @@ namespace _Game.Scripts.InGame.CollectableScripts {
             }
         }
 
+        // The events are static, so a stack whose scene is gone may still be listed.
         private void ChangeCostumeModel(CostumeData costumeData) {
-            ChangeCostume(costumeData.CosmeticBlueprint);
+            if (this) ChangeCostume(costumeData.CosmeticBlueprint);
         }
 
         private void ChangeAccModel(AccessoryData accData) {
-            ChangeAcc(accData.CosmeticBlueprint);
+            if (this) ChangeAcc(accData.CosmeticBlueprint);
         }
 
         public void ChangeAcc(AccessoryData accData) {

@@ -12,17 +12,18 @@ namespace _Game.Scripts.InGame.ManagerSystem
         {
             // Managers are created in Awake so that they all exist before Start looks them up
             // among the children.
-            CreateManagers(resourceContainer.managerList);
+            CreateManagers(resourceContainer.GetAwakeManagers());
         }
 
         private void Start()
         {
             // Initialize runs only after every manager has been created and injected, so one
             // manager can find another during start-up.
+            CreateManagers(resourceContainer.GetStartManagers());
             var managers = GetComponentsInChildren<IManager>();
             foreach (var manager in managers)
             {
-                manager.Initialize();
+                manager.Init(resourceContainer);
             }
         }
 

@@ -75,13 +75,19 @@ namespace _Game.Scripts.InGame.PlayerScripts
         private void OnEnable()
         {
             EventLibrary.OnFirstTapHappened += OnFirstTap;
-            GameSignals.Instance.OnOperatorComplete.AddListener(CollectOperator);
+            GameSignals.Instance.OnOperatorComplete.AddListener(OnOperatorComplete);
         }
 
         private void OnDisable()
         {
             EventLibrary.OnFirstTapHappened -= OnFirstTap;
-            GameSignals.Instance.OnOperatorComplete.RemoveListener(CollectOperator);
+            GameSignals.Instance.OnOperatorComplete.RemoveListener(OnOperatorComplete);
+        }
+
+        // The signals are static, so a player whose scene is gone may still be listed.
+        private void OnOperatorComplete(OperatorBase targetOperator)
+        {
+            if (this) CollectOperator(targetOperator);
         }
 
         /// <summary>
@@ -89,6 +95,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         /// </summary>
         private void OnFirstTap()
         {
+            if (!this) return;
             IsGameStarted = true;
             UIManager.LevelStarted();
             OnGameStarted();
@@ -125,6 +132,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             OnTotalValueChangedAction?.Invoke();
             if (value > 0 || !IsGameStarted) return;
             IsGameStarted = false;
+            playerHolder.StopMoving();
             LoseCollectableStack(MainCollectable, useDeathAnimation: true);
         }
 
@@ -871,7 +879,6 @@ namespace _Game.Scripts.InGame.PlayerScripts
         public void OnLose()
         {
             // Open Lose UI
-            playerHolder.StopMoving();
             CurrentLevel.FireLevelFailCase();
             UIManager.ShowFailCase();
         }
