@@ -103,6 +103,8 @@ namespace Host
             var spin = s.UIManager.SpinController;
             spin.transform.Find("SpinButton").GetComponent<Button>().onClick.AddListener(spin.OnSpinButtonPressed);
             spin.transform.Find("SkipSpinButton").GetComponent<Button>().onClick.AddListener(spin.OnSkipButtonPressed);
+            var opener = MakeUI("RewardOpener", spin.transform);
+            spin.gameObject.AddComponent<UIRewardOpener>().Set("panel", opener).Set("closeButton", Scenes.Button("RewardCloseButton", opener.transform, 540, 300));
         }
 
         private static void BuildLevel(Level level, CollectablePlayer main, GradientData gradient)
