@@ -18,10 +18,6 @@ namespace _IxneNia.Scripts.Managers
     /// </summary>
     public class CameraManager : MonoBehaviour, IInitializable
     {
-        /// <summary>
-        /// Initilize public fields
-        /// Eg. references to scripts
-        /// </summary>
         public static CameraManager Instance { get; private set; }
 
         private void Awake()
@@ -29,6 +25,10 @@ namespace _IxneNia.Scripts.Managers
             Instance = this;
         }
 
+        /// <summary>
+        /// Initilize public fields
+        /// Eg. references to scripts
+        /// </summary>
         public void Initialize()
         {
             CameraAnimator = GetComponent<Animator>();
