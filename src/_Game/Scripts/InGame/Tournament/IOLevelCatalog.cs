@@ -35,16 +35,13 @@ public class IOLevelCatalog : ScriptableObject
     /// <summary>
     /// This overload takes a ResourceContainer. The parameterless one above does not.
     /// </summary>
+    /// <summary>
+    /// The level of the container's scene level number; the levels repeat once the list is played
+    /// through: with 3 levels, level 4 plays the first.
+    /// </summary>
     public IOGame.IOLevelData GetSpecificIoLevelData(ResourceContainer resourceContainer)
     {
-        return null;
-    }
-    /// <summary>
-    /// The levels repeat once the list is played through: with 3 levels, level 4 plays the first.
-    /// </summary>
-    public IOGame.IOLevelData GetLevelData(int levelNumber)
-    {
-        return ioLevelDataList[(levelNumber - 1) % ioLevelDataList.Count];
+        return ioLevelDataList[(resourceContainer.GetLevelNumberForScenes() - 1) % ioLevelDataList.Count];
     }
     private void SetDictionary()
     {
