@@ -27,6 +27,16 @@ namespace IxneNia.Mono
     }
 
     public static class PublisherConstants { public const string Source = "Source"; }
+
+    /// <summary>The SDK's record of the player's company-account follow; here nobody has followed.</summary>
+    public class CompanyDataModel
+    {
+        public static CompanyDataModel Instance { get; } = new CompanyDataModel();
+        public FollowingAccountModel followingFBAccountModel { get; } = new FollowingAccountModel();
+    }
+
+    public class FollowingAccountModel { public FollowData followData { get; } = new FollowData(); }
+    public class FollowData { public bool video_view_rewarded { get; set; } }
     public static class AppConstants { public const string REMOTE_RATE_US_CLICKED_KEY = "rate_us_clicked"; }
 
     public class HitAnalytics

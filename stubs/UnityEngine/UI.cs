@@ -293,6 +293,7 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition { get; set; }
         public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
         public Vector2 velocity { get; set; }
+        public Scrollbar verticalScrollbar { get; set; }
         public void StopMovement() => velocity = Vector2.zero;
     }
 

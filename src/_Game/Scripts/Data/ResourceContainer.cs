@@ -4,6 +4,7 @@ using _Game.Scripts.InGame.Data;
 using _Game.Scripts.InGame.Tournament;
 using IOGame;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace _Game.Scripts.Data
 {
@@ -18,22 +19,31 @@ namespace _Game.Scripts.Data
         [SerializeField] private CosmeticResources cosmeticResources;
         [SerializeField] private IOLevelCatalog ioLevelCatalog;
         [SerializeField] private LevelNumberDataForScenes levelNumberDataForScenes;
+        [SerializeField] private Sprite currencyIcon;
+        [SerializeField] private Sprite premiumCurrencyIcon;
+
+        /// <summary>
+        /// The store's price icon, set to the currency of the item on show.
+        /// </summary>
+        public Image currencyImage;
 
         public CosmeticResources CosmeticResource => cosmeticResources;
         public List<GameObject> GetStartManagers() => managerContainer.GetStartManagers();
         public List<GameObject> GetAwakeManagers() => managerContainer.GetAwakeManagers();
+        public Sprite GetCurrencyIcon() => currencyIcon;
+        public Sprite GetPremiumCurrencyIcon() => premiumCurrencyIcon;
 
         public IOLevelData GetCurrentIOLevelData()
         {
            
             // The IO level is chosen by the scene level number, so both assets have to agree on
             // numbering.
-            return ioLevelCatalog.GetLevelData(GetLevelNumberForScenes());
+            return ioLevelCatalog.GetSpecificIoLevelData(this);
 
         }
         public int GetLevelNumberForScenes()
         {
-            return levelNumberDataForScenes.GetLevelNumber();
+            return levelNumberDataForScenes.LevelNumber;
         }
     }
 }

@@ -12,11 +12,22 @@ namespace _Game.Scripts.InGame
         public bool IsWinContinue { get; set; }
         public bool Skipped { get; set; }
         public bool IsSpined { get; set; }
+
+        /// <summary>
+        /// Per-level store options: getEnabled lets the store offer a free skin on this level.
+        /// </summary>
+        public ImprovedOptions improvedOptions = new ImprovedOptions();
         public bool LastLevel => LevelManager.Instance.Levels.Count - 1 == LevelManager.Instance.LevelIndex;
 
         /// <summary>
         /// What skipping the bonus wheel pays: the level's score.
         /// </summary>
         public float GetRewardAmount() => ScoreManager.Instance.LevelScore.Value;
+
+        [System.Serializable]
+        public class ImprovedOptions
+        {
+            public bool getEnabled;
+        }
     }
 }

@@ -8,6 +8,13 @@ namespace _Game.Scripts.Managers
     /// </summary>
     public class AdManager
     {
+        /// <summary>
+        /// The ad network needs no start-up here, so it is ready at once and never raises
+        /// OnInitCompleted.
+        /// </summary>
+        public bool InitCompleted => true;
+        public event System.Action OnInitCompleted;
+
         public void RewardAd(IAdReward reward)
         {
             AdNetwork.ShowRewarded(reward.GetRewardName(), result =>

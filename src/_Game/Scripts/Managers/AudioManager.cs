@@ -15,6 +15,13 @@ namespace _Game.Scripts.Managers
             AudioListener.volume = new PlayerPrefsData().SoundDisabled ? 0f : 1f;
         }
 
+        /// <summary>
+        /// The spend sound after a purchase; no clip is played in this build.
+        /// </summary>
+        public void PlayMoneySpendSfx()
+        {
+        }
+
         public void MuteMasterVolume()
         {
             AudioListener.volume = 0f;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using _Game.Scripts.Data;
 using _Game.Scripts.Enums;
 using _IxneNia.Scripts.Managers;
 using UnityEngine;
@@ -12,6 +13,11 @@ namespace _Game.Scripts.Managers
     public class UIManager : BaseUIManager
     {
         public static UIManager Instance { get; private set; }
+
+        /// <summary>
+        /// The game's resources, where the UI finds its currency icons.
+        /// </summary>
+        public ResourceContainer resourceContainer;
 
         /// <summary>
         /// Asks the UI to move to an end screen.

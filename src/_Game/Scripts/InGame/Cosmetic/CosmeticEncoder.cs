@@ -31,8 +31,9 @@ namespace _Game.Scripts.InGame.Cosmetic
             Dictionary<string, CosmeticFlags> result = new Dictionary<string, CosmeticFlags>();
 
 
-            // Each '/' piece becomes one entry. A name that appears twice makes Add throw.
-            string[] entries = key.Split(VariationSeperator);
+            // Each '/' piece becomes one entry; an empty or missing key gives none. A name that
+            // appears twice makes Add throw.
+            string[] entries = key?.Split(VariationSeperator, StringSplitOptions.RemoveEmptyEntries) ?? Array.Empty<string>();
 
             int length = entries.Length;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace _Game.Scripts.InGame.Cosmetic
@@ -27,5 +28,30 @@ namespace _Game.Scripts.InGame.Cosmetic
         public bool free;
         public bool rewarded;
         public bool priced;
+
+        /// <summary>
+        /// A cosmetic that is neither bought nor unlocked yet, allowed for purchase.
+        /// </summary>
+        public static CosmeticFlags DefaultCosmetic => new CosmeticFlags(true, false, false, false, false);
+
+        /// <summary>
+        /// The five saved flags, in the order the save writes them.
+        /// </summary>
+        public CosmeticFlags(bool allowed, bool purchased, bool available, bool showed, bool unlocked) : this()
+        {
+            this.allowed = allowed;
+            this.purchased = purchased;
+            this.available = available;
+            this.showed = showed;
+            this.unlocked = unlocked;
+        }
+
+        public bool IsBought { get => purchased; set => purchased = value; }
+        public bool IsUnlocked { get => unlocked; set => unlocked = value; }
+
+        /// <summary>
+        /// The five saved flags as ','-joined Y/N values, for example "Y,N,N,N,Y".
+        /// </summary>
+        public string BoolToString() => string.Join(",", new[] { allowed, purchased, available, showed, unlocked }.Select(x => x.BoolToString()));
     }
 }

@@ -6,6 +6,9 @@ using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Cosmetic.SaveLoad;
 using _Game.Scripts.InGame.CosmeticSpecialPower;
 using _Game.Scripts.InGame.ManagerSystem;
+using _Game.Scripts.InGame.StoreSystem;
+using _Game.Scripts.Managers;
+using IxneNia.Scripts;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -18,6 +21,7 @@ namespace _Game.Scripts.InGame.Cosmetic
     /// </summary>
     public class CosmeticManager : MonoBehaviour, IManager
     {
+        public static CosmeticManager Instance { get; private set; }
         public CosmeticData CurrentEndRewardedCosmeticData { get; private set; }
         public float CurrentPercent { get; private set; }
         public bool IsInit { get; private set; }
@@ -36,6 +40,10 @@ namespace _Game.Scripts.InGame.Cosmetic
         public event UnityAction<CostumeData> OnChangeCurrentCostume;
         public event UnityAction<AccessoryData> OnChangeAccessoryCostume;
 
+        private void Awake()
+        {
+            Instance = this;
+        }
 
         /// <summary>
         /// Order matters here. The saved flags must be applied before InitCurrents, because the
@@ -43,8 +51,13 @@ namespace _Game.Scripts.InGame.Cosmetic
         /// </summary>
         public void Init(ResourceContainer resourceContainer)
         {
-            // A max level of 0 is replaced by 1.
-            _maxLevel = resourceContainer.MaxLevelData.MaxLevel == 0 ? 1 : resourceContainer.MaxLevelData.MaxLevel;
+            _cosmeticResources = resourceContainer.CosmeticResource;
+            _saveData = _saveManager.Load<CosmeticSaveData>();
+
+            // The player's level; a max level of 0 is replaced by 1.
+            _maxLevel = LevelManager.Instance.LevelNumber == 0 ? 1 : LevelManager.Instance.LevelNumber;
+
+            InitDictionaries();
 
             // The reward list is expected to hold one entry per costume and accessory pair, times
             // two, minus the default. For example, 2 costumes and 3 accessories give 12 slots, so
@@ -63,6 +76,9 @@ namespace _Game.Scripts.InGame.Cosmetic
 
             InitSavedAccessoryList();
 
+            GetCurrentCostumeData().IsSelected = true;
+            GetCurrentAccessoryData().IsSelected = true;
+
             InitCurrents();
 
             IsInit = true;
@@ -73,16 +89,14 @@ namespace _Game.Scripts.InGame.Cosmetic
         /// </summary>
         private void InitCostumeRemote()
         {
-            Dictionary<string, int> costCostume = CosmeticEncoder.GetRemoteCosmeticCost(FirebaseRemoteKeys.CostumeCost);
+            Dictionary<string, int> costCostume = CosmeticEncoder.GetRemoteCosmeticCost(
+                GetRemoteCosmeticKey(CosmeticRemoteKeys.CostumeKey, _cosmeticResources.CostumeCollection));
 
 
             if (costCostume.Count < _cosmeticResources.CostumeCollection.Count)
             {
-                IEnumerable<CostumeData> costumeValues = costCostume.Select(x => AddressableManager.Instance
-                    .GetPrebObjectAssetFromResources<CostumeData>(
-                        PathHelper
-                            .GetCostumeNameFromItemKey(
-                                x.Key)));
+                IEnumerable<CostumeData> costumeValues = costCostume.Select(x =>
+                    _cosmeticResources.CostumeCollection.FirstOrDefault(costume => costume.Name == x.Key));
 
 
                 string notFoundResult = string.Join(", ",
@@ -96,16 +110,14 @@ namespace _Game.Scripts.InGame.Cosmetic
         private void InitAccessoryRemote()
         {
             Dictionary<string, int> costAccessory =
-                CosmeticEncoder.GetRemoteCosmeticCost(FirebaseRemoteKeys.AccessoryCost);
+                CosmeticEncoder.GetRemoteCosmeticCost(
+                    GetRemoteCosmeticKey(CosmeticRemoteKeys.AccessoryKey, _cosmeticResources.AccessoryCollection));
 
 
             if (costAccessory.Count < _cosmeticResources.AccessoryCollection.Count)
             {
-                IEnumerable<AccessoryData> costumeValues = costAccessory.Select(x => AddressableManager.Instance
-                    .GetPrebObjectAssetFromResources<AccessoryData>(
-                        PathHelper
-                            .GetAccessoryNameFromItemKey(
-                                x.Key)));
+                IEnumerable<AccessoryData> costumeValues = costAccessory.Select(x =>
+                    _cosmeticResources.AccessoryCollection.FirstOrDefault(accessory => accessory.Name == x.Key));
 
 
                 string notFoundResult = string.Join(", ",
@@ -113,6 +125,16 @@ namespace _Game.Scripts.InGame.Cosmetic
 
                 Debug.LogError("notFoundMiniMapData : " + notFoundResult);
             }
+        }
+
+        /// <summary>
+        /// The remote "name,flags,cost" list under the key; without a remote value, the
+        /// catalogue's own entries.
+        /// </summary>
+        private string GetRemoteCosmeticKey(string key, IEnumerable<CosmeticData> catalogue)
+        {
+            return PublisherExtension.GetRemoteString(key, string.Join('/',
+                catalogue.Select(x => CosmeticEncoder.GetRemoteVariationKey(x.Name, x.CosmeticFlags, x.Cost))));
         }
 
         /// <summary>
@@ -129,7 +151,7 @@ namespace _Game.Scripts.InGame.Cosmetic
             {
                 switch (cosmetic.CosmeticType)
                 {
-                    case CosmeticType.Costume or CosmeticType.Default:
+                    case CosmeticType.Costume or CosmeticType.Skin:
                         _rewardDataDict[costumeIndex] = cosmetic;
                         costumeIndex += 2;
 
@@ -147,7 +169,7 @@ namespace _Game.Scripts.InGame.Cosmetic
             {
                 switch (cosmetic.CosmeticType)
                 {
-                    case CosmeticType.Costume or CosmeticType.Default:
+                    case CosmeticType.Costume or CosmeticType.Skin:
                         break;
                     case CosmeticType.Accessory:
 
@@ -171,73 +193,21 @@ namespace _Game.Scripts.InGame.Cosmetic
 
             FireOnChangeAccessoryCostume(currentAccessoryData);
 
-            CosmeticData defaultData = _rewardDataDict[0];
-
-            // The reward key is the sum of the highest costume and accessory unlock levels. If
-            // either dictionary is empty, this throws.
-            int activeLevelNumber =
-                _costumeDataDict.Values.OrderByDescending(x => x.UnlockedEndRewardLevel).FirstOrDefault()!
-                    .UnlockedEndRewardLevel +
-                _accessoryDataDict.Values.OrderByDescending(x => x.UnlockedEndRewardLevel).FirstOrDefault()!
-                    .UnlockedEndRewardLevel;
-
-
-            // When no key matches, the result is the default pair, whose key is 0.
-            KeyValuePair<int, CosmeticData> currentCosmeticData =
-                _rewardDataDict.FirstOrDefault(x => x.Key == activeLevelNumber);
-
-            if (currentCosmeticData.Key == 1)
-            {
-                // Example: default reward level 5, target 15 and max level 10 give (5 - 10) / 10 =
-                // -0.5, which clamps to 0. Only a clamped value of exactly 1 selects the target;
-                // any partial value keeps the default.
-                float percent = (float)(defaultData.CosmeticLevelForEndReward - _maxLevel) /
-                                (_rewardDataDict[currentCosmeticData.Key].CosmeticLevelForEndReward -
-                                 defaultData.CosmeticLevelForEndReward);
-
-
-                float percentClamp = Mathf.Clamp(percent, 0, 1);
-
-                CurrentEndRewardedCosmeticData = percentClamp switch
-                {
-                    0 => defaultData,
-                    1 => _rewardDataDict[currentCosmeticData.Key],
-                    _ => defaultData
-                };
-
-                CurrentPercent = percentClamp;
-            }
-            else
-            {
-                float percent = (float)
-                    (defaultData.CosmeticLevelForEndReward - _maxLevel) /
-                    (_rewardDataDict[currentCosmeticData.Key].CosmeticLevelForEndReward -
-                     defaultData.CosmeticLevelForEndReward);
-
-                float percentClamp = Mathf.Clamp(percent, 0, 1);
-
-                CurrentEndRewardedCosmeticData = percentClamp switch
-                {
-                    0 => defaultData,
-                    1 => _rewardDataDict[currentCosmeticData.Key],
-                    _ => defaultData
-                };
-
-                CurrentPercent = percentClamp;
-            }
+            // The current reward is the one the player's level is progressing toward.
+            CurrentEndRewardedCosmeticData = GetNextEndRewardedCosmeticData(out float percent);
+            CurrentPercent = Mathf.Clamp(percent, 0, 1);
         }
 
         /// <summary>
-        /// The catalogue is the default costume plus the configured costumes. Every entry is a
-        /// clone of one base costume, taken at the first level at or after the first costume
-        /// flagged LastThemeLevel. If no costume carries that flag, First throws.
+        /// The catalogue is the default costume plus the configured costumes, each a runtime clone,
+        /// and the default accessory plus the configured accessories. At least one costume must be
+        /// flagged LastThemeLevel, otherwise First throws.
         /// </summary>
         private void InitDictionaries()
         {
             List<CostumeData> costumeCollection = new List<CostumeData>();
 
-            costumeCollection.Add(AddressableManager.Instance.GetPrebObjectAssetFromResources<CostumeData>(
-                PathHelper.Default.Costume));
+            costumeCollection.Add(_cosmeticResources.CostumeContainer.DefaultCostumeData);
             costumeCollection.AddRange(_cosmeticResources.CostumeCollection);
 
 
@@ -252,8 +222,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
 
             SpecialPowerDescription specialPowerDescription =
-                AddressableManager.Instance.GetPrebObjectAssetFromResources<SpecialPowerDescription>(
-                    PathHelper.Special.Description);
+                Resources.Load<SpecialPowerDescription>(nameof(SpecialPowerDescription));
 
 
             foreach (CostumeData cosmetic in costumeCollection.OrderBy(x => x.LevelNumberDataForScenes.LevelNumber))
@@ -270,21 +239,17 @@ namespace _Game.Scripts.InGame.Cosmetic
                 // the shared default symbol.
                 if (cosmetic.LevelNumberDataForScenes.LevelNumber < activeLevelNumber)
                 {
-                    defaultThemeSembol =
-                        GameLevelInfo.Instance.CurrentGameTheme(
-                                cosmetic.LevelNumberDataForScenes.LevelNumber).MenuLevelButtonSprite
-                            .SpriteOnOff.spriteOn;
+                    defaultThemeSembol = cosmetic.CosmeticSprite;
                 }
                 else
                 {
-                    defaultThemeSembol =
-                        TheData.Instance.DefaultCosmeticThemeSymbol;
+                    defaultThemeSembol = defaultCostumeData.CosmeticSprite;
                 }
 
 
                 // The first argument is true only for levels strictly above the threshold.
                 CostumeData sched =
-                    defaultCostumeData.GetDefaultClone(cosmetic.LevelNumberDataForScenes.LevelNumber > activeLevelNumber,
+                    cosmetic.GetDefaultClone(cosmetic.LevelNumberDataForScenes.LevelNumber > activeLevelNumber,
                         defaultThemeSembol);
 
 
@@ -293,24 +258,19 @@ namespace _Game.Scripts.InGame.Cosmetic
                 // A repeated name overwrites the earlier entry.
                 _costumeDataDict[sched.Name] = sched;
             }
+
+            foreach (AccessoryData accessory in _cosmeticResources.AccessoryCollection.Prepend(
+                         _cosmeticResources.AccessoryContainer.DefaultAccessoryData))
+            {
+                _accessoryDataDict[accessory.Name] = accessory;
+            }
         }
 
         private void InitSavedCostumeList()
         {
             IReadOnlyList<CostumeData> costumeDatas = _costumeDataDict.Values.ToList();
 
-            foreach (CostumeData costumeData in costumeDatas)
-            {
-                // An item that is neither bought nor unlocked has its flags written to disk first.
-                // The flags saved on disk are then applied on top.
-                if (CheckRefactorSavedValueCondition(costumeData.CosmeticFlags))
-                {
-                    SaveSpecificForCostume(costumeData.Name, costumeData.CosmeticFlags);
-                }
-            }
-
-
-            CosmeticSaveData saveData = _saveManager.Load();
+            CosmeticSaveData saveData = _saveManager.Load<CosmeticSaveData>();
 
             IReadOnlyDictionary<string, CosmeticFlags> costumeDatasLocalKeys =
                 CosmeticEncoder.GetCosmeticFlags(saveData.CostumeDatasKey);
@@ -323,6 +283,16 @@ namespace _Game.Scripts.InGame.Cosmetic
                     costume.ChangeFlags(costumeDatasLocalKeys[costume.Name]);
                 }
             }
+
+            foreach (CostumeData costumeData in costumeDatas)
+            {
+                // The saved flags are applied first; an item still neither bought nor unlocked
+                // then has its flags written to disk, so every item has an entry.
+                if (CheckRefactorSavedValueCondition(costumeData.CosmeticFlags))
+                {
+                    SaveSpecificForCostume(costumeData.Name, costumeData.CosmeticFlags);
+                }
+            }
         }
 
         private void InitSavedAccessoryList()
@@ -330,16 +300,7 @@ namespace _Game.Scripts.InGame.Cosmetic
             IReadOnlyList<AccessoryData> accessoryCosmetics = _accessoryDataDict.Values.ToList();
 
 
-            foreach (AccessoryData accessoryData in accessoryCosmetics)
-            {
-                if (CheckRefactorSavedValueCondition(accessoryData.CosmeticFlags))
-                {
-                    SaveSpecificForAccessory(accessoryData.Name, accessoryData.CosmeticFlags);
-                }
-            }
-
-
-            CosmeticSaveData saveData = _saveManager.Load();
+            CosmeticSaveData saveData = _saveManager.Load<CosmeticSaveData>();
 
 
             IReadOnlyDictionary<string, CosmeticFlags> accessoryDataLocalKeys =
@@ -350,6 +311,14 @@ namespace _Game.Scripts.InGame.Cosmetic
                 if (_accessoryDataDict.TryGetValue(data, out AccessoryData accessory))
                 {
                     accessory.ChangeFlags(accessoryDataLocalKeys[accessory.Name]);
+                }
+            }
+
+            foreach (AccessoryData accessoryData in accessoryCosmetics)
+            {
+                if (CheckRefactorSavedValueCondition(accessoryData.CosmeticFlags))
+                {
+                    SaveSpecificForAccessory(accessoryData.Name, accessoryData.CosmeticFlags);
                 }
             }
         }
@@ -401,11 +370,11 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public CosmeticData GetNextEndRewardedCosmeticData(out float percent)
         {
-            // The next reward key is the sum of the lowest costume and accessory unlock levels,
+            // The next reward key is the sum of the highest costume and accessory unlock levels,
             // plus one.
             int nextItemLevel =
-                _costumeDataDict.Values.OrderBy(x => x.UnlockedEndRewardLevel).FirstOrDefault().UnlockedEndRewardLevel +
-                _accessoryDataDict.Values.OrderBy(x => x.UnlockedEndRewardLevel).FirstOrDefault()!
+                _costumeDataDict.Values.OrderByDescending(x => x.UnlockedEndRewardLevel).FirstOrDefault().UnlockedEndRewardLevel +
+                _accessoryDataDict.Values.OrderByDescending(x => x.UnlockedEndRewardLevel).FirstOrDefault()!
                     .UnlockedEndRewardLevel + 1;
 
             int lastItemLevel =
@@ -421,7 +390,7 @@ namespace _Game.Scripts.InGame.Cosmetic
             // Progress is measured from the default toward key 1.
             if (nextItemLevel == 1)
             {
-                percent = (float)(defaultData.CosmeticLevelForEndReward - GameMediator.Instance.PlayerCurrentLevel) /
+                percent = (float)(LevelManager.Instance.LevelNumber - defaultData.CosmeticLevelForEndReward) /
                           (_rewardDataDict[1].CosmeticLevelForEndReward - defaultData.CosmeticLevelForEndReward);
 
 
@@ -438,16 +407,16 @@ namespace _Game.Scripts.InGame.Cosmetic
                 }
 
 
-                return defaultData;
+                return _rewardDataDict[nextItemLevel];
             }
 
-            // Near the end of the track, progress is measured against the last reached key and the
+            // Past the end of the track, progress is measured against the last reached key and the
             // key before it.
-            if (nextItemLevel + 1 >= _rewardDataDict.Count)
+            if (nextItemLevel >= _rewardDataDict.Count)
             {
                 percent = (float)
-                    (_rewardDataDict[lastItemLevel].CosmeticLevelForEndReward -
-                     GameMediator.Instance.PlayerCurrentLevel) /
+                    (LevelManager.Instance.LevelNumber -
+                     _rewardDataDict[lastItemLevel - 1].CosmeticLevelForEndReward) /
                     (_rewardDataDict[lastItemLevel].CosmeticLevelForEndReward -
                      _rewardDataDict[lastItemLevel - 1].CosmeticLevelForEndReward);
 
@@ -458,17 +427,14 @@ namespace _Game.Scripts.InGame.Cosmetic
                     return defaultData;
                 }
 
-                if (percentClamp == 1)
-                {
-                    return _rewardDataDict[lastItemLevel];
-                }
+                return _rewardDataDict[lastItemLevel];
             }
 
 
-            // The value is (target - current) / (target - previous). For example, target 30,
-            // previous 20 and current level 25 give 0.5.
-            percent = (float)(_rewardDataDict[nextItemLevel].CosmeticLevelForEndReward -
-                              GameMediator.Instance.PlayerCurrentLevel) /
+            // The value is (current - previous) / (target - previous). For example, target 30,
+            // previous 20 and current level 28 give 0.8.
+            percent = (float)(LevelManager.Instance.LevelNumber -
+                              _rewardDataDict[nextItemLevel - 1].CosmeticLevelForEndReward) /
                       (_rewardDataDict[nextItemLevel].CosmeticLevelForEndReward -
                        _rewardDataDict[nextItemLevel - 1].CosmeticLevelForEndReward);
 
@@ -482,10 +448,10 @@ namespace _Game.Scripts.InGame.Cosmetic
 
             if (percentClampDefault == 1)
             {
-                return _rewardDataDict[lastItemLevel];
+                return _rewardDataDict[nextItemLevel];
             }
 
-            return _rewardDataDict[lastItemLevel];
+            return _rewardDataDict[nextItemLevel];
         }
 
         public AccessoryData GetCurrentAccessoryData()
@@ -594,7 +560,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
             // Flags are read back from disk. One entry is replaced and the whole '/'-joined key is
             // rewritten, so entries for other items are kept.
-            CosmeticSaveData saveData = _saveManager.Load();
+            CosmeticSaveData saveData = _saveManager.Load<CosmeticSaveData>();
 
             Dictionary<string, CosmeticFlags> costumeDatasLocalKeys =
                 CosmeticEncoder.GetCosmeticFlags(saveData.CostumeDatasKey);
@@ -626,7 +592,7 @@ namespace _Game.Scripts.InGame.Cosmetic
                 return;
             }
 
-            CosmeticSaveData saveData = _saveManager.Load();
+            CosmeticSaveData saveData = _saveManager.Load<CosmeticSaveData>();
 
             Dictionary<string, CosmeticFlags> accessoryDatasLocalKeys =
                 CosmeticEncoder.GetCosmeticFlags(saveData.AccessoryDatasKey);
@@ -648,7 +614,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         private void SaveAll()
         {
-            string[] entries = FirebaseRemote.GetString(FirebaseRemoteKeys.CostumeCost)
+            string[] entries = GetRemoteCosmeticKey(CosmeticRemoteKeys.CostumeKey, _cosmeticResources.CostumeCollection)
                 .Split('/');
 
             int length = entries.Length;
@@ -664,11 +630,9 @@ namespace _Game.Scripts.InGame.Cosmetic
                     sched.ChangeFlags(sched.CosmeticFlags with { IsUnlocked = true });
                 }
 
-                if (AddressableManager.Instance.GetPrebObjectAssetFromResources<CostumeData>(
-                        PathHelper.PathToCosmetic.Costume.FromName(name)).CosmeticFlags.IsBought)
+                if (_cosmeticResources.CostumeCollection.First(x => x.Name == name).CosmeticFlags.IsBought)
                 {
-                    AddressableManager.Instance.GetPrebObjectAssetFromResources<CostumeData>(
-                            PathHelper.PathToCosmetic.Costume.FromName(name))
+                    _cosmeticResources.CostumeCollection.First(x => x.Name == name)
                         .ChangeFlags(CosmeticFlags.DefaultCosmetic with { IsUnlocked = true });
                 }
             }
@@ -678,11 +642,13 @@ namespace _Game.Scripts.InGame.Cosmetic
         private void FireOnChangeCurrentCostume(CostumeData data)
         {
             OnChangeCurrentCostume?.Invoke(data);
+            EventManager.Emit(InGameEventType.OnCostumeChange.ToString(), data);
         }
 
         private void FireOnChangeAccessoryCostume(AccessoryData data)
         {
             OnChangeAccessoryCostume?.Invoke(data);
+            EventManager.Emit(InGameEventType.OnChangeAccessoryCostume.ToString(), data);
         }
 
 
@@ -696,7 +662,7 @@ namespace _Game.Scripts.InGame.Cosmetic
                         x => x.LevelNumberDataForScenes.LevelNumber)
                     .FirstOrDefault(x => x.LastThemeLevel)!.LevelNumberDataForScenes.LevelNumber;
 
-            return GameMediator.Instance.PlayerCurrentLevel > lastThemeLevel;
+            return LevelManager.Instance.LevelNumber > lastThemeLevel;
         }
 
         /// <summary>

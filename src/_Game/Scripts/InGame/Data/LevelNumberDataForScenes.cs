@@ -9,6 +9,6 @@ namespace _Game.Scripts.InGame.Data
     public class LevelNumberDataForScenes : ScriptableObject
     {
         [SerializeField] private int levelNumber;
-        public int LevelNumber { get; set; }
+        public int LevelNumber { get => levelNumber; set => levelNumber = value; }
     }
 }

@@ -12,7 +12,7 @@ namespace _Game.Scripts.InGame.ManagerSystem
         {
             // Managers are created in Awake so that they all exist before Start looks them up
             // among the children.
-            CreateManagers(resourceContainer.managerList);
+            CreateManagers(resourceContainer.GetAwakeManagers());
         }
 
         private void Start()
@@ -22,7 +22,7 @@ namespace _Game.Scripts.InGame.ManagerSystem
             var managers = GetComponentsInChildren<IManager>();
             foreach (var manager in managers)
             {
-                manager.Initialize();
+                manager.Init(resourceContainer);
             }
         }
 

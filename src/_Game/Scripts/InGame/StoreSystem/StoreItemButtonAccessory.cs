@@ -1,4 +1,7 @@
+using _Game.Keys;
 using _Game.Scripts.InGame.Cosmetic.Data;
+using _Game.Scripts.Managers;
+using IxneNia.Mono;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -58,7 +61,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                     showedSprite = purchasedSprite;
                     lockImage.gameObject.SetActive(false);
                 }
-                else if (_accessoryData.PlayerLevel > GameManager.Instance.levelManager.LevelIndex)
+                else if (_accessoryData.PlayerLevel > LevelManager.Instance.LevelIndex)
                 {
                     showedSprite = unlockedSprite;
                     lockImage.gameObject.SetActive(true);
@@ -69,7 +72,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                     lockImage.gameObject.SetActive(false);
                 }
             }
-            else if (CheatModeManager.CheatSystemIsActive)
+            else if (DefaultValueKeys.IsDevelopment)
             {
                 if (_cosmeticData.CanBePurchased)
                 {
@@ -112,14 +115,13 @@ namespace _Game.Scripts.InGame.StoreSystem
         }
         
         /// <summary>
-        /// Marks this button as selected when the saved current accessory is this same data object,
-        /// compared by reference.
+        /// Marks this button as selected when its accessory is the worn one.
         /// </summary>
         public override void CheckIsCurrent()
         {
             base.CheckIsCurrent();
             
-            if (GameManager.Instance.saveManager.SaveDataCache.CurrentAccessory == _accessoryData)
+            if (_accessoryData.CurrentAccessory)
             {
                 Selected();
             }

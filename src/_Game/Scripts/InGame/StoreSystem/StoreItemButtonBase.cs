@@ -47,6 +47,17 @@ namespace _Game.Scripts.InGame.StoreSystem
         
         protected CosmeticData _cosmeticData;
 
+        public CosmeticData ContainedItemData => _cosmeticData;
+        public Button OpenItemsButton => itemButton;
+
+        /// <summary>
+        /// Like the tabs, the button is usable again whenever the store switches it back on.
+        /// </summary>
+        protected virtual void OnEnable()
+        {
+            itemButton.interactable = true;
+        }
+
         /// <summary>
         /// Empty in the base; subclasses call it first so shared setup can be added here later
         /// without changing them.

@@ -1,4 +1,7 @@
+using _Game.Keys;
 using _Game.Scripts.InGame.Cosmetic.Data;
+using _Game.Scripts.Managers;
+using IxneNia.Mono;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -52,7 +55,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                     showedSprite = purchasedSprite;
                     lockImage.gameObject.SetActive(false);
                 }
-                else if (_costumeData.PlayerLevel > GameManager.Instance.levelManager.LevelIndex)
+                else if (_costumeData.PlayerLevel > LevelManager.Instance.LevelIndex)
                 {
                     showedSprite = unlockedSprite;
                     lockImage.gameObject.SetActive(true);
@@ -63,7 +66,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                     lockImage.gameObject.SetActive(false);
                 }
             }
-            else if (CheatModeManager.CheatSystemIsActive)
+            else if (DefaultValueKeys.IsDevelopment)
             {
                 if (_cosmeticData.CanBePurchased)
                 {
@@ -109,8 +112,8 @@ namespace _Game.Scripts.InGame.StoreSystem
         {
             base.CheckIsCurrent();
             
-            // Reference comparison against the saved current costume.
-            if (GameManager.Instance.saveManager.SaveDataCache.CurrentCostume == _costumeData)
+            // Marked when this costume is the worn one.
+            if (_costumeData.CurrentCostume)
             {
                 Selected();
             }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using _Game.Scripts.InGame.Cosmetic;
+using _Game.Scripts.InGame.Cosmetic.Controllers;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using DG.Tweening;
 using UnityEngine;
@@ -18,21 +20,27 @@ namespace _Game.Scripts.InGame.StoreSystem
         private List<AccessoryData> _dataList;
         private List<StoreItemButtonAccessory> _tabButtonList;
 
-        public event UnityAction OnAccessoryTabOpen;
+        public event UnityAction<StoreTabAccessory> OnSelect;
+
+        /// <summary>
+        /// The tab's item: the worn accessory's button when it is in this tab, else the first.
+        /// </summary>
+        public StoreItemButtonAccessory StoreItemListAccessory =>
+            _tabButtonList.Find(x => x.ContainedItemData == CosmeticManager.Instance.GetCurrentAccessoryData()) ?? _tabButtonList[0];
 
         public override void Initialize(CosmeticResources cosmeticResources)
         {
             base.Initialize(cosmeticResources);
             
-            _dataList = cosmeticResources.AccessoryItemList;
+            _dataList = CosmeticManager.Instance.GetAccessoryDataList();
             _tabButtonList = new List<StoreItemButtonAccessory>();
             
             _dataList.ForEach((data =>
             {
                 var button = Instantiate(storeItemButtonAccessory, itemButtonParent);
-                // The default flag compares each accessory with the default costume data, so it is
-                // true only when that same object is in this list.
-                button.Initialize(itemButtonSprite, data, cosmeticResources.defaultCostumeData == data);
+                button.name = data.Name;
+                // The default flag marks the default accessory by its name.
+                button.Initialize(itemButtonSprite, data, data.Name == DefaultCosmeticNames.Accessory);
 
                 _tabButtonList.Add(button);
                 
@@ -40,8 +48,8 @@ namespace _Game.Scripts.InGame.StoreSystem
                 // accessory.
                 button.OnItemSelect += (_, _) =>
                 {
-                    // Searches the scene on every click; a scene with no CageData throws here.
-                    FindObjectOfType<CageData>().ShowCosmetic(tabCosmeticType, data);
+                    // Searches the scene on every click; a scene with no showroom throws here.
+                    FindObjectOfType<StoreCosmeticController>().ShowCosmetic(tabCosmeticType, data);
                     
                     _tabButtonList.ForEach((storeItemButtonAccessory =>
                     {
@@ -83,7 +91,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 storeItemButtonAccessory.UpdateButton();
             }));
 
-            OnAccessoryTabOpen?.Invoke();
+            OnSelect?.Invoke(this);
         }
 
         public List<StoreItemButtonAccessory> GetItemButtonList()

@@ -40,8 +40,23 @@ namespace _Game.Scripts.InGame.StoreSystem
         public event UnityAction OnTabOpen;
 
         public CosmeticType TabCosmeticType => tabCosmeticType;
+        public Button TabButton => tabButton;
 
-        public virtual void Initialize(Data.CosmeticResources cosmeticResources)
+        protected virtual void Awake()
+        {
+            tabButton.onClick.AddListener(OpenTab);
+        }
+
+        /// <summary>
+        /// The store switches its objects off and on when it opens, which makes the tab usable
+        /// again after closing made it non-interactable.
+        /// </summary>
+        protected virtual void OnEnable()
+        {
+            tabButton.interactable = true;
+        }
+
+        public virtual void Initialize(Cosmetic.Data.CosmeticResources cosmeticResources)
         {
             
         }

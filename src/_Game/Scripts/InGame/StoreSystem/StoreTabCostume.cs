@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using UnityEngine;
 using UnityEngine.Events;
@@ -10,17 +11,24 @@ namespace _Game.Scripts.InGame.StoreSystem
         [SerializeField] protected StoreItemButtonCostume storeItemButtonCostume;
         private List<CostumeData> _dataList;
         private List<StoreItemButtonCostume> _tabButtonList;
-        public event UnityAction OnCostumeTabOpen;
+        public event UnityAction<StoreTabCostume> OnSelect;
+
+        /// <summary>
+        /// The tab's item: the worn costume's button when it is in this tab, else the first.
+        /// </summary>
+        public StoreItemButtonCostume StoreItemListCostume =>
+            _tabButtonList.Find(x => x.ContainedItemData == CosmeticManager.Instance.GetCurrentCostumeData()) ?? _tabButtonList[0];
 
         public override void Initialize(CosmeticResources cosmeticResources)
         {
-            _dataList = cosmeticResources.GetAllCostumeData();
+            _dataList = CosmeticManager.Instance.GetCostumeDataList();
             _tabButtonList = new List<StoreItemButtonCostume>();
             
             foreach (var data in _dataList)
             {
-                StoreItemButtonCostume button = Instantiate(storeItemButtonCostume, content.transform);
-                button.Initialize(data);
+                StoreItemButtonCostume button = Instantiate(storeItemButtonCostume, itemButtonParent);
+                button.name = data.Name;
+                button.Initialize(itemButtonSprite, data, data.Name == DefaultCosmeticNames.Costume);
                 _tabButtonList.Add(button);
             }
         }
@@ -35,15 +43,14 @@ namespace _Game.Scripts.InGame.StoreSystem
             {
                 // Buttons are matched by costume Name, so if two costumes share a Name only the
                 // first matching button is updated.
-                bool isHave = CosmeticPlayerPrefsManager.IsPCostumeHave(1, data.Name);
                 _tabButtonList
-                    .Find(x => x.GetButtonData().Name == data.Name)
-                    .SetIsHaveCostume(isHave);
+                    .Find(x => x.ContainedItemData.Name == data.Name)
+                    .UpdateButton();
             }
 
             // Raised only after every button's owned state is refreshed, so listeners read current
             // ownership.
-            OnCostumeTabOpen?.Invoke();
+            OnSelect?.Invoke(this);
         }
         
         /// <summary>

@@ -1,23 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using _Game.GenericSystems.MonetizationSystems.Interfaces;
 using _Game.Scripts.Data;
+using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
-using _Game.Scripts.Ingame.CosmeticSystem;
-using _Game.Scripts.Ingame.SaveSystem;
-using _Game.Scripts.Ingame.SaveSystem.Data;
-using _Game.Scripts.Ingame.ShopSystem;
 using _Game.Scripts.Managers;
-using _Game.Scripts.UI;
-using IxneNia.Scripts.Helpers;
-using IxneNia.Scripts.Managers;
+using _IxneNia.Scripts.Helpers;
+using _IxneNia.Scripts.Managers;
 using Cinemachine;
-using DamageNumbersPro;
 using DG.Tweening;
-using Lanbetia.Reflex;
+using IxneNia.GenericSystems.EconomySystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using SoundManager = _Game.Scripts.Managers.AudioManager;
 
 namespace _Game.Scripts.InGame.StoreSystem
 {
@@ -27,7 +25,7 @@ namespace _Game.Scripts.InGame.StoreSystem
     /// choices and unlocks to the save. Accessories and costumes share one set of action buttons,
     /// so the current item type decides which handler acts.
     /// </summary>
-    public class StoreUIManager : MonoBehaviour, IMarkerObject
+    public class StoreUIManager : MonoBehaviour, IMarkerObject, IAdReward
     {
         public bool IsInit { get; private set; }
         [SerializeField] private CameraManager cameraManager;
@@ -65,7 +63,14 @@ namespace _Game.Scripts.InGame.StoreSystem
         
         public int InstanceID { get; private set; }
 
+        private AdManager AdsManager => GameManager.Instance.AdManager;
+        private IEnumerable<StoreItemButtonAccessory> AccessoryButtons => storeTabAccessoryList.SelectMany(x => x.GetItemButtonList());
+        private IEnumerable<StoreItemButtonCostume> CostumeButtons => storeTabCostumeList.SelectMany(x => x.GetItemButtonList());
+
         public event UnityAction OnChange;
+        /// <summary>
+        /// Raised with the picked item and whether it is an accessory.
+        /// </summary>
         public event UnityAction<CosmeticData, bool> OnSelect;
         public event UnityAction OnStoreOpen;
         public event UnityAction OnStoreClose;
@@ -165,16 +170,15 @@ namespace _Game.Scripts.InGame.StoreSystem
 
             OnStoreOpen?.Invoke();
             
-            uiManager.HideAll();
+            uiManager.HideInGameUI();
 
 
             // Captured before the store view changes anything, so the value is the camera position
             // from before opening.
-            _playerCameraPosition = cameraManager.virtualCamera.transform.position;
+            _playerCameraPosition = cameraManager.MainCamera.transform.position;
             
             openButton.gameObject.SetActive(false);
             closeButton.gameObject.SetActive(true);
-            uiManager.SetActiveRewardedButton(false);
           
             
             // Re-selects the tab of the saved accessory so the screen starts on what the player
@@ -182,9 +186,9 @@ namespace _Game.Scripts.InGame.StoreSystem
             // accessory tab is triggered.
             foreach (var tab in storeTabAccessoryList)
             {
-                if (SaveManager.Instance.GetClothesID() == tab.StoreItemListAccessory.ContainedItemData.InstanceID)
+                if (CosmeticManager.Instance.GetCurrentAccessoryData().InstanceID == tab.StoreItemListAccessory.ContainedItemData.InstanceID)
                 {
-                    tab.ButtonListener();
+                    tab.TabButton.onClick.Invoke();
                     break;
                 }
             }
@@ -193,9 +197,9 @@ namespace _Game.Scripts.InGame.StoreSystem
             // costume tab is the last selection made and becomes the current item.
             foreach (var tab in storeTabCostumeList)
             {
-                if (SaveManager.Instance.GetCostumeID() == tab.StoreItemListCostume.ContainedItemData.InstanceID)
+                if (CosmeticManager.Instance.GetCurrentCostumeData().InstanceID == tab.StoreItemListCostume.ContainedItemData.InstanceID)
                 {
-                    tab.ButtonListener();
+                    tab.TabButton.onClick.Invoke();
                     break;
                 }
             }
@@ -226,10 +230,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             if(_isCurrentChange)
                 OnStoreCloseWithChanges?.Invoke();
             
-            uiManager.ShowStatic();
-
-          
-            uiManager.SetActiveRewardedButton(true);
+            uiManager.ShowInGameUI();
 
             // Restores the open button and makes tab and item buttons non-interactable while the
             // store is closed.
@@ -249,9 +250,24 @@ namespace _Game.Scripts.InGame.StoreSystem
             }
         }
 
+        /// <summary>
+        /// Fills the tabs from the cosmetic catalogue, binds their item buttons, and starts closed.
+        /// </summary>
         private void Start()
         {
-            
+            foreach (var tab in storeTabAccessoryList)
+            {
+                tab.Initialize(resourceContainer.CosmeticResource);
+                tab.GetItemButtonList().ForEach(BindAccessoryItemButton);
+            }
+
+            foreach (var tab in storeTabCostumeList)
+            {
+                tab.Initialize(resourceContainer.CosmeticResource);
+                tab.GetItemButtonList().ForEach(BindCostumeItemButton);
+            }
+
+            CloseStoreInit();
         }
 
         /// <summary>
@@ -280,16 +296,14 @@ namespace _Game.Scripts.InGame.StoreSystem
 
             rewardedButton.gameObject.SetActive(true);
 
-            foreach (var tab in storeTabAccessoryList)
+            foreach (var button in AccessoryButtons)
             {
-                tab.ContainedStoreItemGroup.SetActiveSelectButton(tab.ContainedStoreItemGroup.NonContainedStoreItemButtonAccessory.ContainedItemData.IsUnlocked == true);
-                tab.ContainedStoreItemGroup.ContainedStoreItemButtonAccessory.SetActiveSelectButton(tab.ContainedStoreItemGroup.ContainedStoreItemButtonAccessory.ContainedItemData.IsUnlocked == true);
+                button.OpenItemsButton.interactable = button.ContainedItemData.IsUnlocked == true;
             }
             
-            foreach (var tab in storeTabCostumeList)
+            foreach (var button in CostumeButtons)
             {
-                tab.ContainedStoreItemGroup.SetActiveSelectButton(tab.ContainedStoreItemGroup.NonContainedStoreItemButtonCostume.ContainedItemData.IsUnlocked == true);
-                tab.ContainedStoreItemGroup.ContainedStoreItemButtonCostume.SetActiveSelectButton(tab.ContainedStoreItemGroup.ContainedStoreItemButtonCostume.ContainedItemData.IsUnlocked == true);
+                button.OpenItemsButton.interactable = button.ContainedItemData.IsUnlocked == true;
             }
         }
 
@@ -307,16 +321,14 @@ namespace _Game.Scripts.InGame.StoreSystem
             buyButton.gameObject.SetActive(false);
             rewardedButton.gameObject.SetActive(false);
             
-            foreach (var tab in storeTabAccessoryList)
+            foreach (var button in AccessoryButtons)
             {
-                tab.ContainedStoreItemGroup.SetActiveSelectButton(false);
-                tab.ContainedStoreItemGroup.ContainedStoreItemButtonAccessory.SetActiveSelectButton(false);
+                button.OpenItemsButton.interactable = false;
             }
             
-            foreach (var tab in storeTabCostumeList)
+            foreach (var button in CostumeButtons)
             {
-                tab.ContainedStoreItemGroup.SetActiveSelectButton(false);
-                tab.ContainedStoreItemGroup.ContainedStoreItemButtonCostume.SetActiveSelectButton(false);
+                button.OpenItemsButton.interactable = false;
             }
         }
 
@@ -366,7 +378,7 @@ namespace _Game.Scripts.InGame.StoreSystem
 
             // The free button can appear only when ads have initialized and the current level
             // enables it. Otherwise it is always hidden.
-            if (videoAdsHasInit && levelManager.CurrentLevelData.improvedOptions.getEnabled)
+            if (videoAdsHasInit && levelManager.CurrentLevel.improvedOptions.getEnabled)
             {
                 if (timewillArriveSummon)
                 {
@@ -387,7 +399,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             selectButton.gameObject.SetActive(storeItemButtonBase.ContainedItemData.IsUnlocked == true && storeItemButtonBase.ContainedItemData.IsSelected == false);
             selectedButton.gameObject.SetActive(storeItemButtonBase.ContainedItemData.IsUnlocked == true && storeItemButtonBase.ContainedItemData.IsSelected == true);
             
-            OnSelect?.Invoke(cosmeticData, storeItemButtonBase.ContainedItemData.IsSelected);
+            OnSelect?.Invoke(cosmeticData, cosmeticData is AccessoryData);
         }
 
         /// <summary>
@@ -402,7 +414,7 @@ namespace _Game.Scripts.InGame.StoreSystem
 
             var accessoryHasAd = false;
 
-            if (accessoryData.InstanceID > 0)
+            if (!storeItemButtonBase.ContainedItemData.IsUnlocked)
             {
                 accessoryHasAd = true;
                 rewardedButton.interactable = true;
@@ -430,7 +442,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             var timewillArriveSummon = PlayerInformationContainer.Instance.InAppPurchaseEnabled == true;
             var videoAdsHasInit = AdsManager.InitCompleted == true;
 
-            if (videoAdsHasInit && levelManager.CurrentLevelData.improvedOptions.getEnabled)
+            if (videoAdsHasInit && levelManager.CurrentLevel.improvedOptions.getEnabled)
             {
                 // Unlocked accessories never show the free button.
                 if (!storeItemButtonBase.ContainedItemData.IsUnlocked)
@@ -459,7 +471,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             selectButton.gameObject.SetActive(storeItemButtonBase.ContainedItemData.IsUnlocked == true && storeItemButtonBase.ContainedItemData.IsSelected == false);
             selectedButton.gameObject.SetActive(storeItemButtonBase.ContainedItemData.IsUnlocked == true && storeItemButtonBase.ContainedItemData.IsSelected == true);
             
-            OnSelect?.Invoke(accessoryData, storeItemButtonBase.ContainedItemData.IsSelected);
+            OnSelect?.Invoke(accessoryData, true);
         }
 
         /// <summary>
@@ -498,7 +510,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             var timewillArriveSummon = PlayerInformationContainer.Instance.InAppPurchaseEnabled;
             var videoAdsHasInit = AdsManager.InitCompleted;
             
-            if (videoAdsHasInit && levelManager.CurrentLevelData.improvedOptions.getEnabled)
+            if (videoAdsHasInit && levelManager.CurrentLevel.improvedOptions.getEnabled)
             {
                 if (!storeItemButtonBase.ContainedItemData.IsUnlocked)
                 {
@@ -524,23 +536,21 @@ namespace _Game.Scripts.InGame.StoreSystem
             selectButton.gameObject.SetActive(storeItemButtonBase.ContainedItemData.IsUnlocked == true && storeItemButtonBase.ContainedItemData.IsSelected == false);
             selectedButton.gameObject.SetActive(storeItemButtonBase.ContainedItemData.IsUnlocked == true && storeItemButtonBase.ContainedItemData.IsSelected == true);
             
-            OnSelect?.Invoke(costumeData, storeItemButtonBase.ContainedItemData.IsSelected);
+            OnSelect?.Invoke(costumeData, false);
         }
 
         /// <summary>
         /// The shared rewarded button runs this and RewardedSelectedCostume. This one acts only for
-        /// accessories. The ad-opened callback reads _currentCosmetic when the ad opens, not when
-        /// it was requested.
+        /// accessories. The ad's outcome comes back through the IAdReward members below, which
+        /// read _currentCosmetic when the ad ends.
         /// </summary>
         private void RewardedSelectedAccessory()
         {
             if (!(_currentCosmetic is AccessoryData))
                 return;
 
-            AdsManager.ShowRewardedAd(_currentCosmetic.InstanceID, RewardedSuccessAccessory, onAdOpenedMethod: () =>
-            {
-                AnalyticsManager.LogShopVideo(false, EOtherInformationsAboutRewardedAds.DirectlyBySkin, _currentCosmetic.InstanceID.ToString());
-            });
+            AnalyticsManager.LogShopVideo(false, EOtherInformationsAboutRewardedAds.DirectlyBySkin, _currentCosmetic.InstanceID.ToString());
+            AdsManager.RewardAd(this);
         }
         
         private void RewardedSelectedCostume()
@@ -548,22 +558,19 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (!(_currentCosmetic is CostumeData))
                 return;
 
-            AdsManager.ShowRewardedAd(_currentCosmetic.InstanceID, RewardedSuccessCostume, onAdOpenedMethod: () =>
-            {
-                AnalyticsManager.LogShopVideo(false, EOtherInformationsAboutRewardedAds.DirectlyBySkin, _currentCosmetic.InstanceID.ToString());
-            });
+            AnalyticsManager.LogShopVideo(false, EOtherInformationsAboutRewardedAds.DirectlyBySkin, _currentCosmetic.InstanceID.ToString());
+            AdsManager.RewardAd(this);
         }
 
         /// <summary>
-        /// On ad completion the unlock goes through BuySelectedAccessory, so it follows the same
-        /// currency TryBuy path as a purchase. The rewarded button is disabled afterward whether or
-        /// not that call unlocked anything.
+        /// On ad completion the item is unlocked through FreeGetSelectedAccessory, so the ad pays
+        /// for it and no currency is spent. The rewarded button is disabled afterward.
         /// </summary>
         private void RewardedSuccessAccessory()
         {
             AnalyticsManager.LogShopVideo(true, EOtherInformationsAboutRewardedAds.DirectlyBySkin, _currentCosmetic.InstanceID.ToString());
             
-            BuySelectedAccessory();
+            FreeGetSelectedAccessory();
         
             rewardedButton.interactable = false;
         }
@@ -572,15 +579,38 @@ namespace _Game.Scripts.InGame.StoreSystem
         {
             AnalyticsManager.LogShopVideo(true, EOtherInformationsAboutRewardedAds.DirectlyBySkin, _currentCosmetic.InstanceID.ToString());
             
-            BuySelectedCostume();
+            FreeGetSelectedCostume();
         
             rewardedButton.interactable = false;
         }
 
+        public void OnReward()
+        {
+            if (_currentCosmetic is AccessoryData) RewardedSuccessAccessory();
+            else RewardedSuccessCostume();
+        }
+
+        public void OnRewardFailed()
+        {
+        }
+
+        public void OnRewardSkipped()
+        {
+        }
+
+        public string GetRewardName()
+        {
+            return "store_skin";
+        }
+
+        public float GetRewardAmount()
+        {
+            return 1;
+        }
+
         /// <summary>
-        /// Buys the current accessory with the currency matching its store type. CostString must
-        /// parse as an integer: int.Parse throws on any other text, including "UNLOCKED!" after a
-        /// purchase. A failed TryBuy only logs and changes nothing.
+        /// Buys the current accessory with the currency matching its store type; the economy spends
+        /// only when the balance covers the cost. A refused purchase only logs and changes nothing.
         /// </summary>
         private void BuySelectedAccessory()
         {
@@ -593,7 +623,7 @@ namespace _Game.Scripts.InGame.StoreSystem
 
             if (selectedItemData.StoreType == EStoreType.Premium)
             {
-                if (InternalService.Resolve<CollectableService>().TryBuy(EPremiumCollectableType.Premium_Currency, int.Parse(cost)))
+                if (EconomyManager.Instance.TrySpendPremiumCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.AccessorySkin, $"Skin_{selectedItemData.InstanceID}");
                     SoundManager.Instance.PlayMoneySpendSfx();
@@ -622,7 +652,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             }
             else if (selectedItemData.StoreType == EStoreType.Soft)
             {
-                if (InternalService.Resolve<CollectableService>().TryBuy(EPremiumCollectableType.Currency, int.Parse(cost)))
+                if (EconomyManager.Instance.TrySpendSoftCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.AccessorySkin, $"Skin_{selectedItemData.InstanceID}");
                     SoundManager.Instance.PlayMoneySpendSfx();
@@ -663,7 +693,7 @@ namespace _Game.Scripts.InGame.StoreSystem
 
             if (selectedItemData.StoreType == EStoreType.Premium)
             {
-                if (InternalService.Resolve<CollectableService>().TryBuy(EPremiumCollectableType.Premium_Currency, int.Parse(cost)))
+                if (EconomyManager.Instance.TrySpendPremiumCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.CostumeSkin, $"Skin_{selectedItemData.InstanceID}");
                     SoundManager.Instance.PlayMoneySpendSfx();
@@ -689,7 +719,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             }
             else if (selectedItemData.StoreType == EStoreType.Soft)
             {
-                if (InternalService.Resolve<CollectableService>().TryBuy(EPremiumCollectableType.Currency, int.Parse(cost)))
+                if (EconomyManager.Instance.TrySpendSoftCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.CostumeSkin, $"Skin_{selectedItemData.InstanceID}");
                     SoundManager.Instance.PlayMoneySpendSfx();
@@ -765,8 +795,8 @@ namespace _Game.Scripts.InGame.StoreSystem
 
         /// <summary>
         /// Marks only the current accessory as selected and clears every costume. At most one
-        /// cosmetic across both lists is selected afterward. The selection is not saved here. It
-        /// reaches the save only on the next SaveScore, which runs after an unlock.
+        /// cosmetic across both lists is selected afterward. SaveScore then wears the selected
+        /// accessory and saves it; the worn costume stays as saved.
         /// </summary>
         private void SelectAccessory()
         {
@@ -775,33 +805,32 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (selectedItemData == null)
                 return;
             
-            foreach (var tab in storeTabAccessoryList) 
+            foreach (var button in AccessoryButtons) 
             {
-                if (selectedItemData.InstanceID == tab.StoreItemListAccessory.ContainedItemData.InstanceID)
+                if (selectedItemData.InstanceID == button.ContainedItemData.InstanceID)
                 {
-                    tab.StoreItemListAccessory.ContainedItemData.IsSelected = true;
-                    tab.StoreItemListAccessory.ContainedItemData.IsSelected = true;
+                    button.ContainedItemData.IsSelected = true;
                 }
                 else
                 {
-                    tab.StoreItemListAccessory.ContainedItemData.IsSelected = false;
-                    tab.StoreItemListAccessory.ContainedItemData.IsSelected = false;
+                    button.ContainedItemData.IsSelected = false;
                 }
             }
             
-            foreach (var tab in storeTabCostumeList)
+            foreach (var button in CostumeButtons)
             {
-                tab.StoreItemListCostume.ContainedItemData.IsSelected = false;
-                tab.StoreItemListCostume.ContainedItemData.IsSelected = false;
+                button.ContainedItemData.IsSelected = false;
             }
             
             // Listeners get the selection before the panel refresh. FireOnItemSelect below invokes
             // OnSelect a second time.
             OnSelect?.Invoke(selectedItemData, true);
             
-            FireOnItemSelect(_currentCosmetic.StoreGroupData.NonContainedStoreItemButtonAccessory, selectedItemData);
+            FireOnItemSelect(AccessoryButtons.First(x => x.ContainedItemData == selectedItemData), selectedItemData);
 
             _isCurrentChange = true;
+
+            SaveScore();
         }
         
         /// <summary>
@@ -815,79 +844,58 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (selectedItemData == null)
                 return;
             
-            foreach (var tab in storeTabAccessoryList)
+            foreach (var button in AccessoryButtons)
             {
-                tab.StoreItemListAccessory.ContainedItemData.IsSelected = false;
-                tab.StoreItemListAccessory.ContainedItemData.IsSelected = false;
+                button.ContainedItemData.IsSelected = false;
             }
             
-            foreach (var tab in storeTabCostumeList)
+            foreach (var button in CostumeButtons)
             {
-                if (selectedItemData.InstanceID == tab.StoreItemListCostume.ContainedItemData.InstanceID)
+                if (selectedItemData.InstanceID == button.ContainedItemData.InstanceID)
                 {
-                    tab.StoreItemListCostume.ContainedItemData.IsSelected = true;
-                    tab.StoreItemListCostume.ContainedItemData.IsSelected = true;
+                    button.ContainedItemData.IsSelected = true;
                 }
                 else
                 {
-                    tab.StoreItemListCostume.ContainedItemData.IsSelected = false;
-                    tab.StoreItemListCostume.ContainedItemData.IsSelected = false;
+                    button.ContainedItemData.IsSelected = false;
                 }
             }
             
-            OnSelect?.Invoke(selectedItemData, true);
+            OnSelect?.Invoke(selectedItemData, false);
             
-            FireOnItemSelect(_currentCosmetic.StoreGroupData.NonContainedStoreItemButtonCostume, selectedItemData);
+            FireOnItemSelect(CostumeButtons.First(x => x.ContainedItemData == selectedItemData), selectedItemData);
             
             _isCurrentChange = true;
+
+            SaveScore();
         }
 
         /// <summary>
-        /// Copies the in-memory state of every listed item into the loaded save and writes it back.
-        /// The selected accessory and costume IDs are stored. If several are marked selected, the
-        /// last one in list order wins. If none is, the stored ID keeps its old value. An item
-        /// whose ID has no save record is not written.
+        /// Writes the in-memory state of every listed item to the cosmetic save. The selected
+        /// accessory and costume become the worn ones. If several are marked selected, the last one
+        /// in list order wins. If none is, the worn one stays as saved.
         /// </summary>
         private void SaveScore()
         {
-            var currentSave = SaveManager.Instance.LoadData();
-
-            foreach (var tab in storeTabAccessoryList)
+            foreach (var button in AccessoryButtons)
             {
-                if (tab.StoreItemListAccessory.ContainedItemData.IsSelected == true)
+                if (button.ContainedItemData.IsSelected == true)
                 {
-                    currentSave.clothesID = tab.StoreItemListAccessory.ContainedItemData.InstanceID;
+                    CosmeticManager.Instance.ChangeCurrentAccessory(button.ContainedItemData.Name);
                 }
 
-                foreach (var save in currentSave.PropertiesSaveArrayHolder.storeClothesSaverInformationList)
-                {
-                    if (tab.StoreItemListAccessory.ContainedItemData.InstanceID == save.clothesID)
-                    {
-                        save.isUnlocked = tab.StoreItemListAccessory.ContainedItemData.IsUnlocked;
-                        save.totalCost = tab.StoreItemListAccessory.ContainedItemData.CostString;
-                    }
-                }
+                button.ContainedItemData.SaveUnLockDatas();
             }
 
-            foreach (var tab in storeTabCostumeList)
+            foreach (var button in CostumeButtons)
             {
-                if (tab.StoreItemListCostume.ContainedItemData.IsSelected == true)
+                if (button.ContainedItemData.IsSelected == true)
                 {
-                    currentSave.costumeID = tab.StoreItemListCostume.ContainedItemData.InstanceID;
+                    CosmeticManager.Instance.ChangeCurrentCostume(button.ContainedItemData.Name);
                 }
 
-                foreach (var save in currentSave.PropertiesSaveArrayHolder.storeCostumeSaverInformationList)
-                {
-                    if (tab.StoreItemListCostume.ContainedItemData.InstanceID == save.costumeID)
-                    {
-                        save.isUnlocked = tab.StoreItemListCostume.ContainedItemData.IsUnlocked;
-                        save.totalCost = tab.StoreItemListCostume.ContainedItemData.CostString;
-                    }
-                }
+                button.ContainedItemData.SaveUnLockDatas();
             }
-            
-            
-            SaveManager.Instance.SaveGame(currentSave);
         }
 
         /// <summary>
@@ -899,15 +907,13 @@ namespace _Game.Scripts.InGame.StoreSystem
             foreach (var tab in storeTabAccessoryList)
             {
                 tab.TabButton.onClick.RemoveAllListeners();
-                tab.StoreItemListAccessory.NonContainedStoreItemButtonAccessory.OpenItemsButton.onClick.RemoveAllListeners();
-                tab.StoreItemListAccessory.ContainedStoreItemButtonAccessory.OpenItemsButton.onClick.RemoveAllListeners();
+                tab.GetItemButtonList().ForEach(x => x.OpenItemsButton.onClick.RemoveAllListeners());
             }
             
             foreach (var tab in storeTabCostumeList)
             {
                 tab.TabButton.onClick.RemoveAllListeners();
-                tab.StoreItemListCostume.NonContainedStoreItemButtonCostume.OpenItemsButton.onClick.RemoveAllListeners();
-                tab.StoreItemListCostume.ContainedStoreItemButtonCostume.OpenItemsButton.onClick.RemoveAllListeners();
+                tab.GetItemButtonList().ForEach(x => x.OpenItemsButton.onClick.RemoveAllListeners());
             }
         }
 
@@ -923,13 +929,13 @@ namespace _Game.Scripts.InGame.StoreSystem
             foreach (var tab in storeTabAccessoryList)
             {
                 tab.TabButton.interactable = false;
-                tab.StoreItemListAccessory.ContainedStoreItemButtonAccessory.OpenItemsButton.interactable = false;
+                tab.StoreItemListAccessory.OpenItemsButton.interactable = false;
             }
 
             foreach (var tab in storeTabCostumeList)
             {
                 tab.TabButton.interactable = false;
-                tab.StoreItemListCostume.ContainedStoreItemButtonCostume.OpenItemsButton.interactable = false;
+                tab.StoreItemListCostume.OpenItemsButton.interactable = false;
             }
         }
 
@@ -960,8 +966,8 @@ namespace _Game.Scripts.InGame.StoreSystem
             costText.text = tab.StoreItemListAccessory.ContainedItemData.CostString;
         
             _currentCosmetic = tab.StoreItemListAccessory.ContainedItemData;
-            
-            AdsManager.ResetGettedByVideoRewardNullAndNonContainedCostumes();
+
+            storeTabCostumeList.ForEach(x => x.CloseTab());
         }
         
         /// <summary>
@@ -975,8 +981,6 @@ namespace _Game.Scripts.InGame.StoreSystem
                 FireOnItemSelect(itemButton, itemButton.ContainedItemData as AccessoryData);
     
                 _currentCosmetic = itemButton.ContainedItemData;
-                
-                AdsManager.ResetGettedByVideoRewardNullAndNonContainedCostumes();
             });
         }
         
@@ -993,8 +997,8 @@ namespace _Game.Scripts.InGame.StoreSystem
         
             _currentCosmetic = tab.StoreItemListCostume.ContainedItemData;
             costText.text = tab.StoreItemListCostume.ContainedItemData.CostString;
-            
-            AdsManager.ResetGettedByVideoRewardNullAndNonContainedCostumes();
+
+            storeTabAccessoryList.ForEach(x => x.CloseTab());
         }
         
         /// <summary>
@@ -1008,8 +1012,6 @@ namespace _Game.Scripts.InGame.StoreSystem
                 FireOnItemSelect(itemButton, itemButton.ContainedItemData as CostumeData);
     
                 _currentCosmetic = itemButton.ContainedItemData;
-                
-                AdsManager.ResetGettedByVideoRewardNullAndNonContainedCostumes();
             });
         }
     }

@@ -25,15 +25,15 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
         }
 
         public GameObject GetBlueprint() {
-            return CosmeticManager.GetCurrentBlueprintForAccessory();
+            return CosmeticManager.GetCurrentAccessoryData().CosmeticBlueprint;
         }
 
         /// <summary>
-        /// Looks the code up in the database instead of using the payload's prefab, so the database
-        /// entry wins.
+        /// Looks the name up in the catalogue instead of using the payload's prefab, so the
+        /// catalogue entry wins.
         /// </summary>
         private void OnChangeAccessoryCostume(AccessoryData data) {
-            CurrentGameObject = CreateCurrent(CosmeticManager.Database.Get<AccessoryData>(data.Code).prefab);
+            CurrentGameObject = CreateCurrent(CosmeticManager.Instance.GetSpesificAccessoryData(data.Name).CosmeticBlueprint);
         }
 
         protected override GameObject CreateCurrent(GameObject blueprint) {

@@ -16,6 +16,7 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
         }
 
         protected virtual void Init() {
+            CosmeticManager = CosmeticManager.Instance;
         }
 
         protected virtual GameObject CreateCurrent(GameObject blueprint) {

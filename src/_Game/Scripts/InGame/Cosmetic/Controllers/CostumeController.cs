@@ -24,14 +24,14 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
         }
         
         public GameObject GetBlueprint() {
-            return CosmeticManager.GetCurrentBlueprintForCostume();
+            return CosmeticManager.GetCurrentCostumeData().CosmeticBlueprint;
         }
 
         /// <summary>
-        /// Prefab comes from the database by code, not from the event payload.
+        /// Prefab comes from the catalogue by name, not from the event payload.
         /// </summary>
         private void OnChangeAccessoryCostume(CostumeData data) {
-            CurrentGameObject = CreateCurrent(CosmeticManager.Database.Get<CostumeData>(data.Code).prefab);
+            CurrentGameObject = CreateCurrent(CosmeticManager.Instance.GetSpecificCostumeData(data.Name).CosmeticBlueprint);
         }
     }
 }

@@ -19,7 +19,14 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
         }
 
         private void InvokedStart() {
-            StoreUIManager.OnOnSelect += StoreUIManagerOnOnSelect;
+            FindObjectOfType<StoreUIManager>().OnSelect += StoreUIManagerOnOnSelect;
+        }
+
+        /// <summary>
+        /// Shows the item picked in a store tab.
+        /// </summary>
+        public void ShowCosmetic(CosmeticType cosmeticType, CosmeticData data) {
+            StoreUIManagerOnOnSelect(data, cosmeticType == CosmeticType.Accessory);
         }
 
         private void StoreUIManagerOnOnSelect(CosmeticData data, bool isAccessory) {
@@ -29,9 +36,7 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
                 Destroy(_currentGameObject);
             }
 
-            CreateCurrent(isAccessory
-                ? CosmeticManager.Database.Get<AccessoryData>(data.Code).prefab
-                : CosmeticManager.Database.Get<CostumeData>(data.Code).prefab, isAccessory);
+            CreateCurrent(data.ShopBlueprint, isAccessory);
             rotator.enabled = true;
         }
 

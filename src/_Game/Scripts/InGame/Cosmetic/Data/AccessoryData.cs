@@ -10,5 +10,9 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
         /// </summary>
         [SerializeField] private bool isCreated;
         public bool IsCreated => isCreated;
+
+        public string AccessoryName => cosmeticName;
+        public bool CurrentAccessory => IsSelected;
+        [field: SerializeField] public Color AccessoryTintColor { get; private set; } = Color.white;
     }
 }

@@ -1,3 +1,5 @@
+using _Game.Scripts.InGame.Data;
+using _Game.Scripts.InGame.StoreSystem;
 using UnityEngine;
 
 namespace _Game.Scripts.InGame.Cosmetic.Data
@@ -19,6 +21,8 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
         
         [SerializeField] protected bool endGameReward;
         [SerializeField] protected int endGameRewardOrder;
+        [SerializeField] protected LevelNumberDataForScenes levelNumberDataForScenes;
+        [SerializeField] protected EStoreType storeType;
 
 
         /// <summary>
@@ -45,5 +49,50 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
         /// Like Flags, this changes the cost on the shared asset for all its users.
         /// </summary>
         public int Cost { get => cost; set => cost = value; }
+
+        public string Name => CosmeticID;
+        public LevelNumberDataForScenes LevelNumberDataForScenes => levelNumberDataForScenes;
+        public CosmeticType CosmeticType => this is AccessoryData ? CosmeticType.Accessory : CosmeticType.Costume;
+        public EStoreType StoreType => storeType;
+        public int InstanceID => GetInstanceID();
+
+        /// <summary>
+        /// The level the item belongs to: its place on the end-of-level reward track and the level
+        /// the store shows it unlocking at.
+        /// </summary>
+        public int CosmeticLevelForEndReward => levelNumberDataForScenes.LevelNumber;
+        public int PlayerLevel => levelNumberDataForScenes.LevelNumber;
+
+        /// <summary>
+        /// The item's order among the rewards of its kind once it is unlocked, else 0. The highest
+        /// costume and accessory orders together give the reward step reached.
+        /// </summary>
+        public int UnlockedEndRewardLevel => IsUnlocked ? endGameRewardOrder : 0;
+
+        public CosmeticFlags CosmeticFlags => flags;
+        public bool IsUnlocked { get => flags.unlocked; set => flags.unlocked = value; }
+        public bool CanBePurchased => flags.allowed;
+        public bool IsSelected { get; set; }
+
+        /// <summary>
+        /// The price as the store shows it. Setting text that is not a number, such as the
+        /// unlocked label, leaves nothing to pay.
+        /// </summary>
+        public string CostString { get => cost.ToString(); set => int.TryParse(value, out cost); }
+
+        public string SelectTitleText => storeName;
+        public virtual string SelectDescriptionText => string.Empty;
+
+        public void ChangeFlags(CosmeticFlags cosmeticFlags) => flags = cosmeticFlags;
+
+        /// <summary>
+        /// Writes this item's flags to the cosmetic save; the manager keeps only names of its own
+        /// kind.
+        /// </summary>
+        public void SaveUnLockDatas()
+        {
+            CosmeticManager.Instance.SaveSpecificForCostume(Name, flags);
+            CosmeticManager.Instance.SaveSpecificForAccessory(Name, flags);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace _Game.Scripts.InGame.Cosmetic.Data
@@ -7,8 +9,12 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
     {
         [SerializeField] private CostumeContainer costumeContainer;
         [SerializeField] private AccessoryContainer accessoryContainerContainer;
+        [SerializeField] private RewardCosmetics rewardCollection;
         public CostumeContainer CostumeContainer => costumeContainer;
         public AccessoryContainer AccessoryContainer => accessoryContainerContainer;
+        public List<CostumeData> CostumeCollection => costumeContainer.CostumeDataList;
+        public List<AccessoryData> AccessoryCollection => accessoryContainerContainer.AccessoryDataList;
+        public RewardCosmetics RewardCollection => rewardCollection;
         
         /// <summary>
         /// Returns the shared constant, so this key follows any change made in CosmeticRemoteKeys.
@@ -16,6 +22,18 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
         public string SetAndGetLocalEndGameRemoteKey()
         {
             return CosmeticRemoteKeys.EndGameRewardKey;
+        }
+
+        /// <summary>
+        /// The end-of-level reward track: the default item, then the rewards in level order.
+        /// </summary>
+        [Serializable]
+        public class RewardCosmetics
+        {
+            [SerializeField] private List<CosmeticData> rewardCosmeticDataCollection;
+            [SerializeField] private CosmeticData defaultCosmeticData;
+            public List<CosmeticData> RewardCosmeticDataCollection => rewardCosmeticDataCollection;
+            public CosmeticData DefaultCosmeticData => defaultCosmeticData;
         }
     }
 }

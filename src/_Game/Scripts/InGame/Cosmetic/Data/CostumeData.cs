@@ -1,4 +1,5 @@
 namespace _Game.Scripts.InGame.Cosmetic.Data {
+    using System.Collections.Generic;
     using _Game.Scripts.InGame.CosmeticSpecialPower;
     using _Game.Scripts.InGame.Data;
     using UnityEngine;
@@ -13,14 +14,16 @@ namespace _Game.Scripts.InGame.Cosmetic.Data {
         [SerializeField] private GradientData defaultNegativeGradientData;
         [SerializeField] private GradientData collectableGradientData;
         [SerializeField] private GradientData collectableNegativeGradientData;
+        [SerializeField] private bool lastThemeLevel;
+        private Dictionary<SpecialPower, string> _descriptionDict;
 
         /// <summary>
-        /// Reads through the description container, so a costume with no container assigned throws
-        /// here instead of returning empty text.
+        /// Reads the descriptions handed in by InitSpecialDescription, so a costume that was not
+        /// given them throws here instead of returning empty text.
         /// </summary>
         public string Description {
             get {
-                return specialPowerDescriptionContainer.Description;
+                return _descriptionDict[specialPower];
             }
         }
 
@@ -69,5 +72,49 @@ namespace _Game.Scripts.InGame.Cosmetic.Data {
                 return useCustomGradients;
             }
         }
+
+        public string CostumeName => cosmeticName;
+        public bool CurrentCostume => IsSelected;
+        public bool LastThemeLevel => lastThemeLevel;
+        public override string SelectDescriptionText => Description;
+
+        public void InitSpecialDescription(Dictionary<SpecialPower, string> descriptionDict) => _descriptionDict = descriptionDict;
+
+        /// <summary>
+        /// A runtime copy under the asset's name, so the catalogue can change its flags without
+        /// touching the asset; it shows the given theme symbol.
+        /// </summary>
+        public CostumeData GetDefaultClone(bool pastLastTheme, Sprite themeSymbol) {
+            CostumeData clone = Instantiate(this);
+            clone.name = name;
+            clone.cosmeticSprite = themeSymbol;
+            return clone;
+        }
+
+        [field: SerializeField] public Color TintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodySpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyRunSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyIdleSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyJumpNoParticleSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyJumpParticleSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyFallSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyWallSlideSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyDashSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyDoubleJumpSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color BodyDieSpriteTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color DustParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color DustRunParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color WallJumpParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color SlideParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color JumpParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color FallParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color CollectParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color DieParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color HeroinDieParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color RespawnParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color HeroinDieRespawnParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color CompleteParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color TrailParticleTintColor { get; private set; } = Color.white;
+        [field: SerializeField] public Color TrailDiePlayerTintColor { get; private set; } = Color.white;
     }
 }

@@ -15,12 +15,16 @@ namespace _Game.Scripts.InGame.Cosmetic.SaveLoad
         public void Save<T>(T data)
         {
             string json = JsonConvert.SerializeObject(data);
+            Directory.CreateDirectory(Path.GetDirectoryName(GetInGameSaveDataPath()));
             File.WriteAllText(GetInGameSaveDataPath(), json);
         }
 
+        /// <summary>
+        /// Before the first save there is no file, and a T with default values comes back.
+        /// </summary>
         public T Load<T>()
         {
-            string result = File.ReadAllText(GetInGameSaveDataPath());
+            string result = File.Exists(GetInGameSaveDataPath()) ? File.ReadAllText(GetInGameSaveDataPath()) : "{}";
             JObject jdata = JObject.Parse(result);
 
             T data = JsonConvert.DeserializeObject<T>(result);
