@@ -23,8 +23,9 @@ namespace Host
         /// <summary>The store's resources, for the parts that add managers or read the catalogue.</summary>
         public static ResourceContainer StoreResources { get; private set; }
 
-        static partial void AddStore(GameScene s)
+        static partial void AddStore(GameScene scene)
         {
+            var s = scene;
             // Catalogue: two costumes and one accessory besides the defaults; the three are the
             // end-of-level rewards at levels 3, 5 and 8.
             var defaultCostume = Costume("DefaultCostume", "Classic", 1, 0, EStoreType.Soft, true, 0, SpecialPower.Revive);
@@ -53,9 +54,9 @@ namespace Host
             foreach (var level in s.LevelPrefabs) level.improvedOptions.getEnabled = true;
 
             // The worn model: the controllers swap it when the cosmetic manager equips an item.
-            var model = Make("PlayerCosmetics", null, typeof(CostumeController), typeof(AccessoryController));
-            model.GetComponent<CostumeController>().Set("targetParent", Make("CostumeRoot", model.transform).transform);
-            model.GetComponent<AccessoryController>().Set("targetParent", Make("AccessoryRoot", model.transform).transform);
+            var model = Make("CosmeticModel", null, typeof(CostumeController), typeof(AccessoryController));
+            model.GetComponent<CostumeController>().Set("targetParent", Make("CostumeModel", model.transform).transform);
+            model.GetComponent<AccessoryController>().Set("targetParent", Make("AccessoryModel", model.transform).transform);
             Make("ManagerHandler", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", rc);
 
             // Showroom: the picked item on a turning podium.
