@@ -17,17 +17,12 @@ namespace _Game.Scripts.InGame
         /// Per-level store options: getEnabled lets the store offer a free skin on this level.
         /// </summary>
         public ImprovedOptions improvedOptions = new ImprovedOptions();
+        [System.Serializable] public class ImprovedOptions { public bool getEnabled; }
         public bool LastLevel => LevelManager.Instance.Levels.Count - 1 == LevelManager.Instance.LevelIndex;
 
         /// <summary>
         /// What skipping the bonus wheel pays: the level's score.
         /// </summary>
         public float GetRewardAmount() => ScoreManager.Instance.LevelScore.Value;
-
-        [System.Serializable]
-        public class ImprovedOptions
-        {
-            public bool getEnabled;
-        }
     }
 }

@@ -15,16 +15,16 @@ namespace _Game.Scripts.Managers
             AudioListener.volume = new PlayerPrefsData().SoundDisabled ? 0f : 1f;
         }
 
+        public void MuteMasterVolume()
+        {
+            AudioListener.volume = 0f;
+        }
+
         /// <summary>
         /// The spend sound after a purchase; no clip is played in this build.
         /// </summary>
         public void PlayMoneySpendSfx()
         {
-        }
-
-        public void MuteMasterVolume()
-        {
-            AudioListener.volume = 0f;
         }
     }
 }
