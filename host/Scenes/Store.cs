@@ -57,7 +57,7 @@ namespace Host
             var model = Make("CosmeticModel", null, typeof(CostumeController), typeof(AccessoryController));
             model.GetComponent<CostumeController>().Set("targetParent", Make("CostumeModel", model.transform).transform);
             model.GetComponent<AccessoryController>().Set("targetParent", Make("AccessoryModel", model.transform).transform);
-            Make("ManagerHandler", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", rc);
+            Make("StoreManagerHandler", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", rc);
 
             // Showroom: the picked item on a turning podium.
             var showroom = Make("Showroom", null, typeof(StoreCosmeticController), typeof(Rotator));

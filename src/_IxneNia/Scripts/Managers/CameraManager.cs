@@ -18,6 +18,13 @@ namespace _IxneNia.Scripts.Managers
     /// </summary>
     public class CameraManager : MonoBehaviour, IInitializable
     {
+        public static CameraManager Instance { get; private set; }
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
         /// <summary>
         /// Initilize public fields
         /// Eg. references to scripts

@@ -19,6 +19,7 @@ namespace _Game.Scripts.InGame.ManagerSystem
         {
             // Initialize runs only after every manager has been created and injected, so one
             // manager can find another during start-up.
+            CreateManagers(resourceContainer.GetStartManagers());
             var managers = GetComponentsInChildren<IManager>();
             foreach (var manager in managers)
             {
