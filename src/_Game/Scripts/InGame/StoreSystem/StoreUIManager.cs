@@ -287,8 +287,8 @@ namespace _Game.Scripts.InGame.StoreSystem
         }
 
         /// <summary>
-        /// Hides the buy button and shows the rewarded button. In each group, a select button is
-        /// enabled only when its item is already unlocked.
+        /// Hides the buy button and shows the rewarded button. Each item button is enabled only when
+        /// its item is already unlocked.
         /// </summary>
         private void OpenAccessIfAdsInit()
         {
@@ -314,7 +314,7 @@ namespace _Game.Scripts.InGame.StoreSystem
         }
 
         /// <summary>
-        /// Disables buy, rewarded and all select buttons regardless of unlock state.
+        /// Disables buy, rewarded and all item buttons regardless of unlock state.
         /// </summary>
         private void CloseAccessIfAdsInit()
         {
@@ -403,9 +403,8 @@ namespace _Game.Scripts.InGame.StoreSystem
         }
 
         /// <summary>
-        /// This overload is the accessory version. Any accessory with an InstanceID above zero sets
-        /// accessoryHasAd, which keeps the free button hidden for it. So only an ID of zero or
-        /// below can get a free unlock here.
+        /// This overload is the accessory version. Any locked accessory sets accessoryHasAd, which
+        /// keeps the free button hidden for it, so accessories are unlocked by ad or purchase.
         /// </summary>
         private void FireOnItemSelect(StoreItemButtonBase storeItemButtonBase,  AccessoryData accessoryData)
         {
