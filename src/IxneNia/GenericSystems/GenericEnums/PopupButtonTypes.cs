@@ -4,7 +4,11 @@ namespace IxneNia.GenericSystems.GenericEnums
     {
         Direct,
         WithTimer,
-        Standard
+        Standard,
+        SkipAndDirectApply,
+        Interactable,
+        NonInteractable,
+        MinigameOrNotInteractable
     }
 
     /// <summary>
@@ -15,6 +19,10 @@ namespace IxneNia.GenericSystems.GenericEnums
         Single,
         Multiple,
         None,
-        Normal
+        Normal,
+        Claimed,
+        Diamond,
+        Both,
+        EXTRAMONEY
     }
 }

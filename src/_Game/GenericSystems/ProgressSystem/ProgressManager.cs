@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using MoreMountains.Tools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -169,6 +168,7 @@ namespace _Game.GenericSystems.ProgressSystem
 
         private void Start()
         {
+            InitProgressSlider();
         }
         public void EnableRetryButton(bool status){
             retryButton.gameObject.SetActive(status);
@@ -182,8 +182,12 @@ namespace _Game.GenericSystems.ProgressSystem
             Instance = this;
         }
         
+        /// <summary>
+        /// The bar fills toward the current percent at fillSpeed per second.
+        /// </summary>
         private void Update()
         {
+            progressImage.fillAmount = Mathf.MoveTowards(progressImage.fillAmount, CurrentProgressPercent, fillSpeed * Time.deltaTime);
         }
 
         /// <summary>

@@ -1,32 +1,34 @@
 using _Game.GenericSystems.MonetizationSystems.Interfaces;
 using _Game.Scripts.InGame.PlayerScripts;
+using _Game.Scripts.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace _Game.GenericSystems.StartUpgradeSystem
 {
     /// <summary>
-    /// Ad reward handler; the reward callbacks do nothing.
+    /// The lose screen's revive button: a watched ad closes the lose screen and revives the player.
     /// </summary>
     public class ReviveController : MonoBehaviour,IAdReward
     {
         [SerializeField] private Button reviveButton;
 
-        private Player Player => GameBase.Instance.Player;
+        private Player Player => Player.Instance;
 
         private void Awake()
         {
-
+            reviveButton.onClick.AddListener(OnButtonPressed);
         }
 
         public void OnButtonPressed()
         {
-            
+            GameManager.Instance.AdManager.RewardAd(this);
         }
 
         public void OnReward()
         {
-
+            UIManager.Instance.GameOverPanel.SetActive(false);
+            Player.Revive();
         }
 
         public void OnRewardFailed()

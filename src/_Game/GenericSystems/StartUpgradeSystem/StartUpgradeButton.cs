@@ -1,8 +1,9 @@
+using System;
 using System.Collections.Generic;
 using _Game.GenericSystems.MonetizationSystems.Interfaces;
-using _Game.Scripts.InGame.PlayerScripts;
+using _Game.Scripts.InGame;
 using _Game.Scripts.Managers;
-using IxneNia.Scripts.Managers;
+using _IxneNia.Scripts.Managers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -33,11 +34,11 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         public GameObject DisableRoot => disableRoot;
         
-        private Player Player => GameManager.Player;
         private ScoreManager ScoreManager => ScoreManager.Instance;
 
         /// <summary>
-        /// True means the button buys with points; false means a tap shows an ad first.
+        /// True means the button buys with points; false means a tap shows an ad that gives the
+        /// level.
         /// </summary>
         public bool IsRewarded { get; set; }
 
@@ -54,7 +55,12 @@ namespace _Game.GenericSystems.StartUpgradeSystem
         {
             // Every instance listens to the same "OnUpgrade" signal, so one raise runs OnUpgrade
             // on each button that has woken.
-            GameManager.Core.Signal<SU>("OnUpgrade").AddListener(OnUpgrade);
+            EventManager.AddListener("OnUpgrade", (Action)OnUpgrade);
+        }
+
+        private void OnDestroy()
+        {
+            EventManager.RemoveListener("OnUpgrade", (Action)OnUpgrade);
         }
 
         public void Build()
@@ -65,23 +71,18 @@ namespace _Game.GenericSystems.StartUpgradeSystem
             {
                 if (IsRewarded)
                 {
-                    if (Player.worldPoints < GetPrice()) return;
+                    if (ScoreManager.GameScore < GetPrice()) return;
 
 
-                    if (TryPurchase(Player.ScorePoint))
+                    if (TryPurchase(ScoreManager.GameScore))
                     {
-                        ScoreManager.DecreasePoint(GetPrice());
                         Upgrade();
-                        SaveManager.Current.SaveArea();
-                        SaveManager.Current.SaveObjects();
-                        SaveManager.Current.SaveGameData();
                     }
                 }
                 else
                 {
-                    // A tap in ad mode only requests the ad; OnReward later switches the button to
-                    // purchase mode.
-                    GameManager.Core.rewardManager.ShowReward(this);
+                    // A tap in ad mode only requests the ad; OnReward later gives the level.
+                    GameManager.AdManager.RewardAd(this);
                 }
             });
         }
@@ -92,7 +93,7 @@ namespace _Game.GenericSystems.StartUpgradeSystem
         /// </summary>
         public void CheckChange()
         {
-            var shopUpgradeButton = FindObjectOfType<ShopUpgradeButton>();
+            var shopUpgradeButton = FindObjectOfType<StartUpgradeButton>();
             IsRewarded = shopUpgradeButton.IsRewarded;
 
             if (IsRewarded)
@@ -121,39 +122,32 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         public int GetValue()
         {
-            // Only the Income type uses the level data; Level always returns 1.
-            return StartType == StartTypes.Income ? LevelManager.Instance.Level.Data.indexRate * 2 : 1;
+            return (int)GetValueFloat();
         }
 
+        /// <summary>
+        /// The value curve sampled at the current level.
+        /// </summary>
         public float GetValueFloat()
         {
-            // For Income, an indexRate of 5 gives 5 / 10 * 2 = 1.0. For Level, reward /
-            // scoreRequired is float division, so a scoreRequired of 0 gives infinity or NaN, not
-            // an exception.
-            return StartType == StartTypes.Income
-                ? LevelManager.Instance.Level.Data.indexRate / 10f * 2
-                : (float)LevelManager.Instance.Level.Data.reward / LevelManager.Instance.Level.Data.scoreRequired;
+            return valueCurve.Evaluate(GetLevel());
         }
 
         public void OnUpgrade()
         {
             if (IsRewarded)
             {
-                if (Player.ScorePoint < GetPrice()) return;
+                if (ScoreManager.GameScore < GetPrice()) return;
 
 
-                if (TryPurchase(Player.ScorePoint))
+                if (TryPurchase(ScoreManager.GameScore))
                 {
-                    ScoreManager.DecreasePoint(GetPrice());
                     Upgrade();
-                    SaveManager.Current.SaveArea();
-                    SaveManager.Current.SaveObjects();
-                    SaveManager.Current.SaveGameData();
                 }
             }
             else
             {
-                GameManager.Core.rewardManager.ShowReward(this);
+                GameManager.AdManager.RewardAd(this);
             }
         }
 
@@ -184,6 +178,8 @@ namespace _Game.GenericSystems.StartUpgradeSystem
             // unsaved.
             StartUpgradeSaveController.Save();
             StartUpgradeSaveController.ApplyAll();
+            SetPriceText(GetPrice());
+            SetLevelText(GetLevel());
         }
 
         public void TurnRewarded()
@@ -258,14 +254,14 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
 
         /// <summary>
-        /// Deducts from ScorePoint as a side effect, so callers must not deduct the same price
-        /// again.
+        /// Deducts the price from the score as a side effect, so callers must not deduct the same
+        /// price again.
         /// </summary>
         public bool TryPurchase(int currentPoint)
         {
             if (currentPoint >= GetPrice())
             {
-                GameManager.Player.ScorePoint -= GetPrice();
+                ScoreManager.DecreaseScore(GetPrice());
                 return true;
             }
             else
@@ -276,9 +272,12 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         #region AD
 
+        /// <summary>
+        /// A watched ad gives the level.
+        /// </summary>
         public void OnReward()
         {
-            TurnRewarded();
+            Upgrade();
         }
 
         public void OnRewardFailed()
@@ -296,7 +295,7 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         public float GetRewardAmount()
         {
-            // The ad unlocks purchase mode and grants no amount.
+            // The ad grants one level and no amount.
             return 0;
         }
 

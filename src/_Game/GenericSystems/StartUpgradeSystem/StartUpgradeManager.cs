@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using _Game.Scripts.InGame;
 using _Game.Scripts.Managers;
+using _IxneNia.Scripts.Managers;
 using UnityEngine;
 
 namespace _Game.GenericSystems.StartUpgradeSystem
@@ -16,7 +17,7 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         [SerializeField] private Transform mainRoot;
 
-        private Level CurrentLevel => LevelManager.Instance.Level;
+        private Level CurrentLevel => LevelManager.Instance.CurrentLevel;
 
         private void Start()
         {
@@ -40,7 +41,7 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
             foreach (var startUpgradeButton in startUpgradeButtonList)
             {
-                var scorePoint = GameManager.Instance.Player.ScorePoint;
+                var scorePoint = ScoreManager.Instance.GameScore;
                 // A button goes into purchase mode only when current points cover its next price;
                 // otherwise it needs an ad first.
                 if (scorePoint >= startUpgradeButton.GetPrice())

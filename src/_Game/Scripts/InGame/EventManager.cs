@@ -8,6 +8,8 @@ namespace _Game.Scripts.InGame
         OnStartLevel,
         OnCostumeChange,
         OnChangeAccessoryCostume,
+        RewardUnlock,
+        RewardSpawn,
     }
 
     /// <summary>

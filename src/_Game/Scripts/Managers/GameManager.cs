@@ -154,6 +154,7 @@ namespace _Game.Scripts.Managers
                 
                 var zoneManager = ZoneManager.Instance;
                 zoneManager.LoadSaveData(SaveManager.ActiveData);
+                UpgradeManager.LoadAllUpgrades(SaveManager.ActiveData.allUpgradeSaveDataList);
                 
                 
                 SetLevelNumber(SaveManager.ActiveData.levelNumber);

@@ -82,17 +82,18 @@ namespace _IxneNia.GenericSystems.CoinSpawner
             // instead of taking the shortest path.
             transform.DORotate(new Vector3(0, 0, 1800), 0.5f, RotateMode.FastBeyond360).SetEase(Ease.Linear);
 
-            // Scoring and pooling happen only in this tween's completion.
+            // Scoring and pooling happen only in this tween's completion. Scores first, then
+            // goes back to the pool. The pooled object must not be used after this.
+            _animTimer = 0;
+            DOTween.To(() => 0f, t => _animTimer = t, 1, 1f).OnComplete(() =>
+            {
+                _startPosSet = false;
+                OnCoinScored?.Invoke(_addAmount);
+                _poolManager.HideObject(this);
+            }).SetEase(Ease.InOutSine).SetDelay(_delay);
             if (useGravity)
             {
                 transform.localScale = new Vector3(0, 0, 0);
-                // Scores first, then pools under the "coin" key. The pooled object must not be
-                // used after this.
-                DOTween.To(() => 0f, t => _animTimer = t, 1, 1f).OnComplete(() =>
-                {
-                    OnCoinScored?.Invoke(_addAmount);
-                    _poolManager.Pool(("coin", gameObject));
-                }).SetEase(Ease.InOutSine).SetDelay(_delay);
                 // Grows from zero to full size over the same second as the flight tween.
                 transform.DOScale(new Vector3(1, 1, 1), 1f);
             }
@@ -102,9 +103,11 @@ namespace _IxneNia.GenericSystems.CoinSpawner
 
         private void Update()
         {
+            // Flies from the start to the target as the tween runs, drifting along its velocity
+            // on the way.
             if(_startPosSet)
             {
-                _animTimer += Time.deltaTime;
+                transform.position = Vector3.Lerp(_startPos, _targetPos, _animTimer) + (Vector3)_vel * (_animTimer * (1 - _animTimer));
             }
         }
 

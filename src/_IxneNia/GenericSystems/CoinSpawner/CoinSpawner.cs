@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using System;
+using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Managers;
 using DG.Tweening;
 
@@ -16,8 +17,8 @@ namespace _IxneNia.GenericSystems.CoinSpawner
         [SerializeField] private Transform coinText;
         [SerializeField] private CoinSpawnerData coinSpawnerData;
 
-        private CameraManager CameraManager => CameraManager.Instance;
-        private PoolManager PoolManager => PoolManager.PrimaryInstance;
+        private CameraManager CameraManager => GameManager.Instance.CameraManager;
+        private PoolManager PoolManager => GameManager.Instance.PoolManager;
 
         private Sprite _coinSprite;
 
@@ -40,7 +41,7 @@ namespace _IxneNia.GenericSystems.CoinSpawner
 
         private void IncreaseScore(int amount)
         {
-            DemoGameManager.Instance.IncreaseScore(amount);
+            ScoreManager.Instance.IncreaseScore(amount);
         }
 
         public void SpawnCoins(Vector3 worldPos, int coinParticleCount, int overwriteValuePerCoin = -1, bool useWorldPos = true, bool useGravity = true, bool useRandom = false)
@@ -53,10 +54,9 @@ namespace _IxneNia.GenericSystems.CoinSpawner
             // nothing.
             for (var i = 0; i < Mathf.Min(coinParticleCount, coinSpawnerData.MaxAllowedCount); i++)
             {
-                var tGo = PoolManager.Supply("coin");
-                if (tGo == null) break;
+                var comp = PoolManager.GetObject<Coin>();
+                if (comp == null) break;
 
-                var comp = tGo.GetComponent<Coin>();
                 // Removing before adding keeps exactly one handler on a reused pooled coin, so
                 // each landing adds its score once.
                 comp.OnCoinScored -= IncreaseScore;

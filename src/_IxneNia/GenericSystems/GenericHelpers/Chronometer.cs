@@ -35,6 +35,16 @@ namespace _IxneNia.GenericSystems.GenericHelpers
 
         #region Coroutine
         /// <summary>
+        /// Counts from zero to targetTime; the owner runs the returned routine with StartCoroutine.
+        /// </summary>
+        public IEnumerator StartTicking(float targetTime)
+        {
+            TargetTime = targetTime;
+            CurrentTime = 0;
+            return Ticking();
+        }
+
+        /// <summary>
         /// Elapsed time is measured from Time.time at start, so it follows scaled game time.
         /// </summary>
         private IEnumerator Ticking()

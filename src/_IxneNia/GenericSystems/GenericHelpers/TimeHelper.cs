@@ -21,5 +21,10 @@ namespace _IxneNia.GenericSystems.GenericHelpers
         {
             return $"<mspace=1em>{(targetSeconds / 3600):0}</mspace>:<mspace=1em>{((targetSeconds / 60) % 60):00}</mspace>:<mspace=1em>{(targetSeconds % 60):00}</mspace>";
         }
+
+        /// <summary>
+        /// Whole seconds as a timer string: 3725.4 gives 1:02:05.
+        /// </summary>
+        public static string GetTimeAsString(this float seconds) => ConvertSecondsToTimerString((int)seconds);
     }
 }

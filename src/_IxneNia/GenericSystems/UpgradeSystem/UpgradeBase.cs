@@ -28,6 +28,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         [SerializeField] protected bool manuelStart;
         [SerializeField] protected bool purchaseByOnlyRewarded;
         [SerializeField,Header("Upgrade Multiplier Info")] protected bool hasGlobalMultiplier;
+        [SerializeReference] protected UpgradeRequirement upgradeRequirement = new PriceRequirement();
         public int UpgradeLevelContainer { get; private set; }
         protected GameManager GameManager => GameManager.Instance;
         protected UpgradeManager UpgradeManager => UpgradeManager.Instance;
@@ -52,7 +53,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         public bool IsSinglePurchase => isSinglePurchase;
         public UpgradeType UpgradeType => upgradeType;
         public bool IsTemporaryForSession => isTemporaryForSession;
-        public virtual int RewardedCountToUnlock => 0;
+        public virtual int RewardedCountToUnlock => (upgradeRequirement as CountRequirement)?.AdRequirement ?? 0;
         public virtual float UpgradeDuration => 0f;
         public virtual PopupButtonInteractionType PopupButtonInteractionType => PopupButtonInteractionType.Standard;
 
@@ -66,6 +67,29 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         public bool HasGlobalMultiplier => hasGlobalMultiplier;
 
         private float GlobalMultiplier { get; set; }
+
+        public UpgradeRequirement UpgradeRequirement
+        {
+            get
+            {
+                upgradeRequirement.Upgrade = this;
+                return upgradeRequirement;
+            }
+        }
+
+        /// <summary>
+        /// Every level lives on this one asset, so the next level's settings are its own.
+        /// </summary>
+        public UpgradeBase NextLevelUpgradeBase => this;
+
+        /// <summary>
+        /// A card can buy the next level until the upgrade reaches its highest level (0 means no
+        /// limit).
+        /// </summary>
+        public PopupButtonInteractionType GetAccessRight() =>
+            maxReachableLevel > 0 && CurrentUpgradeLevel >= maxReachableLevel
+                ? PopupButtonInteractionType.NonInteractable
+                : PopupButtonInteractionType.Interactable;
 
         public UpgradeSaveData GetSave()
         {
@@ -83,19 +107,19 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         }
 
         public void SetManuel(bool status) => manuelStart = status;
-        public virtual void OnUpgradeInit() { }
+        public virtual void OnUpgradeInit() => CalculateCost();
         /// <summary>
-        /// The cost is recalculated before the level increments, so CurrentCost is priced from the
-        /// level being bought rather than the next one.
+        /// The cost is recalculated after the level increments, so CurrentCost is the price of the
+        /// next level.
         /// </summary>
         public virtual void OnUpgraded()
         {
             OnUpgradedStart?.Invoke();
-            CalculateCost();
             UpgradeLevelContainer++;
+            CalculateCost();
             OnUpgradedEnd?.Invoke();
         }
-        public virtual void ApplyUpgradeFromSave() { }
+        public virtual void ApplyUpgradeFromSave() => CalculateCost();
 
         /// <summary>
         /// The level can go below zero because nothing clamps it, and the cost is recalculated

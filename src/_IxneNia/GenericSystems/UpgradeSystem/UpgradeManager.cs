@@ -24,6 +24,13 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         public event System.EventHandler OnActivateUpgrades;
         
         public List<UpgradeBase> AllUpgradesList => allUpgradesList;
+        public List<UpgradeBase> AllUpgradesListClones => _allUpgradesListClones;
+        /// <summary>
+        /// The manager is the transactor: cards hand it the upgrades they paid for or unlocked,
+        /// and Transact activates them.
+        /// </summary>
+        public UpgradeManager Transactor => this;
+        private readonly List<UpgradeBase> _transactables = new List<UpgradeBase>();
         public static UpgradeManager Instance { get; private set; }
         public float BossUpgradeCostIncreasePercentage => bossUpgradeCostIncreasePercentage;
         private GameManager GameManager => GameManager.Instance;
@@ -85,6 +92,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
 
         public void Initialize()
         {
+            SetRemoteData();
         }
 
         private void CloneData()
@@ -94,16 +102,17 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
             foreach (var upgrade in allUpgradesList)
             {
                 // Instantiate copies the ScriptableObject, and Unity appends "(Clone)" to the
-                // name. That is why later lookups match names with Contains rather than equality.
+                // name. That is why later lookups match names with Contains rather than equality,
+                // and the remote overrides are looked up by the asset's own name.
                 var clone = Instantiate(upgrade);
 
                 if (UpgradeOverrideStartPriceData != null &&
-                    UpgradeOverrideStartPriceData.ContainsKey(clone.name))
-                    clone.ChangeStartCost(UpgradeOverrideStartPriceData[clone.name]);
+                    UpgradeOverrideStartPriceData.ContainsKey(upgrade.name))
+                    clone.ChangeStartCost(UpgradeOverrideStartPriceData[upgrade.name]);
 
                 if (UpgradeOverrideCostPerLevelPriceData != null &&
-                    UpgradeOverrideCostPerLevelPriceData.ContainsKey(clone.name))
-                    clone.ChangeCostPerLevel(UpgradeOverrideCostPerLevelPriceData[clone.name]);
+                    UpgradeOverrideCostPerLevelPriceData.ContainsKey(upgrade.name))
+                    clone.ChangeCostPerLevel(UpgradeOverrideCostPerLevelPriceData[upgrade.name]);
 
                 clone.OnUpgradeInit();
 
@@ -127,6 +136,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
                     if (localUpgrade != null && loadedUpgrade.upgradeLevel > 0)
                     {
                         localUpgrade.SetUpgradeLevel(loadedUpgrade.upgradeLevel);
+                        localUpgrade.SetActiveStatus(loadedUpgrade.isActive);
                         localUpgrade.ApplyUpgradeFromSave();
                     }
                 }
@@ -147,16 +157,54 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
             return _allUpgradesListClones.Find(u => u.name.Contains(key));
         }
 
+        public List<UpgradeBase> GetInActiveUpgrades() => _allUpgradesListClones.Where(u => !u.IsActive).ToList();
+
+        /// <summary>
+        /// Buys the next level of the upgrade whose name contains key and saves it.
+        /// </summary>
+        public void LevelUpAndSave(string key)
+        {
+            var upgrade = GetUpgradeClone(key);
+            upgrade.OnUpgraded();
+            upgrade.SetActiveStatus(true);
+            SaveUpgrade(upgrade);
+        }
+
+        public void AddToTransactor(UpgradeBase upgrade)
+        {
+            if (!_transactables.Contains(upgrade)) _transactables.Add(upgrade);
+        }
+
+        public void RemoveFromTransactor(UpgradeBase upgrade) => _transactables.Remove(upgrade);
+
+        public void Transact()
+        {
+            foreach (var upgrade in _transactables)
+            {
+                upgrade.SetActiveStatus(true);
+                SaveUpgrade(upgrade);
+            }
+            _transactables.Clear();
+        }
+
+        private void SaveUpgrade(UpgradeBase upgrade)
+        {
+            var saveData = GameManager.SaveManager.ActiveData;
+            saveData.allUpgradeSaveDataList ??= new List<UpgradeSaveData>();
+            saveData.SetUpgrade(upgrade.GetSave());
+            GameManager.SaveManager.Save();
+        }
+
         public void ResetUpgrades()
         {
-            _allUpgradesListClones.ForEach(u => u.ResetUpgrade());
+            _allUpgradesListClones.Where(u => u.IsResettable).ToList().ForEach(u => u.ResetUpgrade());
             
             // Start income and start level are zeroed before reapplying, so a start upgrade that
             // is still above level 0 after its reset writes its own value back.
             UpgradeValues.ChangeCurrentIncomeValue(0);
             UpgradeValues.ChangeCurrentLevelValue(0);
             
-            _allUpgradesListClones.Where(u => u.CurrentUpgradeLevel > 0).ForEach(u => u.ApplyUpgradeFromSave());
+            _allUpgradesListClones.Where(u => u.CurrentUpgradeLevel > 0).ToList().ForEach(u => u.ApplyUpgradeFromSave());
         }
 
         public void ResetUpgrade(string key)

@@ -10,5 +10,6 @@ namespace IxneNia.GenericSystems.PopupSystem.Buttons
     public class DirectPopupButton : PopupButtonBase
     {
         //This class created for making non-money interactive buttons
+        public override void OnButtonPressed() => TargetCard.PurchaseDirect();
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using _IxneNia.GenericSystems.PopupSystem.Cards;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,6 +25,11 @@ namespace IxneNia.GenericSystems.PopupSystem.Buttons
         protected Color DefaultDisableColor;
 
         /// <summary>
+        /// The card whose purchase this button runs.
+        /// </summary>
+        protected CardBase TargetCard { get; private set; }
+
+        /// <summary>
         /// Derived classes overriding Awake must call base, or the button stops calling
         /// OnButtonPressed.
         /// </summary>
@@ -34,7 +40,13 @@ namespace IxneNia.GenericSystems.PopupSystem.Buttons
 
         public virtual void ChangeButtonText(string t) => buttonText.SetText(t);
         public virtual void OnButtonPressed() {}
-        public virtual void OnFinished() {}
+        public virtual void SetTargetButton(CardBase targetCard) => TargetCard = targetCard;
+
+        public virtual void OnFinished()
+        {
+            openOnFinished.ForEach((x) => x.SetActive(true));
+            closeOnFinished.ForEach((x) => x.SetActive(false));
+        }
 
         /// <summary>
         /// With sustainColor false, the button's current disabled colour is saved first; with true,

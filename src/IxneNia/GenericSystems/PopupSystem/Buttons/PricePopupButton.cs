@@ -10,5 +10,6 @@ namespace IxneNia.GenericSystems.PopupSystem.Buttons
     public class PricePopupButton : PopupButtonBase
     {
         //This class created for making money interactive buttons
+        public override void OnButtonPressed() => TargetCard.PurchaseWithMoney();
     }
 }

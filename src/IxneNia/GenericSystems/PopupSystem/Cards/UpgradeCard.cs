@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using IxneNia.GenericScripts;
-using IxneNia.GenericSystems.CurrencySystem;
-using IxneNia.GenericSystems.CurrencySystem.Wallets;
+using _IxneNia.GenericSystems.GenericHelpers;
+using _IxneNia.GenericSystems.PopupSystem.Cards;
+using _IxneNia.GenericSystems.PopupSystem.PopupMenus;
+using IxneNia.GenericSystems.EconomySystem;
 using IxneNia.GenericSystems.GenericEnums;
 using IxneNia.GenericSystems.PopupSystem.Buttons;
-using IxneNia.GenericSystems.PopupSystem.Interfaces;
-using IxneNia.GenericSystems.PopupSystem.Managers;
-using IxneNia.GenericSystems.UpgradeSystem;
-using _MarkerScripts;
+using _IxneNia.GenericSystems.PopupSystem.Interfaces;
+using _IxneNia.GenericSystems.UpgradeSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -52,7 +51,8 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
 
         public int CurrentUpgradePrice { get; set; }
         public Action OnClaimAction;
-        private UpgradeManager UpgradeManager => UpgradeBase.UpgradeManager;
+        private UpgradeManager UpgradeManager => UpgradeManager.Instance;
+        private UpgradePopupMenuBase UpgradeCardManager => GetComponentInParent<UpgradePopupMenuBase>();
 
         /// <summary>
         /// Same cast rule: only valid while the requirement is a CountRequirement.
@@ -74,7 +74,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             
             // Taken from the access rights at bind time; UpdateCard then recomputes it from save
             // data.
-            PopupButtonInteractionType = MyUpgradeBase.UpgradeTransactor.UpgradeRequirementAccessRights.GetAccessRight();
+            PopupButtonInteractionType = MyUpgradeBase.GetAccessRight();
 
             UpdateCard();
         }
@@ -91,7 +91,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
                     SetRewardedInteract(true);
                     SetNormalInteract(true);
                     SetMoneyInteract(true);
-                    SetOpenCloseObjects(PopupManager, normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
+                    SetOpenCloseObjects(normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
                     break;
                 case TimeRequirement timeRequirement:
                     // For time requirements, the rewarded button depends on whether an ad may
@@ -99,26 +99,26 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
                     SetRewardedInteract(EnableRewardedButton);
                     SetNormalInteract(EnableNormalButton);
                     SetMoneyInteract(EnablePriceButton);
-                    SetOpenCloseObjects(PopupManager, normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
+                    SetOpenCloseObjects(normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
                     break;
                 case PriceRequirement priceRequirement:
                     SetRewardedInteract(false);
                     SetNormalInteract(false);
                     SetMoneyInteract(true);
-                    SetOpenCloseObjects(PopupManager, normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
+                    SetOpenCloseObjects(normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
                     break;
                 case ByRequirement byRequirement:
                     SetRewardedInteract(false);
                     SetNormalInteract(false);
                     SetMoneyInteract(false);
-                    SetOpenCloseObjects(PopupManager, normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
+                    SetOpenCloseObjects(normalSelectionButtonClosed, normalSelectionButtonOpened, rewardedSelectionButtonClosed, rewardedSelectionButtonOpened, moneySelectionButtonClosed, moneySelectionButtonOpened);
                     break;
             }
         }
 
         public override string GetCardName()
         {
-            return MyUpgradeBase.UpgradeName;
+            return MyUpgradeBase.UpgradeKeyName;
         }
 
         public override void PurchaseWithMoney()
@@ -127,30 +127,31 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             // only after a passed check.
             if (!TryPurchase()) return;
 
-            var wallet = WalletManager.Instance.GetWalletByCurrencyType(MyUpgradeBase.UpgradeRequirement.MoneyType);
+            var wallet = EconomyManager.Instance;
             // TryPurchase returned true only for a PriceRequirement, so this cast cannot yield
             // null here.
             var price = (MyUpgradeBase.UpgradeRequirement as PriceRequirement)!.Price;
 
-            wallet.SpendMoney(price);
+            wallet.TrySpendSoftCurrency(price);
 
+            FinishNormalUpgradeButton();
             StartTimer();
         }
 
         public override void PurchaseDirect()
         {
-            if (!TryPurchase()) return;
+            PurchaseWithMoney();
         }
 
         /// <summary>
         /// Fails for any requirement that is not a price, or when the wallet cannot cover the
         /// price; on success it passes the upgrade to the transactor and removes it from the
-        /// manager before the highlight is reset.
+        /// manager, then highlights this card.
         /// </summary>
         protected override bool TryPurchase()
         {
             if (MyUpgradeBase.UpgradeRequirement is not PriceRequirement requirement ||
-                !WalletManager.Instance.GetWalletByCurrencyType(MyUpgradeBase.UpgradeRequirement.MoneyType).CheckMoney(requirement.Price))
+                EconomyManager.Instance.SoftCurrency < requirement.Price)
             {
                 return false;
             }
@@ -159,7 +160,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             
             UpgradeManager.RemoveFromTransactor(MyUpgradeBase);
 
-            PopupCardSelectionManager.Instance.SetSelectionHighlight();
+            EnableHighlight();
             
             return true;
         } 
@@ -202,6 +203,8 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             TransactableToTransactor();
         }
 
+        private void TransactableToTransactor() => UpgradeManager.AddToTransactor(MyUpgradeBase);
+
         private void ChangeDurationText()
         {
             // Remaining time, that is, duration minus elapsed offset.
@@ -212,10 +215,10 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
         private void OnTimerFinished()
         {
             // Saves the level rise first, so the next card reads the new level.
-            UpgradeManager.PlayerDataManager.LevelUpAndSave(MyUpgradeBase.UpgradeName);
+            UpgradeManager.LevelUpAndSave(MyUpgradeBase.UpgradeKeyName);
             
             if (MyUpgradeBase.UpgradeRequirement is TimeRequirement { OpenNextCardOnFinished: true })
-                UpgradeManager.UpgradeCardManager.OpenNextCard();
+                UpgradeCardManager?.OpenNextCard();
             
             // The badge follows the next level's target when that level opens the next card, and
             // otherwise stays on this level's target.
@@ -223,7 +226,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
                 ? MyUpgradeBase.NextLevelUpgradeBase.UpgradeRequirement.TimeRequirement.BadgeTargetTransform 
                 : MyUpgradeBase.UpgradeRequirement.TimeRequirement.BadgeTargetTransform);
 
-            UpgradeManager.UpgradeCardManager.OnUpgradeFinished();
+            UpgradeCardManager?.OnUpgradeFinished();
         }
         
         private void OnTimerStarted()
@@ -241,6 +244,23 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             fillImage.rectTransform.sizeDelta = targetImage;
         }
 
+        /// <summary>
+        /// Only an interactable card may be bought; otherwise the normal and money buttons are
+        /// off and the rewarded one stays as its requirement set it, so a running timer can be
+        /// sped up.
+        /// </summary>
+        private void SetButtonInteractionType()
+        {
+            if (PopupButtonInteractionType == PopupButtonInteractionType.Interactable)
+            {
+                SetButtons();
+                return;
+            }
+
+            SetNormalInteract(false);
+            SetMoneyInteract(false);
+        }
+
         private void FinishNormalUpgradeButton()
         {
             PopupButtonInteractionType = PopupButtonInteractionType.NonInteractable;
@@ -255,18 +275,15 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
 
         private void CheckUpgradeStatus()
         {
-            var data = UpgradeManager.PlayerDataManager.GetSaveDataByKey(UpgradeManager.UpgradeTypeReference);
-            var dataList = (List<UpgradeSaveData>)data;
+            var dataList = GameManager.SaveManager.ActiveData.allUpgradeSaveDataList ?? new List<UpgradeSaveData>();
 
-            // Only the entry with UpgradeParents 0 is looked up, so the comparison below is made
-            // only against 0 or a missing entry.
-            var d = dataList.Find((x) => x.UpgradeParents == 0);
+            var d = dataList.Find((x) => x.upgradeKeyName == MyUpgradeBase.UpgradeKeyName);
 
             // With no save entry the card is usable; otherwise it stays locked unless the level
             // matches.
-            if (d == null || d.UpgradeParents == (int)MyUpgradeBase.UpgradeLevel)
+            if (d == null || d.upgradeLevel == MyUpgradeBase.CurrentUpgradeLevel)
             {
-                PopupButtonInteractionType = MyUpgradeBase.UpgradeTransactor.UpgradeRequirementAccessRights.GetAccessRight();
+                PopupButtonInteractionType = MyUpgradeBase.GetAccessRight();
                 SetButtonInteractionType();
             }
             else
@@ -279,7 +296,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
         private void StartTimer()
         {
             // Duration is level × 60 seconds; (4 / 4) is integer 1. Level 3 gives 180 seconds.
-            var raw = (int)MyUpgradeBase.UpgradeLevel * 60 * (4 / 4);
+            var raw = MyUpgradeBase.CurrentUpgradeLevel * 60 * (4 / 4);
             timerButton.StartTimer(raw);
         }
 
@@ -301,9 +318,6 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             var c = highlightImage.color;
             c.a = 0f;
             highlightImage.color = c;
-            
-            // Hiding one card's highlight also resets the selection in the shared manager.
-            PopupCardSelectionManager.Instance.ResetSelectionHighlight();
         }
 
         public void SetNormalButtonStatus(bool status)
@@ -314,8 +328,8 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             SetButtonInteractionType();
         }
 
-        public string GetName() => MyUpgradeBase.UpgradeName;
-        public Sprite GetSprite() => MyUpgradeBase.UpgradeImage;
+        public string GetName() => MyUpgradeBase.UpgradeKeyName;
+        public Sprite GetSprite() => MyUpgradeBase.UpgradeSprite;
         /// <summary>
         /// Throws if the requirement carries no TimeRequirement.
         /// </summary>

@@ -1,15 +1,8 @@
-using _IxneNia.GenericSystems.GenericEnums;
-using _IxneNia.GenericSystems.LanguageSystem;
+using IxneNia.GenericSystems.GenericEnums;
 using _IxneNia.GenericSystems.PlayerDatas;
-using _IxneNia.GenericSystems.PopupSystem.Buttons;
-using _IxneNia.GenericSystems.PopupSystem.Interfaces;
+using IxneNia.GenericSystems.PopupSystem.Buttons;
 using _Game.Scripts.Managers;
-using _Game.FxSystem;
-using _Game.IAPSystem.IAP_Component;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 namespace _IxneNia.GenericSystems.PopupSystem.Cards
 {
@@ -27,6 +20,14 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
         [SerializeField] private PricePopupButton priceButton;
 
         [SerializeField] private DirectPopupButton directButton;
+
+        [Header("Selection Objects")]
+        [SerializeField] protected GameObject normalSelectionButtonClosed;
+        [SerializeField] protected GameObject normalSelectionButtonOpened;
+        [SerializeField] protected GameObject rewardedSelectionButtonClosed;
+        [SerializeField] protected GameObject rewardedSelectionButtonOpened;
+        [SerializeField] protected GameObject moneySelectionButtonClosed;
+        [SerializeField] protected GameObject moneySelectionButtonOpened;
 
         public RewardedPopupButtonPurchaseType RewardedPopupButtonPurchaseType { get; protected set; }
 
@@ -74,6 +75,35 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
             UpdatePurchaseButton();
         }
 
+        protected void SetRewardedInteract(bool status) => SetInteract(rewardedButton, status);
+
+        protected void SetNormalInteract(bool status) => SetInteract(directButton, status);
+
+        protected void SetMoneyInteract(bool status) => SetInteract(priceButton, status);
+
+        private void SetInteract(PopupButtonBase targetButton, bool status)
+        {
+            targetButton.SetTargetButton(this);
+            targetButton.Button.interactable = status;
+        }
+
+        /// <summary>
+        /// Each pair shows its opened object while its button can be pressed, else its closed one.
+        /// </summary>
+        protected void SetOpenCloseObjects(GameObject normalClosed, GameObject normalOpened,
+            GameObject rewardedClosed, GameObject rewardedOpened, GameObject moneyClosed, GameObject moneyOpened)
+        {
+            SetOpenClose(directButton, normalClosed, normalOpened);
+            SetOpenClose(rewardedButton, rewardedClosed, rewardedOpened);
+            SetOpenClose(priceButton, moneyClosed, moneyOpened);
+        }
+
+        private static void SetOpenClose(PopupButtonBase targetButton, GameObject closed, GameObject opened)
+        {
+            if (closed) closed.SetActive(!targetButton.Button.interactable);
+            if (opened) opened.SetActive(targetButton.Button.interactable);
+        }
+
         public void UpdatePurchaseButton()
         {
             _hasButton = false;
@@ -108,7 +138,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
                     }
                     else
                     {
-                        directButton.Button.gameObject.SetActive(true);
+                        unlockRewardButton.Button.gameObject.SetActive(true);
                     }
                 }
             }
@@ -194,10 +224,6 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
 
         protected virtual void PlaySuccessFx(string targetClipKey = "")
         {
-            // An empty key falls back to the configured lucky-loot success sound.
-            string clipName = targetClipKey == "" ? GameManager.OfferConfigDatas.LuckyLootSuccess.Sound : targetClipKey;
-            FXPool.Instance.Play(clipName);
-            MicroParticlePool.Instance.PlayAtPosition(rewardedButton.transform.position);
         }
 
         protected virtual void PlayFailFx()

@@ -1,10 +1,8 @@
-using System;
-using _IxneNia.GenericSystems.GenericEnums;
-using _IxneNia.GenericSystems.LanguageSystem;
+using _IxneNia.GenericSystems.GenericKeys;
 using _IxneNia.GenericSystems.PlayerDatas;
 using _IxneNia.GenericSystems.PopupSystem.Interfaces;
-using _Game.Scripts.Managers;
-using _Game.Scripts.UI;
+using IxneNia.GenericSystems.EconomySystem;
+using IxneNia.Scripts;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,8 +10,8 @@ using UnityEngine.UI;
 namespace _IxneNia.GenericSystems.PopupSystem.Cards
 {
     /// <summary>
-    /// Card for one IPopupOffer; shows its art, name and duration and grants its reward contents
-    /// and coins.
+    /// Card for one IPopupOffer; shows its art, name and duration and grants the offer's claim
+    /// action as its reward.
     /// </summary>
     public class OfferCard : CardBase
     {
@@ -44,11 +42,11 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
         /// These overrides read CurrentPopupOffer, so SetOffer must run before SetCard or
         /// UpdatePurchaseButton.
         /// </summary>
-        protected override bool CanPurchaseWithMoney => CurrentPopupOffer.CanPurchaseWithMoney;
+        protected override bool CanPurchaseWithMoney => CurrentPopupOffer.CanPurchaseWithMoney();
 
-        protected override int RewardedCountToUnlock => CurrentPopupOffer.RewardedCountToUnlock;
+        protected override int RewardedCountToUnlock => CurrentPopupOffer.GetRewardedCountToUnlock();
 
-        protected override int PriceValue => CurrentPopupOffer.Price;
+        protected override int PriceValue => CurrentPopupOffer.GetPurchaseMoneyAmount();
 
         public override void SetCard()
         {
@@ -58,23 +56,11 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
         public void SetOffer(IPopupOffer targetPopupOffer)
         {
             CurrentPopupOffer = targetPopupOffer;
-            offerImage.sprite = CurrentPopupOffer.OfferSprite;
-            offerDurationTextField.text = CurrentPopupOffer.OfferDurations;
-            // Lucky offers take their title from the sprite name; other offer types besides PopUp
-            // leave the name text as it was.
-            switch (CurrentPopupOffer.offerType)
-            {
-                case OfferType.Lucky:
-                {
-                    ChangeOfferNameText(CurrentPopupOffer.OfferSprite.name);
-                    break;
-                }
-                case OfferType.PopUp:
-                {
-                    ChangeOfferNameText(targetPopupOffer.OfferName);
-                    break;
-                }
-            }
+            // The card takes the offer's purchase type, so a card claimed for an earlier offer opens again.
+            RewardedPopupButtonPurchaseType = CurrentPopupOffer.GetRewardedPopupPurchaseType();
+            offerImage.sprite = CurrentPopupOffer.GetOfferSprite();
+            offerDurationTextField.text = CurrentPopupOffer.GetDuration().ToString();
+            ChangeOfferNameText(targetPopupOffer.GetOfferName());
 
             SetCard();
             // SetCard already refreshes the buttons through SetButtons, so this second refresh
@@ -84,9 +70,8 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
 
         public override void PurchaseWithMoney()
         {
-            // The result of TrySpendMoney is not checked, so the reward below is granted and the
-            // purchase counted either way.
-            PlayerData.Instance.TrySpendMoney(CurrentPopupOffer.Price, SoundSpec.OPEN_LUCY_CHEST);
+            // Without the money nothing is granted or counted.
+            if (!EconomyManager.Instance.TrySpendSoftCurrency(PriceValue)) return;
             PurchaseDirect();
             TryPurchase();
             GameManagerStats.Instance.stats.offersBought++;
@@ -94,25 +79,13 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
 
         public override void PurchaseDirect()
         {
-            // Only the first reward content's sprite is shown; an empty list shows nothing but
-            // coins are still granted.
-            if (CurrentPopupOffer.RewardContents.Length > 0)
-            {
-                SoundPanel.Instance.Show(CurrentPopupOffer.RewardContents[0].RewardSprite);
-            }
-
-            if (CurrentPopupOffer.CoinStore > 0)
-                PlayerData.Instance.AddMoney(CurrentPopupOffer.CoinStore);
+            CurrentPopupOffer.OnOfferClaimedAction()?.Invoke();
         }
 
         public override void OnRewardedFinished()
         {
-            // The tutorial controller may not exist outside the tutorial, hence the null check.
-            if (TutController.Instance != null)
-                TutController.Instance.CheckObjective("watch_reward_offer_with_target_{TARGET}", GetCardName());
-
-            AnalyticsEvents.RewardedPopupPurchaseEvent(this);
-            // Analytics and tutorial run before the base call, which may go on to claim the card.
+            PublisherEvents.MarkerEvent(GenericEventKeys.OnSpecialOfferRewardedClaimed);
+            // Analytics run before the base call, which may go on to claim the card.
             base.OnRewardedFinished();
         }
 
@@ -121,21 +94,19 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
             base.OnUnlockRewardedFinished();
         }
 
-        /// <summary>
-        /// The base OnClaimed is not called here, so the claimed state is not set and
-        /// powerUpsBought is not counted for offer cards.
-        /// </summary>
         public override void OnClaimed()
         {
+            base.OnClaimed();
             GameManagerStats.Instance.stats.offersBought++;
-            AnalyticsEvents.OfferPurchaseEvent(this);
-            
-            if (TutController.Instance != null)
-            {
-                TutController.Instance.CheckObjective("claim_reward_offer_with_target_{TARGET}", GetCardName());
-            }
+            PublisherEvents.MarkerEvent(GenericEventKeys.OnSpecialOfferUnlockClaimed);
 
             PurchaseDirect();
+            UpdatePurchaseButton();
+        }
+
+        public override string GetCardName()
+        {
+            return CurrentPopupOffer.GetOfferName();
         }
 
         public void ChangeOfferImage(Sprite targetSprite)

@@ -1,6 +1,7 @@
+using System;
 using System.Collections;
+using _Game.Scripts.InGame;
 using _IxneNia.GenericSystems.GenericHelpers;
-using _IxneNia.GenericSystems.GlobalEvents;
 using _IxneNia.GenericSystems.PopupSystem.Core;
 using DG.Tweening;
 using UnityEngine;
@@ -38,8 +39,8 @@ namespace _IxneNia.GenericSystems.PopupSystem.ClaimPopup
             skipButton.onClick.AddListener(OnSkipButtonClicked);
             
             // Both reward events go to UnlockReward.
-            GlobalEventManager.AddListener(EventIds.RewardUnlock, this, UnlockReward);
-            GlobalEventManager.AddListener(EventIds.RewardSpawn, this, UnlockReward);
+            EventManager.AddListener(InGameEventType.RewardUnlock.ToString(), (Action)UnlockReward);
+            EventManager.AddListener(InGameEventType.RewardSpawn.ToString(), (Action)UnlockReward);
         }
 
         protected override void UnregisterEvents()
@@ -51,8 +52,8 @@ namespace _IxneNia.GenericSystems.PopupSystem.ClaimPopup
             skipButton.onClick.RemoveAllListeners();
 
 
-            GlobalEventManager.RemoveListener(EventIds.RewardUnlock, UnlockReward);
-            GlobalEventManager.RemoveListener(EventIds.RewardSpawn, UnlockReward);
+            EventManager.RemoveListener(InGameEventType.RewardUnlock.ToString(), (Action)UnlockReward);
+            EventManager.RemoveListener(InGameEventType.RewardSpawn.ToString(), (Action)UnlockReward);
         }
 
         protected override IEnumerator OpeningRoutineMain()

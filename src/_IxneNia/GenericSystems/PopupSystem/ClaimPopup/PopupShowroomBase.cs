@@ -22,7 +22,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.ClaimPopup
         public virtual void SetShowroom(GameObject showRoomObject)
         {
             GameObject popupShowRoom =
-                GenericHelper.Spawn(showRoomObject, showRoomObjectSpawnParent, true);
+                Instantiate(showRoomObject, showRoomObjectSpawnParent, true);
 
             // The clone is given the source's name.
             popupShowRoom.name = showRoomObject.name;

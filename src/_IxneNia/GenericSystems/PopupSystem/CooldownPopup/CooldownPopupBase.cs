@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using _IxneNia.GenericSystems.GenericHelpers;
+using _IxneNia.GenericSystems.PopupSystem.Core;
 using _IxneNia.GenericSystems.PopupSystem.Interfaces;
 using TMPro;
 using UnityEngine;
@@ -28,23 +29,23 @@ namespace _IxneNia.GenericSystems.PopupSystem.CooldownPopup
         private Chronometer _currentChronometer;
         
         /// <summary>
-        /// The handlers are static events shared by every chronometer, so they are removed before
-        /// being added again to avoid duplicates when the popup is reused; the handlers filter by
-        /// sender.
+        /// The handlers are removed before being added again to avoid duplicates when the popup is
+        /// reused with the same chronometer; a chronometer shown earlier still calls them, so the
+        /// handlers filter by sender.
         /// </summary>
         public void SetCard(ICooldownTarget target, Chronometer chronometer)
         {
-            Chronometer.OnChronometerStarted -= OnCounterStart;
-            Chronometer.OnChronometerRunning -= ChangeCounterText;
-            Chronometer.OnChronometerStopped -= OnCounterEnd;
+            chronometer.OnTickingStart -= OnCounterStart;
+            chronometer.OnChangeTime -= ChangeCounterText;
+            chronometer.OnTickingEnd -= OnCounterEnd;
 
-            Chronometer.OnChronometerStarted += OnCounterStart;
-            Chronometer.OnChronometerRunning += ChangeCounterText;
-            Chronometer.OnChronometerStopped += OnCounterEnd;
+            chronometer.OnTickingStart += OnCounterStart;
+            chronometer.OnChangeTime += ChangeCounterText;
+            chronometer.OnTickingEnd += OnCounterEnd;
 
             CurrentCooldownTarget = target;
-            cooldownName.text = target.CooldownName;
-            cooldownImage.sprite = target.CooldownSprite;
+            cooldownName.text = target.GetName();
+            cooldownImage.sprite = target.GetSprite();
             _currentChronometer = chronometer;
         }
         

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Managers;
-using _IxneNia.Scripts.Tween;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,6 +27,8 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
 		private PopupType popupType;
 		[SerializeField]
 		private OpeningType openingType;
+		[SerializeField]
+		private PopupPriority priority;
 		[SerializeField]
 		protected Button closeButton;
 		[SerializeField]
@@ -56,56 +57,29 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
 		public System.Action OnOpened;
 		public System.Action OnClosed;
 
-		/// <summary>
-		/// Returns null even though closeButton is serialized, so callers must null-check before
-		/// adding listeners.
-		/// </summary>
-		public Button CloseButton => null;
+		public Button CloseButton => closeButton;
+
+		public OpeningType OpeningType => openingType;
+
+		public PopupType PopupType => popupType;
+
+		public bool IsPersistent => isPersistent;
+
+		protected bool HasCloseButton => hasCloseButton;
+
+		protected GameManager GameManager => GameManager.Instance;
 
 		/// <summary>
-		/// This getter and PopupType, IsPersistent and HasCloseButton return defaults and ignore
-		/// their serialized fields.
+		/// A High priority popup closes the others and skips the queue.
 		/// </summary>
-		public OpeningType OpeningType
-		{
-			get
-			{
-				OpeningType result = default(OpeningType);
-				return result;
-			}
-		}
+		public PopupPriority Priority => priority;
 
-		public PopupType PopupType
-		{
-			get
-			{
-				PopupType result = default(PopupType);
-				return result;
-			}
-		}
-
-		public bool IsPersistent
-		{
-			get
-			{
-				bool result = default(bool);
-				return result;
-			}
-		}
-
-		protected bool HasCloseButton
-		{
-			get
-			{
-				bool result = default(bool);
-				return result;
-			}
-		}
+		public bool IsOpen { get; private set; }
 
 		/// <summary>
-		/// Always null here; subclasses dereferencing it would throw.
+		/// A locked popup has nothing to offer now, so the queue passes it by.
 		/// </summary>
-		protected GameManager GameManager => null;
+		public virtual bool IsLocked => false;
 
 		public bool IsBuilt { get; protected set; }
 
@@ -119,8 +93,33 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
 
 		protected AudioManager AudioManager { get; private set; }
 
+		/// <summary>
+		/// Runs once, on the first opening: hooks the buttons and the events.
+		/// </summary>
 		public virtual void BuildPopup()
 		{
+			RegisterEvents();
+			if (HasCloseButton) closeButton.onClick.AddListener(OnCloseButtonClicked);
+			IsBuilt = true;
+			OnBuilt?.Invoke();
+		}
+
+		public void Open()
+		{
+			gameObject.SetActive(true);
+			if (!IsBuilt) BuildPopup();
+			IsOpen = true;
+			SetButtons();
+			OnPopupOpened();
+			OnOpened?.Invoke();
+		}
+
+		public void CloseImmediately()
+		{
+			IsOpen = false;
+			gameObject.SetActive(false);
+			OnPopupClosed();
+			OnClosed?.Invoke();
 		}
 
 		public virtual void OnPopupOpened()
@@ -164,6 +163,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
 
 		protected virtual void OnCloseButtonClicked()
 		{
+			CloseImmediately();
 		}
 
 		/// <summary>

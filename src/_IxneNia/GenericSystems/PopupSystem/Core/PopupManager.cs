@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _Game.Scripts.InGame.Features;
 using _Game.Scripts.Managers;
 using _IxneNia.GenericSystems.GenericHelpers;
 using _IxneNia.GenericSystems.PopupSystem.CooldownPopup;
@@ -141,7 +140,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         /// </summary>
         public void OpenCooldownPopup(ICooldownTarget target, Chronometer chronometer)
         {
-            PopupBase popup = LoadPopup(PopupType.Cooldown,
+            PopupBase popup = LoadPopup(PopupType.CooldownPopup,
                 spawnTransform: cooldownSpawnTransform);
 
             var cooldownPopup = popup.GetComponent<CooldownPopupBase>();
@@ -155,7 +154,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
 
         public UpgradeReminderPopup OpenUpgradeReminder(List<UpgradeBase> upgradeBase)
         {
-            var popup = LoadPopup(PopupType.UpgradeReminderPopup)
+            var popup = LoadPopup(PopupType.ReminderMenu)
                 .GetComponent<UpgradeReminderPopup>();
 
             popup.Set(upgradeBase);
@@ -181,7 +180,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         public SpecialOfferPopup OpenSpecialOfferPopup(
             IPopupOffer targetPopupOffer)
         {
-            var popup = LoadPopup(PopupType.SpecialOfferPopup)
+            var popup = LoadPopup(PopupType.Offer)
                 .GetComponent<SpecialOfferPopup>();
 
             popup.SetCard(targetPopupOffer);
@@ -205,7 +204,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         public UpgradePopupMenuBase OpenUpgradePopupSingle(
             string title = "")
         {
-            PopupBase popup = LoadPopup(PopupType.UpgradeSingle);
+            PopupBase popup = LoadPopup(PopupType.PopupUpgradeSingle);
 
             var upgradePopup = popup.GetComponent<UpgradePopupMenuBase>();
             
@@ -219,7 +218,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         public UpgradePopupMenuBase OpenUpgradePopupTabs(
             string title = "")
         {
-            PopupBase popup = LoadPopup(PopupType.UpgradeTabs);
+            PopupBase popup = LoadPopup(PopupType.PopupUpgrade);
 
             var upgradePopup = popup.GetComponent<UpgradePopupMenuBase>();
             
@@ -231,7 +230,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         public UpgradePopupMenuBase OpenUpgradePopupSingle(
             UpgradeType upgradeType, string title = "")
         {
-            PopupBase popup = LoadPopup(PopupType.UpgradeSingle);
+            PopupBase popup = LoadPopup(PopupType.PopupUpgradeSingle);
 
             var upgradePopup = popup.GetComponent<UpgradePopupMenuBase>();
             
@@ -245,7 +244,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         public UpgradePopupMenuBase OpenUpgradePopupSingle(
             List<UpgradeType> upgradeTypeList, string title = "")
         {
-            PopupBase popup = LoadPopup(PopupType.UpgradeSingle);
+            PopupBase popup = LoadPopup(PopupType.PopupUpgradeSingle);
 
             var upgradePopup = popup.GetComponent<UpgradePopupMenuBase>();
             
@@ -314,8 +313,8 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
 
             if (spawnTransform != null) popup.transform.position = spawnTransform.position;
 
-            // Below High priority, a waiting queue wins: the next queued popup opens instead, this
-            // popup is returned unopened and onBuilt is not called.
+            // Below High priority, a waiting queue wins: this popup joins the end of the queue and
+            // the next queued popup opens instead; onBuilt is not called.
             if (popup.Priority != PopupPriority.High)
             {
                 if (_popupQueue.Count == 0)
@@ -325,6 +324,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
                 }
                 else
                 {
+                    _popupQueue.Enqueue(popupType);
                     NextPopup();
                 }
 
@@ -373,7 +373,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
             // An upgrade offer is dropped when no upgrade is inactive, and this call then opens
             // nothing else.
             if (type == PopupType.UpgradeOffer &&
-                GameManager.Player.UpgradeManager.GetInActiveUpgrades().Count == 0)
+                GameManager.UpgradeManager.GetInActiveUpgrades().Count == 0)
             {
                 return;
             }

@@ -17,5 +17,6 @@ namespace _IxneNia.GenericSystems.PopupSystem.Core
         MiniOffer,
         OfferCentered,
         OfferZoneCentered,
+        UpgradeOffer,
     }
 }

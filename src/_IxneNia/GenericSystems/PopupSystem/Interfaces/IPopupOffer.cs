@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using _IxneNia.GenericSystems.GenericEnums;
+using IxneNia.GenericSystems.GenericEnums;
 
 namespace _IxneNia.GenericSystems.PopupSystem.Interfaces
 {

@@ -1,5 +1,5 @@
 using System;
-using _IxneNia.GenericSystems.GenericEnums;
+using IxneNia.GenericSystems.GenericEnums;
 using _IxneNia.GenericSystems.PopupSystem.Interfaces;
 using UnityEngine;
 

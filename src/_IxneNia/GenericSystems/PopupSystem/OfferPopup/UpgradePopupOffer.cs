@@ -1,6 +1,6 @@
 using System;
 using _Game.Scripts.Managers;
-using _IxneNia.GenericSystems.GenericEnums;
+using IxneNia.GenericSystems.GenericEnums;
 using _IxneNia.GenericSystems.PopupSystem.Interfaces;
 using _IxneNia.GenericSystems.UpgradeSystem;
 using UnityEngine;
@@ -8,19 +8,21 @@ using UnityEngine;
 namespace _IxneNia.GenericSystems.PopupSystem.OfferPopup
 {
 	/// <summary>
-	/// Plain class rather than a MonoBehaviour, so it has no GameObject of its own; GetMyGameObject
-	/// returns null.
+	/// Offers the next level of one upgrade. Plain class rather than a MonoBehaviour, so it has no
+	/// GameObject of its own; GetMyGameObject returns null.
 	/// </summary>
 	public class UpgradePopupOffer : IPopupOffer
 	{
 		/// <summary>
-		/// The upgrade this offer presents; none of the shown members read it.
+		/// The upgrade this offer presents.
 		/// </summary>
 		private UpgradeBase _upgradeBase;
-		/// <summary>
-		/// Always null, so any member dereferencing it would throw a NullReferenceException.
-		/// </summary>
-		private GameManager GameManager => null;
+		private GameManager GameManager => GameManager.Instance;
+
+		public UpgradePopupOffer(UpgradeBase upgradeBase)
+		{
+			_upgradeBase = upgradeBase;
+		}
 
 		private void Rewarded()
 		{
@@ -28,36 +30,38 @@ namespace _IxneNia.GenericSystems.PopupSystem.OfferPopup
 
 		private void GetReward()
 		{
+			GameManager.UpgradeManager.LevelUpAndSave(_upgradeBase.UpgradeKeyName);
+			OnClaimed?.Invoke();
 		}
 
 		public string GetOfferName()
 		{
-			return null;
+			return _upgradeBase.GetNameText();
 		}
 
 		public Sprite GetOfferSprite()
 		{
-			return null;
+			return _upgradeBase.UpgradeSprite;
 		}
 
 		public Action OnOfferDeclinedAction()
 		{
-			return null;
+			return OnDeclined;
 		}
 
 		public Action OnOfferClaimedAction()
 		{
-			return null;
+			return GetReward;
 		}
 
 		public Action OnOfferRewardedFinishedAction()
 		{
-			return null;
+			return RewardedFinishedAction;
 		}
 
 		public Action OnOfferUnlockRewardedEndAction()
 		{
-			return null;
+			return OnOfferUnlockRewardedEnd;
 		}
 
 		public GameObject GetMyGameObject()
@@ -65,49 +69,37 @@ namespace _IxneNia.GenericSystems.PopupSystem.OfferPopup
 			return null;
 		}
 
-		/// <summary>
-		/// Returns zero, so a popup that uses this value as a duration gets none.
-		/// </summary>
 		public int GetDuration()
 		{
-			int result = default(int);
-			return result;
+			return (int)_upgradeBase.UpgradeDuration;
 		}
 
 		public RewardedPopupButtonPurchaseType GetRewardedPopupPurchaseType()
 		{
-			RewardedPopupButtonPurchaseType result = default(RewardedPopupButtonPurchaseType);
-			return result;
+			return _upgradeBase.RewardedPopupPurchaseType;
 		}
 
-		/// <summary>
-		/// Returns zero, so no rewarded ads are asked for before unlocking.
-		/// </summary>
 		public int GetRewardedCountToUnlock()
 		{
-			int result = default(int);
-			return result;
+			return _upgradeBase.RewardedCountToUnlock;
 		}
 
 		/// <summary>
-		/// Returns false, so the money purchase path is never offered, whatever
-		/// GetPurchaseMoneyAmount reports.
+		/// Money buys it unless the upgrade is sold only for rewarded ads.
 		/// </summary>
 		public bool CanPurchaseWithMoney()
 		{
-			bool result = default(bool);
-			return result;
+			return !_upgradeBase.PurchaseByOnlyRewarded;
 		}
 
 		public int GetPurchaseMoneyAmount()
 		{
-			int result = default(int);
-			return result;
+			return _upgradeBase.CurrentCostInt;
 		}
 
 		/// <summary>
-		/// Public callback fields; the Action getters return null rather than these, so subscribers
-		/// here are not reached through the interface.
+		/// Public callback fields that the Action getters hand out; claiming levels the upgrade up
+		/// first.
 		/// </summary>
 		public System.Action OnDeclined;
 		public System.Action OnClaimed;

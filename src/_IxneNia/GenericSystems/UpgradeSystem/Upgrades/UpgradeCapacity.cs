@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using _Game.Scripts.InGame.FireScripts;
 using _Game.Scripts.InGame.ObjectScripts;
-using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.InGame.UnitScripts;
-using _Game.Scripts.Managers;
-using _Game.Scripts.SaveSystem;
 using UnityEngine;
 
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
@@ -67,20 +64,20 @@ namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
                     // applies to everything that reads it.
                     WaterTruckBC.CapacityMultiplier = 
                         roundToInt ? 
-                            Mathf.RoundToInt(capacityCurve.Evaluate(CurrentLevel)) : 
-                            capacityCurve.Evaluate(CurrentLevel);
+                            Mathf.RoundToInt(capacityCurve.Evaluate(CurrentUpgradeLevel)) : 
+                            capacityCurve.Evaluate(CurrentUpgradeLevel);
                     break;
                 case CapacityTargets.FiremanCount:
                     FireManager.ExtraFiremanCount = 
                         roundToInt ? 
-                            Mathf.RoundToInt(capacityCurve.Evaluate(CurrentLevel)) : 
-                            capacityCurve.Evaluate(CurrentLevel);
+                            Mathf.RoundToInt(capacityCurve.Evaluate(CurrentUpgradeLevel)) : 
+                            capacityCurve.Evaluate(CurrentUpgradeLevel);
                     break;
                 case CapacityTargets.VolunteerWaitCount:
                     WaveContainer.VolunteerWaitCount = 
                         roundToInt ? 
-                            Mathf.RoundToInt(capacityCurve.Evaluate(CurrentLevel)) :
-                            capacityCurve.Evaluate(CurrentLevel);
+                            Mathf.RoundToInt(capacityCurve.Evaluate(CurrentUpgradeLevel)) :
+                            capacityCurve.Evaluate(CurrentUpgradeLevel);
                     break;
             }
         }

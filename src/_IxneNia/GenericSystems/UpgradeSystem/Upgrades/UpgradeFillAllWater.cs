@@ -1,7 +1,4 @@
-using _Game.Scripts.InGame.PlayerScripts;
-using _Game.Scripts.InGame.UnitScripts;
-using _IxneNia.GenericSystems.GenericEnums;
-using DG.Tweening;
+using IxneNia.GenericSystems.GenericEnums;
 using UnityEngine;
 
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades

@@ -1,9 +1,5 @@
-using _Game.Scripts.Managers;
-using _IxneNia.GenericSystems.GenericEnums;
-using _IxneNia.Popup;
-using DG.Tweening;
+using IxneNia.GenericSystems.GenericEnums;
 using UnityEngine;
-using _IxneNia.Scripts.Extensions;
 
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
 {

@@ -2,7 +2,6 @@ using _Game.Scripts.InGame.FireScripts;
 using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.InGame.UnitScripts;
 using _Game.Scripts.InGame.WorldScripts;
-using _Game.Scripts.Managers;
 using UnityEngine;
 
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
@@ -43,7 +42,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
         /// </summary>
         public void Upgrade()
         {
-            float value = roundToInt ? Mathf.RoundToInt(speedCurve.Evaluate(CurrentLevel)) : speedCurve.Evaluate(CurrentLevel);
+            float value = roundToInt ? Mathf.RoundToInt(speedCurve.Evaluate(CurrentUpgradeLevel)) : speedCurve.Evaluate(CurrentUpgradeLevel);
             switch (speedTarget)
             {
                 case SpeedTargets.PlayerMoveSpeed:

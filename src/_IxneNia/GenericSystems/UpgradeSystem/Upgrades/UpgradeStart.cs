@@ -1,10 +1,5 @@
 using _Game.Scripts.InGame.PlayerScripts;
-using _Game.Scripts.InGame.UnitScripts;
-using _Game.Scripts.InGame.WorldScripts;
-using _Game.Scripts.JsonData;
 using _Game.Scripts.Levels;
-using _Game.Scripts.Managers;
-using _Game.Scripts.SaveSystem;
 using UnityEngine;
 
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
@@ -45,13 +40,13 @@ namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
                 case StartUpgradeType.Income:
                     // Stores the curve value, then gives the player its truncated integer part:
                     // 4.9 gives DiamondCleanCount = 4.
-                    UpgradeValues.ChangeCurrentIncomeValue(valueCurve.Evaluate(CurrentLevel));
+                    UpgradeValues.ChangeCurrentIncomeValue(valueCurve.Evaluate(CurrentUpgradeLevel));
                     Player.DiamondCleanCount = (int)UpgradeValues.CurrentIncomeValue;
                     break;
                 case StartUpgradeType.Level:
                     // Rounds to the nearest level, so 2.5 at the current level gives 2 under
                     // Unity's round-half-to-even.
-                    UpgradeValues.ChangeCurrentLevelValue(Mathf.RoundToInt(valueCurve.Evaluate(CurrentLevel)));
+                    UpgradeValues.ChangeCurrentLevelValue(Mathf.RoundToInt(valueCurve.Evaluate(CurrentUpgradeLevel)));
                     // Passes the stored total each time; whether repeated calls stack depends on
                     // LevelLoader.AddExtraLevel.
                     LevelLoader.AddExtraLevel(UpgradeValues.CurrentLevelValue);

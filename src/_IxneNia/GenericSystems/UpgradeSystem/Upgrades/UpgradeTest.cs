@@ -1,6 +1,3 @@
-using _Game.Scripts.Levels;
-using _Game.Scripts.Managers;
-using DG.Tweening;
 using UnityEngine;
 
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades

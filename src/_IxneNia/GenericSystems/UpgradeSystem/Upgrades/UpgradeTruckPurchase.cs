@@ -1,20 +1,5 @@
-using _IxneNia.Extensions;
-using _IxneNia.GenericSystems.GenericEnums;
-using _IxneNia.GenericSystems.RewardedSystem;
-using _IxneNia.GenericSystems.RewardedSystem.ProcessorDatas;
-using _IxneNia.GenericSystems.SoundSystem;
-using _IxneNia.GenericSystems.UpgradeSystem.Cards;
-using _IxneNia.SaveLoadSystem;
-using _Project.Scripts.GameContents;
-using _Project.Scripts.ScriptableData.UpgradeDatas;
-using DG.Tweening;
-using GDO.Manager;
-using MoreMountains.NiceVibrations;
-using TMPro;
+using IxneNia.GenericSystems.GenericEnums;
 using UnityEngine;
-using UnityEngine.Serialization;
-using UnityEngine.UI;
-using Time = UnityEngine.Time;
 namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using _IxneNia.Extensions;
 using _IxneNia.GenericSystems.PopupSystem.TabSystem.TabGroups;
 using _IxneNia.GenericSystems.PopupSystem.TabSystem.TabPages;
 using TMPro;
@@ -12,7 +11,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons
     /// The interfaces below make the EventSystem deliver pointer events to this component. That
     /// requires a raycast target on the same object.
     /// </summary>
-    [RequireComponent(typeof(TabButtonBase))]
+    [RequireComponent(typeof(Image))]
     public abstract class TabButtonBase : MonoBehaviour, IPointerEnterHandler,
                                           IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
                                           IPointerClickHandler
@@ -41,6 +40,8 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons
         /// </summary>
         public virtual void BuildButton(TabGroupBase tabGroupBase)
         {
+            TabGroupBase = tabGroupBase;
+            Button = GetComponent<Button>();
         }
 
         public virtual void OnPointerEnter(PointerEventData eventData)
@@ -61,10 +62,14 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons
 
         public virtual void ActivateButton()
         {
+            tabPage.gameObject.SetActive(true);
+            tabPage.OnPageOpened();
         }
 
         public virtual void DeActiveButton()
         {
+            tabPage.OnPageClosed();
+            tabPage.gameObject.SetActive(false);
         }
 
         /// <summary>
@@ -72,6 +77,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons
         /// </summary>
         public void OnPointerClick(PointerEventData eventData)
         {
+            TabGroupBase.OnTabClicked(this);
         }
 
         public virtual void EnableHighlightButton()

@@ -23,10 +23,14 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons
         /// </summary>
         public override void ActivateButton()
         {
+            base.ActivateButton();
+            Button.image.sprite = activeSprite;
         }
 
         public override void DeActiveButton()
         {
+            base.DeActiveButton();
+            Button.image.sprite = deActiveSprite;
         }
     }
 }

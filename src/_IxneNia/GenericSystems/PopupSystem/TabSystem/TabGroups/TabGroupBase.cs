@@ -1,13 +1,7 @@
 using System.Collections.Generic;
-using _IxneNia.Extensions;
-using _IxneNia.GenericSystems.ActivitySystems;
 using _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons;
-using _IxneNia.GenericSystems.SoundSystem;
-using _IxneNia.Signals;
 using DG.Tweening;
-using BrimeZa.PopupSystem;
 using UnityEngine;
-using DebugLogger = _IxneNia.Debugger.DebugLogger;
 namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabGroups
 {
     /// <summary>
@@ -31,10 +25,13 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabGroups
         /// </summary>
         private void Awake()
         {
+            BuildButtons();
         }
 
         public virtual void BuildButtons()
         {
+            tabButtonList.ForEach(b => b.BuildButton(this));
+            ResetButtons();
         }
 
         public virtual void OnTabEnter(TabButtonBase buttonBase)
@@ -58,10 +55,18 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabGroups
         /// </summary>
         public virtual void OnTabClicked(TabButtonBase buttonBase)
         {
+            if (_selectedTabButton) _selectedTabButton.DeActiveButton();
+            _selectedTabButton = buttonBase;
+            buttonBase.ActivateButton();
         }
 
+        /// <summary>
+        /// No tab is selected and every page is closed.
+        /// </summary>
         public virtual void ResetButtons()
         {
+            tabButtonList.ForEach(b => b.DeActiveButton());
+            _selectedTabButton = null;
         }
     }
 }

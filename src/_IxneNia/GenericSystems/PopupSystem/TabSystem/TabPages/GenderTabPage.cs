@@ -1,10 +1,4 @@
 using _IxneNia.GenericSystems.PopupSystem.TabSystem.TabButtons;
-using _IxneNia.GenericSystems.WarehouseSystem.PurchaseSystems.ShopOSystem;
-using _IxneNia.GenericSystems.WarehouseSystem.PurchaseSystems.ShopOSystem.ShopItems;
-using _IxneNia.GenericSystems.WarehouseSystem.PurchaseSystems.ShopOSystem.ShopTypes;
-using _IxneNia.Managers;
-using _Project.Scripts.Assets;
-using _Project.Scripts.GameContents.TabChangingTypes.ShowerTabChangingTypes.ShowerCharacterCardTypes;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using _IxneNia.Extensions;
-using _IxneNia.GenericSystems.GenericEnums;
+using _IxneNia.GenericSystems.PopupSystem.PopupMenus;
 using _IxneNia.GenericSystems.UpgradeSystem;
-using _IxneNia.GenericSystems.UpgradeSystem.Cards;
-using _IxneNia.Managers;
-using _Project.Scripts.GameContents.ScriptableDatas;
 using UnityEngine;
 using UnityEngine.Serialization;
 namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabPages
@@ -27,6 +23,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.TabSystem.TabPages
 
         public override void OnPageOpened()
         {
+            GetComponentInParent<UpgradePopupMenuBase>().LoadUpgradeList(upgradeTypeList, upgradeCardSpawnRoot);
         }
 
         public override void OnPageClosed()

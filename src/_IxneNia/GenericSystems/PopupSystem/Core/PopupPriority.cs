@@ -1,0 +1,8 @@
+namespace _IxneNia.GenericSystems.PopupSystem.Core
+{
+    public enum PopupPriority
+    {
+        Normal,
+        High,
+    }
+}
