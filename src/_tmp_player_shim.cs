@@ -5,7 +5,6 @@ namespace _Game.Scripts.InGame.PlayerScripts
     {
         public static Player Instance { get; private set; }
         public PlayerForwardMovement PlayerMovement;
-        public int DiamondCleanCount;
         private void Awake() => Instance = this;
         public void Revive() { }
         public void UpgradeValueLevel(int targetValue) { }

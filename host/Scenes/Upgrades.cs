@@ -36,7 +36,7 @@ namespace Host
             {
                 Upgrade<UpgradeCapacity>("Capacity", UpgradeType.Player, 100, 50, new PriceRequirement())
                     .Set("capacityCurve", AnimationCurve.Linear(0, 1, 10, 11)),
-                Upgrade<UpgradeTest>("Workers", UpgradeType.Player, 200, 100, new TimeRequirement().Set("RewardedSpeedUp", true).Set("targetTimerSeconds", 60f)),
+                Upgrade<UpgradeTest>("Workers", UpgradeType.Department, 200, 100, new TimeRequirement().Set("RewardedSpeedUp", true).Set("targetTimerSeconds", 60f)),
                 Upgrade<UpgradeTest>("Truck", UpgradeType.Vehicle, 300, 100, new CountRequirement { AdRequirement = 2 }),
             };
             UnityEngine.Object.FindObjectOfType<UpgradeManager>(true).Set("allUpgradesList", upgrades);
@@ -91,7 +91,7 @@ namespace Host
             var pools = new List<PoolObject> { new PoolObject().Set("prefab", coin).Set("count", 5) };
             pool.Set("poolObjectList", pools);
             Resources.Add("Coin", new Sprite { name = "coin" });
-            var coinData = ScriptableObject.CreateInstance<CoinSpawnerData>().Set("coinSpriteDirectory", "Coin").Set("maxAllowedCount", 10);
+            var coinData = ScriptableObject.CreateInstance<CoinSpawnerData>().Set("coinSpriteDirectory", "Coin").Set("valuePerCoin", 5);
             MakeUI("CoinSpawner", c, typeof(CoinSpawner)).GetComponent<CoinSpawner>().Set("coinText", score.transform).Set("coinSpawnerData", coinData);
             On("CoinsButton", hud, () => CoinSpawner.Instance.SpawnCoins(new Vector3(540, 960), 5));
         }
@@ -125,7 +125,7 @@ namespace Host
             var popup = Menu<UpgradePopupMenuBase>("UpgradeTabs", PopupType.PopupUpgrade, card);
             var group = MakeUI("Tabs", popup.transform, typeof(TabGroupBase)).GetComponent<TabGroupBase>();
             var buttons = new List<TabButtonBase>();
-            foreach (var type in new[] { UpgradeType.Player, UpgradeType.Vehicle })
+            foreach (var type in new[] { UpgradeType.Player, UpgradeType.Department })
             {
                 var page = MakeUI(type + "Page", popup.transform, typeof(UpgradeTabPage)).GetComponent<UpgradeTabPage>();
                 page.Set("upgradeTypeList", new List<UpgradeType> { type }).Set("upgradeCardSpawnRoot", MakeUI(type + "Cards", page.transform).transform);

@@ -183,11 +183,13 @@ namespace _Game.GenericSystems.ProgressSystem
         }
         
         /// <summary>
-        /// The bar fills toward the current percent at fillSpeed per second.
+        /// While progress is running, the bar moves toward the current percent at fillSpeed per
+        /// second.
         /// </summary>
         private void Update()
         {
-            progressImage.fillAmount = Mathf.MoveTowards(progressImage.fillAmount, CurrentProgressPercent, fillSpeed * Time.deltaTime);
+            if (_isTimerActive)
+                progressImage.fillAmount = Mathf.MoveTowards(progressImage.fillAmount, CurrentProgressPercent, fillSpeed * Time.deltaTime);
         }
 
         /// <summary>

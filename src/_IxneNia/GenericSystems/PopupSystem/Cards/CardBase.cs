@@ -135,6 +135,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.Cards
                     if (CanPurchaseWithMoney)
                     {
                         priceButton.Button.gameObject.SetActive(true);
+                        priceButton.ChangeButtonText(PriceValue.ToString());
                     }
                     else
                     {

@@ -56,7 +56,9 @@ namespace _IxneNia.GenericSystems.PopupSystem.CooldownPopup
         public void ChangeCounterText(object sender, float targetDuration)
         {
             if (_currentChronometer != (Chronometer)sender) return;
-            
+
+            // The chronometer reports the time gone; the counter shows the time left.
+            targetDuration = _currentChronometer.TargetTime - targetDuration;
             // Negative remaining time is clamped to zero.
             targetDuration = Mathf.Max(0, targetDuration);
 

@@ -38,10 +38,10 @@ namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
             switch (startUpgradeType)
             {
                 case StartUpgradeType.Income:
-                    // Stores the curve value, then gives the player its truncated integer part:
-                    // 4.9 gives DiamondCleanCount = 4.
+                    // Stores the curve value, then gives the player's income its truncated integer
+                    // part: 4.9 gives 4.
                     UpgradeValues.ChangeCurrentIncomeValue(valueCurve.Evaluate(CurrentUpgradeLevel));
-                    Player.DiamondCleanCount = (int)UpgradeValues.CurrentIncomeValue;
+                    Player.UpgradeIncome((int)UpgradeValues.CurrentIncomeValue);
                     break;
                 case StartUpgradeType.Level:
                     // Rounds to the nearest level, so 2.5 at the current level gives 2 under
