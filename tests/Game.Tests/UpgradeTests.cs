@@ -160,6 +160,7 @@ namespace Game.Tests
             // The watched ads stay counted for the offer, so it comes back free.
             Play.Type("click MiniOfferButton", "click OfferDirectButton");
             Assert.Equal(3, Clone("Truck").CurrentUpgradeLevel);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
@@ -186,6 +187,7 @@ namespace Game.Tests
             Assert.Equal(3, Clone("Workers").CurrentUpgradeLevel);
             Assert.Equal(300, EconomyManager.Instance.SoftCurrency);
             Assert.Equal("...", TextOf("Counter"));
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
@@ -243,6 +245,7 @@ namespace Game.Tests
             Play.Type("frames 60", "click ProgressResetButton", "frames 1");
             Assert.Equal(1, Active("ProgressTimer").transform.localScale.x);
             Assert.Equal(0, progress.GetComponentInChildren<Image>().fillAmount);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
@@ -266,6 +269,7 @@ namespace Game.Tests
             Play.Type("frames 40");
             Assert.Equal(25, ScoreManager.Instance.GameScore);
             Assert.Empty(Object.FindObjectsOfType<Coin>());
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
