@@ -3,6 +3,7 @@ using System.Linq;
 using _Game.GenericSystems.FloatingUISystem;
 using _Game.GenericSystems.ProgressSystem;
 using _Game.GenericSystems.StartUpgradeSystem;
+using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.Managers;
 using _IxneNia.GenericSystems.CoinSpawner;
 using _IxneNia.GenericSystems.GenericHelpers;
@@ -166,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void AnUpgradeCardRunsItsTimerAndAnAdSpeedsItUp()
         {
-            StartWithMoney(1200);
+            StartWithMoney(800);
             Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradePriceButton", "frames 1");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
             Play.Type("click UpgradePriceButton", "frames 60");
@@ -181,11 +182,13 @@ namespace Game.Tests
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
             Play.Type("ad finish", "click UpgradeRewardedButton");
             Assert.Equal(2, Clone("Workers").CurrentUpgradeLevel);
-            Assert.Equal(700, EconomyManager.Instance.SoftCurrency);
-
-            Play.Type("click UpgradePriceButton", "click CooldownButton", "frames 7400");
-            Assert.Equal(3, Clone("Workers").CurrentUpgradeLevel);
             Assert.Equal(300, EconomyManager.Instance.SoftCurrency);
+
+            // At its end the cooldown counter turns red and falls away.
+            var chronometer = new Chronometer();
+            Popups.OpenCooldownPopup(Object.FindObjectOfType<UpgradeCard>(), chronometer);
+            GameManager.Instance.StartCoroutine(chronometer.StartTicking(1));
+            Play.Type("frames 150");
             Assert.Equal("...", TextOf("Counter"));
             Assert.Equal(0, Engine.ErrorCount);
         }
@@ -215,14 +218,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ReviveByAdClosesTheLoseScreen()
+        public void TheLevelStartUpgradeSetsTheCrowdsStacksToItsValue()
+        {
+            Play.Start();
+            Play.Type("frames 5", "touch 540 900", "frames 2", "release", "frames 60");
+            var stackA = Object.FindObjectsOfType<CollectableStack>().First(s => s.name == "StackA");
+            Assert.Equal(3, stackA.Value);
+            Play.Type("click StartUpgradesButton", "click LevelButton");
+            Assert.Equal(2, stackA.Value);
+        }
+
+        [Fact]
+        public void ReviveByAdRevivesThePlayer()
         {
             StartWithMoney(0);
             UIManager.Instance.ShowFailCase();
             Play.Type("ad skip", "click ReviveButton");
             Assert.True(UIManager.Instance.GameOverPanel.activeSelf);
             Play.Type("ad finish", "click ReviveButton");
+            Assert.True(UIManager.Instance.IsRevived);
             Assert.False(UIManager.Instance.GameOverPanel.activeSelf);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]

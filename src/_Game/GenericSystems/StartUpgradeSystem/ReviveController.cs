@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace _Game.GenericSystems.StartUpgradeSystem
 {
     /// <summary>
-    /// The lose screen's revive button: a watched ad closes the lose screen and revives the player.
+    /// The lose screen's revive button: a watched ad revives the player, who closes the lose screen.
     /// </summary>
     public class ReviveController : MonoBehaviour,IAdReward
     {
@@ -27,7 +27,6 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         public void OnReward()
         {
-            UIManager.Instance.GameOverPanel.SetActive(false);
             Player.Revive();
         }
 

@@ -1,5 +1,6 @@
 using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.Managers;
+using UnityEngine;
 
 namespace _Game.GenericSystems.StartUpgradeSystem
 {
@@ -16,14 +17,18 @@ namespace _Game.GenericSystems.StartUpgradeSystem
         public static void Save() => SaveManager.Save();
 
         /// <summary>
-        /// The run takes the saved levels: the value level for its crowd, the income level for its
-        /// earnings.
+        /// The run takes each start upgrade's value at its level: the Level upgrade's as the value
+        /// of the crowd's stacks, the Income upgrade's as its income.
         /// </summary>
         public static void ApplyAll()
         {
-            if (Player.Instance == null) return;
-            Player.Instance.UpgradeValueLevel(StartData.levelUpgradeLevel);
-            Player.Instance.UpgradeIncome(StartData.incomeUpgradeLevel);
+            foreach (var button in Object.FindObjectsOfType<StartUpgradeButton>())
+            {
+                if (button.StartType == StartUpgradeButton.StartTypes.Level)
+                    Player.Instance.UpgradeValueLevel(button.GetValue());
+                else
+                    Player.Instance.UpgradeIncome(button.GetValue());
+            }
         }
     }
 

@@ -48,7 +48,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem.Upgrades
                 case SpeedTargets.PlayerMoveSpeed:
                     // Unlike the other targets, this one writes through Player.Instance and needs
                     // a live player when it runs.
-                    Player.Instance.PlayerMovement.ExtraPlayerSpeed = value;
+                    Player.Instance.PlayerHolder.ForwardMovement.ExtraPlayerSpeed = value;
                     break;
                 case SpeedTargets.PlayerFireClearSpeed:
                     FireBC.ExtinguishSpeed = value;
