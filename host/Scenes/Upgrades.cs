@@ -34,8 +34,8 @@ namespace Host
         {
             var upgrades = new List<UpgradeBase>
             {
-                Upgrade<UpgradeCapacity>("Capacity", UpgradeType.Player, 100, 50, new PriceRequirement())
-                    .Set("capacityCurve", AnimationCurve.Linear(0, 1, 10, 11)),
+                Upgrade<UpgradeSpeed>("Speed", UpgradeType.Player, 100, 50, new PriceRequirement())
+                    .Set("speedCurve", AnimationCurve.Linear(0, 0, 10, 10)),
                 Upgrade<UpgradeTest>("Workers", UpgradeType.Department, 200, 100, new TimeRequirement().Set("RewardedSpeedUp", true).Set("targetTimerSeconds", 60f)),
                 Upgrade<UpgradeTest>("Truck", UpgradeType.Vehicle, 300, 100, new CountRequirement { AdRequirement = 2 }),
             };

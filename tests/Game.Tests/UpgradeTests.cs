@@ -4,6 +4,7 @@ using _Game.GenericSystems.FloatingUISystem;
 using _Game.GenericSystems.ProgressSystem;
 using _Game.GenericSystems.StartUpgradeSystem;
 using _Game.Scripts.InGame.CollectableScripts;
+using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.Managers;
 using _IxneNia.GenericSystems.CoinSpawner;
 using _IxneNia.GenericSystems.GenericHelpers;
@@ -43,18 +44,20 @@ namespace Game.Tests
         {
             StartWithMoney(120);
             Play.Type("click UpgradeSingleButton", "click UpgradePriceButton", "frames 1");
-            Assert.Equal(1, Clone("Capacity").CurrentUpgradeLevel);
+            Assert.Equal(1, Clone("Speed").CurrentUpgradeLevel);
             Assert.Equal(20, EconomyManager.Instance.SoftCurrency);
-            Assert.Equal(150, Clone("Capacity").CurrentCostInt);
+            Assert.Equal(150, Clone("Speed").CurrentCostInt);
+            Assert.Equal(1, Player.Instance.PlayerHolder.ForwardMovement.ExtraPlayerSpeed);
             Play.Type("click UpgradePriceButton", "frames 1");
-            Assert.Equal(1, Clone("Capacity").CurrentUpgradeLevel);
+            Assert.Equal(1, Clone("Speed").CurrentUpgradeLevel);
             Assert.Equal(20, EconomyManager.Instance.SoftCurrency);
 
             Play.Start(keepSave: true);
             Play.Type("frames 1");
-            Assert.Equal(1, Clone("Capacity").CurrentUpgradeLevel);
-            Assert.True(Clone("Capacity").IsActive);
-            Assert.Equal(150, Clone("Capacity").CurrentCostInt);
+            Assert.Equal(1, Clone("Speed").CurrentUpgradeLevel);
+            Assert.True(Clone("Speed").IsActive);
+            Assert.Equal(150, Clone("Speed").CurrentCostInt);
+            Assert.Equal(1, Player.Instance.PlayerHolder.ForwardMovement.ExtraPlayerSpeed);
             Assert.Equal(0, Clone("Workers").CurrentUpgradeLevel);
         }
 
@@ -62,7 +65,7 @@ namespace Game.Tests
         public void RemotePricesOverrideTheStartPriceAndTheCostPerLevel()
         {
             var config = Path.GetTempFileName();
-            File.WriteAllText(config, "{\"UpgradeOverrideStartPriceData\": \"Capacity,40/Truck,7\", \"UpgradeOverrideCostPerLevelPriceData\": \"Capacity,5\"}");
+            File.WriteAllText(config, "{\"UpgradeOverrideStartPriceData\": \"Speed,40/Truck,7\", \"UpgradeOverrideCostPerLevelPriceData\": \"Speed,5\"}");
             System.Environment.SetEnvironmentVariable("GAME_REMOTE_CONFIG", config);
             // Remote strings are kept for the life of the process; earlier games read these keys.
             ((System.Collections.IDictionary)typeof(PublisherExtension).GetField("_remoteStringDict",
@@ -70,10 +73,10 @@ namespace Game.Tests
             try
             {
                 StartWithMoney(100);
-                Assert.Equal(40, Clone("Capacity").CurrentCostInt);
+                Assert.Equal(40, Clone("Speed").CurrentCostInt);
                 Assert.Equal(7, Clone("Truck").CurrentCostInt);
-                Upgrades.LevelUpAndSave("Capacity");
-                Assert.Equal(45, Clone("Capacity").CurrentCostInt);
+                Upgrades.LevelUpAndSave("Speed");
+                Assert.Equal(45, Clone("Speed").CurrentCostInt);
             }
             finally
             {
@@ -86,10 +89,10 @@ namespace Game.Tests
         {
             StartWithMoney(0);
             Upgrades.Set("bossUpgradeCostIncreasePercentage", 20f);
-            var capacity = Clone("Capacity");
-            capacity.SetUpgradeLevel(3);
-            capacity.CalculateCost();
-            Assert.Equal(275, capacity.CurrentCostInt);
+            var speed = Clone("Speed");
+            speed.SetUpgradeLevel(3);
+            speed.CalculateCost();
+            Assert.Equal(275, speed.CurrentCostInt);
         }
 
         [Fact]
@@ -128,7 +131,7 @@ namespace Game.Tests
         {
             StartWithMoney(0);
             Play.Type("click UpgradesButton");
-            Assert.Equal(new[] { "Capacity" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
+            Assert.Equal(new[] { "Speed" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
             Play.Type("click DepartmentTab", "frames 1");
             Assert.Equal(new[] { "Workers" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
             Assert.Equal("Lv 1", TextOf("UpgradeLevel"));
