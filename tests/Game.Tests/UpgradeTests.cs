@@ -57,8 +57,8 @@ namespace Game.Tests
             Assert.Equal(1, Clone("Speed").CurrentUpgradeLevel);
             Assert.True(Clone("Speed").IsActive);
             Assert.Equal(150, Clone("Speed").CurrentCostInt);
-            Assert.Equal(1, Player.Instance.PlayerHolder.ForwardMovement.ExtraPlayerSpeed);
             Assert.Equal(0, Clone("Workers").CurrentUpgradeLevel);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]

@@ -110,6 +110,8 @@ namespace _Game.Scripts.Managers
             }
 
             HapticManager.SetButtonStatusOnInitialize(SaveManager.ActiveData);
+            // The upgrades load once the level, and with it the player they act on, is there.
+            UpgradeManager.LoadAllUpgrades(SaveManager.ActiveData.allUpgradeSaveDataList);
         }
 
         /// <summary>
@@ -159,7 +161,6 @@ namespace _Game.Scripts.Managers
                 
                 var zoneManager = ZoneManager.Instance;
                 zoneManager.LoadSaveData(SaveManager.ActiveData);
-                UpgradeManager.LoadAllUpgrades(SaveManager.ActiveData.allUpgradeSaveDataList);
                 
                 
                 SetLevelNumber(SaveManager.ActiveData.levelNumber);
