@@ -55,6 +55,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveBeforeTheFirstWinStillStartsAtTheFirstLevel()
+        {
+            Play.Start();
+            Play.Type("frames 1");
+            Gm.SaveManager.Save();
+            Play.Start(keepSave: true);
+            Play.Type("frames 1", "show");
+            Assert.Equal("Level 1(Clone)", LevelName);
+            Assert.True(Play.Logged("LevelText: Level 1"));
+        }
+
+        [Fact]
         public void AfterTheListRandomLevelsSkipTheTutorialAndTheLastOne()
         {
             Play.Start();

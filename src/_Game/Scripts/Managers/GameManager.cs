@@ -93,19 +93,20 @@ namespace _Game.Scripts.Managers
 
         /// <summary>
         /// Boots the managers, then plays on from the save: the level after the one last won, or the
-        /// first level on a first run.
+        /// first level while none has been won (a save written before the first win keeps number 0).
         /// </summary>
         private void Start()
         {
             Initialize();
 
-            if (_isInitialized)
+            if (_isInitialized && LevelPair.TrueLevelNumber > 0)
             {
                 SetLevelNumber(LevelPair.TrueLevelNumber + 1);
                 LevelManager.LoadNextLevel();
             }
             else
             {
+                SetLevelNumber(1);
                 LevelManager.LoadLevel();
             }
 
