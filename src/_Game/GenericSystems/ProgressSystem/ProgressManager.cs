@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using MoreMountains.Tools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
@@ -169,6 +168,7 @@ namespace _Game.GenericSystems.ProgressSystem
 
         private void Start()
         {
+            InitProgressSlider();
         }
         public void EnableRetryButton(bool status){
             retryButton.gameObject.SetActive(status);
@@ -182,8 +182,14 @@ namespace _Game.GenericSystems.ProgressSystem
             Instance = this;
         }
         
+        /// <summary>
+        /// While progress is running, the bar moves toward the current percent at fillSpeed per
+        /// second.
+        /// </summary>
         private void Update()
         {
+            if (_isTimerActive)
+                progressImage.fillAmount = Mathf.MoveTowards(progressImage.fillAmount, CurrentProgressPercent, fillSpeed * Time.deltaTime);
         }
 
         /// <summary>
