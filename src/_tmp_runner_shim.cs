@@ -1,44 +1,6 @@
-// Temporary: part C's costume and accessory views and part F's level catalogue with only the members the runner calls; their real classes replace this file when they land.
-using System.Collections.Generic;
-using _Game.Scripts.InGame.Data;
-using TMPro;
+// Temporary: part F's level catalogue with only the members the resource container calls; its real classes replace this file when they land.
 using UnityEngine;
 
-namespace _Game.Scripts.InGame.Features
-{
-    public class CostumeBase : MonoBehaviour
-    {
-        [SerializeField] private List<Renderer> rendererList;
-        [SerializeField] private TextMeshProUGUI textField;
-        [SerializeField] private Transform textBaseRoot;
-        [SerializeField] private Transform textUpRoot;
-        [SerializeField] private Transform textForwardRoot;
-        [SerializeField] private ParticleSystem changeParticle;
-        [SerializeField] private Renderer modelRenderer;
-        [SerializeField] private GameObject explodedModel;
-        public GameObject targetPrefab;
-        public Material bodyMaterial;
-        public Material symbolMaterial;
-        public bool defaultGradientOverride;
-        public List<GradientData> defaultGradients;
-        public List<GradientData> negativeGradients;
-        public List<Renderer> RendererList => rendererList;
-        public TextMeshProUGUI TextField => textField;
-        public Transform TextBaseRoot => textBaseRoot;
-        public Transform TextUpRoot => textUpRoot;
-        public Transform TextForwardRoot => textForwardRoot;
-        public ParticleSystem ChangeParticle => changeParticle;
-        public Renderer ModelRenderer => modelRenderer;
-        public GameObject ExplodedModel => explodedModel;
-    }
-
-    public class AccessoryBase : MonoBehaviour
-    {
-        public GameObject targetPrefab;
-    }
-}
-
-// Part F's level catalogue, as the resource container calls it.
 namespace IOGame
 {
     public class IOLevelData : ScriptableObject { }

@@ -12,6 +12,7 @@ using _Game.Scripts.InGame.ManagerSystem;
 using _Game.Scripts.InGame.Obstacles;
 using _Game.Scripts.InGame.OperatorSystem;
 using _Game.Scripts.InGame.PlayerScripts;
+using _Game.Scripts.InGame.Utils;
 using _Game.Scripts.Managers;
 using _Game.Scripts.Pools;
 using _Game.Scripts.Utils;
@@ -117,7 +118,7 @@ namespace Host
             player.transform.localPosition = new Vector3(0, 0.5f, 0);
             Trigger(player.gameObject, new Vector3(1.5f, 1, 1.5f));
             var holder = Make("Holder", player.transform, typeof(PlayerHolder), typeof(PlayerForwardMovement), typeof(HighLightCrowd),
-                typeof(SpeedController), typeof(HorizontalSwerveInputController), typeof(Animator), typeof(MeshRenderer), typeof(TrailRenderer));
+                typeof(SpeedController), typeof(HorizontalSwerveInputController), typeof(Animator), typeof(MeshRenderer), typeof(TrailRenderer), typeof(SkeletonRoot));
             var movement = holder.GetComponent<PlayerForwardMovement>().Set("forwardSpeed", 52f);
             holder.GetComponent<HighLightCrowd>().Set("player", player);
             holder.GetComponent<SpeedController>().Set("forwardMovement", movement);
@@ -125,7 +126,7 @@ namespace Host
                 .Set("xBound", Track.SideX).Set("targetTransform", player.transform);
             holder.GetComponent<PlayerHolder>().Set("cameraFollow", Make("CameraFollow", player.transform).transform)
                 .Set("forwardMovement", movement).Set("player", player).Set("highLightCrowd", holder.GetComponent<HighLightCrowd>())
-                .Set("meshRenderer", holder.GetComponent<MeshRenderer>()).Set("animatorController", holder.GetComponent<Animator>())
+                .Set("meshRenderer", holder.GetComponent<MeshRenderer>()).Set("animatorController", holder.GetComponent<Animator>()).Set("skeletonRoot", holder.GetComponent<SkeletonRoot>())
                 .Set("stunColor", Make("StunColor", holder.transform).transform).Set("trailRenderer", holder.GetComponent<TrailRenderer>())
                 .Set("characterArmor", Make("Armor", holder.transform).transform).Set("followThis", Make("FollowThis", root).transform)
                 .Set("smokePs", Fx("Smoke", holder.transform)).Set("reviveParticle", Fx("Revive", holder.transform))
@@ -204,9 +205,10 @@ namespace Host
             go.transform.localPosition = position;
             var stack = go.AddComponent<T>();
             var model = Make("Model", go.transform);
-            var costume = Make("Costume", model.transform, typeof(CostumeBase), typeof(MeshRenderer));
+            var costume = Make("Costume", model.transform, typeof(CostumeBase), typeof(MeshRenderer), typeof(SkeletonRoot), typeof(Animator));
             var renderer = costume.GetComponent<MeshRenderer>();
             costume.GetComponent<CostumeBase>().Set("textField", Scenes.Text(name + "Value", costume.transform))
+                .Set("skeletonRoot", costume.GetComponent<SkeletonRoot>()).Set("mainAnimator", costume.GetComponent<Animator>())
                 .Set("modelRenderer", renderer).Set("rendererList", new List<Renderer> { renderer });
             stack.Set("collectPoint", value).Set("rb", go.AddComponent<Rigidbody>()).Set("modelRoot", model)
                 .Set("currentCostumeBase", costume.GetComponent<CostumeBase>()).Set("rotateRoot", Make("Rotate", go.transform).transform)

@@ -36,6 +36,11 @@ namespace _Game.Scripts.InGame
         /// </summary>
         public ImprovedOptions improvedOptions = new ImprovedOptions();
         [System.Serializable] public class ImprovedOptions { public bool getEnabled; }
+
+        /// <summary>
+        /// Hyper levels show no accessories.
+        /// </summary>
+        public LevelType levelType;
         public bool LastLevel => LevelManager.Instance.Levels.Count - 1 == LevelManager.Instance.LevelIndex;
 
         /// <summary>
@@ -86,5 +91,11 @@ namespace _Game.Scripts.InGame
         /// </summary>
         public float Number = 100;
         public float CollectablePopDistancePower = 1;
+    }
+
+    public enum LevelType
+    {
+        Normal,
+        Hyper
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using _Game.Scripts.Data;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.Utils;
 using _Game.Scripts.Zones;
@@ -33,6 +34,7 @@ namespace _Game.Scripts.Managers
         [SerializeField] private CollectableDatabase collectableDatabase;
         [SerializeField]
         private RemoteMaterialChanger remoteMaterialChanger;
+        [SerializeField] private GameData gameData;
 
         public bool IsAuto { get; set; }
 
@@ -49,6 +51,7 @@ namespace _Game.Scripts.Managers
         public AnimationCurve RandomMultiplierCurve => randomMultiplierCurve;
         public int MAXRandomLevel => maxRandomLevel;
         public RemoteMaterialChanger MaterialChanger => remoteMaterialChanger;
+        public GameData GameData => gameData;
         public LocalDiskSaveManager SaveManager => InGameSaveManager;
         public AdManager AdManager { get; } = new AdManager();
         public LayerMask HoleLayer => holeLayer;

@@ -5,6 +5,7 @@ using _Game.Scripts.Data;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Cosmetic.SaveLoad;
 using _Game.Scripts.InGame.CosmeticSpecialPower;
+using _Game.Scripts.InGame.Features;
 using _Game.Scripts.InGame.ManagerSystem;
 using _Game.Scripts.InGame.StoreSystem;
 using _Game.Scripts.Managers;
@@ -651,6 +652,14 @@ namespace _Game.Scripts.InGame.Cosmetic
             EventManager.Emit(InGameEventType.OnChangeAccessoryCostume.ToString(), data);
         }
 
+
+        /// <summary>
+        /// The worn accessory's animator plays the state the costume is in.
+        /// </summary>
+        public void AdjustAnimationsByCostumeData(CostumeData costumeData, CostumeBase.CostumeStates state, AccessoryBase accessory)
+        {
+            accessory.AccAnimator.Play(state.ToString());
+        }
 
         /// <summary>
         /// At least one costume must be flagged LastThemeLevel, otherwise this dereferences null.

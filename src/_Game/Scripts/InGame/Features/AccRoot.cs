@@ -11,5 +11,13 @@ namespace _Game.Scripts.InGame.Features
     {
         [SerializeField] private List<AnimationLayerData> allLayers;
         public List<AnimationLayerData> AllLayers => allLayers;
+
+        /// <summary>
+        /// The accessory worn on this root takes the root's layer weights.
+        /// </summary>
+        public void SetAccRoot(AccessoryBase accessory)
+        {
+            foreach (AnimationLayerData layer in allLayers) accessory.AccAnimator.SetLayerWeight(layer.layer, layer.weight);
+        }
     }
 }

@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using _Game.Scripts.InGame.Cosmetic;
+using _Game.Scripts.InGame.Cosmetic.Controllers;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Data;
 using _Game.Scripts.InGame.PlayerScripts;
 using IxneNia.GenericSystems.GenericEnums;
-using IxneNia.GenericSystems.PopupSystem.Interfaces;
+using _IxneNia.GenericSystems.PopupSystem.Interfaces;
 using UnityEngine;
 
 namespace _Game.Scripts.InGame.Features
@@ -19,6 +20,11 @@ namespace _Game.Scripts.InGame.Features
         [SerializeField] private AnimationLayerData ioLayerData;
         [SerializeField] private Animator accAnimator;
         [SerializeField] private Vector3 rotateOffset = Vector3.zero;
+
+        /// <summary>
+        /// The model the runner's player wears for this accessory.
+        /// </summary>
+        public GameObject targetPrefab;
 
         public AccessoryData AccData { get; private set; }
         
@@ -49,20 +55,20 @@ namespace _Game.Scripts.InGame.Features
             
             // The runtime data is looked up by the serialized asset's name, so the looked-up
             // entry, not the serialized one, backs AccData.
-            AccData = Get.CosmeticSOs.GetAccessoryData(accData.Name);
+            AccData = CosmeticManager.GetSpesificAccessoryData(accData.Name);
         }
 
 
         private void Start()
         {
             // Accessories are not attached at all on Hyper levels.
-            if(Get.LevelController.CurrentLevelData.levelType == LevelType.Hyper)
+            if(_Game.Scripts.Managers.LevelManager.Instance.CurrentLevel.levelType == LevelType.Hyper)
             {
 
                 return;
             }
 
-            if (!GameAssets.IsAccessoryUnlocked(AccData.Name)) return;
+            if (!AccData.IsUnlocked) return;
             Debug.Break();
             // With several anchors, one copy is made per root and bound to the player's costume
             // animator.
@@ -72,12 +78,12 @@ namespace _Game.Scripts.InGame.Features
 
                 for (int i = 0; i < multipleSpawnRootList.Count; i++)
                 {
-                    var genC = GenericComponentSingleton.Instance;
-                    GameObject copy = genC.SetComponent(gameObject, multipleSpawnRootList[i], rotateOffset);
+                    GameObject copy = Instantiate(gameObject, multipleSpawnRootList[i].position,
+                        multipleSpawnRootList[i].rotation * Quaternion.Euler(rotateOffset), multipleSpawnRootList[i]);
                     _childRef.Add(copy);
                     AccessoryBase copyAcc = copy.GetComponent<AccessoryBase>();
                     copyAcc.Init();
-                    copyAcc.SetMultiple(Player.CostumeBase);
+                    copyAcc.SetMultiple(Player.MainCollectable.CurrentCostumeBase);
                     // Once a root has a copy its entry is cleared, so Kill skips it later.
                     multipleSpawnRootList[i] = null;
 
@@ -97,7 +103,7 @@ namespace _Game.Scripts.InGame.Features
 
             // Registration happens for both single and multiple setups, always with this original
             // instance.
-            Player.AccessoryController.AddAccessories(AccData, this);
+            FindObjectOfType<AccessoryController>().AddAccessories(AccData, this);
         }
 
         /// <summary>
@@ -106,11 +112,10 @@ namespace _Game.Scripts.InGame.Features
         /// </summary>
         public void SetMultiple(CostumeBase costumeBase)
         {
-            accAnimator = costumeBase.Animator;
+            accAnimator = costumeBase.MainAnimator;
             accAnimator.runtimeAnimatorController = accData.animatorController;
 
-            for (int i = 0; i < layerDataList.Count; i++)
-                accAnimator.SetLayerWeight(layerDataList[i].layer, layerDataList[i].weight);
+            LayerAssign();
 
             _childRef = new List<GameObject>();
 
@@ -205,6 +210,23 @@ namespace _Game.Scripts.InGame.Features
             }
         }
 
+        /// <summary>
+        /// Sets this accessory's layer weights on the animator it drives.
+        /// </summary>
+        public void LayerAssign()
+        {
+            for (int i = 0; i < layerDataList.Count; i++)
+                accAnimator.SetLayerWeight(layerDataList[i].layer, layerDataList[i].weight);
+        }
+
+        /// <summary>
+        /// Plays the accessory's effects, as when it lands on the costume.
+        /// </summary>
+        public void PlayReverseVFX()
+        {
+            foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>()) particle.Play();
+        }
+
         public string GetOfferName() => accData.Name;
 
         public void Claim()
@@ -214,7 +236,7 @@ namespace _Game.Scripts.InGame.Features
 
         #region ABSTDUCT POPUP
 
-        public Sprite GetOfferSprite() => AccData.thumbnailSprite;
+        public Sprite GetOfferSprite() => AccData.CosmeticSprite;
 
         public Action OnOfferDeclinedAction() => OnDeclinedAction;
 
@@ -238,7 +260,7 @@ namespace _Game.Scripts.InGame.Features
 
         public bool CanPurchaseWithMoney() => true;
 
-        public int GetPurchaseMoneyAmount() => AccData.UnlockPrice;
+        public int GetPurchaseMoneyAmount() => AccData.Cost;
 
         #endregion
     }

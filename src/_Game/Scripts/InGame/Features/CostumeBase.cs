@@ -4,12 +4,12 @@ using _Game.Scripts.Helpers;
 using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Data;
-using _Game.Scripts.InGame.Managers;
+using _Game.Scripts.Managers;
 using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.InGame.Utils;
 using IxneNia.GenericSystems.GenericEnums;
 using IxneNia.GenericSystems.PopupSystem;
-using IxneNia.GenericSystems.PopupSystem.Interfaces;
+using _IxneNia.GenericSystems.PopupSystem.Interfaces;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
@@ -36,6 +36,18 @@ namespace _Game.Scripts.InGame.Features
         [SerializeField] private SkeletonRoot skeletonRoot;
         [SerializeField] private List<AnimationLayerData> defaultAnimationLayers;
         [SerializeField] private ParticleSystem changeParticle;
+        [SerializeField] private Renderer modelRenderer;
+        [SerializeField] private GameObject explodedModel;
+
+        /// <summary>
+        /// What the runner's player takes from a costume: its model, materials and gradients.
+        /// </summary>
+        public GameObject targetPrefab;
+        public Material bodyMaterial;
+        public Material symbolMaterial;
+        public bool defaultGradientOverride;
+        public List<GradientData> defaultGradients;
+        public List<GradientData> negativeGradients;
         
         public List<Renderer> RendererList => rendererList;
         public Animator MainAnimator => mainAnimator;
@@ -48,7 +60,7 @@ namespace _Game.Scripts.InGame.Features
         public CostumeStates CurrentCostumeState { get; private set; }
         public CostumeData CurrentCostumeData { get; private set; }
         private CosmeticManager CosmeticManager => CosmeticManager.Instance;
-        private Player Player => PlayerController.Instance.Player;
+        private Player Player => Player.Instance;
         private bool _isInitialized;
 
         public AccRoot AccRoot => accRoot;
@@ -62,6 +74,9 @@ namespace _Game.Scripts.InGame.Features
         public SkeletonRoot SkeletonRoot { get => skeletonRoot; set => skeletonRoot = value; }
         public ParticleSystem ChangeParticle => changeParticle;
         public TextMeshPro ScoreText => scoreText;
+        public Renderer ModelRenderer => modelRenderer;
+        public Transform VisibleRoot => transform;
+        public GameObject ExplodedModel => explodedModel;
 
         public enum CostumeStates
         {
@@ -91,7 +106,7 @@ namespace _Game.Scripts.InGame.Features
             // Follows the player's bone references with the costume's own animator switched off,
             // so the costume takes its pose from the player's skeleton.
             SkeletonRoot.enabled = true;
-            SkeletonRoot.SetBoneReference(Player.AnimationController.SkeletonRoot.BoneRef);
+            SkeletonRoot.SetBoneReference(Player.PlayerHolder.SkeletonRoot.BoneRef);
             mainAnimator.enabled = false;
         }
 
@@ -221,7 +236,7 @@ namespace _Game.Scripts.InGame.Features
 
             public Sprite GetOfferSprite()
             {
-                return costumeData.Icon;
+                return costumeData.CosmeticSprite;
             }
 
             public Action OnOfferDeclinedAction()

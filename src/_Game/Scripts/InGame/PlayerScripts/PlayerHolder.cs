@@ -1,3 +1,4 @@
+using _Game.Scripts.InGame.Utils;
 using _IxneNia.Scripts.CameraSystem;
 using _IxneNia.Scripts.Managers;
 using DG.Tweening;
@@ -15,6 +16,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         [SerializeField] private HighLightCrowd highLightCrowd;
         [SerializeField] private Renderer meshRenderer;
         [SerializeField] private Animator animatorController;
+        [SerializeField] private SkeletonRoot skeletonRoot;
         [SerializeField] private string animState = "State";
         [SerializeField] private Transform stunColor;
         [SerializeField] private TrailRenderer trailRenderer;
@@ -34,6 +36,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         public HighLightCrowd HighLightCrowd => highLightCrowd;
         public Renderer MeshRenderer => meshRenderer;
         public Animator AnimatorController => animatorController;
+        public SkeletonRoot SkeletonRoot => skeletonRoot;
         public string AnimState => animState;
         public Transform StunColor => stunColor;
         public TrailRenderer TrailRenderer => trailRenderer;

@@ -1,5 +1,6 @@
 namespace _Game.Scripts.InGame.Cosmetic.Controllers {
     using _Game.Scripts.InGame.Cosmetic.Data;
+    using _Game.Scripts.InGame.Features;
     using UnityEngine;
 
     /// <summary>
@@ -22,6 +23,13 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
         private void OnDisable() {
             EventManager.RemoveListener(InGameEventType.OnChangeAccessoryCostume.ToString(),
                 OnChangeAccessoryCostume);
+        }
+
+        /// <summary>
+        /// An accessory that placed itself on the player is the one the next change replaces.
+        /// </summary>
+        public void AddAccessories(AccessoryData data, AccessoryBase accessory) {
+            CurrentGameObject = accessory.gameObject;
         }
 
         public GameObject GetBlueprint() {

@@ -1,3 +1,4 @@
+using _Game.Scripts.InGame.Features;
 using UnityEngine;
 
 namespace _Game.Scripts.InGame.Cosmetic.Data
@@ -13,6 +14,8 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
 
         public string AccessoryName => cosmeticName;
         public bool CurrentAccessory => IsSelected;
+        public RuntimeAnimatorController animatorController;
+        public AccessoryBase AccPrefab => cosmeticBlueprint.GetComponent<AccessoryBase>();
         [field: SerializeField] public Color AccessoryTintColor { get; private set; } = Color.white;
     }
 }

@@ -15,6 +15,8 @@ namespace _Game.Scripts.InGame.Cosmetic.Data {
         [SerializeField] private GradientData collectableGradientData;
         [SerializeField] private GradientData collectableNegativeGradientData;
         [SerializeField] private bool lastThemeLevel;
+        [SerializeField] private AccessoryData defaultAccessoryData;
+        [SerializeField] private float yOffset;
         private Dictionary<SpecialPower, string> _descriptionDict;
 
         /// <summary>
@@ -76,6 +78,8 @@ namespace _Game.Scripts.InGame.Cosmetic.Data {
         public string CostumeName => cosmeticName;
         public bool CurrentCostume => IsSelected;
         public bool LastThemeLevel => lastThemeLevel;
+        public AccessoryData DefaultAccessoryData => defaultAccessoryData;
+        public float YOffset => yOffset;
         public override string SelectDescriptionText => Description;
 
         public void InitSpecialDescription(Dictionary<SpecialPower, string> descriptionDict) => _descriptionDict = descriptionDict;
