@@ -5,6 +5,7 @@ using _Game.Scripts.InGame.Cosmetic.Controllers;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Data;
 using _Game.Scripts.InGame.PlayerScripts;
+using _Game.Scripts.Managers;
 using IxneNia.GenericSystems.GenericEnums;
 using _IxneNia.GenericSystems.PopupSystem.Interfaces;
 using UnityEngine;
@@ -62,7 +63,7 @@ namespace _Game.Scripts.InGame.Features
         private void Start()
         {
             // Accessories are not attached at all on Hyper levels.
-            if(_Game.Scripts.Managers.LevelManager.Instance.CurrentLevel.levelType == LevelType.Hyper)
+            if(LevelManager.Instance.CurrentLevel.levelType == LevelType.Hyper)
             {
 
                 return;
