@@ -26,6 +26,9 @@ namespace Host
     {
         public GameObject GameManager, Canvas, InGameUI, WinPanel, FailPanel, Settings;
         public LevelManager LevelManager;
+        /// <summary>The one resource container and its manager lists, made by the runner part.</summary>
+        public _Game.Scripts.Data.ResourceContainer Resources;
+        public _Game.Scripts.Data.ManagerDataContainer Managers;
         public UIManager UIManager;
         public List<Level> LevelPrefabs = new List<Level>();
         public Sprite Blank = new Sprite { name = "blank" };

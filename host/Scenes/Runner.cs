@@ -95,9 +95,9 @@ namespace Host
             panel.SetActive(false);
             rewardManager.GetComponent<LevelEndRewardManager>().Set("levelEndRewardContainer", panel.GetComponent<LevelEndRewardContainer>())
                 .Set("color", new Sprite { name = "reward" }).Set("shadow", new Sprite { name = "reward shadow" });
-            var managers = ScriptableObject.CreateInstance<ManagerDataContainer>();
+            var managers = s.Managers = ScriptableObject.CreateInstance<ManagerDataContainer>();
             managers.Set("awakeManagerList", new List<GameObject> { rewardManager }).Set("startManagerList", new List<GameObject>());
-            var resources = ScriptableObject.CreateInstance<ResourceContainer>();
+            var resources = s.Resources = ScriptableObject.CreateInstance<ResourceContainer>();
             resources.Set("managerContainer", managers).Set("levelNumberDataForScenes", ScriptableObject.CreateInstance<LevelNumberDataForScenes>());
             Make("ManagerHandler", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", resources);
 

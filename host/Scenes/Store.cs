@@ -45,10 +45,8 @@ namespace Host
                 [SpecialPower.Bonus] = "Special power: a bigger bonus at the finish.",
             }));
 
-            var managers = Asset<ManagerDataContainer>()
-                .Set("awakeManagerList", new List<GameObject> { Engine.Prefab("CosmeticManager", typeof(CosmeticManager)) })
-                .Set("startManagerList", new List<GameObject>());
-            var rc = StoreResources = Asset<ResourceContainer>().Set("managerContainer", managers).Set("cosmeticResources", cosmetics)
+            s.Managers.GetAwakeManagers().Add(Engine.Prefab("CosmeticManager", typeof(CosmeticManager)));
+            var rc = StoreResources = s.Resources.Set("cosmeticResources", cosmetics)
                 .Set("currencyIcon", new Sprite { name = "coin" }).Set("premiumCurrencyIcon", new Sprite { name = "gem" });
             s.UIManager.resourceContainer = rc;
             foreach (var level in s.LevelPrefabs) level.improvedOptions.getEnabled = true;
@@ -57,7 +55,6 @@ namespace Host
             var model = Make("CosmeticModel", null, typeof(CostumeController), typeof(AccessoryController));
             model.GetComponent<CostumeController>().Set("targetParent", Make("CostumeModel", model.transform).transform);
             model.GetComponent<AccessoryController>().Set("targetParent", Make("AccessoryModel", model.transform).transform);
-            Make("StoreManagerHandler", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", rc);
 
             // Showroom: the picked item on a turning podium.
             var showroom = Make("Showroom", null, typeof(StoreCosmeticController), typeof(Rotator));
