@@ -40,7 +40,7 @@ namespace Host
 
         static partial void AddRunner(GameScene scene);
         static partial void AddStore(GameScene scene);
-        static partial void AddUpgrades(GameScene scene);
+        static partial void AddUpgrades(GameScene s);
         static partial void AddTournament(GameScene scene);
 
         public static TextMeshProUGUI Text(string name, Transform parent, string text = "")
