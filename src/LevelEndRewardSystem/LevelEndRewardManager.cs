@@ -1,4 +1,5 @@
 using _Game.Scripts.Data;
+using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.ManagerSystem;
 using _Game.Scripts.Managers;
@@ -30,7 +31,11 @@ namespace LevelEndRewardSystem
             InstanceID = GetInstanceID();
 
             levelEndRewardContainer.Initialize(color, shadow);
-            levelEndRewardContainer.OnRewardSuccess += () => GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress = 0;
+            levelEndRewardContainer.OnRewardSuccess += () =>
+            {
+                GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress = 0;
+                UnlockTargetCosmetic();
+            };
             UIManager.Instance.OnWinCase += (sender, args) => FireOnLevelEnd();
             IsInit = true;
         }
@@ -41,7 +46,17 @@ namespace LevelEndRewardSystem
         private void FireOnLevelEnd()
         {
             GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress++;
+            _targetCosmeticData = CosmeticManager.Instance ? CosmeticManager.Instance.GetNextEndRewardedCosmeticData(out _) : null;
             if (levelEndRewardContainer) levelEndRewardContainer.gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// A collected reward unlocks the cosmetic the progress was leading to.
+        /// </summary>
+        private void UnlockTargetCosmetic()
+        {
+            if (_targetCosmeticData is CostumeData) CosmeticManager.Instance.UnlockCostume(_targetCosmeticData);
+            else if (_targetCosmeticData is AccessoryData) CosmeticManager.Instance.UnlockAccessory(_targetCosmeticData);
         }
     }
 }

@@ -188,6 +188,7 @@ namespace Game.Tests
         public void TheLevelEndRewardShowsItsProgressAndItsButtonsClaimIt()
         {
             Win();
+            LevelManager.Instance.LevelNumber = 2;
             Play.Type("click SpinButton", "frames 150", "show");
             Assert.True(Play.Logged("RewardProgress: 0/3"));
             Assert.True(Play.Logged("RewardPercent: % 100"));
@@ -198,9 +199,13 @@ namespace Game.Tests
             Play.Type("ad fail", "click RewardedButton", "frames 90");
             Assert.True(failed);
             Assert.True(Exists("LevelEndReward"));
+            var cosmetics = _Game.Scripts.InGame.Cosmetic.CosmeticManager.Instance;
+            var target = cosmetics.GetCostumeDataList().Find(c => c.Name == cosmetics.GetNextEndRewardedCosmeticData(out _).Name);
+            Assert.False(target.CosmeticFlags.IsUnlocked);
             Play.Type("ad finish", "click RewardedButton", "frames 90");
             Assert.False(Exists("LevelEndReward"));
             Assert.Equal(0, GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress);
+            Assert.True(target.CosmeticFlags.IsUnlocked);
         }
 
         [Fact]
