@@ -26,6 +26,9 @@ namespace Host
     {
         public GameObject GameManager, Canvas, InGameUI, WinPanel, FailPanel, Settings;
         public LevelManager LevelManager;
+        /// <summary>The one resource container and its manager lists, made by the runner part.</summary>
+        public _Game.Scripts.Data.ResourceContainer Resources;
+        public _Game.Scripts.Data.ManagerDataContainer Managers;
         public UIManager UIManager;
         public List<Level> LevelPrefabs = new List<Level>();
         public Sprite Blank = new Sprite { name = "blank" };
@@ -37,7 +40,7 @@ namespace Host
 
         static partial void AddRunner(GameScene scene);
         static partial void AddStore(GameScene scene);
-        static partial void AddUpgrades(GameScene scene);
+        static partial void AddUpgrades(GameScene s);
         static partial void AddTournament(GameScene scene);
 
         public static TextMeshProUGUI Text(string name, Transform parent, string text = "")

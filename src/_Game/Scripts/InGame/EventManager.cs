@@ -12,6 +12,8 @@ namespace _Game.Scripts.InGame
         OnCollectPick,
         OnLevelFinished,
         OnLevelFailed,
+        RewardUnlock,
+        RewardSpawn,
     }
 
     /// <summary>

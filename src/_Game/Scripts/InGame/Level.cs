@@ -30,6 +30,17 @@ namespace _Game.Scripts.InGame
         public bool IsWinContinue { get; set; }
         public bool Skipped { get; set; }
         public bool IsSpined { get; set; }
+
+        /// <summary>
+        /// Per-level store options: getEnabled lets the store offer a free skin on this level.
+        /// </summary>
+        public ImprovedOptions improvedOptions = new ImprovedOptions();
+        [System.Serializable] public class ImprovedOptions { public bool getEnabled; }
+
+        /// <summary>
+        /// Hyper levels show no accessories.
+        /// </summary>
+        public LevelType levelType;
         public bool LastLevel => LevelManager.Instance.Levels.Count - 1 == LevelManager.Instance.LevelIndex;
 
         /// <summary>
@@ -80,5 +91,11 @@ namespace _Game.Scripts.InGame
         /// </summary>
         public float Number = 100;
         public float CollectablePopDistancePower = 1;
+    }
+
+    public enum LevelType
+    {
+        Normal,
+        Hyper
     }
 }

@@ -34,5 +34,7 @@ namespace _Game.Scripts.Managers
         {
             AudioListener.volume = 0f;
         }
+
+        public void PlayMoneySpendSfx() => PlaySound("MoneySpend");
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using _Game.Scripts.Data;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.Utils;
 using _Game.Scripts.Zones;
@@ -33,6 +34,7 @@ namespace _Game.Scripts.Managers
         [SerializeField] private CollectableDatabase collectableDatabase;
         [SerializeField]
         private RemoteMaterialChanger remoteMaterialChanger;
+        [SerializeField] private GameData gameData;
 
         public bool IsAuto { get; set; }
 
@@ -49,6 +51,7 @@ namespace _Game.Scripts.Managers
         public AnimationCurve RandomMultiplierCurve => randomMultiplierCurve;
         public int MAXRandomLevel => maxRandomLevel;
         public RemoteMaterialChanger MaterialChanger => remoteMaterialChanger;
+        public GameData GameData => gameData;
         public LocalDiskSaveManager SaveManager => InGameSaveManager;
         public AdManager AdManager { get; } = new AdManager();
         public LayerMask HoleLayer => holeLayer;
@@ -93,23 +96,26 @@ namespace _Game.Scripts.Managers
 
         /// <summary>
         /// Boots the managers, then plays on from the save: the level after the one last won, or the
-        /// first level on a first run.
+        /// first level while none has been won (a save written before the first win keeps number 0).
         /// </summary>
         private void Start()
         {
             Initialize();
 
-            if (_isInitialized)
+            if (_isInitialized && LevelPair.TrueLevelNumber > 0)
             {
                 SetLevelNumber(LevelPair.TrueLevelNumber + 1);
                 LevelManager.LoadNextLevel();
             }
             else
             {
+                SetLevelNumber(1);
                 LevelManager.LoadLevel();
             }
 
             HapticManager.SetButtonStatusOnInitialize(SaveManager.ActiveData);
+            // The upgrades load once the level, and with it the player they act on, is there.
+            UpgradeManager.LoadAllUpgrades(SaveManager.ActiveData.allUpgradeSaveDataList);
         }
 
         /// <summary>

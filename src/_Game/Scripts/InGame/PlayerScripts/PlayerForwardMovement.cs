@@ -33,6 +33,11 @@ namespace _Game.Scripts.InGame.PlayerScripts
         private float _friction;
         public float ForwardSpeed => this.forwardSpeed;
 
+        /// <summary>
+        /// Speed the player-move-speed upgrade adds on top of the ceiling.
+        /// </summary>
+        public float ExtraPlayerSpeed { get; set; }
+
         public void SetCurrentSpeed(float value)
         {
             currentMoveSpeed = value;
@@ -92,7 +97,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         /// </summary>
         private void MoveForward()
         {
-           forwardSpeed = maxMoveSpeed;
+           forwardSpeed = maxMoveSpeed + ExtraPlayerSpeed;
            currentMoveSpeed = Mathf.Lerp(currentMoveSpeed, forwardSpeed, Time.fixedDeltaTime * 5);
 
             // The whole velocity is overwritten, so X and Y are forced to 0 every step and gravity

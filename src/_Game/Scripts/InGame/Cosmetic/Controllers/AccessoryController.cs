@@ -1,5 +1,6 @@
 namespace _Game.Scripts.InGame.Cosmetic.Controllers {
     using _Game.Scripts.InGame.Cosmetic.Data;
+    using _Game.Scripts.InGame.Features;
     using UnityEngine;
 
     /// <summary>
@@ -24,16 +25,23 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
                 OnChangeAccessoryCostume);
         }
 
+        /// <summary>
+        /// An accessory that placed itself on the player is the one the next change replaces.
+        /// </summary>
+        public void AddAccessories(AccessoryData data, AccessoryBase accessory) {
+            CurrentGameObject = accessory.gameObject;
+        }
+
         public GameObject GetBlueprint() {
-            return CosmeticManager.GetCurrentBlueprintForAccessory();
+            return CosmeticManager.GetCurrentAccessoryData().CosmeticBlueprint;
         }
 
         /// <summary>
-        /// Looks the code up in the database instead of using the payload's prefab, so the database
-        /// entry wins.
+        /// Looks the name up in the catalogue instead of using the payload's prefab, so the
+        /// catalogue entry wins.
         /// </summary>
         private void OnChangeAccessoryCostume(AccessoryData data) {
-            CurrentGameObject = CreateCurrent(CosmeticManager.Database.Get<AccessoryData>(data.Code).prefab);
+            CurrentGameObject = CreateCurrent(CosmeticManager.Instance.GetSpesificAccessoryData(data.Name).CosmeticBlueprint);
         }
 
         protected override GameObject CreateCurrent(GameObject blueprint) {

@@ -1,3 +1,4 @@
+using _Game.Scripts.InGame.Features;
 using UnityEngine;
 
 namespace _Game.Scripts.InGame.Cosmetic.Data
@@ -10,5 +11,11 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
         /// </summary>
         [SerializeField] private bool isCreated;
         public bool IsCreated => isCreated;
+
+        public string AccessoryName => cosmeticName;
+        public bool CurrentAccessory => IsSelected;
+        public RuntimeAnimatorController animatorController;
+        public AccessoryBase AccPrefab => cosmeticBlueprint.GetComponent<AccessoryBase>();
+        [field: SerializeField] public Color AccessoryTintColor { get; private set; } = Color.white;
     }
 }
