@@ -41,7 +41,7 @@ namespace IOGame.IOCosmetic
         {
             _accessory = accessoryData;
 
-            rotateOffset = accessoryData.Data.RotateOffset;
+            rotateOffset = accessoryData.AccPrefab.RotateOffset;
         }
         
         /// <summary>
@@ -65,7 +65,7 @@ namespace IOGame.IOCosmetic
             {
                 foreach (var root in multipleSpawnRootList)
                 {
-                    var accessoryInstance = Instantiate(_accessory.Data.AccessoryPrefab, root);
+                    var accessoryInstance = Instantiate(_accessory.AccessoryPrefab, root);
                     accessoryInstance.transform.localPosition = Vector3.zero;
                     accessoryInstance.transform.localRotation = Quaternion.identity;
                     // Clones get scale 1, so when minSize is 0 and maxSize is 2 the factor is

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using _Game.Scripts.Data;
@@ -35,21 +34,31 @@ namespace _Game.Scripts.InGame.Cosmetic
         public List<CosmeticData> Cosmetics => _allCostumeDataClone.Concat<CosmeticData>(_allAccessoryDataClone).ToList();
 
         /// <summary>
-        /// Reads the cosmetics save the store writes; without one, only the defaults are owned.
+        /// Reads the cosmetics save the store writes; the defaults come first in the lists.
         /// </summary>
         public void Init(ResourceContainer resourceContainer)
         {
             Instance = this;
             _resourceContainer = resourceContainer;
-            _saveData = File.Exists(_saveManager.GetInGameSaveDataPath()) ? _saveManager.Load<CosmeticSaveData>() : new CosmeticSaveData();
-            _allCostumeDataClone = new List<CostumeData>(resourceContainer.CosmeticResource.CostumeContainer.CostumeDataList);
-            _allAccessoryDataClone = new List<AccessoryData>(resourceContainer.CosmeticResource.AccessoryContainer.AccessoryDataList);
+            _saveData = _saveManager.Load<CosmeticSaveData>();
+            var cosmetics = resourceContainer.CosmeticResource;
+            _allCostumeDataClone = cosmetics.CostumeCollection.Prepend(cosmetics.CostumeContainer.DefaultCostumeData).ToList();
+            _allAccessoryDataClone = cosmetics.AccessoryCollection.Prepend(cosmetics.AccessoryContainer.DefaultAccessoryData).ToList();
             IsInit = true;
         }
 
+        /// <summary>
+        /// The worn costume and those bought or unlocked, by the flags the store saves.
+        /// </summary>
         public List<CostumeData> GetUnlockedCostumeList()
         {
-            return _allCostumeDataClone.Where(c => c == GetPlayerCostumeData() || _saveData.CostumeList != null && _saveData.CostumeList.Contains(c.CosmeticID)).ToList();
+            var flags = CosmeticEncoder.GetCosmeticFlags(_saveData.CostumeDatasKey);
+            return _allCostumeDataClone.Where(c => c == GetPlayerCostumeData() || IsOwned(flags, c)).ToList();
+        }
+
+        private static bool IsOwned(Dictionary<string, CosmeticFlags> flags, CosmeticData cosmetic)
+        {
+            return flags.TryGetValue(cosmetic.Name, out var flag) && (flag.IsBought || flag.IsUnlocked);
         }
 
         /// <summary>
@@ -60,7 +69,8 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public List<AccessoryData> GetUnlockedAccessoryList()
         {
-            return _allAccessoryDataClone.Where(a => a == GetPlayerAccessoryData() || _saveData.AccessoryList != null && _saveData.AccessoryList.Contains(a.CosmeticID)).ToList();
+            var flags = CosmeticEncoder.GetCosmeticFlags(_saveData.AccessoryDatasKey);
+            return _allAccessoryDataClone.Where(a => a == GetPlayerAccessoryData() || IsOwned(flags, a)).ToList();
         }
 
         /// <summary>
@@ -74,12 +84,12 @@ namespace _Game.Scripts.InGame.Cosmetic
         /// </summary>
         public CostumeData GetPlayerCostumeData()
         {
-            return _allCostumeDataClone.Find(c => c.CosmeticID == _saveData.CurrentCostume) ?? _resourceContainer.CosmeticResource.CostumeContainer.DefaultCostumeData;
+            return _allCostumeDataClone.Find(c => c.Name == _saveData.CurrentCostumeName) ?? _allCostumeDataClone[0];
         }
 
         public AccessoryData GetPlayerAccessoryData()
         {
-            return _allAccessoryDataClone.Find(a => a.CosmeticID == _saveData.CurrentAccessory) ?? _resourceContainer.CosmeticResource.AccessoryContainer.DefaultAccessoryData;
+            return _allAccessoryDataClone.Find(a => a.Name == _saveData.CurrentAccessoryName) ?? _allAccessoryDataClone[0];
         }
     }
 }

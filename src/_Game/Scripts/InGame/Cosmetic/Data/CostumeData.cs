@@ -2,6 +2,7 @@ namespace _Game.Scripts.InGame.Cosmetic.Data {
     using System.Collections.Generic;
     using _Game.Scripts.InGame.CosmeticSpecialPower;
     using _Game.Scripts.InGame.Data;
+    using IOGame.IOCosmetic;
     using UnityEngine;
 
     [CreateAssetMenu(fileName = "CNA_CostumeData", menuName = "Belnedex/CNA/CostumeData", order = 0)]
@@ -81,6 +82,25 @@ namespace _Game.Scripts.InGame.Cosmetic.Data {
         public AccessoryData DefaultAccessoryData => defaultAccessoryData;
         public float YOffset => yOffset;
         public override string SelectDescriptionText => Description;
+
+        /// <summary>
+        /// The IO match's pieces: the costume the player wears there, a rival's body and head, and
+        /// the keywords the costume's materials switch between.
+        /// </summary>
+        [SerializeField] private IOCostume ioCostume;
+        [SerializeField] private GameObject bodyPrefab;
+        [SerializeField] private GameObject headPrefab;
+        [SerializeField] private List<CharacterMaterial> characterMat;
+        public IOCostume IOCostume => ioCostume;
+        public GameObject BodyPrefab => bodyPrefab;
+        public GameObject HeadPrefab => headPrefab;
+        public List<CharacterMaterial> CharacterMat => characterMat;
+
+        [System.Serializable]
+        public class CharacterMaterial {
+            public string Keyword;
+            public string SmoothKeyword;
+        }
 
         public void InitSpecialDescription(Dictionary<SpecialPower, string> descriptionDict) => _descriptionDict = descriptionDict;
 
