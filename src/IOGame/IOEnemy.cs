@@ -112,6 +112,8 @@ namespace IOGame
                 _enemyAIAnimation.Initialize(costume, accessory, this, this);
             _enemyAICosmetic.Init();
             SetDetectedEnemyValues();
+            // The smallest sensor is the inspector's radius, so a level-2 enemy is not blind.
+            starterRadius = sensorRadius;
             SetSensorRadiusByLevelNumber((int)NumberColor, transform.localScale);
             SetAISettingAndInit();
             SetDetectionEvents();

@@ -44,7 +44,6 @@ namespace _Game.Scripts.InGame.Tournament
         private void Start()
         {
             _resourceContainer = resourceContainer;
-            _inGameSaveManager = GameManager.Instance.SaveManager;
             _levelNumber = levelManager.LevelNumber;
             isTournamentOpen = PublisherExtension.GetRemoteBool(RemoteKeys.EnableTournament, isTournamentOpen);
             isFree = PublisherExtension.GetRemoteBool(RemoteKeys.EnableTournamentIsFree, isFree);
