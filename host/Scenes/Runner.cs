@@ -76,7 +76,7 @@ namespace Host
             Resources.Add(nameof(ScriptableObjectDatabase), database);
             Resources.Add(nameof(ReferenceSO), ScriptableObject.CreateInstance<ReferenceSO>());
 
-            BuildLevel(s.LevelPrefabs[0], main, gradient);
+            foreach (var level in s.LevelPrefabs) BuildLevel(level, main, gradient);
 
             // The manager prefabs: the level-end reward panel, shown at a win.
             var rewardManager = Engine.Prefab("LevelEndRewardManager", typeof(LevelEndRewardManager));
