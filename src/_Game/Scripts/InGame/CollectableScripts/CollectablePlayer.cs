@@ -178,13 +178,12 @@ namespace _Game.Scripts.InGame.CollectableScripts {
             }
         }
 
-        // The events are static, so a stack whose scene is gone may still be listed.
         private void ChangeCostumeModel(CostumeData costumeData) {
-            if (this) ChangeCostume(costumeData.CosmeticBlueprint);
+            ChangeCostume(costumeData.CosmeticBlueprint);
         }
 
         private void ChangeAccModel(AccessoryData accData) {
-            if (this) ChangeAcc(accData.CosmeticBlueprint);
+            ChangeAcc(accData.CosmeticBlueprint);
         }
 
         public void ChangeAcc(AccessoryData accData) {

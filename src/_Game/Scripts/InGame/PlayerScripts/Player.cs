@@ -84,10 +84,9 @@ namespace _Game.Scripts.InGame.PlayerScripts
             GameSignals.Instance.OnOperatorComplete.RemoveListener(OnOperatorComplete);
         }
 
-        // The signals are static, so a player whose scene is gone may still be listed.
         private void OnOperatorComplete(OperatorBase targetOperator)
         {
-            if (this) CollectOperator(targetOperator);
+            CollectOperator(targetOperator);
         }
 
         /// <summary>
@@ -95,7 +94,6 @@ namespace _Game.Scripts.InGame.PlayerScripts
         /// </summary>
         private void OnFirstTap()
         {
-            if (!this) return;
             IsGameStarted = true;
             UIManager.LevelStarted();
             OnGameStarted();
