@@ -1,4 +1,4 @@
-// The runner's part of the Game scene: the player, its crowd and a short first level that meets each track element once.
+// The runner's part of the Game scene: the player, its crowd and a short course, in every level of the list, that meets each track element once.
 using System.Collections.Generic;
 using _Game.Scripts.InGame;
 using _Game.Scripts.InGame.Bonus;
