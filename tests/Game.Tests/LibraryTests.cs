@@ -249,8 +249,8 @@ namespace Game.Tests
             Assert.Equal(50, Formula1.Map(5, 0, 10, 0, 100));
             Assert.Equal(101.52f, Formula1.SquareRoot(100, 1), 1);
             var top = Formula2.SmoothCurve(new Vector2(0, 0), new Vector2(10, 0), 4, 0.5f);
-            Assert.Equal(5, top.x, 3);
-            Assert.Equal(1, top.y, 3);
+            Assert.Equal(6, top.x, 3);
+            Assert.Equal(0, top.y, 3);
 
             var dict = new SerializedDictionary<string, int> { ["a"] = 1, ["b"] = 2 };
             dict.OnBeforeSerialize();

@@ -14,11 +14,11 @@ namespace Marker.Formula
         /// <returns>A Vector2.</returns>
         public static Vector2 SmoothCurve(Vector2 start, Vector2 end, float height, float t)
         {
-            // x follows the straight line, y the line plus a parabolic arc. The arc is 0 at t 0
-            // and t 1 and peaks at height / 4 at t 0.5.
+            // x follows the straight line plus a parabolic offset, while y stays linear. The
+            // offset is 0 at t 0 and t 1 and peaks at height / 4 at t 0.5.
             return new Vector2(
-                start.x + (end.x - start.x) * t,
-                start.y + (end.y - start.y) * t + Parabola(t));
+                start.x + (end.x - start.x) * t + Parabola(t),
+                start.y + (end.y - start.y) * t);
 
             float Parabola(float x)
             {
