@@ -1,4 +1,5 @@
-// Stand-in for Cinemachine: virtual cameras keep their follow/aim targets and priority; the state-driven camera keeps its blend.
+// Stand-in for Cinemachine: virtual cameras keep their follow/aim targets and priority; the state-driven camera keeps its blend and prints one "[camera]" line on each state change.
+using System.Linq;
 using UnityEngine;
 
 namespace Cinemachine
@@ -26,6 +27,16 @@ namespace Cinemachine
     {
         public CinemachineBlendDefinition m_DefaultBlend = new CinemachineBlendDefinition(CinemachineBlendDefinition.Style.EaseInOut, 2f);
         public Animator m_AnimatedTarget;
+        private string _state;
+
+        // The target's controller is in the state whose "Is" bool is on (IsGame: Game).
+        private void LateUpdate()
+        {
+            var on = m_AnimatedTarget?.parameters.FirstOrDefault(p => m_AnimatedTarget.GetBool(p.name))?.name;
+            if (on == null || on == _state) return;
+            _state = on;
+            Engine.Write($"[camera] {(on.StartsWith("Is") ? on.Substring(2) : on)}");
+        }
     }
 
     public class CinemachineBrain : MonoBehaviour

@@ -97,6 +97,7 @@ namespace Host
             var cameraManager = Make("CameraManager", null, typeof(CameraManager), typeof(Animator));
             Make("CameraStates", cameraManager.transform, typeof(AIController));
             var rig = Make("StateDrivenCamera", cameraManager.transform, typeof(CinemachineStateDrivenCamera));
+            rig.GetComponent<CinemachineStateDrivenCamera>().Set("m_AnimatedTarget", cameraManager.GetComponent<Animator>());
             foreach (var state in new[] { "Preparing", "Start", "Game", "Finish", "BeforeBonus", "Bonus" })
                 Make(state + "_Cam", rig.transform, typeof(CinemachineVirtualCamera));
 

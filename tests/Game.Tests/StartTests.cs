@@ -51,7 +51,13 @@ namespace Game.Tests
             Play.Type("frames 1", "show");
             Assert.Equal("Level 2(Clone)", LevelName);
             Assert.True(Play.Logged("LevelText: Level 2"));
+            Assert.True(Play.Logged("GameScore: 7"));
             Assert.Equal(40, EconomyManager.Instance.SoftCurrency);
+
+            Win();
+            Play.Start(keepSave: true);
+            Play.Type("frames 1");
+            Assert.Equal("Sky B", RenderSettings.skybox.name);
         }
 
         [Fact]
@@ -146,16 +152,18 @@ namespace Game.Tests
         public void SettingsTogglesPersistAcrossARestart()
         {
             Play.Start();
-            Play.Type("frames 1", "click SettingsButton", "frames 1", "click SoundButton", "click VibrationButton", "click CloseButton", "frames 1");
+            Play.Type("frames 1", "click SettingsButton", "frames 1", "click SendSaveButton", "click SoundButton", "click VibrationButton", "click CloseButton", "frames 1");
+            Assert.True(Play.Logged("[share] " + Path.GetFileName(Gm.SaveManager.GetInGameSaveDataPath())));
             Assert.True(new PlayerPrefsData().SoundDisabled);
             Assert.True(new PlayerPrefsData().HapticDisabled);
             Assert.Equal(0f, AudioListener.volume);
             Assert.False(Scenes().Settings.activeSelf);
 
             Play.Start(keepSave: true);
-            Play.Type("frames 1");
+            Play.Type("frames 1", "click SettingsButton", "frames 1", "show");
             Assert.True(Gm.SettingsManager.SoundDisabled);
             Assert.Equal(0f, AudioListener.volume);
+            Assert.True(Play.Logged("SoundText: OFF") && Play.Logged("VibrationText: OFF"));
         }
 
         private static Host.GameScene Scenes() => Host.Scenes.Game;
@@ -176,6 +184,15 @@ namespace Game.Tests
             Play.Type("frames 7");
             haptics.GiveFailureHaptic();
             Assert.True(Play.Logged("[haptic] Failure"));
+
+            // At level 21 the level rule turns haptics on; the switch turned off still wins.
+            Play.Type("click SettingsButton", "frames 1", "click VibrationButton");
+            Gm.SaveManager.ActiveData.SetLevelNumber(20);
+            Gm.SaveManager.Save();
+            Play.Start(keepSave: true);
+            Play.Type("frames 1");
+            Assert.True(HapticManager.Instance.IsDisable);
+            Assert.False(MoreMountains.NiceVibrations.HapticController.hapticsEnabled);
         }
 
         [Fact]

@@ -114,6 +114,8 @@ namespace _Game.Scripts.Managers
             }
 
             HapticManager.SetButtonStatusOnInitialize(SaveManager.ActiveData);
+            // The level rule may turn haptics on; a switch the player turned off stays off.
+            if (new PlayerPrefsData().HapticDisabled) HapticManager.DisableHaptics();
             // The upgrades load once the level, and with it the player they act on, is there.
             UpgradeManager.LoadAllUpgrades(SaveManager.ActiveData.allUpgradeSaveDataList);
         }
@@ -169,6 +171,7 @@ namespace _Game.Scripts.Managers
                 
                 SetLevelNumber(SaveManager.ActiveData.levelNumber);
                 SetLevelIndex(SaveManager.ActiveData.levelIndex);
+                ScoreManager.IncreaseScore(SaveManager.ActiveData.score - ScoreManager.GameScore);
                 LevelManager.Instance.SetIsRandom(SaveManager.ActiveData.isRandom);
                 
                 SetPreviousLevelIndexList(SaveManager.ActiveData.previousLevelIndexList);
@@ -363,6 +366,11 @@ namespace _Game.Scripts.Managers
                 else HapticManager.EnableHaptics();
             };
             SettingsManager.OnExitButtonClicked += (sender, args) => SettingsManager.gameObject.SetActive(false);
+            HandSaveManager.SendSave = () =>
+            {
+                SaveManager.Save();
+                new NativeShare().AddFile(SaveManager.GetInGameSaveDataPath()).Share();
+            };
         }
     }
 }

@@ -24,11 +24,17 @@ namespace _Game.Scripts.Managers
         public new Level CurrentLevel => base.CurrentLevel as Level;
         public List<LevelMono> Levels => LevelList;
         public int LevelIndex => CurrentLevelIndex;
-        public LevelPair LevelPair => new LevelPair(base.CurrentLevel != null ? base.CurrentLevel.LevelIndex : LevelToPlay, LevelNumber);
+        /// <summary>
+        /// Until a level prefab has loaded, the current level is the scene's placeholder, so the
+        /// index is the one to play (the saved one at launch).
+        /// </summary>
+        public LevelPair LevelPair => new LevelPair(_levelLoaded && base.CurrentLevel != null ? base.CurrentLevel.LevelIndex : LevelToPlay, LevelNumber);
+        private bool _levelLoaded;
 
         private void Awake()
         {
             Instance = this;
+            OnBeforeLevelLoad += (sender, args) => _levelLoaded = true;
         }
 
         public void SetIsRandom(bool isRandom) => IsRandom = isRandom;

@@ -26,9 +26,9 @@ namespace _IxneNia.Scripts.Managers
         {
         }
 
-        public void DisableHaptics() => IsDisable = true;
+        public void DisableHaptics() => (IsDisable, HapticController.hapticsEnabled) = (true, false);
 
-        public void EnableHaptics() => IsDisable = false;
+        public void EnableHaptics() => (IsDisable, HapticController.hapticsEnabled) = (false, true);
 
         public void Haptic(HapticTypes type)
         {

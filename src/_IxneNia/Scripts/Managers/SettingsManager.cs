@@ -39,13 +39,15 @@ namespace _IxneNia.Scripts.Managers
 
 
         /// <summary>
-        /// Labels are read from LocManager in Awake so they are set before
-        /// SetButtonStatusOnInitialize or any click can use them.
+        /// Labels are read from LocManager in Awake, which an inactive panel runs only when it first
+        /// opens, so Awake then shows the state SetButtonStatusOnInitialize was given.
         /// </summary>
         private void Awake()
         {
             _open = LocManager.text.settingsOpenText;
             _closed = LocManager.text.settingsClosedText;
+            soundButtonText.text = _soundDisabled ? _closed : _open;
+            hapticButtonText.text = _hapticDisabled ? _closed : _open;
         }
 
         private void Start()
@@ -58,8 +60,8 @@ namespace _IxneNia.Scripts.Managers
         }
 
         /// <summary>
-        /// Applies stored preferences to the buttons and managers; call after Awake so the open and
-        /// closed labels are already loaded.
+        /// Applies stored preferences to the buttons and managers; before Awake, Awake shows the
+        /// labels.
         /// </summary>
         public void SetButtonStatusOnInitialize(PlayerPrefsData prefsData, AudioManager audioManager, HapticManager hapticManager)
         {
