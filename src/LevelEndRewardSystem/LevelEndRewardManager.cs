@@ -34,6 +34,7 @@ namespace LevelEndRewardSystem
             levelEndRewardContainer.OnRewardSuccess += () =>
             {
                 GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress = 0;
+                GameManager.Instance.SaveManager.Save();
                 UnlockTargetCosmetic();
             };
             UIManager.Instance.OnWinCase += (sender, args) => FireOnLevelEnd();
@@ -41,11 +42,12 @@ namespace LevelEndRewardSystem
         }
 
         /// <summary>
-        /// A won level is one more toward the reward, and the reward panel shows.
+        /// A won level is one more toward the reward, saved at once, and the reward panel shows.
         /// </summary>
         private void FireOnLevelEnd()
         {
             GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress++;
+            GameManager.Instance.SaveManager.Save();
             _targetCosmeticData = CosmeticManager.Instance ? CosmeticManager.Instance.GetNextEndRewardedCosmeticData(out _) : null;
             if (levelEndRewardContainer) levelEndRewardContainer.gameObject.SetActive(true);
         }

@@ -187,12 +187,14 @@ namespace Game.Tests
         [Fact]
         public void TheLevelEndRewardShowsItsProgressAndItsButtonsClaimIt()
         {
+            int Saved() { var save = new LocalDiskSaveManager(); save.FindActiveSaveData(); return save.ActiveData.levelEndRewardProgress; }
             Win();
             LevelManager.Instance.LevelNumber = 2;
             Play.Type("click SpinButton", "frames 150", "show");
             Assert.True(Play.Logged("RewardProgress: 0/3"));
             Assert.True(Play.Logged("RewardPercent: % 100"));
             Assert.Equal(1, GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress);
+            Assert.Equal(1, Saved());
             var container = Object.FindObjectOfType<LevelEndRewardContainer>();
             var failed = false;
             container.OnRewardFail += () => failed = true;
@@ -205,6 +207,7 @@ namespace Game.Tests
             Play.Type("ad finish", "click RewardedButton", "frames 90");
             Assert.False(Exists("LevelEndReward"));
             Assert.Equal(0, GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress);
+            Assert.Equal(0, Saved());
             Assert.True(target.CosmeticFlags.IsUnlocked);
         }
 
