@@ -30,13 +30,15 @@ namespace Host
 
         private static Vector2 Point(string[] p) => new Vector2(float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture));
 
-        /// <summary>A tap on the active object of that name: its click handlers run as the event system would call them.</summary>
+        /// <summary>A tap on the active object of that name: its click handlers run as the event system would call them, and one that throws is logged.</summary>
         public static bool Click(string name)
         {
             var target = Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name && g.GetComponent<IPointerClickHandler>() != null);
             if (target == null) { Engine.Write($"no active button named {name}"); return false; }
             var data = new PointerEventData(EventSystem.current) { position = target.transform.position };
-            foreach (var h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(data);
+            foreach (var h in target.GetComponents<IPointerClickHandler>())
+                try { h.OnPointerClick(data); }
+                catch (System.Exception e) { Debug.LogException(e); }
             return true;
         }
 

@@ -77,10 +77,14 @@ namespace Game.Tests
             Assert.Equal("UNLOCKED!", Text("StoreCost"));
 
             Play.Start(keepSave: true);
-            Play.Type("frames 1");
+            OpenStore();
+            Assert.Equal("UNLOCKED!", Text("StoreCost"));
             Assert.True(Unlocked("Ninja"));
             Assert.True(Unlocked("Knight"));
             Assert.False(Unlocked("Crown"));
+            Economy.AddSoftCurrency(300);
+            Play.Type("click Ninja", "click BuyButton");
+            Assert.Equal(300, Economy.SoftCurrency);
         }
 
         [Fact]

@@ -75,10 +75,11 @@ namespace _Game.Scripts.InGame.Cosmetic.Data
         public bool IsSelected { get; set; }
 
         /// <summary>
-        /// The price as the store shows it. Setting text that is not a number, such as the
-        /// unlocked label, leaves nothing to pay.
+        /// The price as the store shows it: the text the store last gave it, else "UNLOCKED!" for
+        /// an unlocked item and the cost for a locked one.
         /// </summary>
-        public string CostString { get => cost.ToString(); set => int.TryParse(value, out cost); }
+        public string CostString { get => costString ?? (IsUnlocked ? "UNLOCKED!" : cost.ToString()); set => costString = value; }
+        private string costString;
 
         public string SelectTitleText => storeName;
         public virtual string SelectDescriptionText => string.Empty;
