@@ -6,6 +6,7 @@ using _Game.Scripts.InGame.Cosmetic.Controllers;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.CosmeticSpecialPower;
 using _Game.Scripts.InGame.Data;
+using _Game.Scripts.InGame.Features;
 using _Game.Scripts.InGame.ManagerSystem;
 using _Game.Scripts.InGame.StoreSystem;
 using _Game.Scripts.InGame.Utils;
@@ -33,6 +34,7 @@ namespace Host
             var knight = Costume("Knight", "Knight", 8, 50, EStoreType.Premium, false, 2, SpecialPower.Revive).Set("lastThemeLevel", true);
             var defaultAccessory = Cosmetic<AccessoryData>("DefaultAccessory", "Cap", 1, 0, EStoreType.Soft, true, 0, "accessory");
             var crown = Cosmetic<AccessoryData>("Crown", "Crown", 5, 200, EStoreType.Soft, false, 1, "accessory");
+            foreach (var accessory in new[] { defaultAccessory, crown }) accessory.CosmeticBlueprint.AddComponent<AccessoryBase>().Set("accData", accessory);
 
             var costumes = Asset<CostumeContainer>().Set("costumeDataList", new List<CostumeData> { ninja, knight }).Set("defaultCostumeData", defaultCostume);
             var accessories = Asset<AccessoryContainer>().Set("accessoryDataList", new List<AccessoryData> { crown }).Set("defaultAccessoryData", defaultAccessory);

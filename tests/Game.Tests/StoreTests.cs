@@ -49,8 +49,12 @@ namespace Game.Tests
             Play.Type("frames 1");
             Cosmetics.GetSpecificCostumeData("Knight").Set("TintColor", Color.red);
             Cosmetics.ChangeCurrentCostume("Knight");
+            Cosmetics.UnlockAccessory(Cosmetics.GetSpesificAccessoryData("Crown"));
+            Cosmetics.ChangeCurrentAccessory("Crown");
             Play.Type("frames 1");
             Assert.Equal(new[] { "Knight Model(Clone)" }, Children("CostumeModel"));
+            Assert.Equal(new[] { "Crown Model(Clone)" }, Children("AccessoryRoot"));
+            Assert.Equal(0, Engine.ErrorCount);
             var save = File.ReadAllText(new CosmeticLocalDiskSaveManager().GetInGameSaveDataPath());
             Assert.Contains("\"CurrentCostumeName\":\"Knight\"", save);
             Assert.Contains("\"CurrentTintColor\":{\"r\":1.0,\"g\":0.0,\"b\":0.0", save);

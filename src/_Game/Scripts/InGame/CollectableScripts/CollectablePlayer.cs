@@ -198,6 +198,7 @@ namespace _Game.Scripts.InGame.CollectableScripts {
 
             var obj = Instantiate(targetCostumePrefab, accessoryParent);
             obj.transform.localPosition = Vector3.zero;
+            obj.GetComponent<AccessoryBase>().Init();
         }
 
         public void ChangeAcc(AccessoryBase targetAcc) {

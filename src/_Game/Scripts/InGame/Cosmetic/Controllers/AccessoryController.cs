@@ -42,6 +42,7 @@ namespace _Game.Scripts.InGame.Cosmetic.Controllers {
         /// </summary>
         private void OnChangeAccessoryCostume(AccessoryData data) {
             CurrentGameObject = CreateCurrent(CosmeticManager.Instance.GetSpesificAccessoryData(data.Name).CosmeticBlueprint);
+            CurrentGameObject.GetComponent<AccessoryBase>().Init();
         }
 
         protected override GameObject CreateCurrent(GameObject blueprint) {
