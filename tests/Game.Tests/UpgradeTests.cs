@@ -136,6 +136,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "Workers" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
             Assert.Equal("Lv 1", TextOf("UpgradeLevel"));
             Assert.Equal("200", TextOf("UpgradePriceButtonText"));
+            Play.Type("click UpgradeUnlockButton", "frames 1");
+            Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
         }
 
         [Fact]

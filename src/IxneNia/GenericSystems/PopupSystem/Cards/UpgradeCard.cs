@@ -85,6 +85,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
         /// </summary>
         protected override void SetButtons()
         {
+            UnlockRewardButton.SetTargetButton(this);
             switch (MyUpgradeBase.UpgradeRequirement)
             {
                 case CountRequirement countRequirement:
