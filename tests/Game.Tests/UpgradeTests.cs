@@ -173,7 +173,9 @@ namespace Game.Tests
         public void AnUpgradeCardRunsItsTimerAndAnAdSpeedsItUp()
         {
             StartWithMoney(800);
-            Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradePriceButton", "frames 1");
+            Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradeDirectButton");
+            Assert.Equal(800, EconomyManager.Instance.SoftCurrency);
+            Play.Type("click UpgradePriceButton", "frames 1");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
             Play.Type("click UpgradePriceButton", "frames 60");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);

@@ -141,7 +141,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
 
         public override void PurchaseDirect()
         {
-            PurchaseWithMoney();
+            if (!TryPurchase()) return;
         }
 
         /// <summary>
