@@ -210,6 +210,7 @@ namespace Game.Tests
             Play.Type("click IncomeButton");
             Assert.Equal(1, income.GetLevel());
             Assert.Equal("2", TextOf("IncomeLevelText"));
+            Assert.Equal(2, Player.Instance.MainCollectable.Value);
 
             ScoreManager.Instance.IncreaseScore(25);
             Play.Type("click StartUpgradesButton", "ad fail", "click IncomeButton");

@@ -17,13 +17,15 @@ namespace _Game.GenericSystems.StartUpgradeSystem
         public static void Save() => SaveManager.Save();
 
         /// <summary>
-        /// The run takes each start upgrade's value at its level: the Level upgrade's as the value
-        /// of the crowd's stacks, the Income upgrade's as its income.
+        /// The run takes each bought start upgrade's value at its level (one still at level 0 is
+        /// left out): the Level upgrade's as the value of the crowd's stacks, the Income upgrade's
+        /// as its income.
         /// </summary>
         public static void ApplyAll()
         {
             foreach (var button in Object.FindObjectsOfType<StartUpgradeButton>())
             {
+                if (button.GetLevel() == 0) continue;
                 if (button.StartType == StartUpgradeButton.StartTypes.Level)
                     Player.Instance.UpgradeValueLevel(button.GetValue());
                 else
