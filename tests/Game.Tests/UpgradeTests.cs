@@ -234,6 +234,11 @@ namespace Game.Tests
             Assert.Equal(3, stackA.Value);
             Play.Type("click StartUpgradesButton", "click LevelButton");
             Assert.Equal(2, stackA.Value);
+
+            Play.Type("click LevelButton");
+            Play.Start(keepSave: true);
+            Play.Type("frames 5", "touch 540 900", "frames 2");
+            Assert.Equal(3, Player.Instance.MainCollectable.Value);
         }
 
         [Fact]

@@ -29,10 +29,16 @@ namespace _Game.GenericSystems.StartUpgradeSystem
                 startUpgradeButton.SetPriceText(startUpgradeButton.GetPrice());
                 startUpgradeButton.SetLevelText(startUpgradeButton.GetLevel());
             }
+
+            UIManager.Instance.OnLevelStarted += (sender, args) => DelayedStart();
         }
 
+        /// <summary>
+        /// When a level starts, its run takes the saved start upgrades.
+        /// </summary>
         private void DelayedStart()
         {
+            StartUpgradeSaveController.ApplyAll();
         }
 
         public void Open()
