@@ -21,6 +21,7 @@ public static class FastPoolManager
         if (go == null) go = Object.Instantiate(Prefabs[name]);
         go.transform.position = position;
         go.transform.rotation = rotation;
+        go.SetActive(true);
         return go;
     }
 

@@ -274,6 +274,8 @@ namespace Game.Tests
             Play.Type("frames 60", "click ProgressResetButton", "frames 1");
             Assert.Equal(1, Active("ProgressTimer").transform.localScale.x);
             Assert.Equal(0, progress.GetComponentInChildren<Image>().fillAmount);
+            Play.Type("frames 20", "click ProgressUpButton", "frames 30");
+            Assert.Equal(2, Object.FindObjectsOfType<TextMeshProUGUI>().Count(t => t.name == "MotivationText"));
             Assert.Equal(0, Engine.ErrorCount);
         }
 
