@@ -136,6 +136,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "Workers" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
             Assert.Equal("Lv 1", TextOf("UpgradeLevel"));
             Assert.Equal("200", TextOf("UpgradePriceButtonText"));
+            Play.Type("click UpgradeUnlockButton", "frames 1");
+            Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
         }
 
         [Fact]
@@ -171,7 +173,9 @@ namespace Game.Tests
         public void AnUpgradeCardRunsItsTimerAndAnAdSpeedsItUp()
         {
             StartWithMoney(800);
-            Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradePriceButton", "frames 1");
+            Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradeDirectButton");
+            Assert.Equal(800, EconomyManager.Instance.SoftCurrency);
+            Play.Type("click UpgradePriceButton", "frames 1");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
             Play.Type("click UpgradePriceButton", "frames 60");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
@@ -206,6 +210,7 @@ namespace Game.Tests
             Play.Type("click IncomeButton");
             Assert.Equal(1, income.GetLevel());
             Assert.Equal("2", TextOf("IncomeLevelText"));
+            Assert.Equal(2, Player.Instance.MainCollectable.Value);
 
             ScoreManager.Instance.IncreaseScore(25);
             Play.Type("click StartUpgradesButton", "ad fail", "click IncomeButton");
@@ -229,6 +234,11 @@ namespace Game.Tests
             Assert.Equal(3, stackA.Value);
             Play.Type("click StartUpgradesButton", "click LevelButton");
             Assert.Equal(2, stackA.Value);
+
+            Play.Type("click LevelButton");
+            Play.Start(keepSave: true);
+            Play.Type("frames 5", "touch 540 900", "frames 2");
+            Assert.Equal(3, Player.Instance.MainCollectable.Value);
         }
 
         [Fact]
@@ -264,6 +274,8 @@ namespace Game.Tests
             Play.Type("frames 60", "click ProgressResetButton", "frames 1");
             Assert.Equal(1, Active("ProgressTimer").transform.localScale.x);
             Assert.Equal(0, progress.GetComponentInChildren<Image>().fillAmount);
+            Play.Type("frames 20", "click ProgressUpButton", "frames 30");
+            Assert.Equal(2, Object.FindObjectsOfType<TextMeshProUGUI>().Count(t => t.name == "MotivationText"));
             Assert.Equal(0, Engine.ErrorCount);
         }
 

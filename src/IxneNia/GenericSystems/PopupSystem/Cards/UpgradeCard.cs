@@ -85,6 +85,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
         /// </summary>
         protected override void SetButtons()
         {
+            UnlockRewardButton.SetTargetButton(this);
             switch (MyUpgradeBase.UpgradeRequirement)
             {
                 case CountRequirement countRequirement:
@@ -140,7 +141,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
 
         public override void PurchaseDirect()
         {
-            PurchaseWithMoney();
+            if (!TryPurchase()) return;
         }
 
         /// <summary>
