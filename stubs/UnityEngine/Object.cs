@@ -81,7 +81,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => ActiveSelf;
-        public bool activeInHierarchy => ActiveSelf && (transform.parent == null ? !IsAsset : transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => ActiveSelf && !IsAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool isStatic { get; set; }
         public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
         public bool CompareTag(string t) => tag == t;

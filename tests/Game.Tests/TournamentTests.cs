@@ -112,6 +112,7 @@ namespace Game.Tests
         public void ItemsAddToAndMultiplyTheNumberAndTheBodyGrowsAndSlows()
         {
             StartMatch(items: true);
+            Assert.Equal(50, UnityEngine.Object.FindObjectsOfType<IOCollectable>(true).Select(c => c.XZPos).Distinct().Count());
             var number = Player.Number;
             var scale = Player.transform.localScale.x;
             var speed = Player.GetComponent<IOPlayerMovement>().MoveSpeed;
