@@ -49,24 +49,27 @@ namespace Host
                 .Set("isTournamentOpen", true)
                 .Set("uiManager", scene.UIManager)
                 .Set("levelManager", scene.LevelManager)
-                .Set("resourceContainer", IOLevels(scene.Resources, IOLevel()));
+                .Set("resourceContainer", IOLevels(scene.Resources, IOLevelList()));
         }
 
-        private static IOLevelData IOLevel() =>
-            ScriptableObject.CreateInstance<IOLevelData>().Set("levelEnemyCount", 3).Set("reward", 150).Set("cost", 100);
+        /// <summary>The tournament's two levels, played in turn; the second pays more.</summary>
+        private static List<IOLevelData> IOLevelList() => new List<IOLevelData> { IOLevel(150), IOLevel(200) };
 
-        /// <summary>The IO levels (one, replayed) at scene level 1.</summary>
-        private static ResourceContainer IOLevels(ResourceContainer resources, IOLevelData level) => resources
-            .Set("ioLevelCatalog", ScriptableObject.CreateInstance<IOLevelCatalog>().Set("ioLevelDataList", new List<IOLevelData> { level }))
+        private static IOLevelData IOLevel(int reward) =>
+            ScriptableObject.CreateInstance<IOLevelData>().Set("levelEnemyCount", 3).Set("reward", reward).Set("cost", 100);
+
+        /// <summary>The IO levels, and the asset that carries the tournament level between scenes.</summary>
+        private static ResourceContainer IOLevels(ResourceContainer resources, List<IOLevelData> levels) => resources
+            .Set("ioLevelCatalog", ScriptableObject.CreateInstance<IOLevelCatalog>().Set("ioLevelDataList", levels))
             .Set("levelNumberDataForScenes", ScriptableObject.CreateInstance<LevelNumberDataForScenes>().Set("levelNumber", 1));
 
         /// <summary>The match's managers, its levels and the cosmetics the characters wear.</summary>
-        private static ResourceContainer IOResources(IOLevelData level)
+        private static ResourceContainer IOResources(List<IOLevelData> levels)
         {
             var managers = ScriptableObject.CreateInstance<ManagerDataContainer>()
                 .Set("awakeManagerList", new List<GameObject> { Engine.Prefab("IOCosmeticManager", typeof(IOCosmeticManager)) })
                 .Set("startManagerList", new List<GameObject> { IOUIPrefab(), RankBoardPrefab() });
-            return IOLevels(ScriptableObject.CreateInstance<ResourceContainer>(), level)
+            return IOLevels(ScriptableObject.CreateInstance<ResourceContainer>(), levels)
                 .Set("managerContainer", managers)
                 .Set("cosmeticResources", Cosmetics());
         }
@@ -148,8 +151,8 @@ namespace Host
         private static void BuildIO()
         {
             // The managers start first: the rivals dress from the cosmetics the manager handler sets up.
-            var level = IOLevel();
-            Make("Managers", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", IOResources(level));
+            var levels = IOLevelList();
+            Make("Managers", null, typeof(ManagerHandler)).GetComponent<ManagerHandler>().Set("resourceContainer", IOResources(levels));
             var camera = Make("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0, 20, -14);
@@ -162,7 +165,7 @@ namespace Host
             ground.GetComponent<BoxCollider>().Set("size", new Vector3(24, 1, 24)).Set("center", new Vector3(0, -0.5f, 0));
 
             var game = Make("IOGameManager", null, typeof(IOGameManager), typeof(IONumberController), typeof(IOParticleManager), typeof(IOLevelManager));
-            game.GetComponent<IOLevelManager>().Set("regularLevelData", new List<IOLevelData> { level });
+            game.GetComponent<IOLevelManager>().Set("regularLevelData", levels);
             game.GetComponent<IONumberController>().Set("levelItemScaleByLevelNumberCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 4)));
             game.GetComponent<IOParticleManager>().Set("pickEffectPrefab", Engine.Prefab("PickEffect", typeof(ParticleSystem)).GetComponent<ParticleSystem>());
             var cameras = Make("Cameras", null, typeof(IOCameraChanger));

@@ -52,9 +52,12 @@ namespace Game.Tests
             Play.Type("frames 1");
             _Game.Scripts.Managers.LevelManager.Instance.LevelNumber = 11;
             _Game.Scripts.Managers.UIManager.Instance.ShowWinCase();
+            PlayerPrefs.SetInt(PrefConstants.IO_Level_Number, 2);
             Play.Start(keepSave: true);
             Play.Type("frames 2", "click TournamentButton", "frames 1", "show");
             Assert.True(Play.Logged("TournamentCost: 100"));
+            Assert.True(Play.Logged("TournamentLevel: TOURNAMENT 2"));
+            Assert.True(Play.Logged("TournamentReward: 200"));
             Play.Type("click MoneyOpenButton", "ad skip", "click RewardedOpenButton", "frames 2");
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
 
@@ -63,6 +66,10 @@ namespace Game.Tests
             Assert.Equal("IO", SceneManager.GetActiveScene().name);
             Assert.Equal(20, PlayerPrefs.GetInt("SoftMoney"));
             Assert.Equal(0, Engine.ErrorCount);
+            Player.NumberLevel = 10;
+            foreach (var name in new[] { "Bob", "Kim", "Max" }) Meet(Rival(name));
+            Play.Type("show");
+            Assert.True(Play.Logged("RewardText: 200"));
         }
 
         [Fact]

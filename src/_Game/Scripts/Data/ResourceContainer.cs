@@ -43,6 +43,7 @@ namespace _Game.Scripts.Data
         }
         public int GetLevelNumberForScenes()
         {
+            levelNumberDataForScenes.LevelNumber = PlayerPrefs.GetInt(PrefConstants.IO_Level_Number, PrefConstants.IO_Level_Number_Default);
             return levelNumberDataForScenes.LevelNumber;
         }
     }
