@@ -163,6 +163,14 @@ namespace Host
             var ground = Make("Ground", null, typeof(BoxCollider));
             ground.layer = 8;
             ground.GetComponent<BoxCollider>().Set("size", new Vector3(24, 1, 24)).Set("center", new Vector3(0, -0.5f, 0));
+            // The walls around the floor, tagged as the rivals' wall triggers expect.
+            foreach (var (x, z) in new[] { (12.5f, 0f), (-12.5f, 0f), (0f, 12.5f), (0f, -12.5f) })
+            {
+                var wall = Make("Wall", null, typeof(BoxCollider));
+                wall.tag = "WallColl";
+                wall.transform.position = new Vector3(x, 1, z);
+                wall.GetComponent<BoxCollider>().size = x == 0 ? new Vector3(26, 2, 1) : new Vector3(1, 2, 26);
+            }
 
             var game = Make("IOGameManager", null, typeof(IOGameManager), typeof(IONumberController), typeof(IOParticleManager), typeof(IOLevelManager));
             game.GetComponent<IOLevelManager>().Set("regularLevelData", levels);

@@ -109,6 +109,8 @@ namespace Game.Tests
             Assert.True(moved.x - start.x > 1f);
             Assert.Equal(start.z, moved.z, 3);
             Assert.Equal(start.y, moved.y, 3);
+            Play.Type("frames 120");
+            Assert.InRange(Player.transform.position.x, 11f, 12f);
             Play.Type("release", "frames 1");
             moved = Player.transform.position;
             Play.Type("frames 10");
@@ -178,6 +180,13 @@ namespace Game.Tests
             Assert.Equal("HI", States(kim, 2));
             Player.NumberLevel = 10;
             Assert.Equal("F", States(kim, 1));
+            // Fleeing the bigger player that comes into sight, the rival stops at the wall.
+            Player.transform.position = new Vector3(-11, 0, -11);
+            Play.Type("frames 2");
+            kim.transform.position = new Vector3(9, 0, 6);
+            Player.transform.position = new Vector3(6, 0, 6);
+            Play.Type("frames 60");
+            Assert.InRange(kim.transform.position.x, 11f, 12f);
             Assert.Equal(0, Engine.ErrorCount);
         }
 
