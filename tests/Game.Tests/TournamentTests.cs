@@ -52,9 +52,12 @@ namespace Game.Tests
             Play.Type("frames 1");
             _Game.Scripts.Managers.LevelManager.Instance.LevelNumber = 11;
             _Game.Scripts.Managers.UIManager.Instance.ShowWinCase();
+            PlayerPrefs.SetInt(PrefConstants.IO_Level_Number, 2);
             Play.Start(keepSave: true);
             Play.Type("frames 2", "click TournamentButton", "frames 1", "show");
             Assert.True(Play.Logged("TournamentCost: 100"));
+            Assert.True(Play.Logged("TournamentLevel: TOURNAMENT 2"));
+            Assert.True(Play.Logged("TournamentReward: 200"));
             Play.Type("click MoneyOpenButton", "ad skip", "click RewardedOpenButton", "frames 2");
             Assert.Equal("Game", SceneManager.GetActiveScene().name);
 
@@ -63,6 +66,10 @@ namespace Game.Tests
             Assert.Equal("IO", SceneManager.GetActiveScene().name);
             Assert.Equal(20, PlayerPrefs.GetInt("SoftMoney"));
             Assert.Equal(0, Engine.ErrorCount);
+            Player.NumberLevel = 10;
+            foreach (var name in new[] { "Bob", "Kim", "Max" }) Meet(Rival(name));
+            Play.Type("show");
+            Assert.True(Play.Logged("RewardText: 200"));
         }
 
         [Fact]
@@ -102,6 +109,8 @@ namespace Game.Tests
             Assert.True(moved.x - start.x > 1f);
             Assert.Equal(start.z, moved.z, 3);
             Assert.Equal(start.y, moved.y, 3);
+            Play.Type("frames 120");
+            Assert.InRange(Player.transform.position.x, 11f, 12f);
             Play.Type("release", "frames 1");
             moved = Player.transform.position;
             Play.Type("frames 10");
@@ -112,6 +121,7 @@ namespace Game.Tests
         public void ItemsAddToAndMultiplyTheNumberAndTheBodyGrowsAndSlows()
         {
             StartMatch(items: true);
+            Assert.Equal(50, UnityEngine.Object.FindObjectsOfType<IOCollectable>(true).Select(c => c.XZPos).Distinct().Count());
             var number = Player.Number;
             var scale = Player.transform.localScale.x;
             var speed = Player.GetComponent<IOPlayerMovement>().MoveSpeed;
@@ -170,6 +180,13 @@ namespace Game.Tests
             Assert.Equal("HI", States(kim, 2));
             Player.NumberLevel = 10;
             Assert.Equal("F", States(kim, 1));
+            // Fleeing the bigger player that comes into sight, the rival stops at the wall.
+            Player.transform.position = new Vector3(-11, 0, -11);
+            Play.Type("frames 2");
+            kim.transform.position = new Vector3(9, 0, 6);
+            Player.transform.position = new Vector3(6, 0, 6);
+            Play.Type("frames 60");
+            Assert.InRange(kim.transform.position.x, 11f, 12f);
             Assert.Equal(0, Engine.ErrorCount);
         }
 
