@@ -47,7 +47,7 @@ namespace LevelEndRewardSystem
                 _savedProgress = _levelProgress;
                 //switch reward button to collect
                 rewardedButtonImage.sprite = collectButtonSprite;
-                rewardedButtonImage.GetComponentInChildren<TextMeshProUGUI>().text = "Collect";
+                rewardedButtonImage.GetComponentInChildren<TextMeshProUGUI>(true).text = "Collect";
             }
 
             // One step short of the target already counts as complete, so only the collect path is

@@ -212,6 +212,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARewardLeftUncollectedAtItsLastLevelOffersCollectAtTheNextStart()
+        {
+            Play.Start();
+            Play.Type("frames 1");
+            GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress = 3;
+            GameManager.Instance.SaveManager.Save();
+            Play.Start(keepSave: true);
+            Play.Type("frames 2");
+            Assert.Equal(0, Engine.ErrorCount);
+            Assert.Equal("Collect", Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(true).First(t => t.name == "RewardedText").text);
+            Assert.Equal("3/3", Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(true).First(t => t.name == "RewardProgress").text);
+        }
+
+        [Fact]
         public void TheManagerHandlerCreatesAndInitialisesItsManagers()
         {
             Play.Start();

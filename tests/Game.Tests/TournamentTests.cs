@@ -66,7 +66,8 @@ namespace Game.Tests
             Assert.Equal("IO", SceneManager.GetActiveScene().name);
             Assert.Equal(20, PlayerPrefs.GetInt("SoftMoney"));
             Assert.Equal(0, Engine.ErrorCount);
-            Player.NumberLevel = 10;
+            // Rivals may have grown on the items of the first frames: the player outgrows them all.
+            Player.NumberLevel = 100;
             foreach (var name in new[] { "Bob", "Kim", "Max" }) Meet(Rival(name));
             Play.Type("show");
             Assert.True(Play.Logged("RewardText: 200"));
@@ -103,6 +104,8 @@ namespace Game.Tests
         public void TheJoystickMovesThePlayerOnTheGroundAndReleasingStopsIt()
         {
             StartMatch();
+            // The rivals stand still, so none wanders into the player's way.
+            foreach (var name in new[] { "Bob", "Kim", "Max" }) Rival(name).enabled = false;
             var start = Player.transform.position;
             Play.Type("touch 540 900", "frames 1", "drag 740 900", "frames 30");
             var moved = Player.transform.position;
