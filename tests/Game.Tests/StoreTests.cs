@@ -19,6 +19,8 @@ namespace Game.Tests
         private static GameObject Obj(string name) => Engine.SceneObjects().First(g => g.name == name);
         private static string Text(string name) => Obj(name).GetComponent<TextMeshProUGUI>().text;
         private static string[] Children(string name) => Enumerable.Range(0, Obj(name).transform.childCount).Select(i => Obj(name).transform.GetChild(i).name).ToArray();
+        private static string[] MainRoot(string root) =>
+            Play.Find<_Game.Scripts.InGame.PlayerScripts.Player>().MainCollectable.GetComponentsInChildren<Transform>().First(t => t.name == root).Cast<Transform>().Select(t => t.name).ToArray();
         private static bool Unlocked(string name) =>
             Cosmetics.GetCostumeDataList().Concat<CosmeticData>(Cosmetics.GetAccessoryDataList()).First(x => x.Name == name).IsUnlocked;
 
@@ -31,6 +33,8 @@ namespace Game.Tests
             Play.Start();
             Play.Type("frames 1");
             Assert.Equal(new[] { "DefaultCostume Model(Clone)" }, Children("CostumeModel"));
+            Assert.Equal(new[] { "DefaultCostume Model(Clone)" }, MainRoot("CostumeRoot"));
+            Assert.Equal(Children("AccessoryModel"), MainRoot("AccessoryRoot"));
             Cosmetics.ChangeCurrentCostume("Ninja");
             Cosmetics.ChangeCurrentAccessory("Crown");
 
@@ -39,6 +43,8 @@ namespace Game.Tests
             Assert.Equal("Ninja", Cosmetics.GetCurrentCostumeData().Name);
             Assert.Equal(new[] { "Ninja Model(Clone)" }, Children("CostumeModel"));
             Assert.Equal(new[] { "Crown Model(Clone)" }, Children("AccessoryModel"));
+            Assert.Equal(new[] { "Ninja Model(Clone)" }, MainRoot("CostumeRoot"));
+            Assert.Equal(new[] { "Crown Model(Clone)" }, MainRoot("AccessoryRoot"));
             Assert.Equal(0, Engine.ErrorCount);
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.Bonus;
+using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.OperatorSystem;
 using _Game.Scripts.Managers;
 using _Game.Scripts.Utils;
@@ -118,6 +119,8 @@ namespace _Game.Scripts.InGame.PlayerScripts
             var node = frontCollectableHolderPointsList[0];
             var main = Instantiate(collectablePlayerPrefab, node.transform);
             main.CollectableHolderPoint = node;
+            main.ChangeCostume(CosmeticManager.Instance.GetCurrentCostumeData().CosmeticBlueprint);
+            main.ChangeAcc(CosmeticManager.Instance.GetCurrentAccessoryData().CosmeticBlueprint);
             return main;
         }
 
