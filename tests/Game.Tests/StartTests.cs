@@ -105,6 +105,14 @@ namespace Game.Tests
             Assert.True(Play.Logged("LevelText: Level 2"));
             Assert.False(InputManager.Instance.DisableInput);
             Assert.True(File.Exists(Gm.SaveManager.GetInGameSaveDataPath()));
+
+            // Auto mode loads the next level too and gives input back.
+            var played = LevelManager.Instance.CurrentLevel;
+            Gm.IsAuto = true;
+            Gm.LoadNextLevel();
+            Play.Type("frames 70");
+            Assert.NotSame(played, LevelManager.Instance.CurrentLevel);
+            Assert.False(InputManager.Instance.DisableInput);
         }
 
         [Fact]

@@ -281,8 +281,7 @@ namespace _Game.Scripts.Managers
 
             yield return new WaitForSeconds(1);
 
-            // In auto mode this calls GameManager.LoadNextLevel again, which disables input and
-            // restarts this routine, so the chain keeps repeating.
+            // In auto mode the level number stays frozen, as the saved one does.
             if (!IsAuto)
             {
                 SetLevelNumber(LevelPair.TrueLevelNumber + 1);
@@ -291,7 +290,8 @@ namespace _Game.Scripts.Managers
             }
             else
             {
-                LoadNextLevel();
+                LevelManager.Instance.LoadNextLevel();
+                InputManager.Instance.DisableInput = false;
             }
         }
 
