@@ -233,15 +233,24 @@ namespace Game.Tests
             input.OnStartTouch += (s, e) => starts++;
             input.OnPerformingTouch += (s, e) => moves++;
             input.OnEndTouch += (s, e) => ends++;
-            Play.Type("touch 500 900", "drag 560 900", "release", "frames 3");
-            Assert.Equal(1, starts);
+            // A tap on the player: the end's world position is the point it hit.
+            Play.Type("touch 540 720", "frames 1");
+            var tapped = input.TouchEventArgs.WorldPosition;
+            Play.Type("release", "frames 1");
+            Assert.Equal(tapped, input.TouchEventArgs.WorldPosition);
+
+            // A held drag ends once.
+            Play.Type("touch 500 900", "frames 20", "drag 560 900", "release", "frames 3");
+            Assert.Equal(2, starts);
             Assert.True(moves >= 1);
-            Assert.True(ends >= 1);
+            Assert.Equal(2, ends);
             Assert.Equal(new Vector2(560, 900), input.TouchEventArgs.Position);
 
+            Play.Type("touch 500 900", "frames 20");
             input.DisableInput = true;
-            Play.Type("touch 500 900", "release", "frames 2");
-            Assert.Equal(1, starts);
+            Play.Type("release", "frames 2", "touch 500 900", "release", "frames 2");
+            Assert.Equal(3, starts);
+            Assert.Equal(2, ends);
         }
 
         [Fact]

@@ -148,7 +148,9 @@ namespace _IxneNia.Scripts.Managers
         private void EndTouch(InputAction.CallbackContext context)
         {
             // Cleared before the disable check so a release during disabled input still ends the
-            // touch.
+            // touch; a touch that FingerUp has already ended raises no second end.
+            if (_touchStarted is false)
+                return;
             _touchStarted = false;
             if (DisableInput is true)
                 return;
@@ -157,12 +159,11 @@ namespace _IxneNia.Scripts.Managers
             TouchEventArgs.Time = Time.time;
             TouchEventArgs.HitUIObject = IsRaycastHittingUIObject(TouchEventArgs.Position);
             Ray ray = Camera.main.ScreenPointToRay(TouchEventArgs.Position);
-            // This overload takes 3 as a layer mask and gives no hit data, so the ray direction,
-            // not a hit point, is stored.
-            if (Physics.Raycast(ray, 1000f , 3))
+            // Only layers 0 and 1 (mask 3) count for the end's hit point.
+            if (Physics.Raycast(ray, out var hit, 1000f , 3))
             {
-                TouchEventArgs.WorldPosition = ray.direction;
-                TouchEventArgs.ContactPoint = ray.direction;
+                TouchEventArgs.WorldPosition = hit.point;
+                TouchEventArgs.ContactPoint = hit.point;
             }
             OnEndTouch?.Invoke(this, TouchEventArgs);
         }
@@ -196,7 +197,10 @@ namespace _IxneNia.Scripts.Managers
         {
             // Elapsed time is Time.time minus the touch start time; the end event fires when the
             // touch lasted at least 0.25 seconds or moved at least 100 pixels, e.g. a 60 by 80
-            // pixel drag is 100 and counts.
+            // pixel drag is 100 and counts. A touch EndTouch has already ended, or one lifted while
+            // input is disabled, raises none.
+            if (DisableInput is true || _touchStarted is false)
+                return;
             if (Time.time - (float)finger.currentTouch.startTime <= 1000f)
             {
                 if ( Time.time - 
@@ -209,6 +213,7 @@ namespace _IxneNia.Scripts.Managers
                                       ((double)finger.currentTouch.screenPosition.y- (double)finger.currentTouch.startScreenPosition.y)) >= 100)
                 {
                     Vector2 screenPosition = finger.currentTouch.screenPosition;
+                    _touchStarted = false;
                     
                     TouchEventArgs.Position = screenPosition;
                     TouchEventArgs.HitUIObject = IsRaycastHittingUIObject(TouchEventArgs.Position);
