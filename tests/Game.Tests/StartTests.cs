@@ -220,6 +220,9 @@ namespace Game.Tests
             Play.Type("frames 40");
             Assert.Equal(_IxneNia.Scripts.CameraSystem.CameraStateHelper.Game, cameras.CurrentCameraState);
             Assert.False(cameras.CameraAnimator.GetBool("IsStart"));
+            cameras.ChangeCameraState(_IxneNia.Scripts.CameraSystem.CameraStateHelper.Startup);
+            cameras.ChangeCameraState(_IxneNia.Scripts.CameraSystem.CameraStateHelper.Game);
+            Assert.False(cameras.CameraAnimator.GetBool("IsStartup"));
             Assert.Equal(0, Engine.ErrorCount);
         }
 

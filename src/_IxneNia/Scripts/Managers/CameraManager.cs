@@ -270,6 +270,7 @@ namespace _IxneNia.Scripts.Managers
         {
             // Every state bool is cleared first so that only the one set by
             // AnimatorConditionHandler stays true for the animator transitions.
+            CameraAnimator.SetBool("IsStartup", false);
             CameraAnimator.SetBool("IsLocalMenu", false);
             CameraAnimator.SetBool("IsTutorial", false);
             CameraAnimator.SetBool("IsPreparing", false);
