@@ -159,6 +159,12 @@ namespace Game.Tests
             Play.Type("ad finish", "click SkipSpinButton", "frames 150");
             Assert.True(LevelManager.Instance.CurrentLevel.Skipped);
             Assert.True(Play.Logged("[analytics] complete_level 1"));
+
+            StartRun();
+            LevelManager.Instance.CurrentLevel.Set("spinMultiplier", 1.5f);
+            RunTo(Track.Wall2);
+            Play.Type("frames 300");
+            Assert.Equal(37 * 3 / 2, ScoreManager.Instance.LevelScore.Value);
         }
 
         [Fact]

@@ -70,9 +70,9 @@ namespace _Game.Scripts.InGame.Bonus
             CurrentLevel.IsWinContinue = true;
             CanSpin = false;
 
-            // The multiplier is truncated to int, so 1.5 multiplies by 1. Each call of Build
+            // The product is truncated to int, so 1.5 turns 37 into 55. Each call of Build
             // multiplies the score again.
-            ScoreManager.LevelScore.Value *= (int)CurrentMultiplier;
+            ScoreManager.LevelScore.Value = (int)(ScoreManager.LevelScore.Value * CurrentMultiplier);
             _levelScore = ScoreManager.LevelScore.Value;
             claimTextField.text = (_levelScore + "");
         }
