@@ -9,8 +9,8 @@ using obveza.UI.UIPanelControl.Structs;
 namespace InGame
 {
     /// <summary>
-    /// Turns the primary touch into begin, continue and end events, dropping a begin that lands on
-    /// a UI element that blocks raycasts.
+    /// Turns the primary touch into begin, continue and end events, dropping a touch whose begin
+    /// lands on a UI element that blocks raycasts.
     /// </summary>
     public class BasicInputManager : MonoBehaviour
     { 
@@ -37,6 +37,7 @@ namespace InGame
         //Fields
         private PointerEventData m_PointerData;
         private List<RaycastResult> m_RaycastResults;
+        private bool m_TouchBegan;
         
         //Methods
         private void Update()
@@ -48,24 +49,28 @@ namespace InGame
                 if(!GameStateController.IsTouchOnUIObject)
                 {
                    
-                        // Only the begin phase is filtered, so a touch that starts on blocked UI
-                        // still raises TouchContinue and TouchEnd with no matching TouchBegin.
+                        // A touch that starts on blocked UI raises no TouchContinue or TouchEnd
+                        // either, since those follow only a TouchBegin.
                         if(!IsRaycastHittingUIObject(PlayerInput.PrimaryTouchData.Position))
+                        {
+                            m_TouchBegan = true;
                             TouchBegin?.Invoke(PlayerInput.PrimaryTouchData.Position);
+                        }
                     
                 }
             }
             
             //If there is an ongoing touch
-            if(PlayerInput.PrimaryTouchData.State == PlayerInput.TouchState.Ongoing)
+            if(m_TouchBegan && PlayerInput.PrimaryTouchData.State == PlayerInput.TouchState.Ongoing)
             {
                 //Call our TouchContinue
                 TouchContinue?.Invoke(PlayerInput.PrimaryTouchData.Position);
             }
             
             //If the touch is ended
-            if(PlayerInput.PrimaryTouchData.State == PlayerInput.TouchState.Ended)
+            if(m_TouchBegan && PlayerInput.PrimaryTouchData.State == PlayerInput.TouchState.Ended)
             {
+                m_TouchBegan = false;
                 TouchEnd?.Invoke(PlayerInput.PrimaryTouchData.Position);
             }
         }

@@ -11,6 +11,7 @@ using IxneNia.GenericSystems.EconomySystem;
 using LevelEndRewardSystem;
 using UnityEngine;
 using Xunit;
+using obveza.UI.UIPanelControl.Structs;
 using Track = Host.Scenes.Track;
 
 namespace Game.Tests
@@ -69,6 +70,14 @@ namespace Game.Tests
             RunTo(Track.SideStack);
             Assert.Equal(2 + 10, Value);
             Play.Type("touch 540 900", "frames 1", "drag 0 900", "frames 3", "drag 0 900", "frames 3");
+            Assert.Equal(Track.SideX - 10, Player.transform.position.x, 3);
+
+            // A touch that begins on the UI neither steers nor leaves its drag to the next touch.
+            Play.Type("release", "frames 1");
+            GameStateController.IsTouchOnUIObject = true;
+            Play.Type("touch 540 900", "frames 3");
+            GameStateController.IsTouchOnUIObject = false;
+            Play.Type("drag 1080 900", "frames 3", "release", "frames 1", "touch 1080 900", "frames 3", "release", "frames 1");
             Assert.Equal(Track.SideX - 10, Player.transform.position.x, 3);
         }
 

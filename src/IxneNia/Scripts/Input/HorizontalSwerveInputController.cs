@@ -68,20 +68,20 @@ namespace IxneNia.Scripts.Input
         private void FixedUpdate()
         {
             // A move is queued only while some touch flag is set and the drag has a nonzero
-            // sideways part; a purely vertical drag leaves the flags set until a sideways delta
-            // arrives.
+            // sideways part.
             if ((_allowStart || _allowPerform || _allowEnd) && (_touchVector.x > 0 || _touchVector.x < 0))
             {
                 // When _isLeft is set the move starts from XBound on x, otherwise from the origin.
                 Vector3 lPos = _isLeft ? new Vector3(XBound, 0.0f, 0.0f) : Vector3.zero;
                 StartCoroutine(SideControl(lPos, _touchVector));
-                // All flags and the stored delta are cleared after one coroutine starts, so each
-                // queued touch starts at most one move.
-                _allowStart = false;
-                _allowPerform = false;
-                _allowEnd = false;
-                _touchVector = Vector2.zero;
             }
+            // All flags and the stored delta are cleared after each step, so each queued touch
+            // starts at most one move and a drag with no allowed touch (one begun on the UI) is
+            // dropped instead of waiting for the next touch.
+            _allowStart = false;
+            _allowPerform = false;
+            _allowEnd = false;
+            _touchVector = Vector2.zero;
         }
         public void CheckWall()
         {
