@@ -3,6 +3,7 @@ using System.Linq;
 using _Game.Scripts.InGame.Bonus;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.ManagerSystem;
+using _Game.Scripts.InGame.Obstacles;
 using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Managers;
@@ -116,6 +117,20 @@ namespace Game.Tests
             Assert.True(Exists("StackB"));
             Play.Type("frames 200");
             Assert.False(Exists("StackB"));
+        }
+
+        [Fact]
+        public void AnObstacleHiddenOnHitLetsTraysPass()
+        {
+            StartRun();
+            var obstacle = Object.FindObjectOfType<SolidObstacle>().Set("downOnDisable", false).Set("canThrow", true);
+            RunTo(Track.Obstacle);
+            var tray = Loader.Make("Tray", GameObject.Find("DoorStack").transform);
+            tray.tag = "CollectableTray";
+            tray.AddComponent<BoxCollider>().isTrigger = true;
+            tray.transform.parent.position = obstacle.transform.position;
+            Play.Type("frames 120");
+            Assert.True(Exists("DoorStack"));
         }
 
         [Fact]

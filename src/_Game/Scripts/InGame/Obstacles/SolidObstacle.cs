@@ -66,6 +66,7 @@ namespace _Game.Scripts.InGame.Obstacles
                     return;
                 }
 
+                _isDisabled = true;
                 animator.enabled = false;
                 meshRoot.gameObject.SetActive(false);
             }
