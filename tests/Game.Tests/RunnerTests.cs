@@ -99,8 +99,11 @@ namespace Game.Tests
             StartRun();
             RunTo(Track.Add);
             Assert.Equal(9 + 5, Value);
+            var indicator = LevelManager.Instance.CurrentLevel.SlotMachineManager.IndicatorNetParticle;
+            Assert.False(indicator.isPlaying);
             RunTo(Track.Multiply);
             Assert.Equal(14 * 3, Value);
+            Assert.True(indicator.isPlaying);
             RunTo(Track.Divide);
             Assert.Equal(42 / 2, Value);
             RunTo(Track.Remove);

@@ -482,9 +482,6 @@ namespace _Game.Scripts.InGame.PlayerScripts
             });
 
             OnOperationFinished(targetOperator, firstNode, secondNode);
-            // Cleared after OnOperationFinished has stored this gate, so the pointer branches
-            // there see no previous gate on the next merge.
-            _lastOperator = null;
         }
 
         private void OnOperationFinished(OperatorBase targetOperator, CollectableHolderPoint firstNode, CollectableHolderPoint secondNode)
