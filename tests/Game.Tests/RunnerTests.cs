@@ -140,8 +140,10 @@ namespace Game.Tests
         public void TheEnemyCrowdTradesValueAndDies()
         {
             StartRun();
+            var count = Object.FindObjectOfType<EnemyCollectable>().CountText;
             RunTo(Track.Enemy - 30);
             Assert.Equal(13 - 10, Value);
+            Assert.Equal("0", count.text);
             Play.Type("frames 40");
             Assert.False(Exists("Enemy"));
         }

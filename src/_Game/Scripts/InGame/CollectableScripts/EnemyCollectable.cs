@@ -261,14 +261,14 @@ namespace _Game.Scripts.InGame.CollectableScripts
         private void OnCollectableHit(CollectableStack collectableStack)
         {
             // Example: a pickup of 8 against an enemy of 5 leaves the pickup at 3 and the enemy at
-            // -3. A pickup of 4 against 5 drops the pickup to 0 and leaves the enemy at 1.
+            // 0. A pickup of 4 against 5 drops the pickup to 0 and leaves the enemy at 1.
             var pickupValue = collectableStack.Value;
             if(pickupValue>value)
                 collectableStack.Value -= value;
             else
                 collectableStack.Value =0;
 
-            value -= pickupValue;
+            value -= pickupValue - collectableStack.Value;
         }
 
         /// <summary>
