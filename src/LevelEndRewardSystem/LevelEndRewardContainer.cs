@@ -64,7 +64,7 @@ namespace LevelEndRewardSystem
             // Listeners are added on every call, so calling Initialize twice makes each click run
             // its handler twice.
             rewardedButton.onClick.AddListener(RewardedButton_Click);
-            noThanksButton.onClick.AddListener(CollectButton_Click);
+            noThanksButton.onClick.AddListener(DestroyLevelEndRewardPanel);
 
             progressText.text = _savedProgress + "/" + _levelProgress;
 

@@ -244,6 +244,13 @@ namespace Game.Tests
             Assert.Equal(0, GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress);
             Assert.Equal(0, Saved());
             Assert.True(target.CosmeticFlags.IsUnlocked);
+
+            Win();
+            Play.Type("click SpinButton", "frames 150", "click NoThanksButton", "frames 90");
+            Assert.False(Exists("LevelEndReward"));
+            Assert.Equal(1, Saved());
+            cosmetics = _Game.Scripts.InGame.Cosmetic.CosmeticManager.Instance;
+            Assert.False(cosmetics.GetCostumeDataList().Find(c => c.Name == target.Name).CosmeticFlags.IsUnlocked);
         }
 
         [Fact]
