@@ -196,7 +196,9 @@ namespace _Game.Scripts.InGame.Bonus
         public void OnRewardSkipped()
         {
             // When currency or an active usage limit is present, the move to Finish waits for the
-            // reward opener to close; otherwise it happens at once.
+            // reward opener to close; otherwise it happens at once. An earlier skip's listener goes
+            // first, so Delay2 runs once.
+            GetComponent<UIRewardOpener>().OnClose.RemoveListener(Delay2);
             if(EconomyManager.Instance.SoftCurrency > 0 || GameManager.IsSixMonthLimitPassed && GameManager.CurrentLimitValue > 0 && GameManager.UsageLimitFeature)
                 GetComponent<UIRewardOpener>().OnClose.AddListener(Delay2);
             else

@@ -107,11 +107,11 @@ namespace _Game.Scripts.InGame.CollectableScripts {
         public void StopChangeParticle() {
             stopChangeParticle = true;
 
-            // Kills the pending auto-stop; the half-second stop call below has no id, so it
-            // survives later kills and can stop a replay started within that half second.
+            // Kills the pending auto-stop; the half-second stop call below takes the same id, so a
+            // replay within that half second kills it too.
             DOTween.Kill(transform.GetInstanceID());
 
-            DOVirtual.DelayedCall(.5f, () => { stepColoringParticle.Stop(); });
+            DOVirtual.DelayedCall(.5f, () => { stepColoringParticle.Stop(); }).SetId(transform.GetInstanceID());
         }
 
         protected override void Start() {
