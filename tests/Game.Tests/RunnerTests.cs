@@ -3,6 +3,7 @@ using System.Linq;
 using _Game.Scripts.InGame.Bonus;
 using _Game.Scripts.InGame.CollectableScripts;
 using _Game.Scripts.InGame.ManagerSystem;
+using _Game.Scripts.InGame.Obstacles;
 using _Game.Scripts.InGame.PlayerScripts;
 using _Game.Scripts.Managers;
 using _IxneNia.Scripts.Managers;
@@ -11,6 +12,7 @@ using IxneNia.GenericSystems.EconomySystem;
 using LevelEndRewardSystem;
 using UnityEngine;
 using Xunit;
+using obveza.UI.UIPanelControl.Structs;
 using Track = Host.Scenes.Track;
 
 namespace Game.Tests
@@ -70,6 +72,14 @@ namespace Game.Tests
             Assert.Equal(2 + 10, Value);
             Play.Type("touch 540 900", "frames 1", "drag 0 900", "frames 3", "drag 0 900", "frames 3");
             Assert.Equal(Track.SideX - 10, Player.transform.position.x, 3);
+
+            // A touch that begins on the UI neither steers nor leaves its drag to the next touch.
+            Play.Type("release", "frames 1");
+            GameStateController.IsTouchOnUIObject = true;
+            Play.Type("touch 540 900", "frames 3");
+            GameStateController.IsTouchOnUIObject = false;
+            Play.Type("drag 1080 900", "frames 3", "release", "frames 1", "touch 1080 900", "frames 3", "release", "frames 1");
+            Assert.Equal(Track.SideX - 10, Player.transform.position.x, 3);
         }
 
         [Fact]
@@ -89,8 +99,11 @@ namespace Game.Tests
             StartRun();
             RunTo(Track.Add);
             Assert.Equal(9 + 5, Value);
+            var indicator = LevelManager.Instance.CurrentLevel.SlotMachineManager.IndicatorNetParticle;
+            Assert.False(indicator.isPlaying);
             RunTo(Track.Multiply);
             Assert.Equal(14 * 3, Value);
+            Assert.True(indicator.isPlaying);
             RunTo(Track.Divide);
             Assert.Equal(42 / 2, Value);
             RunTo(Track.Remove);
@@ -110,11 +123,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnObstacleHiddenOnHitLetsTraysPass()
+        {
+            StartRun();
+            var obstacle = Object.FindObjectOfType<SolidObstacle>().Set("downOnDisable", false).Set("canThrow", true);
+            RunTo(Track.Obstacle);
+            var tray = Loader.Make("Tray", GameObject.Find("DoorStack").transform);
+            tray.tag = "CollectableTray";
+            tray.AddComponent<BoxCollider>().isTrigger = true;
+            tray.transform.parent.position = obstacle.transform.position;
+            Play.Type("frames 120");
+            Assert.True(Exists("DoorStack"));
+        }
+
+        [Fact]
         public void TheEnemyCrowdTradesValueAndDies()
         {
             StartRun();
+            var count = Object.FindObjectOfType<EnemyCollectable>().CountText;
             RunTo(Track.Enemy - 30);
             Assert.Equal(13 - 10, Value);
+            Assert.Equal("0", count.text);
             Play.Type("frames 40");
             Assert.False(Exists("Enemy"));
         }
@@ -159,6 +188,12 @@ namespace Game.Tests
             Play.Type("ad finish", "click SkipSpinButton", "frames 150");
             Assert.True(LevelManager.Instance.CurrentLevel.Skipped);
             Assert.True(Play.Logged("[analytics] complete_level 1"));
+
+            StartRun();
+            LevelManager.Instance.CurrentLevel.Set("spinMultiplier", 1.5f);
+            RunTo(Track.Wall2);
+            Play.Type("frames 300");
+            Assert.Equal(37 * 3 / 2, ScoreManager.Instance.LevelScore.Value);
         }
 
         [Fact]
@@ -209,6 +244,13 @@ namespace Game.Tests
             Assert.Equal(0, GameManager.Instance.SaveManager.ActiveData.levelEndRewardProgress);
             Assert.Equal(0, Saved());
             Assert.True(target.CosmeticFlags.IsUnlocked);
+
+            Win();
+            Play.Type("click SpinButton", "frames 150", "click NoThanksButton", "frames 90");
+            Assert.False(Exists("LevelEndReward"));
+            Assert.Equal(1, Saved());
+            cosmetics = _Game.Scripts.InGame.Cosmetic.CosmeticManager.Instance;
+            Assert.False(cosmetics.GetCostumeDataList().Find(c => c.Name == target.Name).CosmeticFlags.IsUnlocked);
         }
 
         [Fact]

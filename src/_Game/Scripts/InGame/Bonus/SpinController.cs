@@ -70,9 +70,9 @@ namespace _Game.Scripts.InGame.Bonus
             CurrentLevel.IsWinContinue = true;
             CanSpin = false;
 
-            // The multiplier is truncated to int, so 1.5 multiplies by 1. Each call of Build
+            // The product is truncated to int, so 1.5 turns 37 into 55. Each call of Build
             // multiplies the score again.
-            ScoreManager.LevelScore.Value *= (int)CurrentMultiplier;
+            ScoreManager.LevelScore.Value = (int)(ScoreManager.LevelScore.Value * CurrentMultiplier);
             _levelScore = ScoreManager.LevelScore.Value;
             claimTextField.text = (_levelScore + "");
         }
@@ -196,7 +196,9 @@ namespace _Game.Scripts.InGame.Bonus
         public void OnRewardSkipped()
         {
             // When currency or an active usage limit is present, the move to Finish waits for the
-            // reward opener to close; otherwise it happens at once.
+            // reward opener to close; otherwise it happens at once. An earlier skip's listener goes
+            // first, so Delay2 runs once.
+            GetComponent<UIRewardOpener>().OnClose.RemoveListener(Delay2);
             if(EconomyManager.Instance.SoftCurrency > 0 || GameManager.IsSixMonthLimitPassed && GameManager.CurrentLimitValue > 0 && GameManager.UsageLimitFeature)
                 GetComponent<UIRewardOpener>().OnClose.AddListener(Delay2);
             else
