@@ -95,6 +95,7 @@ namespace Game.Tests
             Economy.AddSoftCurrency(300);
             Play.Type("click Ninja", "click BuyButton");
             Assert.Equal(300, Economy.SoftCurrency);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]

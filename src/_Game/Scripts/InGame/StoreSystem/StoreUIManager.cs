@@ -609,13 +609,14 @@ namespace _Game.Scripts.InGame.StoreSystem
 
         /// <summary>
         /// Buys the current accessory with the currency matching its store type; the economy spends
-        /// only when the balance covers the cost. A refused purchase only logs and changes nothing.
+        /// only when the balance covers the cost. A refused purchase only logs and changes nothing;
+        /// an owned accessory is not bought again.
         /// </summary>
         private void BuySelectedAccessory()
         {
             var selectedItemData = _currentCosmetic as AccessoryData;
 
-            if (selectedItemData == null)
+            if (selectedItemData == null || selectedItemData.IsUnlocked)
                 return;
             
             var cost = selectedItemData.CostString;
@@ -685,7 +686,7 @@ namespace _Game.Scripts.InGame.StoreSystem
         {
             var selectedItemData = _currentCosmetic as CostumeData;
 
-            if (selectedItemData == null)
+            if (selectedItemData == null || selectedItemData.IsUnlocked)
                 return;
             
             var cost = selectedItemData.CostString;
