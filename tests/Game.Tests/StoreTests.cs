@@ -136,6 +136,11 @@ namespace Game.Tests
             Assert.True(Unlocked("Ninja"));
             Assert.Equal("UNLOCKED!", Text("StoreCost"));
 
+            // A tab pick shows the actions of the tab's item, the worn accessory.
+            Play.Type("click Ninja", "click AccessoriesTabButton");
+            Assert.False(Obj("SelectButton").activeSelf);
+            Assert.True(Obj("SelectedButton").activeSelf);
+
             // Three unlocked items end the free offer; a skipped ad unlocks nothing.
             Play.Type("click AccessoriesTabButton", "click Crown", "ad skip", "click RewardedButton");
             Assert.False(Obj("CostumesPage").activeSelf);

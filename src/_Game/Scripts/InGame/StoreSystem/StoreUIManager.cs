@@ -955,8 +955,8 @@ namespace _Game.Scripts.InGame.StoreSystem
         }
         
         /// <summary>
-        /// A tab pick shows the tab's item and makes it current, but does not refresh the action
-        /// buttons. Those buttons keep the state left by the previous FireOnItemSelect.
+        /// A tab pick shows the tab's item, refreshes the action buttons for it and makes it
+        /// current.
         /// </summary>
         private void HandleAccessoryTabSelect(StoreTabAccessory tab)
         {
@@ -966,6 +966,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             costText.text = tab.StoreItemListAccessory.ContainedItemData.CostString;
         
             _currentCosmetic = tab.StoreItemListAccessory.ContainedItemData;
+            FireOnItemSelect(tab.StoreItemListAccessory, tab.StoreItemListAccessory.ContainedItemData as AccessoryData);
 
             storeTabCostumeList.ForEach(x => x.CloseTab());
         }
@@ -997,6 +998,7 @@ namespace _Game.Scripts.InGame.StoreSystem
         
             _currentCosmetic = tab.StoreItemListCostume.ContainedItemData;
             costText.text = tab.StoreItemListCostume.ContainedItemData.CostString;
+            FireOnItemSelect(tab.StoreItemListCostume, tab.StoreItemListCostume.ContainedItemData as CostumeData);
 
             storeTabAccessoryList.ForEach(x => x.CloseTab());
         }
