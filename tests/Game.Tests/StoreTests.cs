@@ -146,7 +146,9 @@ namespace Game.Tests
             Assert.False(Obj("CostumesPage").activeSelf);
             Assert.False(Obj("FreeButton").activeSelf);
             Assert.False(Unlocked("Crown"));
-            Play.Type("ad finish", "click RewardedButton");
+            Play.Type("click DefaultAccessory");
+            Assert.False(Obj("RewardedButton").GetComponent<UnityEngine.UI.Button>().interactable);
+            Play.Type("click Crown", "ad finish", "click RewardedButton");
             Assert.True(Unlocked("Crown"));
 
             Play.Type("click CostumesTabButton", "click Ninja", "click SelectButton", "frames 1");

@@ -334,8 +334,8 @@ namespace _Game.Scripts.InGame.StoreSystem
 
         /// <summary>
         /// Fills the detail panel and decides which action buttons show for a general cosmetic. Any
-        /// locked item makes the rewarded button interactable. A locked item also sets
-        /// costumeHasAd, which keeps the free button hidden in both branches below.
+        /// locked item makes the rewarded button interactable and an unlocked one not. A locked
+        /// item also sets costumeHasAd, which keeps the free button hidden in both branches below.
         /// </summary>
         private void FireOnItemSelect(StoreItemButtonBase storeItemButtonBase, CosmeticData cosmeticData)
         {
@@ -355,6 +355,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 // Unlocked items show this text instead of a price. Purchases write the same text
                 // into CostString.
                 costText.text = "UNLOCKED!";
+                rewardedButton.interactable = false;
             }
             else
             {
@@ -422,6 +423,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (storeItemButtonBase.ContainedItemData.IsUnlocked)
             {
                 costText.text = "UNLOCKED!";
+                rewardedButton.interactable = false;
             }
             else
             {
@@ -490,6 +492,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (storeItemButtonBase.ContainedItemData.IsUnlocked)
             {
                 costText.text = "UNLOCKED!";
+                rewardedButton.interactable = false;
             }
             else
             {
