@@ -3,6 +3,7 @@ using System.Linq;
 using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Cosmetic.SaveLoad;
+using _Game.Scripts.InGame.Features;
 using _Game.Scripts.Managers;
 using Host;
 using IxneNia.GenericSystems.EconomySystem;
@@ -169,6 +170,29 @@ namespace Game.Tests
             Assert.Equal("Special power: a bigger bonus at the finish.", Text("StoreDescription"));
             Play.Type("click Knight");
             Assert.Equal("Special power: one free revive each level.", Text("StoreDescription"));
+        }
+
+        [Fact]
+        public void ACostumeKeepsOnlyTheNewAccessoryAfterAChangeAndWearsEachPartOfASplitOne()
+        {
+            Play.Start();
+            Play.Type("frames 1");
+            var costume = Loader.Make("Costume", null, typeof(CostumeBase), typeof(Animator));
+            costume.SetActive(false);
+            var root = Loader.Make("AccRoot", costume.transform, typeof(AccRoot)).GetComponent<AccRoot>();
+            var costumeBase = costume.GetComponent<CostumeBase>().Set("accRoot", root).Set("mainAnimator", costume.GetComponent<Animator>());
+            AccessoryBase Accessory(string name) => Engine.Prefab(name, typeof(AccessoryBase)).GetComponent<AccessoryBase>().Set("accData", Cosmetics.GetSpesificAccessoryData("Crown"));
+            var old = costumeBase.CurrentAcc = Object.Instantiate(Accessory("Old"), root.transform);
+            costumeBase.ChangeAcc(Accessory("New"));
+            Play.Type("frames 60");
+            Assert.True(old == null);
+            Assert.Equal(new[] { "New(Clone)" }, root.transform.Cast<Transform>().Select(t => t.name));
+
+            var split = Accessory("Split");
+            split.gameObject.AddComponent<AccessoryMultiple>();
+            Accessory("Part").transform.SetParent(split.transform);
+            split.SetMultiple(costumeBase);
+            Assert.Contains("Part(Clone)", costume.transform.Cast<Transform>().Select(t => t.name));
         }
 
         [Fact]

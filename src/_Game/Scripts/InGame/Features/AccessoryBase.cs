@@ -149,6 +149,7 @@ namespace _Game.Scripts.InGame.Features
                     childClone.SetActive(true);
 
                     var childCloneGeo = childClone.GetComponent<AccessoryBase>();
+                    childCloneGeo.Init();
                     childCloneGeo.accAnimator = accAnimator;
                     childCloneGeo.accAnimator.runtimeAnimatorController = childCloneGeo.AccData.animatorController;
                     childCloneGeo.LayerAssign();

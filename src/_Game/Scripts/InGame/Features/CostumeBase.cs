@@ -185,12 +185,12 @@ namespace _Game.Scripts.InGame.Features
                     CurrentAcc.PlayReverseVFX();
                 });
 
-                // The move and its OnComplete read CurrentAcc now, before it is reassigned, so
-                // they act on the outgoing accessory; the Destroy inside reads the field only at
-                // completion.
+                // The move and its OnComplete act on the outgoing accessory, held before
+                // CurrentAcc is reassigned.
+                var outgoingAcc = CurrentAcc;
                 CurrentAcc.transform.DOLocalMove(new Vector3(0, 3f, 0f), 0.5f).OnComplete(() =>
                 {
-                    Destroy(CurrentAcc.gameObject);
+                    Destroy(outgoingAcc.gameObject);
                 });
                 CurrentAcc.transform.DORotate(new Vector3(0f, 720f, 0f), 0.5f, RotateMode.LocalAxisAdd);
 
