@@ -203,6 +203,7 @@ namespace Game.Tests
             var read = CosmeticEncoder.GetCosmeticFlags(key);
             Assert.Equal(flags, read["A"]);
             Assert.Equal(CosmeticFlags.DefaultCosmetic, read["B"]);
+            Assert.Equal("A", CosmeticEncoder.GetVaritionName(CosmeticEncoder.GetVariationKey("A", flags)));
             Assert.Empty(CosmeticEncoder.GetCosmeticFlags(null));
             Assert.Empty(CosmeticEncoder.GetCosmeticFlags(""));
         }

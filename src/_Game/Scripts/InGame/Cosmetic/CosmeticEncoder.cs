@@ -21,7 +21,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public static string GetVaritionName(string targetKey)
         {
-            int seperatorIndex = targetKey.IndexOf(VariationSeperator);
+            int seperatorIndex = targetKey.IndexOf(ValueSeperator);
 
             return targetKey[..seperatorIndex];
         }
