@@ -95,7 +95,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 else
                 {
                     showedSprite = unlockedSprite;
-                    lockImage.gameObject.SetActive(false);
+                    lockImage.gameObject.SetActive(true);
                 }
             }
             

@@ -80,10 +80,12 @@ namespace _Game.Scripts.InGame.StoreSystem
         /// <summary>
         /// The animator is paused during the punch so it does not overwrite the scale; the tween
         /// ignores time scale so it plays while the game is paused, and the animator comes back on
-        /// only when the punch completes.
+        /// only when the punch completes. A tap during a punch completes it first, so the next
+        /// one starts from the button's own size.
         /// </summary>
         private void PlayClickAnimation()
         {
+            transform.DOComplete();
             myAnimator.enabled = false;
             
             transform.DOPunchScale(0.5f * Vector3.one, 0.5f).SetUpdate(true).OnComplete((() =>
