@@ -3,6 +3,7 @@ using System.Linq;
 using _Game.Scripts.InGame.Cosmetic;
 using _Game.Scripts.InGame.Cosmetic.Data;
 using _Game.Scripts.InGame.Cosmetic.SaveLoad;
+using _Game.Scripts.InGame.Features;
 using _Game.Scripts.Managers;
 using Host;
 using IxneNia.GenericSystems.EconomySystem;
@@ -95,6 +96,7 @@ namespace Game.Tests
             Economy.AddSoftCurrency(300);
             Play.Type("click Ninja", "click BuyButton");
             Assert.Equal(300, Economy.SoftCurrency);
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
@@ -135,12 +137,19 @@ namespace Game.Tests
             Assert.True(Unlocked("Ninja"));
             Assert.Equal("UNLOCKED!", Text("StoreCost"));
 
+            // A tab pick shows the actions of the tab's item, the worn accessory.
+            Play.Type("click Ninja", "click AccessoriesTabButton");
+            Assert.False(Obj("SelectButton").activeSelf);
+            Assert.True(Obj("SelectedButton").activeSelf);
+
             // Three unlocked items end the free offer; a skipped ad unlocks nothing.
             Play.Type("click AccessoriesTabButton", "click Crown", "ad skip", "click RewardedButton");
             Assert.False(Obj("CostumesPage").activeSelf);
             Assert.False(Obj("FreeButton").activeSelf);
             Assert.False(Unlocked("Crown"));
-            Play.Type("ad finish", "click RewardedButton");
+            Play.Type("click DefaultAccessory");
+            Assert.False(Obj("RewardedButton").GetComponent<UnityEngine.UI.Button>().interactable);
+            Play.Type("click Crown", "ad finish", "click RewardedButton");
             Assert.True(Unlocked("Crown"));
 
             Play.Type("click CostumesTabButton", "click Ninja", "click SelectButton", "frames 1");
@@ -164,6 +173,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACostumeKeepsOnlyTheNewAccessoryAfterAChangeAndWearsEachPartOfASplitOne()
+        {
+            Play.Start();
+            Play.Type("frames 1");
+            var costume = Loader.Make("Costume", null, typeof(CostumeBase), typeof(Animator));
+            costume.SetActive(false);
+            var root = Loader.Make("AccRoot", costume.transform, typeof(AccRoot)).GetComponent<AccRoot>();
+            var costumeBase = costume.GetComponent<CostumeBase>().Set("accRoot", root).Set("mainAnimator", costume.GetComponent<Animator>());
+            AccessoryBase Accessory(string name) => Engine.Prefab(name, typeof(AccessoryBase)).GetComponent<AccessoryBase>().Set("accData", Cosmetics.GetSpesificAccessoryData("Crown"));
+            var old = costumeBase.CurrentAcc = Object.Instantiate(Accessory("Old"), root.transform);
+            costumeBase.ChangeAcc(Accessory("New"));
+            Play.Type("frames 60");
+            Assert.True(old == null);
+            Assert.Equal(new[] { "New(Clone)" }, root.transform.Cast<Transform>().Select(t => t.name));
+
+            var split = Accessory("Split");
+            split.gameObject.AddComponent<AccessoryMultiple>();
+            Accessory("Part").transform.SetParent(split.transform);
+            split.SetMultiple(costumeBase);
+            Assert.Contains("Part(Clone)", costume.transform.Cast<Transform>().Select(t => t.name));
+        }
+
+        [Fact]
         public void SavedFlagsReadBackAsWrittenAndAnEmptyKeyHoldsNone()
         {
             var flags = new CosmeticFlags(true, false, true, false, true);
@@ -171,6 +203,7 @@ namespace Game.Tests
             var read = CosmeticEncoder.GetCosmeticFlags(key);
             Assert.Equal(flags, read["A"]);
             Assert.Equal(CosmeticFlags.DefaultCosmetic, read["B"]);
+            Assert.Equal("A", CosmeticEncoder.GetVaritionName(CosmeticEncoder.GetVariationKey("A", flags)));
             Assert.Empty(CosmeticEncoder.GetCosmeticFlags(null));
             Assert.Empty(CosmeticEncoder.GetCosmeticFlags(""));
         }

@@ -334,8 +334,8 @@ namespace _Game.Scripts.InGame.StoreSystem
 
         /// <summary>
         /// Fills the detail panel and decides which action buttons show for a general cosmetic. Any
-        /// locked item makes the rewarded button interactable. A locked item also sets
-        /// costumeHasAd, which keeps the free button hidden in both branches below.
+        /// locked item makes the rewarded button interactable and an unlocked one not. A locked
+        /// item also sets costumeHasAd, which keeps the free button hidden in both branches below.
         /// </summary>
         private void FireOnItemSelect(StoreItemButtonBase storeItemButtonBase, CosmeticData cosmeticData)
         {
@@ -355,6 +355,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 // Unlocked items show this text instead of a price. Purchases write the same text
                 // into CostString.
                 costText.text = "UNLOCKED!";
+                rewardedButton.interactable = false;
             }
             else
             {
@@ -422,6 +423,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (storeItemButtonBase.ContainedItemData.IsUnlocked)
             {
                 costText.text = "UNLOCKED!";
+                rewardedButton.interactable = false;
             }
             else
             {
@@ -490,6 +492,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             if (storeItemButtonBase.ContainedItemData.IsUnlocked)
             {
                 costText.text = "UNLOCKED!";
+                rewardedButton.interactable = false;
             }
             else
             {
@@ -609,13 +612,14 @@ namespace _Game.Scripts.InGame.StoreSystem
 
         /// <summary>
         /// Buys the current accessory with the currency matching its store type; the economy spends
-        /// only when the balance covers the cost. A refused purchase only logs and changes nothing.
+        /// only when the balance covers the cost. A refused purchase only logs and changes nothing;
+        /// an owned accessory is not bought again.
         /// </summary>
         private void BuySelectedAccessory()
         {
             var selectedItemData = _currentCosmetic as AccessoryData;
 
-            if (selectedItemData == null)
+            if (selectedItemData == null || selectedItemData.IsUnlocked)
                 return;
             
             var cost = selectedItemData.CostString;
@@ -685,7 +689,7 @@ namespace _Game.Scripts.InGame.StoreSystem
         {
             var selectedItemData = _currentCosmetic as CostumeData;
 
-            if (selectedItemData == null)
+            if (selectedItemData == null || selectedItemData.IsUnlocked)
                 return;
             
             var cost = selectedItemData.CostString;
@@ -954,8 +958,8 @@ namespace _Game.Scripts.InGame.StoreSystem
         }
         
         /// <summary>
-        /// A tab pick shows the tab's item and makes it current, but does not refresh the action
-        /// buttons. Those buttons keep the state left by the previous FireOnItemSelect.
+        /// A tab pick shows the tab's item, refreshes the action buttons for it and makes it
+        /// current.
         /// </summary>
         private void HandleAccessoryTabSelect(StoreTabAccessory tab)
         {
@@ -965,6 +969,7 @@ namespace _Game.Scripts.InGame.StoreSystem
             costText.text = tab.StoreItemListAccessory.ContainedItemData.CostString;
         
             _currentCosmetic = tab.StoreItemListAccessory.ContainedItemData;
+            FireOnItemSelect(tab.StoreItemListAccessory, tab.StoreItemListAccessory.ContainedItemData as AccessoryData);
 
             storeTabCostumeList.ForEach(x => x.CloseTab());
         }
@@ -996,6 +1001,7 @@ namespace _Game.Scripts.InGame.StoreSystem
         
             _currentCosmetic = tab.StoreItemListCostume.ContainedItemData;
             costText.text = tab.StoreItemListCostume.ContainedItemData.CostString;
+            FireOnItemSelect(tab.StoreItemListCostume, tab.StoreItemListCostume.ContainedItemData as CostumeData);
 
             storeTabAccessoryList.ForEach(x => x.CloseTab());
         }
