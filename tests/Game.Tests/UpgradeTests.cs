@@ -276,6 +276,13 @@ namespace Game.Tests
             Assert.Equal(0, progress.GetComponentInChildren<Image>().fillAmount);
             Play.Type("frames 20", "click ProgressUpButton", "frames 30");
             Assert.Equal(2, Object.FindObjectsOfType<TextMeshProUGUI>().Count(t => t.name == "MotivationText"));
+
+            // The next part's toggle stays enlarged, and once its scaling ends nothing keeps setting its scale.
+            var next = progress.GetComponentsInChildren<ProgressToggle>()[1].transform;
+            Assert.Equal(1.2f, next.localScale.x, 3);
+            next.localScale = Vector3.one;
+            Play.Type("frames 1");
+            Assert.Equal(1, next.localScale.x);
             Assert.Equal(0, Engine.ErrorCount);
         }
 

@@ -211,7 +211,10 @@ namespace _Game.GenericSystems.ProgressSystem
                 pair.Value.ToggleCheckImage.sprite = completedPartToggleSprite;
                 pair.Value.GetComponent<Image>().sprite = currentPartToggleSprite;
                 pair.Value.ToggleCheckImage.gameObject.SetActive(false);
-                StartCoroutine(ScaleRoutine(pair.Value.transform, Vector3.one));
+                // The next part's toggle takes only its highlight scaling below, so no two routines
+                // scale one toggle.
+                if (pair.Key != partIndex + 1)
+                    StartCoroutine(ScaleRoutine(pair.Value.transform, Vector3.one));
             }
 
             // partIndex must be a key created by InitProgressSlider, from 0 to partCount - 1, or
