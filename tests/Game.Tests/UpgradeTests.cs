@@ -307,6 +307,13 @@ namespace Game.Tests
             Play.Type("frames 40");
             Assert.Equal(25, ScoreManager.Instance.GameScore);
             Assert.Empty(Object.FindObjectsOfType<Coin>());
+
+            // A caller's own score callback hears the coin land.
+            var scored = 0;
+            var pool = GameManager.Instance.PoolManager;
+            pool.GetObject<Coin>().Build(Vector3.zero, Vector3.one, 7, false, pool, onScoreAction: amount => scored += amount);
+            Play.Type("frames 70");
+            Assert.Equal(7, scored);
             Assert.Equal(0, Engine.ErrorCount);
         }
 

@@ -89,6 +89,7 @@ namespace _IxneNia.GenericSystems.CoinSpawner
             {
                 _startPosSet = false;
                 OnCoinScored?.Invoke(_addAmount);
+                _onScoreAction?.Invoke(_addAmount);
                 _poolManager.HideObject(this);
             }).SetEase(Ease.InOutSine).SetDelay(_delay);
             if (useGravity)
