@@ -136,7 +136,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Workers" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
             Assert.Equal("Lv 1", TextOf("UpgradeLevel"));
             Assert.Equal("200", TextOf("UpgradePriceButtonText"));
-            Play.Type("click UpgradeUnlockButton", "frames 1");
+            Play.Type("click UpgradeUnlockButton", "frames 3601");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
         }
 
@@ -175,7 +175,10 @@ namespace Game.Tests
             StartWithMoney(800);
             Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradeDirectButton");
             Assert.Equal(800, EconomyManager.Instance.SoftCurrency);
+            // Even the first level waits out the requirement's 60 s timer.
             Play.Type("click UpgradePriceButton", "frames 1");
+            Assert.Equal(0, Clone("Workers").CurrentUpgradeLevel);
+            Play.Type("frames 3601");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
             Play.Type("click UpgradePriceButton", "frames 60");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);

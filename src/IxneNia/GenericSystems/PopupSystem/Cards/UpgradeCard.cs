@@ -296,8 +296,8 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
 
         private void StartTimer()
         {
-            // Duration is level × 60 seconds; (4 / 4) is integer 1. Level 3 gives 180 seconds.
-            var raw = MyUpgradeBase.CurrentUpgradeLevel * 60 * (4 / 4);
+            // Duration is the time requirement's target, whatever the level.
+            var raw = GetDuration();
             timerButton.StartTimer(raw);
         }
 
@@ -332,7 +332,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
         public string GetName() => MyUpgradeBase.UpgradeKeyName;
         public Sprite GetSprite() => MyUpgradeBase.UpgradeSprite;
         /// <summary>
-        /// Throws if the requirement carries no TimeRequirement.
+        /// The time requirement's target in seconds; 0 for a requirement without a timer.
         /// </summary>
         public int GetDuration() => (int)MyUpgradeBase.UpgradeRequirement.TimeRequirement.TargetTimerDuration.TotalSeconds;
 
