@@ -337,6 +337,16 @@ namespace Game.Tests
             Assert.Equal(1, last);
             Assert.Equal(1, ended);
 
+            // A paused span is not counted: the time goes on from where it stopped.
+            var paused = new Chronometer();
+            GameManager.Instance.StartCoroutine(paused.StartTicking(1));
+            Play.Type("frames 30");
+            paused.Pause(true);
+            Play.Type("frames 60");
+            paused.Pause(false);
+            Play.Type("frames 1");
+            Assert.InRange(paused.CurrentTime, 0.4f, 0.6f);
+
             Assert.Equal("02:05", _Game.GenericSystems.ProgressSystem.TimeHelper.ConvertSecondsToTimerString(125));
             Assert.Equal("<mspace=1em>1</mspace>:<mspace=1em>02</mspace>:<mspace=1em>05</mspace>", 3725.4f.GetTimeAsString());
         }

@@ -65,6 +65,11 @@ namespace _IxneNia.GenericSystems.GenericHelpers
 
                     FireChangeTime(CurrentTime);
                 }
+                else
+                {
+                    // A paused frame moves the start on, so the paused span is not counted.
+                    startTime += Time.deltaTime;
+                }
 
                 yield return null;
             }
