@@ -222,6 +222,12 @@ namespace Game.Tests
             Assert.False(income.IsRewarded);
             Assert.Equal(2, GameManager.Instance.SaveManager.ActiveData.incomeLevel);
 
+            // Close hides the panel and the HUD button opens it again.
+            Object.FindObjectOfType<StartUpgradeManager>().Close();
+            Assert.Null(Active("StartUpgrades"));
+            Play.Type("click StartUpgradesButton");
+            Assert.NotNull(Active("StartUpgrades"));
+
             Play.Start(keepSave: true);
             Play.Type("frames 1");
             Assert.Equal(2, StartUpgradeSaveController.StartData.incomeUpgradeLevel);

@@ -166,12 +166,11 @@ namespace _Game.GenericSystems.StartUpgradeSystem
                 StartUpgradeSaveController.StartData.levelUpgradeLevel += value;
             }
 
-            // Closing the panel runs the manager's Close, which re-checks every button's mode
-            // against current points.
+            // The open panel's Open re-checks every button's mode against current points.
             StartUpgradeManager upgradeManager = FindObjectOfType<StartUpgradeManager>();
             if (upgradeManager)
             {
-                upgradeManager.Close();
+                upgradeManager.Open();
             }
 
             // The level is saved before ApplyAll, so a save failure never leaves applied values

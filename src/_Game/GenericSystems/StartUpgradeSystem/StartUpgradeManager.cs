@@ -78,7 +78,7 @@ namespace _Game.GenericSystems.StartUpgradeSystem
 
         public void Close()
         {
-            Open();
+            gameObject.SetActive(false);
         }
     }
 }
