@@ -27,6 +27,7 @@ namespace _IxneNia.GenericSystems.PopupSystem.CooldownPopup
         public ICooldownTarget CurrentCooldownTarget { get; private set; }
         
         private Chronometer _currentChronometer;
+        private Color? _counterColor;
         
         /// <summary>
         /// The handlers are removed before being added again to avoid duplicates when the popup is
@@ -47,6 +48,9 @@ namespace _IxneNia.GenericSystems.PopupSystem.CooldownPopup
             cooldownName.text = target.GetName();
             cooldownImage.sprite = target.GetSprite();
             _currentChronometer = chronometer;
+            // A reused popup starts in the counter's first colour, not the last run's blue or red.
+            _counterColor ??= counterTextField.color;
+            counterTextField.color = _counterColor.Value;
         }
         
         /// <summary>
