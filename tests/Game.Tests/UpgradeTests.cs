@@ -136,7 +136,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Workers" }, Object.FindObjectsOfType<UpgradeCard>().Select(c => c.name));
             Assert.Equal("Lv 1", TextOf("UpgradeLevel"));
             Assert.Equal("200", TextOf("UpgradePriceButtonText"));
-            Play.Type("click UpgradeUnlockButton", "frames 1");
+            Play.Type("click UpgradeUnlockButton", "frames 3601");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
         }
 
@@ -175,7 +175,10 @@ namespace Game.Tests
             StartWithMoney(800);
             Play.Type("click UpgradesButton", "click DepartmentTab", "click UpgradeDirectButton");
             Assert.Equal(800, EconomyManager.Instance.SoftCurrency);
+            // Even the first level waits out the requirement's 60 s timer.
             Play.Type("click UpgradePriceButton", "frames 1");
+            Assert.Equal(0, Clone("Workers").CurrentUpgradeLevel);
+            Play.Type("frames 3601");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
             Play.Type("click UpgradePriceButton", "frames 60");
             Assert.Equal(1, Clone("Workers").CurrentUpgradeLevel);
@@ -218,6 +221,12 @@ namespace Game.Tests
             Assert.Equal(5, ScoreManager.Instance.GameScore);
             Assert.False(income.IsRewarded);
             Assert.Equal(2, GameManager.Instance.SaveManager.ActiveData.incomeLevel);
+
+            // Close hides the panel and the HUD button opens it again.
+            Object.FindObjectOfType<StartUpgradeManager>().Close();
+            Assert.Null(Active("StartUpgrades"));
+            Play.Type("click StartUpgradesButton");
+            Assert.NotNull(Active("StartUpgrades"));
 
             Play.Start(keepSave: true);
             Play.Type("frames 1");
@@ -276,6 +285,13 @@ namespace Game.Tests
             Assert.Equal(0, progress.GetComponentInChildren<Image>().fillAmount);
             Play.Type("frames 20", "click ProgressUpButton", "frames 30");
             Assert.Equal(2, Object.FindObjectsOfType<TextMeshProUGUI>().Count(t => t.name == "MotivationText"));
+
+            // The next part's toggle stays enlarged, and once its scaling ends nothing keeps setting its scale.
+            var next = progress.GetComponentsInChildren<ProgressToggle>()[1].transform;
+            Assert.Equal(1.2f, next.localScale.x, 3);
+            next.localScale = Vector3.one;
+            Play.Type("frames 1");
+            Assert.Equal(1, next.localScale.x);
             Assert.Equal(0, Engine.ErrorCount);
         }
 
@@ -300,6 +316,13 @@ namespace Game.Tests
             Play.Type("frames 40");
             Assert.Equal(25, ScoreManager.Instance.GameScore);
             Assert.Empty(Object.FindObjectsOfType<Coin>());
+
+            // A caller's own score callback hears the coin land.
+            var scored = 0;
+            var pool = GameManager.Instance.PoolManager;
+            pool.GetObject<Coin>().Build(Vector3.zero, Vector3.one, 7, false, pool, onScoreAction: amount => scored += amount);
+            Play.Type("frames 70");
+            Assert.Equal(7, scored);
             Assert.Equal(0, Engine.ErrorCount);
         }
 
@@ -319,6 +342,16 @@ namespace Game.Tests
             Play.Type("frames 40");
             Assert.Equal(1, last);
             Assert.Equal(1, ended);
+
+            // A paused span is not counted: the time goes on from where it stopped.
+            var paused = new Chronometer();
+            GameManager.Instance.StartCoroutine(paused.StartTicking(1));
+            Play.Type("frames 30");
+            paused.Pause(true);
+            Play.Type("frames 60");
+            paused.Pause(false);
+            Play.Type("frames 1");
+            Assert.InRange(paused.CurrentTime, 0.4f, 0.6f);
 
             Assert.Equal("02:05", _Game.GenericSystems.ProgressSystem.TimeHelper.ConvertSecondsToTimerString(125));
             Assert.Equal("<mspace=1em>1</mspace>:<mspace=1em>02</mspace>:<mspace=1em>05</mspace>", 3725.4f.GetTimeAsString());
