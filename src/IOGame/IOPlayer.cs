@@ -159,13 +159,13 @@ namespace IOGame
             // Another one bigger
             else
             {
-                // Without regular levels, meeting a bigger rival marks the player dead and stops
-                // that rival; otherwise it shows the fail image and fails the level.
+                // Without regular levels, meeting a bigger rival kills the player and stops that
+                // rival; otherwise it shows the fail image and fails the level.
                 if (IOLevelManager.Instance.RegularLevelData.Count == 0)
                 {
                     isDead = true;
                     numberedCharacter.StopMoving();
-                    numberedCharacter.OnDead();
+                    OnDead();
                 }
                 else
                 {

@@ -169,6 +169,14 @@ namespace Game.Tests
             Assert.True(GameObject.Find("FailImage").activeSelf);
             Play.Type("show");
             Assert.True(Play.Logged("RewardText: 0"));
+
+            // Without regular levels the player dies as well, and the rival lives on.
+            StartMatch();
+            IOLevelManager.Instance.RegularLevelData.Clear();
+            var max = Rival("Max");
+            Meet(max);
+            Assert.False(Player.gameObject.activeSelf);
+            Assert.True(max.gameObject.activeSelf);
         }
 
         [Fact]
