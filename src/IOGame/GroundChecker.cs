@@ -47,8 +47,8 @@ namespace IOGame
 				if (Physics.Raycast(this._transform.position, Vector3.down, this.minDistanceFromGround, this.groundLayer))
 				{
 					// _hitPos comes from the last successful GroundRay, so this snaps to that
-					// height, not to this ray's hit.
-					this._transform.position = this._hitPos;
+					// height, not to this ray's hit; x and z stay where the body moved.
+					this._transform.position = new Vector3(this._transform.position.x, this._hitPos.y, this._transform.position.z);
 					this.DeactivateRigidbody();
 				}
 				else
@@ -68,7 +68,7 @@ namespace IOGame
 				{
 					this.DeactivateRigidbody();
 					RaycastHit slopeHit;
-					this._transform.rotation = ((this.GiveRotation && Physics.Raycast(this._transform.position + this._transform.forward, Vector3.down, out slopeHit, this.minDistanceFromGround, this.groundLayer)) ? Quaternion.FromToRotation(this._transform.up, slopeHit.normal) : Quaternion.FromToRotation(this._transform.up, Vector3.up));
+					this._transform.rotation = ((this.GiveRotation && Physics.Raycast(this._transform.position + this._transform.forward, Vector3.down, out slopeHit, this.minDistanceFromGround, this.groundLayer)) ? Quaternion.FromToRotation(this._transform.up, slopeHit.normal) : Quaternion.FromToRotation(this._transform.up, Vector3.up)) * this._transform.rotation;
 				}
 			}
 		}
@@ -114,7 +114,7 @@ namespace IOGame
 			this._rigidbodyDisabled = false;
 			// ForceMode.Force scales by the fixed step, so this push is small and lasts one
 			// physics step.
-			this._rigidbody.AddForce(400f * Vector3.forward, ForceMode.Force);
+			this._rigidbody.AddForce(400f * this._transform.forward, ForceMode.Force);
 		}
 
 		[Range(0f, 10f)]

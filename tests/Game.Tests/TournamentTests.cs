@@ -118,6 +118,18 @@ namespace Game.Tests
             moved = Player.transform.position;
             Play.Type("frames 10");
             Assert.Equal(moved, Player.transform.position);
+
+            // Dropped beside a step's edge, the player lands facing the way it faced and walks on.
+            var step = new GameObject("Step", typeof(BoxCollider)) { layer = 8 };
+            step.GetComponent<BoxCollider>().size = new Vector3(1, 0.3f, 1);
+            step.transform.position = new Vector3(0, 0.15f, 0.75f);
+            Player.transform.position = new Vector3(0, 0.5f, 0);
+            Player.transform.rotation = Quaternion.Euler(0, 90, 0);
+            Play.Type("frames 1");
+            Assert.True(Player.GetComponent<GroundChecker>().InGround);
+            Assert.True(Vector3.Angle(Vector3.right, Player.transform.forward) < 1f);
+            Play.Type("touch 540 900", "frames 1", "drag 340 900", "frames 30");
+            Assert.True(Player.transform.position.x < -1f);
         }
 
         [Fact]
