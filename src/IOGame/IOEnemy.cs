@@ -320,7 +320,7 @@ namespace IOGame
 
         private bool CollectToChaseCondition()
         {
-            return IOGameManager.Instance.UtilsController.VelocityCalculator.GetVelocityLevel(this) == 3;
+            return IOGameManager.Instance.UtilsController.VelocityCalculator.GetVelocityLevel(this) == 2;
         }
 
         private bool CollectToFleeCondition()

@@ -88,7 +88,7 @@ namespace IOGame
 
     /// <summary>
     /// Rates what an enemy's sensor sees: 1 nothing to fear or hunt (collect), 2 a smaller rival
-    /// close by and 3 one farther off (chase), 4 a bigger rival (flee), 6 no rival left (immortal).
+    /// close by (chase) and 3 one farther off, 4 a bigger rival (flee), 6 no rival left (immortal).
     /// </summary>
     public class IOVelocityCalculator
     {

@@ -199,8 +199,14 @@ namespace Game.Tests
             Player.transform.position = new Vector3(-11, 0, -11);
             Play.Type("touch 540 900", "frames 1", "drag 540 910", "frames 3", "release");
             Assert.Equal("C", States(kim, 1));
+            // A smaller one seen farther off than half the sensor radius leaves the rival collecting;
+            // close by it is chased, and once it draws off again the chase gives way to idle.
             Player.transform.position = kim.transform.position + new Vector3(-6, 0, 0);
-            Assert.Equal("HI", States(kim, 2));
+            Assert.Equal("C", States(kim, 1));
+            Player.transform.position = kim.transform.position + new Vector3(-1.8f, 0, 0);
+            Assert.Equal("H", States(kim, 1));
+            Player.transform.position = kim.transform.position + new Vector3(-6, 0, 0);
+            Assert.Equal("I", States(kim, 1));
             Player.NumberLevel = 10;
             Assert.Equal("F", States(kim, 1));
             // Fleeing the bigger player that comes into sight, the rival stops at the wall.
