@@ -118,6 +118,18 @@ namespace Game.Tests
             moved = Player.transform.position;
             Play.Type("frames 10");
             Assert.Equal(moved, Player.transform.position);
+
+            // Dropped beside a step's edge, the player lands facing the way it faced and walks on.
+            var step = new GameObject("Step", typeof(BoxCollider)) { layer = 8 };
+            step.GetComponent<BoxCollider>().size = new Vector3(1, 0.3f, 1);
+            step.transform.position = new Vector3(0, 0.15f, 0.75f);
+            Player.transform.position = new Vector3(0, 0.5f, 0);
+            Player.transform.rotation = Quaternion.Euler(0, 90, 0);
+            Play.Type("frames 1");
+            Assert.True(Player.GetComponent<GroundChecker>().InGround);
+            Assert.True(Vector3.Angle(Vector3.right, Player.transform.forward) < 1f);
+            Play.Type("touch 540 900", "frames 1", "drag 340 900", "frames 30");
+            Assert.True(Player.transform.position.x < -1f);
         }
 
         [Fact]
@@ -169,6 +181,14 @@ namespace Game.Tests
             Assert.True(GameObject.Find("FailImage").activeSelf);
             Play.Type("show");
             Assert.True(Play.Logged("RewardText: 0"));
+
+            // Without regular levels the player dies as well, and the rival lives on.
+            StartMatch();
+            IOLevelManager.Instance.RegularLevelData.Clear();
+            var max = Rival("Max");
+            Meet(max);
+            Assert.False(Player.gameObject.activeSelf);
+            Assert.True(max.gameObject.activeSelf);
         }
 
         [Fact]
@@ -179,8 +199,14 @@ namespace Game.Tests
             Player.transform.position = new Vector3(-11, 0, -11);
             Play.Type("touch 540 900", "frames 1", "drag 540 910", "frames 3", "release");
             Assert.Equal("C", States(kim, 1));
+            // A smaller one seen farther off than half the sensor radius leaves the rival collecting;
+            // close by it is chased, and once it draws off again the chase gives way to idle.
             Player.transform.position = kim.transform.position + new Vector3(-6, 0, 0);
-            Assert.Equal("HI", States(kim, 2));
+            Assert.Equal("C", States(kim, 1));
+            Player.transform.position = kim.transform.position + new Vector3(-1.8f, 0, 0);
+            Assert.Equal("H", States(kim, 1));
+            Player.transform.position = kim.transform.position + new Vector3(-6, 0, 0);
+            Assert.Equal("I", States(kim, 1));
             Player.NumberLevel = 10;
             Assert.Equal("F", States(kim, 1));
             // Fleeing the bigger player that comes into sight, the rival stops at the wall.
