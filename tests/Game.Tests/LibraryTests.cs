@@ -53,6 +53,7 @@ namespace Game.Tests
             Assert.True(Singleton.Get<Probe>() == null);
             Singleton.Remove<Probe>();
             Assert.Same(second, Singleton.Get<Probe>());
+            Assert.Same(second, Singleton.Get<ProbeBase>());
             Assert.Same(second, Singleton.GetImplementationsOf<IProbe>().Single());
             Assert.Equal(new[] { typeof(Probe) }, ReflectionHelper.GetImplementationTypesOf<IProbe>());
             Assert.Null(Singleton.Get<ExampleActor>());

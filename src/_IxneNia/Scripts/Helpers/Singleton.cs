@@ -26,7 +26,7 @@ namespace _IxneNia.Scripts.Helpers
         public static T Get<T>() {
             Type type = typeof(T);
             if (typeof(MonoBehaviour).IsAssignableFrom(type)) {
-                return (T) Convert.ChangeType(GetUnityObject(type),type);
+                return (T) (object) GetUnityObject(type);
             }
             
             return GetDotNetObject<T>();
