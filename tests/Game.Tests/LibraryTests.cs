@@ -104,7 +104,7 @@ namespace Game.Tests
             try { Play.Type("frames 2"); }
             finally { CloneManager.CacheSystem = false; }
             Assert.Equal(0, Engine.ErrorCount);
-            Assert.False(Engine.SceneObjects().Single(g => g.name == "Enemy(Clone)").activeSelf);
+            Assert.DoesNotContain(Engine.SceneObjects(), g => g.name == "Enemy(Clone)");
         }
 
         [Fact]
@@ -127,7 +127,10 @@ namespace Game.Tests
                 Assert.True(second.activeSelf);
                 clones.DestroyClone(this, second.GetInstanceID());
                 Assert.False(second.activeSelf);
-                Assert.Null(CloneCacheSystem.GetCachedTemporaryObject("Prefabs/Enemy").cachedObject);
+                Assert.Same(second, clones.GetTimeDependentClone(new Vector3(3, 0, 0), 0.5f));
+                clones.DestroyClone(this, EventArgs.Empty);
+                Assert.Same(second, clones.GetFreeClone());
+                Assert.True(second.activeSelf);
             }
             finally { CloneManager.CacheSystem = false; }
         }

@@ -392,7 +392,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
 
         /// <summary>
         /// Matches EventHandler so it can subscribe to events directly. With caching on, the clone
-        /// is hidden, unparented, and its name removed from all three caches.
+        /// is hidden, unparented, its name removed from the event and general caches, and it is kept
+        /// in the temporary cache that every Get looks up, so the next Get reuses it.
         /// </summary>
         public void DestroyClone(object sender, EventArgs args)
         {
@@ -408,7 +409,7 @@ namespace _IxneNia.Scripts.InstantiateSystem
                 // parent.
                 Clone.transform.SetParent(null);
                 CloneCacheSystem.RemoveEventCachedObject(CloneName);
-                CloneCacheSystem.RemoveTemporaryCachedObject(CloneName);
+                CloneCacheSystem.AddTemporaryCachedObject(CloneName, Clone, CloneInstanceID, Clone.transform.position);
                 CloneCacheSystem.RemoveCachedObject(CloneName);
             }
         }
@@ -432,7 +433,7 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     Clone.SetActive(false);
                     Clone.transform.SetParent(null);
                     CloneCacheSystem.RemoveEventCachedObject(CloneName);
-                    CloneCacheSystem.RemoveTemporaryCachedObject(CloneName);
+                    CloneCacheSystem.AddTemporaryCachedObject(CloneName, Clone, CloneInstanceID, Clone.transform.position);
                     CloneCacheSystem.RemoveCachedObject(CloneName);
                 }
             }
