@@ -339,6 +339,8 @@ namespace Game.Tests
             input.AddComponent<_IxneNia.Scripts.Input.TestInput>();
             Play.Type("frames 1", "touch 540 900", "drag 540 1400", "release", "frames 3");
             Assert.Equal(_IxneNia.Scripts.Input.SwipeInputController.SwipeType.Up, swipe.Swipe);
+            swipe.enabled = false;
+            swipe.enabled = true;
             Play.Type("touch 540 900", "drag 100 900", "release", "frames 3");
             Assert.Equal(_IxneNia.Scripts.Input.SwipeInputController.SwipeType.Left, swipe.Swipe);
             Assert.True(Play.Logged("] Click"));

@@ -66,6 +66,12 @@ namespace _IxneNia.Scripts.Input
             _inputManager.OnEndTouch += EndTouch;
         }
 
+        private void OnEnable()
+        {
+            // Start subscribes the first time; a later enable subscribes again what OnDisable removed.
+            if (_inputManager != null) Start();
+        }
+
 
         public void StartTouch(object sender, TouchEventArgs args)
         {
