@@ -136,6 +136,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FreeAndEventClonesGoUnderTheGivenParent()
+        {
+            Play.Start("Library");
+            var parent = new GameObject("Parent").transform;
+            foreach (var cache in new[] { false, true })
+            {
+                CloneManager.CacheSystem = cache;
+                try
+                {
+                    var clones = new SampleCloneObject();
+                    Assert.Same(parent, clones.GetFreeClone(parent).transform.parent);
+                    Assert.Null(clones.GetFreeClone().transform.parent);
+                    Assert.Same(parent, clones.GetFreeClone(parent).transform.parent);
+                    Assert.Null(clones.GetEventDependentClone().transform.parent);
+                    Assert.Same(parent, clones.GetEventDependentClone(parent).transform.parent);
+                    Assert.Same(parent, new SampleCloneObject().GetEventDependentClone(parent).transform.parent);
+                }
+                finally { CloneManager.CacheSystem = false; }
+            }
+        }
+
+        [Fact]
         public void PoolManagerHandsOutAndTakesBack()
         {
             Play.Start("Library");

@@ -181,9 +181,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        // With a parent given, this path ignores it and creates the clone at the
-                        // scene root.
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -199,7 +198,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                         }
                         else
                         {
-                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName));
+                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName), parent.position,
+                                Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                             CloneInstanceID = Clone.GetInstanceID();
                         }
                         CloneCacheSystem.AddEventCachedObject(CloneName, Clone, CloneInstanceID);
@@ -233,7 +233,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -249,7 +250,6 @@ namespace _IxneNia.Scripts.InstantiateSystem
                         }
                         else
                         {
-                            // Only this path places a new clone under the parent at its position.
                             Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName), parent.position,
                                 Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                             CloneInstanceID = Clone.GetInstanceID();
@@ -295,7 +295,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -311,7 +312,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                         }
                         else
                         {
-                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName));
+                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName), parent.position,
+                                Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                             CloneInstanceID = Clone.GetInstanceID();
                         }
                         CloneCacheSystem.AddCachedObject(CloneName, Clone, CloneInstanceID);
@@ -345,7 +347,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
