@@ -258,6 +258,14 @@ namespace Game.Tests
                 Assert.InRange(n.z, -0.4f, 0.4f);
                 Assert.Equal(0, n.y);
             }
+            new GameObject("Camera").AddComponent<Camera>().tag = "MainCamera";
+            var gizmos = formation.gameObject.AddComponent<FormationRenderer>();
+            gizmos.Formation = formation;
+            formation.transform.position = new Vector3(10, 0, 5);
+            formation.transform.hasChanged = true;
+            Engine.Call(gizmos, "OnDrawGizmos");
+            Assert.Equal(10, Gizmos.matrix.MultiplyPoint3x4(Vector3.zero).x, 3);
+            Assert.Equal(5, Gizmos.matrix.MultiplyPoint3x4(Vector3.zero).z, 3);
             var target = new GameObject("Soldier").AddComponent<FormationTarget>();
             target.MoveSpeed = 5;
             target.FollowPos = new Vector3(10, 0, 0);

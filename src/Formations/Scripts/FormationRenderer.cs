@@ -42,8 +42,8 @@ namespace Formations.Scripts
                 foreach (var p in formation.EvaluatePoints())
                 {
                     Matrix4x4 dspMatrix = Matrix4x4.TRS(p, look, _unitGizmoSize);
-                    // Vertices pass through localToWorldMatrix first, then through the slot's TRS.
-                    Gizmos.matrix = dspMatrix * transform.localToWorldMatrix;
+                    // Vertices pass through the slot's TRS first, then through localToWorldMatrix.
+                    Gizmos.matrix = transform.localToWorldMatrix * dspMatrix;
 
                     Gizmos.color = _gizmoColor;
                     Gizmos.DrawSphere(Vector3.zero, 0.4f);
