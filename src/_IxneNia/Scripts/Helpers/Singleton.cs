@@ -69,14 +69,14 @@ namespace _IxneNia.Scripts.Helpers
         public static void Remove<T>() {
             Type type = typeof(T);
             if (typeof(MonoBehaviour).IsAssignableFrom(type)) {
-                UnityObjectInstances.Remove(type);
+                lock (SyncLockUnityObjects) UnityObjectInstances.Remove(type);
             }
             else {
-                PureFabricInstances.Remove(type);
+                lock (SyncLockPureFabric) PureFabricInstances.Remove(type);
             }
 
             // All interface lists are cleared because any of them may hold the removed instance.
-            InterfaceInstances.Clear();
+            lock (SyncLockImplementations) InterfaceInstances.Clear();
         }
 
         public static IEnumerable<T> GetImplementationsOf<T>() {
