@@ -21,6 +21,11 @@ namespace _IxneNia.Scripts.Input
             _inputManager.OnStartTouch += MoveWithInput;
         }
 
+        private void OnDisable()
+        {
+            _inputManager.OnStartTouch -= MoveWithInput;
+        }
+
         private void MoveWithInput(object sender, TouchEventArgs touchEventArgs)
         {   
             print("Click");
