@@ -53,6 +53,7 @@ namespace Game.Tests
             Assert.True(Singleton.Get<Probe>() == null);
             Singleton.Remove<Probe>();
             Assert.Same(second, Singleton.Get<Probe>());
+            Assert.Same(second, Singleton.Get<ProbeBase>());
             Assert.Same(second, Singleton.GetImplementationsOf<IProbe>().Single());
             Assert.Equal(new[] { typeof(Probe) }, ReflectionHelper.GetImplementationTypesOf<IProbe>());
             Assert.Null(Singleton.Get<ExampleActor>());
@@ -103,7 +104,7 @@ namespace Game.Tests
             try { Play.Type("frames 2"); }
             finally { CloneManager.CacheSystem = false; }
             Assert.Equal(0, Engine.ErrorCount);
-            Assert.False(Engine.SceneObjects().Single(g => g.name == "Enemy(Clone)").activeSelf);
+            Assert.DoesNotContain(Engine.SceneObjects(), g => g.name == "Enemy(Clone)");
         }
 
         [Fact]
@@ -126,9 +127,34 @@ namespace Game.Tests
                 Assert.True(second.activeSelf);
                 clones.DestroyClone(this, second.GetInstanceID());
                 Assert.False(second.activeSelf);
-                Assert.Null(CloneCacheSystem.GetCachedTemporaryObject("Prefabs/Enemy").cachedObject);
+                Assert.Same(second, clones.GetTimeDependentClone(new Vector3(3, 0, 0), 0.5f));
+                clones.DestroyClone(this, EventArgs.Empty);
+                Assert.Same(second, clones.GetFreeClone());
+                Assert.True(second.activeSelf);
             }
             finally { CloneManager.CacheSystem = false; }
+        }
+
+        [Fact]
+        public void FreeAndEventClonesGoUnderTheGivenParent()
+        {
+            Play.Start("Library");
+            var parent = new GameObject("Parent").transform;
+            foreach (var cache in new[] { false, true })
+            {
+                CloneManager.CacheSystem = cache;
+                try
+                {
+                    var clones = new SampleCloneObject();
+                    Assert.Same(parent, clones.GetFreeClone(parent).transform.parent);
+                    Assert.Null(clones.GetFreeClone().transform.parent);
+                    Assert.Same(parent, clones.GetFreeClone(parent).transform.parent);
+                    Assert.Null(clones.GetEventDependentClone().transform.parent);
+                    Assert.Same(parent, clones.GetEventDependentClone(parent).transform.parent);
+                    Assert.Same(parent, new SampleCloneObject().GetEventDependentClone(parent).transform.parent);
+                }
+                finally { CloneManager.CacheSystem = false; }
+            }
         }
 
         [Fact]
@@ -232,6 +258,14 @@ namespace Game.Tests
                 Assert.InRange(n.z, -0.4f, 0.4f);
                 Assert.Equal(0, n.y);
             }
+            new GameObject("Camera").AddComponent<Camera>().tag = "MainCamera";
+            var gizmos = formation.gameObject.AddComponent<FormationRenderer>();
+            gizmos.Formation = formation;
+            formation.transform.position = new Vector3(10, 0, 5);
+            formation.transform.hasChanged = true;
+            Engine.Call(gizmos, "OnDrawGizmos");
+            Assert.Equal(10, Gizmos.matrix.MultiplyPoint3x4(Vector3.zero).x, 3);
+            Assert.Equal(5, Gizmos.matrix.MultiplyPoint3x4(Vector3.zero).z, 3);
             var target = new GameObject("Soldier").AddComponent<FormationTarget>();
             target.MoveSpeed = 5;
             target.FollowPos = new Vector3(10, 0, 0);
@@ -335,6 +369,8 @@ namespace Game.Tests
             input.AddComponent<_IxneNia.Scripts.Input.TestInput>();
             Play.Type("frames 1", "touch 540 900", "drag 540 1400", "release", "frames 3");
             Assert.Equal(_IxneNia.Scripts.Input.SwipeInputController.SwipeType.Up, swipe.Swipe);
+            swipe.enabled = false;
+            swipe.enabled = true;
             Play.Type("touch 540 900", "drag 100 900", "release", "frames 3");
             Assert.Equal(_IxneNia.Scripts.Input.SwipeInputController.SwipeType.Left, swipe.Swipe);
             Assert.True(Play.Logged("] Click"));

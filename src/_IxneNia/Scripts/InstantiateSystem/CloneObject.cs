@@ -181,9 +181,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        // With a parent given, this path ignores it and creates the clone at the
-                        // scene root.
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -199,7 +198,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                         }
                         else
                         {
-                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName));
+                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName), parent.position,
+                                Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                             CloneInstanceID = Clone.GetInstanceID();
                         }
                         CloneCacheSystem.AddEventCachedObject(CloneName, Clone, CloneInstanceID);
@@ -233,7 +233,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -249,7 +250,6 @@ namespace _IxneNia.Scripts.InstantiateSystem
                         }
                         else
                         {
-                            // Only this path places a new clone under the parent at its position.
                             Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName), parent.position,
                                 Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                             CloneInstanceID = Clone.GetInstanceID();
@@ -295,7 +295,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -311,7 +312,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                         }
                         else
                         {
-                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName));
+                            Clone = GameObject.Instantiate(Resources.Load<GameObject>(CloneName), parent.position,
+                                Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                             CloneInstanceID = Clone.GetInstanceID();
                         }
                         CloneCacheSystem.AddCachedObject(CloneName, Clone, CloneInstanceID);
@@ -345,7 +347,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     }
                     else
                     {
-                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject);
+                        Clone = GameObject.Instantiate(Resources.Load(CloneName) as GameObject, parent.position,
+                            Resources.Load<GameObject>(CloneName)!.transform.rotation, parent);
                         CloneInstanceID = Clone.GetInstanceID();
                     }
                 }
@@ -392,7 +395,8 @@ namespace _IxneNia.Scripts.InstantiateSystem
 
         /// <summary>
         /// Matches EventHandler so it can subscribe to events directly. With caching on, the clone
-        /// is hidden, unparented, and its name removed from all three caches.
+        /// is hidden, unparented, its name removed from the event and general caches, and it is kept
+        /// in the temporary cache that every Get looks up, so the next Get reuses it.
         /// </summary>
         public void DestroyClone(object sender, EventArgs args)
         {
@@ -408,7 +412,7 @@ namespace _IxneNia.Scripts.InstantiateSystem
                 // parent.
                 Clone.transform.SetParent(null);
                 CloneCacheSystem.RemoveEventCachedObject(CloneName);
-                CloneCacheSystem.RemoveTemporaryCachedObject(CloneName);
+                CloneCacheSystem.AddTemporaryCachedObject(CloneName, Clone, CloneInstanceID, Clone.transform.position);
                 CloneCacheSystem.RemoveCachedObject(CloneName);
             }
         }
@@ -432,7 +436,7 @@ namespace _IxneNia.Scripts.InstantiateSystem
                     Clone.SetActive(false);
                     Clone.transform.SetParent(null);
                     CloneCacheSystem.RemoveEventCachedObject(CloneName);
-                    CloneCacheSystem.RemoveTemporaryCachedObject(CloneName);
+                    CloneCacheSystem.AddTemporaryCachedObject(CloneName, Clone, CloneInstanceID, Clone.transform.position);
                     CloneCacheSystem.RemoveCachedObject(CloneName);
                 }
             }
