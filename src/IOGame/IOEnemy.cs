@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using IxneNia.Scripts.AI;
-using IxneNia.Scripts.Attributes;
+using _IxneNia.Scripts.Attributes;
 using UnityEngine;
 
 namespace IOGame

@@ -1,10 +1,4 @@
-// IOEnemy names the attribute from IxneNia.Scripts.Attributes: that using reaches this same attribute.
-global using AIMethodAttribute = _IxneNia.Scripts.Attributes.AIMethodAttribute;
 using System;
-
-namespace IxneNia.Scripts.Attributes
-{
-}
 
 namespace _IxneNia.Scripts.Attributes
 {
