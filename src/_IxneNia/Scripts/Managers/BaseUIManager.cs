@@ -120,7 +120,7 @@ namespace _IxneNia.Scripts.Managers
         {
             gameOverPanel.SetActive(true);
 
-            var sceneIndex = (int)SceneManager.GetActiveScene().buildIndex;
+            var sceneIndex = SceneManager.GetActiveScene().buildIndex;
 
             Firebase.Analytics.FirebaseAnalytics.LogEvent("lose_level_" + sceneIndex.ToString());
             Firebase.Analytics.FirebaseAnalytics.LogEvent("level_lose_" + sceneIndex.ToString());
@@ -164,10 +164,10 @@ namespace _IxneNia.Scripts.Managers
                 return;
             }
 
-            Firebase.Analytics.FirebaseAnalytics.LogEvent("continue_level_" + ((int)SceneManager.GetActiveScene().buildIndex).ToString());
+            Firebase.Analytics.FirebaseAnalytics.LogEvent("continue_level_" + SceneManager.GetActiveScene().buildIndex.ToString());
 
             if ((LevelManager.LevelIndex) >= LevelLockManager.instance.levelStartNumber)
-                PrefsManager.CurrentLevel = ((int)SceneManager.GetActiveScene().buildIndex) + 1;
+                PrefsManager.CurrentLevel = SceneManager.GetActiveScene().buildIndex + 1;
             else
                 PrefsManager.CurrentLevel = 0;
 
