@@ -209,12 +209,12 @@ namespace _Game.Scripts.InGame.PlayerScripts
             OnScoreChangedAction?.Invoke();
         }
 
-        public void SpawnPlayer(long startValue, bool rt)
+        public void SpawnPlayer(long startValue, bool firstLevelOnly)
         {
             var levelIndex = LevelManager.LevelIndex + 1;
             
             // We are doing this in case level play count is 1 and we should have only 1 main player
-            if (levelIndex > 1 && rt) return;
+            if (levelIndex > 1 && firstLevelOnly) return;
             
             // Every LevelRequirement-th level spawns with 2 instead of 1, e.g. with a requirement
             // of 5, levels 5 and 10 get 2.
@@ -437,20 +437,20 @@ namespace _Game.Scripts.InGame.PlayerScripts
             // Computed at once, but LastScore only takes it when the delayed merge runs.
             var finalOp = targetOperator.DoOperatorTypeAction(MainCollectable.Value);
             
-            var initalSc = targetOperator.transform.localScale;
+            var initialScale = targetOperator.transform.localScale;
             // A gate that changes the value holds for 0.1 plus 0.125 per unit of extra distance;
             // one that leaves it unchanged holds for only 0.075 per unit, so zero distance merges
             // at once.
-            var twn = finalOp != MainCollectable.Value ? 0.1f + _operatorAdditionalDistance * 0.125f :
+            var holdDuration = finalOp != MainCollectable.Value ? 0.1f + _operatorAdditionalDistance * 0.125f :
                 _operatorAdditionalDistance * 0.075f;
             
-            DOVirtual.Float(0f, 1f, twn, pNewValue =>
+            DOVirtual.Float(0f, 1f, holdDuration, pNewValue =>
             {
-                var pT = jumpPowerCurve.Evaluate(pNewValue);
-                targetOperator.transform.localScale = initalSc + (Vector3.up * pT / 2);
+                var curveValue = jumpPowerCurve.Evaluate(pNewValue);
+                targetOperator.transform.localScale = initialScale + (Vector3.up * curveValue / 2);
             });
 
-            DOVirtual.DelayedCall(twn, () =>
+            DOVirtual.DelayedCall(holdDuration, () =>
             {
                 MergeTween(targetOperator, _operatorAdditionalDistance, secondNode, firstNode);
                 targetOperator.Operate(MainCollectable, targetOperator.MergeCollectable);
@@ -582,7 +582,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
 
             // OnRemoved runs before the crowd count check below, so the stack is already removed
             // even when the method returns early for the last member.
-            var mx = targetCollectable.OnRemoved(destroyFirst);
+            var removeDuration = targetCollectable.OnRemoved(destroyFirst);
             
             // If it is last targetCollectable, return
             if (playerHolder.HighLightCrowd.ActiveCrowdCount <= 1 && destroyFirst) return;
@@ -594,23 +594,23 @@ namespace _Game.Scripts.InGame.PlayerScripts
             // Difference between the active count after removal and the count taken at entry, so a
             // single removal usually gives a negative value; the death animation scales its travel
             // offset by it.
-            var c33 = playerHolder.HighLightCrowd.ActiveCrowdCount - lastCount;
+            var crowdCountChange = playerHolder.HighLightCrowd.ActiveCrowdCount - lastCount;
             // Example: a node at InListPositionIndex 3 gives an offset scale of 6; with the death
-            // animation and c33 of -1 it gives -6.
-            var trav2OffsetScale = (useDeathAnimation ? (3.0f * c33) : ((float) endBackRelativeCollectableNode.InListPositionIndex)) * 2.0f;
+            // animation and crowdCountChange of -1 it gives -6.
+            var travelOffsetScale = (useDeathAnimation ? (3.0f * crowdCountChange) : endBackRelativeCollectableNode.InListPositionIndex) * 2.0f;
             // Trigger Travel For All Queue
             
             var mtw = playerHolder.HighLightCrowd.ExecuteTravelTo(
                 secondNode, 
                 0f, 
                 20f, 
-                new []{0.0f, trav2OffsetScale}, 
+                new []{0.0f, travelOffsetScale}, 
                 2.0f, 
-                trav2OffsetScale, 
+                travelOffsetScale, 
                 10f, 
                 0.25f, 
                 20f, 
-                useDeathAnimation ? mx * 3.5f : 35f, 
+                useDeathAnimation ? removeDuration * 3.5f : 35f, 
                 2.0f,
                 reorder: reorder,
                 queryOperator: false,
@@ -704,7 +704,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             // Same duration as the death-animation travel speed argument, so the lose UI opens
             // around when that travel ends.
             if (useDeathAnimation)
-                DOVirtual.DelayedCall(mx * 3.5f, () => OnLose());
+                DOVirtual.DelayedCall(removeDuration * 3.5f, () => OnLose());
         }
 
         private void ReorderCollectableStacks()
