@@ -432,7 +432,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
                 0,
                 relativePointOfOperator.y * (targetOperator.OperatorData.OverSize));
             
-            var x = targetOperator.transform.DOMove(position, 0.5f).OnComplete(() => targetOperator.transform.SetParent(firstNode.transform));
+            targetOperator.transform.DOMove(position, 0.5f).OnComplete(() => targetOperator.transform.SetParent(firstNode.transform));
             
             // Computed at once, but LastScore only takes it when the delayed merge runs.
             var finalOp = targetOperator.DoOperatorTypeAction(MainCollectable.Value);
@@ -600,7 +600,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
             var travelOffsetScale = (useDeathAnimation ? (3.0f * crowdCountChange) : endBackRelativeCollectableNode.InListPositionIndex) * 2.0f;
             // Trigger Travel For All Queue
             
-            var mtw = playerHolder.HighLightCrowd.ExecuteTravelTo(
+            playerHolder.HighLightCrowd.ExecuteTravelTo(
                 secondNode, 
                 0f, 
                 20f, 
@@ -682,8 +682,6 @@ namespace _Game.Scripts.InGame.PlayerScripts
                         Debug.Log("WIN2");
                         if (endBackRelativeCollectableNode == null) return;
 
-                        var y = System.Array.FindIndex(CollectableHolderPoint.PlayersTransformsList, x => x == endBackRelativeCollectableNode.transform);
-                        
                         // We Should Play Collect-End Animation
                         if (isActiveAndEnabled) playerHolder.AnimatorController.SetTrigger("Bonk");
                         return;
