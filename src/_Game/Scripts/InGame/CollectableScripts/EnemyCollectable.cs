@@ -180,17 +180,17 @@ namespace _Game.Scripts.InGame.CollectableScripts
 
         void OnWin()
         {
-            DesroyDelayed();
+            DestroyDelayed();
         }
         
         void OnLose()
         {
-            DesroyDelayed();
+            DestroyDelayed();
         }
 
         void OnLoseReverse()
         {
-            DesroyDelayed();
+            DestroyDelayed();
         }
 
         private void PlayDeathFx()
@@ -250,7 +250,7 @@ namespace _Game.Scripts.InGame.CollectableScripts
             }
             if (other.CompareTag("Wall"))
             {
-                DesroyDelayed();
+                DestroyDelayed();
             }
             if (other.CompareTag("Hole"))
             {
@@ -277,13 +277,13 @@ namespace _Game.Scripts.InGame.CollectableScripts
         private void Hit()
         {
             UpdateText();
-            if (value <= 0) DesroyDelayed();
+            if (value <= 0) DestroyDelayed();
         }
 
         /// <summary>
         /// The enemy stops, stops meeting anything, plays its death and is gone shortly after.
         /// </summary>
-        private void DesroyDelayed()
+        private void DestroyDelayed()
         {
             IsMoveStopped = true;
             GetComponent<Collider>().enabled = false;
@@ -317,12 +317,12 @@ namespace _Game.Scripts.InGame.CollectableScripts
             // Casts 10 units down from 5 above the local position, masked to holeLayer.
             var ray = new Ray(transform.localPosition + new Vector3(0f, 5f,0f), Vector3.down);
             Debug.DrawRay(ray.origin,ray.direction,Color.red);
-            var ray2 = Physics.Raycast(ray,out var hit2, 10, holeLayer);
-            if (ray2)
+            var isHoleBelow = Physics.Raycast(ray,out var holeHit, 10, holeLayer);
+            if (isHoleBelow)
             {
                 // Exact float equality, so a fall happens only when the hole and enemy share the
                 // same local x.
-                if(hit2.transform.localPosition.x == transform.localPosition.x)
+                if(holeHit.transform.localPosition.x == transform.localPosition.x)
                     Fall();
             }
         }
