@@ -116,17 +116,17 @@ namespace _Game.Scripts.InGame.OperatorSystem
                 return;
             }
 
-            var nk1 = current / maxScore;
+            var scoreRatio = current / maxScore;
 
-            var nk2 = nk1 / 90f;
+            var scoreRatioPer90 = scoreRatio / 90f;
 
-            var nk3 = nk2 * 5f;
+            var rawGradientValue = scoreRatioPer90 * 5f;
 
             // Values from 5 up to 5.5 snap to 5 and anything higher to 6; Unity gradients clamp
             // time to 0..1, so every value from 1 up reads the end colour.
-            var gradientValue = nk3 switch
+            var gradientValue = rawGradientValue switch
             {
-                < 5 => nk3,
+                < 5 => rawGradientValue,
                 < 5.5f => 5f,
                 >= 5.5f => 6f,
             };
