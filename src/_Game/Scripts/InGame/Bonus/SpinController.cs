@@ -28,7 +28,7 @@ namespace _Game.Scripts.InGame.Bonus
 
         private int _levelScore;
         private float _timer;
-        private float _timer2;
+        private float _settleTimer;
         private bool reverse;
         private int _valueContainer;
         public bool CanSpin { get; set; }
@@ -138,21 +138,21 @@ namespace _Game.Scripts.InGame.Bonus
                 _timer -= Time.deltaTime;
             }
 
-            // The timer goes up to 1.5 s and back down to 0. The _timer2 counter advances only on
+            // The timer goes up to 1.5 s and back down to 0. The _settleTimer counter advances only on
             // the frame that passes 1.5.
             if (_timer >= 1.5f)
             {
                 reverse = true;
-                _timer2 += Time.deltaTime;
+                _settleTimer += Time.deltaTime;
             }
             else if (_timer <= 0)
                 reverse = false;
 
             float rad = Mathf.Sin(4 * Mathf.PI * _timer) * 4f;
-            float rad2 = Mathf.Cos(4 * Mathf.PI * _timer2) * 40f;
-            float filterTimer = _timer2/2;
-            // The interpolation factor is _timer2/4 + 0.25, so the swing starts at 75% of rad -
-            // rad2 and reaches zero once _timer2 hits 3.
+            float rad2 = Mathf.Cos(4 * Mathf.PI * _settleTimer) * 40f;
+            float filterTimer = _settleTimer/2;
+            // The interpolation factor is _settleTimer/4 + 0.25, so the swing starts at 75% of rad -
+            // rad2 and reaches zero once _settleTimer hits 3.
             var distance = Mathf.Lerp(rad - rad2, 0, filterTimer/2f + .25f);
 
             rotateRoot.rotation = Quaternion.Euler(0, 0, distance);
@@ -175,7 +175,7 @@ namespace _Game.Scripts.InGame.Bonus
             CurrentLevel.IsSpined = true;
         }
 
-        private void Delay2()
+        private void FinishAfterSkip()
         {
 
             var coroutine = UIManager.Delay(2f, () =>
@@ -197,12 +197,12 @@ namespace _Game.Scripts.InGame.Bonus
         {
             // When currency or an active usage limit is present, the move to Finish waits for the
             // reward opener to close; otherwise it happens at once. An earlier skip's listener goes
-            // first, so Delay2 runs once.
-            GetComponent<UIRewardOpener>().OnClose.RemoveListener(Delay2);
+            // first, so FinishAfterSkip runs once.
+            GetComponent<UIRewardOpener>().OnClose.RemoveListener(FinishAfterSkip);
             if(EconomyManager.Instance.SoftCurrency > 0 || GameManager.IsSixMonthLimitPassed && GameManager.CurrentLimitValue > 0 && GameManager.UsageLimitFeature)
-                GetComponent<UIRewardOpener>().OnClose.AddListener(Delay2);
+                GetComponent<UIRewardOpener>().OnClose.AddListener(FinishAfterSkip);
             else
-                Delay2();
+                FinishAfterSkip();
         }
 
         public string GetRewardName()
