@@ -97,14 +97,13 @@ namespace _Game.Scripts.InGame.Obstacles
 
         private IEnumerator DownRoutine()
         {
-            var transform1 = transform;
-            var pos = transform1.localPosition;
-            transform1.DOLocalMoveY(-2f, 0.4f);
+            var pos = transform.localPosition;
+            transform.DOLocalMoveY(-2f, 0.4f);
             yield return new WaitForSeconds(1f);
             // After the sink animation the obstacle is moved far below the level instead of being
             // deactivated.
             pos.y = -500;
-            transform1.localPosition = pos;
+            transform.localPosition = pos;
         }
     }
 }
