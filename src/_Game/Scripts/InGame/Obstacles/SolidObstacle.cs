@@ -53,9 +53,9 @@ namespace _Game.Scripts.InGame.Obstacles
         private void OnPlayerHit(Player player)
         {
             // The stun length is this obstacle's own value plus the level's solid-object value.
-            var stunValue = CurrentLevel.GetSolidObject();
+            var levelStunValue = CurrentLevel.GetSolidObject();
             if (canStun)
-                Player.OnStun(true, this.stunValue + stunValue);
+                Player.OnStun(true, this.stunValue + levelStunValue);
 
             if (disableOnHit)
             {
@@ -89,10 +89,10 @@ namespace _Game.Scripts.InGame.Obstacles
         {
             // With ignoreMain set, the base stack passes through untouched.
             if (ignoreMain && collectableStack.IsBase) return;
-            var count = CurrentLevel.GetSolidObject();
+            var delay = CurrentLevel.GetSolidObject();
             
             collectableStack.DisableBase();
-            collectableStack.OnDestroySequence(count);
+            collectableStack.OnDestroySequence(delay);
         }
 
         private IEnumerator DownRoutine()
