@@ -143,7 +143,7 @@ namespace _Game.Scripts.InGame.Bonus
                     // Max keeps the value at least 1.
                     var ratio = lvl / (perValue * 2);
 
-                    col = (long)Mathf.Max(ratio, 1);
+                    col = Mathf.Max(ratio, 1);
                 }
 
 

@@ -172,7 +172,7 @@ namespace _Game.Scripts.InGame.CollectableScripts
                 SetValueText();
                 // The total is normalised against MaxValue, which is the per-piece override when
                 // one is set, to drive the shader's transition.
-                UpdateGlobal((float)TotalValue.NormalizeValue(MaxValue));
+                UpdateGlobal(TotalValue.NormalizeValue(MaxValue));
             }
         }
 

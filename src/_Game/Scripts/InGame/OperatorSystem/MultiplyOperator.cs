@@ -24,7 +24,7 @@ namespace _Game.Scripts.InGame.OperatorSystem
             long baseValue = baseCollectable.Count;
             long operatorValue = mergeCollectable.Count;
 
-            long finalResult = (long)(baseValue * operatorValue);
+            long finalResult = baseValue * operatorValue;
             return finalResult;
         }
 
