@@ -155,13 +155,13 @@ namespace _Game.Scripts.InGame.CollectableScripts
             _randomMultiplier = ignoreRandomMultiplier ? 1 : Random.Range(randomLevelMultiplierCurve.keys[0].value, randomLevelMultiplierCurve.keys[1].value);
             TotalValue = Mathf.RoundToInt(collectPoint * _randomMultiplier);
             if (MainAnimator != null) MainAnimator.keepAnimatorStateOnDisable = true;
-            SetInitalScore();
+            SetInitialScore();
             // A stack on the track can be collected from now on; the player's own stack and stacks
             // without a trigger (a gate's number, a crowd member) cannot.
             CanInteract = !isPlayer && triggerCollider;
         }
 
-        private void SetInitalScore()
+        private void SetInitialScore()
         {
             if (isPlayer)
             {

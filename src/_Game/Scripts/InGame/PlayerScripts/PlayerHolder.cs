@@ -27,7 +27,7 @@ namespace _Game.Scripts.InGame.PlayerScripts
         [SerializeField] private ParticleSystem startParticle;
         [SerializeField] private ParticleSystem dustParticle;
         public float BonusYOffset { get; set; }
-        private Vector3 _cameraFollowInitalLocalPos;
+        private Vector3 _cameraFollowInitialLocalPos;
         private CameraManager CameraManager => CameraManager.Instance;
         public PlayerForwardMovement ForwardMovement => this.forwardMovement;
         public float BonusStopHeight => this.bonusStopHeight;
