@@ -249,15 +249,15 @@ namespace _Game.Scripts.InGame.Cosmetic
 
 
                 // The first argument is true only for levels strictly above the threshold.
-                CostumeData sched =
+                CostumeData item =
                     cosmetic.GetDefaultClone(cosmetic.LevelNumberDataForScenes.LevelNumber > activeLevelNumber,
                         defaultThemeSembol);
 
 
-                sched.InitSpecialDescription(specialPowerDescription.DescriptionDict);
+                item.InitSpecialDescription(specialPowerDescription.DescriptionDict);
 
                 // A repeated name overwrites the earlier entry.
-                _costumeDataDict[sched.Name] = sched;
+                _costumeDataDict[item.Name] = item;
             }
 
             foreach (AccessoryData accessory in _cosmeticResources.AccessoryCollection.Prepend(
@@ -554,7 +554,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public void SaveSpecificForCostume(string cosmeticName, CosmeticFlags flag)
         {
-            if (!_costumeDataDict.TryGetValue(cosmeticName, out CostumeData sched))
+            if (!_costumeDataDict.TryGetValue(cosmeticName, out CostumeData item))
             {
                 return;
             }
@@ -572,7 +572,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
             Debug.LogWarning($"cosmeticName: {cosmeticName}, {flag}");
 
-            sched.ChangeFlags(flag);
+            item.ChangeFlags(flag);
 
 
             _saveData.CostumeDatasKey = string.Join('/',
@@ -588,7 +588,7 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public void SaveSpecificForAccessory(string cosmeticName, CosmeticFlags flag)
         {
-            if (!_accessoryDataDict.TryGetValue(cosmeticName, out AccessoryData sched))
+            if (!_accessoryDataDict.TryGetValue(cosmeticName, out AccessoryData item))
             {
                 return;
             }
@@ -601,7 +601,7 @@ namespace _Game.Scripts.InGame.Cosmetic
             accessoryDatasLocalKeys[cosmeticName] = flag;
 
 
-            sched.ChangeFlags(flag);
+            item.ChangeFlags(flag);
 
 
             _saveData.AccessoryDatasKey = string.Join('/',
@@ -626,9 +626,9 @@ namespace _Game.Scripts.InGame.Cosmetic
                 string name = string.Join(',', pairs.Take(pairs.Length - 1));
 
 
-                if (_costumeDataDict.TryGetValue(name, out CostumeData sched) && sched.CosmeticFlags.IsBought)
+                if (_costumeDataDict.TryGetValue(name, out CostumeData item) && item.CosmeticFlags.IsBought)
                 {
-                    sched.ChangeFlags(sched.CosmeticFlags with { IsUnlocked = true });
+                    item.ChangeFlags(item.CosmeticFlags with { IsUnlocked = true });
                 }
 
                 if (_cosmeticResources.CostumeCollection.First(x => x.Name == name).CosmeticFlags.IsBought)
@@ -713,12 +713,12 @@ namespace _Game.Scripts.InGame.Cosmetic
         /// </summary>
         public void UnlockCostume(CosmeticData cosmeticData, bool saveLast = true)
         {
-            if (!_costumeDataDict.TryGetValue(cosmeticData.Name, out CostumeData sched))
+            if (!_costumeDataDict.TryGetValue(cosmeticData.Name, out CostumeData item))
             {
                 return;
             }
 
-            sched.ChangeFlags(sched.CosmeticFlags with { IsUnlocked = true });
+            item.ChangeFlags(item.CosmeticFlags with { IsUnlocked = true });
             if (saveLast)
             {
                 SaveLastUnlockLevel();
@@ -727,12 +727,12 @@ namespace _Game.Scripts.InGame.Cosmetic
 
         public void UnlockAccessory(CosmeticData cosmeticData, bool saveLast = true)
         {
-            if (!_accessoryDataDict.TryGetValue(cosmeticData.Name, out AccessoryData sched))
+            if (!_accessoryDataDict.TryGetValue(cosmeticData.Name, out AccessoryData item))
             {
                 return;
             }
 
-            sched.ChangeFlags(sched.CosmeticFlags with { IsUnlocked = true });
+            item.ChangeFlags(item.CosmeticFlags with { IsUnlocked = true });
             if (saveLast)
             {
                 SaveLastUnlockLevel();
