@@ -148,12 +148,12 @@ namespace _Game.Scripts.InGame.Features
 
                     childClone.SetActive(true);
 
-                    var childCloneGeo = childClone.GetComponent<AccessoryBase>();
-                    childCloneGeo.Init();
-                    childCloneGeo.accAnimator = accAnimator;
-                    childCloneGeo.accAnimator.runtimeAnimatorController = childCloneGeo.AccData.animatorController;
-                    childCloneGeo.LayerAssign();
-                    childCloneGeo.transform.localRotation = Quaternion.Euler(rotateOffset);
+                    var childCloneAcc = childClone.GetComponent<AccessoryBase>();
+                    childCloneAcc.Init();
+                    childCloneAcc.accAnimator = accAnimator;
+                    childCloneAcc.accAnimator.runtimeAnimatorController = childCloneAcc.AccData.animatorController;
+                    childCloneAcc.LayerAssign();
+                    childCloneAcc.transform.localRotation = Quaternion.Euler(rotateOffset);
 
 
 
