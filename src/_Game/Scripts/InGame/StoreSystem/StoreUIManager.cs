@@ -15,7 +15,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using SoundManager = _Game.Scripts.Managers.AudioManager;
 
 namespace _Game.Scripts.InGame.StoreSystem
 {
@@ -629,7 +628,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 if (EconomyManager.Instance.TrySpendPremiumCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.AccessorySkin, $"Skin_{selectedItemData.InstanceID}");
-                    SoundManager.Instance.PlayMoneySpendSfx();
+                    AudioManager.Instance.PlayMoneySpendSfx();
                     
                     // CostString and IsUnlocked are set before SaveScore, because SaveScore copies
                     // both fields into the save records.
@@ -658,7 +657,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 if (EconomyManager.Instance.TrySpendSoftCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.AccessorySkin, $"Skin_{selectedItemData.InstanceID}");
-                    SoundManager.Instance.PlayMoneySpendSfx();
+                    AudioManager.Instance.PlayMoneySpendSfx();
                     
                     cost = "UNLOCKED!";
                     selectedItemData.CostString = cost;
@@ -699,7 +698,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 if (EconomyManager.Instance.TrySpendPremiumCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.CostumeSkin, $"Skin_{selectedItemData.InstanceID}");
-                    SoundManager.Instance.PlayMoneySpendSfx();
+                    AudioManager.Instance.PlayMoneySpendSfx();
                     
                     cost = "UNLOCKED!";
                     selectedItemData.CostString = cost;
@@ -725,7 +724,7 @@ namespace _Game.Scripts.InGame.StoreSystem
                 if (EconomyManager.Instance.TrySpendSoftCurrency(int.Parse(cost)))
                 {
                     AnalyticsManager.LogShopCurrentStorePurchase(true, EOtherInformationsAboutStorePurchase.CostumeSkin, $"Skin_{selectedItemData.InstanceID}");
-                    SoundManager.Instance.PlayMoneySpendSfx();
+                    AudioManager.Instance.PlayMoneySpendSfx();
                     
                     cost = "UNLOCKED!";
                     selectedItemData.CostString = cost;
