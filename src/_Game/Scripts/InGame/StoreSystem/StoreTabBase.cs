@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using Data = _Game.Scripts.InGame.Cosmetic.Data;
-
 namespace _Game.Scripts.InGame.StoreSystem
 {
     /// <summary>
