@@ -36,10 +36,10 @@ namespace _IxneNia.GenericSystems.PopupSystem.ClaimPopup
                 upgradeDataDisplay.PopupShowroomBase = this;
             }
             
-            UpgradeImage uPgradeImage = popupShowRoom.GetComponent<UpgradeImage>();
-            if (uPgradeImage != null)
+            UpgradeImage upgradeImage = popupShowRoom.GetComponent<UpgradeImage>();
+            if (upgradeImage != null)
             {
-                uPgradeImage.PopupShowroomBase = this;
+                upgradeImage.PopupShowroomBase = this;
             }
         }
     }
