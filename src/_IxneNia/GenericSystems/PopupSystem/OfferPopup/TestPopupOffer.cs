@@ -56,32 +56,27 @@ namespace _IxneNia.GenericSystems.PopupSystem.OfferPopup
 
 		public int GetDuration()
 		{
-			int result = default(int);
-			return result;
+			return 0;
 		}
 
 		public RewardedPopupButtonPurchaseType GetRewardedPopupPurchaseType()
 		{
-			RewardedPopupButtonPurchaseType result = default(RewardedPopupButtonPurchaseType);
-			return result;
+			return default;
 		}
 
 		public int GetRewardedCountToUnlock()
 		{
-			int result = default(int);
-			return result;
+			return 0;
 		}
 
 		public bool CanPurchaseWithMoney()
 		{
-			bool result = default(bool);
-			return result;
+			return false;
 		}
 
 		public int GetPurchaseMoneyAmount()
 		{
-			int result = default(int);
-			return result;
+			return 0;
 		}
 
 		/// <summary>
