@@ -297,8 +297,7 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
         private void StartTimer()
         {
             // Duration is the time requirement's target, whatever the level.
-            var raw = GetDuration();
-            timerButton.StartTimer(raw);
+            timerButton.StartTimer(GetDuration());
         }
 
         private void UpdatePrice()
