@@ -240,9 +240,9 @@ namespace IxneNia.GenericSystems.PopupSystem.Cards
             // Fraction of time left, from 1 down to 0; at 30 s left of 120 s the bar is 1190 ×
             // 0.25 = 297.5 wide.
             var multiplier = (timerButton.GetTimerDuration() - timerButton.GetTimerOffset()) / timerButton.InitiallyStartingTime;
-            var targetImage = fillImage.rectTransform.sizeDelta;
-            targetImage.x = 1190 * multiplier;
-            fillImage.rectTransform.sizeDelta = targetImage;
+            var fillSize = fillImage.rectTransform.sizeDelta;
+            fillSize.x = 1190 * multiplier;
+            fillImage.rectTransform.sizeDelta = fillSize;
         }
 
         /// <summary>
