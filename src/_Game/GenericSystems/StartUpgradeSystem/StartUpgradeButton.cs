@@ -88,13 +88,13 @@ namespace _Game.GenericSystems.StartUpgradeSystem
         }
 
         /// <summary>
-        /// Copies the mode from the first ShopUpgradeButton the scene search finds, so scene
+        /// Copies the mode from the first StartUpgradeButton the scene search finds, so scene
         /// contents decide the result.
         /// </summary>
         public void CheckChange()
         {
-            var shopUpgradeButton = FindObjectOfType<StartUpgradeButton>();
-            IsRewarded = shopUpgradeButton.IsRewarded;
+            var startUpgradeButton = FindObjectOfType<StartUpgradeButton>();
+            IsRewarded = startUpgradeButton.IsRewarded;
 
             if (IsRewarded)
             {
