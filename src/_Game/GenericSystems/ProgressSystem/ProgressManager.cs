@@ -346,10 +346,8 @@ namespace _Game.GenericSystems.ProgressSystem
         /// </summary>
         IEnumerator ScaleRoutine(Transform targetTransform, Vector3 targetScale)
         {
-            Vector3 startScale;
-            float timer;
-            startScale = targetTransform.localScale;
-            timer = 0;
+            Vector3 startScale = targetTransform.localScale;
+            float timer = 0;
 
             while (true)
             {
