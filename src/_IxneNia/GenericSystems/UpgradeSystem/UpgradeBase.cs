@@ -95,7 +95,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         {
             // The saved level is CurrentUpgradeLevel, which includes GlobalMultiplier. Restoring
             // it through SetUpgradeLevel would count that part twice if it were nonzero.
-            UpgradeSaveData saveData = new UpgradeSaveData
+            return new UpgradeSaveData
             {
                 upgradeKeyName = upgradeKeyName,
                 upgradeLevel = CurrentUpgradeLevel,
@@ -103,7 +103,6 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
                 upgradeCost = CurrentCost,
                 isActive = IsActive
             };
-            return saveData;
         }
 
         public void SetManuel(bool status) => manuelStart = status;
@@ -147,8 +146,7 @@ namespace _IxneNia.GenericSystems.UpgradeSystem
         {
             // Instantiate copies the serialized fields. Delegate subscribers are not part of the
             // new asset's state.
-            UpgradeBase upgrade = Instantiate(this);
-            return upgrade;
+            return Instantiate(this);
         }
 
         public void ChangeStartCost(int newCost) => startCost = newCost;
