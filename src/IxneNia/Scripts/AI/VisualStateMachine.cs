@@ -110,8 +110,8 @@ namespace IxneNia.Scripts.AI {
                 // Each interface is checked in a fixed order, so a state implementing several
                 // receives only the first match. IHybridProperty gets a one-time snapshot rather
                 // than a live value.
-                foreach (ConditionKeyPair state1 in state.Conditions) {
-                    Func<bool> Condition = () => state1.Predicate;
+                foreach (ConditionKeyPair pair in state.Conditions) {
+                    Func<bool> Condition = () => pair.Predicate;
 
                     if (baseState is IHybridCondition condition) {
                         condition.Conditions = Condition;
@@ -120,7 +120,7 @@ namespace IxneNia.Scripts.AI {
                     } else if (baseState is IHybridRead hybridRead) {
                         hybridRead.Read = Condition;
                     } else if (baseState is IHybridWrite hybridWrite) {
-                        hybridWrite.Write = state1.Predicate;
+                        hybridWrite.Write = pair.Predicate;
                     }
                 }
             }
