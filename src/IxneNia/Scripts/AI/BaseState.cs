@@ -10,7 +10,7 @@ namespace IxneNia.Scripts.AI
         public bool hasExitMethod;
         public bool hasTickMethod;
         /// <summary>
-        /// The index fields are not read by the shown code; the names bound at runtime come from
+        /// The index fields are not read anywhere; the names bound at runtime come from
         /// the controller.
         /// </summary>
         public int enterMethod = 0;
