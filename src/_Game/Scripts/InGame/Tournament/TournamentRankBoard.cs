@@ -24,14 +24,14 @@ namespace _Game.Scripts.InGame.Tournament
         public void Init(ResourceContainer resourceContainer)
         {
             _numberedCharacterDict = new Dictionary<NumberedCharacter, TournamentRankContainer>();
-            IOGameManager.Instance.OnStateUpdated += OnGameStared;
+            IOGameManager.Instance.OnStateUpdated += OnGameStarted;
             IsInit = true;
         }
 
         /// <summary>
         /// The board lists every character once the match begins.
         /// </summary>
-        private void OnGameStared(IOGameState obj)
+        private void OnGameStarted(IOGameState obj)
         {
             if (obj != IOGameState.InGame || _gameStarted) return;
             _gameStarted = true;
