@@ -27,10 +27,10 @@ namespace IOGame
 			}
 			// Still runs on a duplicate being destroyed, since Destroy takes effect only at the
 			// end of the frame.
-			this.ChangeStartToCameraGameCamera();
+			this.ChangeStartCameraToGameCamera();
 		}
 
-		public void ChangeStartToCameraGameCamera()
+		public void ChangeStartCameraToGameCamera()
 		{
 			this.startCamera.SetActive(false);
 			this.gameCamera.SetActive(true);
