@@ -257,7 +257,7 @@ namespace IOGame
         //Used Variables for Enemy
         protected bool clashedHighLevelCharacter = false;
         public event Action<int> OnClashedHighLevelCharacter;
-        int highLevelChacterNumber;
+        int highLevelCharacterNumber;
     
         protected bool clashedLowLevelCharacter = false;
         public event Action<int> OnClashedLowLevelCharacter;
