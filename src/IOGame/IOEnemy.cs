@@ -114,7 +114,7 @@ namespace IOGame
             SetDetectedEnemyValues();
             // The smallest sensor is the inspector's radius, so a level-2 enemy is not blind.
             starterRadius = sensorRadius;
-            SetSensorRadiusByLevelNumber((int)NumberColor, transform.localScale);
+            SetSensorRadiusByLevelNumber(NumberColor, transform.localScale);
             SetAISettingAndInit();
             SetDetectionEvents();
         }
@@ -572,7 +572,7 @@ namespace IOGame
             {
                 // At level 1 any collectable for this colour is taken. At level 3 the search is
                 // bounded by the low enemy, and at any other level by the high enemy.
-                SetCollectableToCollect(IOGameManager.Instance.UtilsController.CollectableController.FindCollectable((int)NumberColor, transform.position));
+                SetCollectableToCollect(IOGameManager.Instance.UtilsController.CollectableController.FindCollectable(NumberColor, transform.position));
                 return;
             }
             if (IOGameManager.Instance.UtilsController.VelocityCalculator.GetVelocityLevel(this) == 3)
@@ -728,7 +728,7 @@ namespace IOGame
         private void RequestLowEnemy()
         {
             // The target is looked up one level below this enemy's own level.
-            _lowEnemy = IOGameManager.Instance.UtilsController.CollectableController.FindEnemyByLevel((int)NumberColor - 1, gameObject);
+            _lowEnemy = IOGameManager.Instance.UtilsController.CollectableController.FindEnemyByLevel(NumberColor - 1, gameObject);
         }
 
         private void GoToLowEnemy()

@@ -96,7 +96,7 @@ namespace IOGame.IOCosmetic
                     Keyframe[] keyframesX = new Keyframe[]
                     {
                         new Keyframe(0, 1f),
-                        new Keyframe(0.5f, ((float)newSizeValue)),
+                        new Keyframe(0.5f, newSizeValue),
                         new Keyframe(1f, 0f)
                     };
 
@@ -120,7 +120,7 @@ namespace IOGame.IOCosmetic
                     Keyframe[] keyframes = new Keyframe[]
                     {
                         new Keyframe(0f, 1f),
-                        new Keyframe(0.5f, ((float)newSizeValue)), 
+                        new Keyframe(0.5f, newSizeValue), 
                         new Keyframe(1f, 0f)
                     };
 
