@@ -203,8 +203,6 @@ namespace IOGame
             
             contactGameObject = collisionInfo.collider.gameObject;
 
-            var velocity1 = Velocity;
-            
             var collisionPoint = contactPoint.point;
 
             var myColliderExtents = playerCollider.bounds.extents.z;
@@ -221,7 +219,7 @@ namespace IOGame
             this.velocity = theDistanceToCollider;
             
             // Clears the X component of Velocity and keeps Y and Z.
-            Velocity = new Vector3(0, velocity1.y, velocity1.z);
+            Velocity = new Vector3(0, Velocity.y, Velocity.z);
         }
 
         private void OnCollisionExit(Collision other)
