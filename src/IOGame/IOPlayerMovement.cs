@@ -49,7 +49,7 @@ namespace IOGame
         private bool _hasCollision;
         private ContactPoint contactPoint;
         
-        private Vector3 velocity;
+        private Vector3 pushOut;
         
         private GameObject contactGameObject;
 
@@ -135,7 +135,7 @@ namespace IOGame
             OnPlayerStartMoving?.Invoke();
             OnMoveInput?.Invoke();
             Velocity = Vector3.ClampMagnitude(dir, 1f) * moveSpeed;
-            _rigidbody.MovePosition(_transform.position + Velocity * Time.fixedDeltaTime + velocity);
+            _rigidbody.MovePosition(_transform.position + Velocity * Time.fixedDeltaTime + pushOut);
             _transform.rotation = Quaternion.Slerp(_transform.rotation, Quaternion.LookRotation(dir), turnSpeed * Time.fixedDeltaTime);
         }
 
@@ -216,7 +216,7 @@ namespace IOGame
             
             var theDistanceToCollider =  (dis) * contactPoint.normal;
 
-            this.velocity = theDistanceToCollider;
+            this.pushOut = theDistanceToCollider;
             
             // Clears the X component of Velocity and keeps Y and Z.
             Velocity = new Vector3(0, Velocity.y, Velocity.z);
@@ -239,7 +239,7 @@ namespace IOGame
             
             _hasCollision = false;
 
-            velocity = new Vector3(0, 0, 0);
+            pushOut = new Vector3(0, 0, 0);
         }
     }
 }
