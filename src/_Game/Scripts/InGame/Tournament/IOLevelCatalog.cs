@@ -34,8 +34,6 @@ public class IOLevelCatalog : ScriptableObject
     }
     /// <summary>
     /// This overload takes a ResourceContainer. The parameterless one above does not.
-    /// </summary>
-    /// <summary>
     /// The level of the container's scene level number; the levels repeat once the list is played
     /// through: with 3 levels, level 4 plays the first.
     /// </summary>
