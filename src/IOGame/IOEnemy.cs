@@ -124,7 +124,7 @@ namespace IOGame
             // Levels below 2 return here, so the sensor radius is not recreated and ShowGizmoWires
             // is not updated for them.
             if (numLevel - 2 < 0) return;
-            if (transform.localScale != new Vector3(0, 0, 0))
+            if (transform.localScale != Vector3.zero)
             {
                 // The radius grows with the level and stays within [starterRadius, sensorRadius *
                 // 2]. With sensorRadius 5, level 3 gives 5, level 4 gives 10 and level 6 gives 20,

@@ -239,7 +239,7 @@ namespace IOGame
             
             _hasCollision = false;
 
-            pushOut = new Vector3(0, 0, 0);
+            pushOut = Vector3.zero;
         }
     }
 }
