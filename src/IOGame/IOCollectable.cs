@@ -119,12 +119,8 @@ namespace IOGame
 		public virtual void GetCollect(Transform collectTarget)
 		{
 			this._status = CollectableStatus.Collected;
-			Action<IOCollectable> onCollected = this.OnCollected;
-			if (onCollected != null)
-			{
-				// Listeners are told before the flight starts, so the object is still active here.
-				onCollected(this);
-			}
+			// Listeners are told before the flight starts, so the object is still active here.
+			this.OnCollected?.Invoke(this);
 			this.PlayActiveMovement(collectTarget);
 		}
 
