@@ -280,9 +280,9 @@ namespace Game.Tests
         [Fact]
         public void MarkerFormulasDictionaryAndDotChecks()
         {
-            Assert.Equal(50, Formula1.Map(5, 0, 10, 0, 100));
-            Assert.Equal(101.52f, Formula1.SquareRoot(100, 1), 1);
-            var top = Formula2.SmoothCurve(new Vector2(0, 0), new Vector2(10, 0), 4, 0.5f);
+            Assert.Equal(50, Formula.Map(5, 0, 10, 0, 100));
+            Assert.Equal(101.52f, Formula.SquareRoot(100, 1), 1);
+            var top = Formula.SmoothCurve(new Vector2(0, 0), new Vector2(10, 0), 4, 0.5f);
             Assert.Equal(6, top.x, 3);
             Assert.Equal(0, top.y, 3);
 

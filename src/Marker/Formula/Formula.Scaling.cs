@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Marker.Formula
 {
-    public static class Formula1
+    public static partial class Formula
     {
         /// <summary>Out Sine curve. Base value exponantially scales with formula.</summary>
         ///

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Marker.Formula
 {
-    public static class Formula2
+    public static partial class Formula
     {
         /// <summary>Smooth curve.</summary>
         ///
