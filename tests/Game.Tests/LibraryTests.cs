@@ -25,7 +25,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The framework helpers and small libraries (part G).</summary>
+    /// <summary>The framework helpers and small libraries.</summary>
     public interface IProbe { }
     public abstract class ProbeBase : MonoBehaviour, IProbe { }
     public class Probe : ProbeBase, IInitializable { public int Count; public void Initialize() => Count++; }
