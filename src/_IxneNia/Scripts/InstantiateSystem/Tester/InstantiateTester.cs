@@ -10,8 +10,8 @@ namespace _IxneNia.Scripts.InstantiateSystem.Tester
     /// </summary>
     public class InstantiateTester : MonoBehaviour
     {
-        public event EventHandler OnSomething;
-        public event EventHandler<int> OnAnotherThing;
+        public event EventHandler OnDestroyClone;
+        public event EventHandler<int> OnDestroyCloneById;
 
         private GameObject _clone3GameObject;
         
@@ -23,18 +23,18 @@ namespace _IxneNia.Scripts.InstantiateSystem.Tester
             _clone3GameObject = clone3.GetFreeClone();
 
             // clone never spawned anything, so its DestroyClone has no Clone to act on.
-            OnSomething += clone.DestroyClone;
-            OnAnotherThing += clone3.DestroyClone;
+            OnDestroyClone += clone.DestroyClone;
+            OnDestroyCloneById += clone3.DestroyClone;
 
-            FireOnSomething();
+            FireOnDestroyClone();
             // The id passed must match clone3's current clone for the cached path to release it.
-            FireOnAnotherThing(this, _clone3GameObject.GetInstanceID());
+            FireOnDestroyCloneById(this, _clone3GameObject.GetInstanceID());
 
             DestroyCachedObject();
         }
 
-        private void FireOnSomething() => OnSomething?.Invoke(this, EventArgs.Empty);
-        private void FireOnAnotherThing(object sender, int instanceID) => OnAnotherThing?.Invoke(this, instanceID);
+        private void FireOnDestroyClone() => OnDestroyClone?.Invoke(this, EventArgs.Empty);
+        private void FireOnDestroyCloneById(object sender, int instanceID) => OnDestroyCloneById?.Invoke(this, instanceID);
         
         /// <summary>
         /// Destroys every cached object across the three caches, but the entries themselves stay in
